@@ -1,0 +1,7 @@
+/// <summary>
+/// Chart holding achievement category defs, looked up by def ID.
+/// </summary>
+public class AchievementsCategoryChartData : ChartDataObject<AchievementsCategoryDef, AchievementsCategoryChartData>
+{
+
+}

@@ -1,0 +1,13 @@
+public enum AvatarDataItemListRequest  
+{
+	/// <summary>
+	/// FinalizeAvatarDataLoading only picks NoItemList or FullItemList.
+	/// </summary>
+	NoItemList = 0,
+	
+	
+	FullItemList,
+	
+	
+	PartialItemList
+}

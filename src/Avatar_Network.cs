@@ -1,0 +1,10 @@
+using UnityEngine;
+
+using GameDataEditor;
+
+/// <summary>
+/// Adds nothing to AvatarBase and uses its behaviour unchanged.
+/// </summary>
+public class Avatar_Network : AvatarBase
+{
+};

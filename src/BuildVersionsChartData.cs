@@ -1,0 +1,3 @@
+public class BuildVersionsChartData : ChartDataObject<BuildVersionsDef, BuildVersionsChartData>
+{
+}

@@ -1,0 +1,3 @@
+public class BundlePackChartData : ChartDataObject<BundlePackDef, BundlePackChartData>
+{
+}

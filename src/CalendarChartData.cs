@@ -1,0 +1,3 @@
+public class CalendarChartData : ChartDataObject<CalendarDef, CalendarChartData>
+{
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Sets every listed object, in the no-match list and in each group, active exactly when the
+/// referenced calendar def is available.
+/// </summary>
+public class CalendarChartEnablingMultiple : ManagedBehaviour
+{
+	[RootSelectorAttribute("CalendarRef", "CalendarChartData")]
+	public string calendarID;
+	public List<GameObject> gameObjectsWhenNoMatch = new List<GameObject>();
+	public List<CalendarChartEnablingMultipleGroup> calendarGroups = new List<CalendarChartEnablingMultipleGroup>();
+
+	public override void MStart()
+	{
+		base.MStart();
+		
+		CalendarDef calendarDef = CalendarChartData.GetDefWithDefID(calendarID);
+		// A missing def is logged and counts as unavailable, so every listed object ends up
+		// hidden.
+		bool calendarIsAvailable = false;
+		if (calendarDef == null) 
+		{
+			Dbg.LogError("Failed to find CalendarChartEnabling def "+gameObject.name, gameObject);
+		} 
+		else 
+		{
+            calendarIsAvailable = calendarDef.isAvailable;
+		}
+
+		if (gameObjectsWhenNoMatch.Count > 0)
+		{
+			for (int i = 0; i < gameObjectsWhenNoMatch.Count; i++) 
+			{
+				SharedUtils.SetActiveUI(gameObjectsWhenNoMatch[i], calendarIsAvailable);
+			}
+		}
+		
+		for (int j = 0; j < calendarGroups.Count; j++) 
+		{
+			for (int k = 0; k < calendarGroups[j].gameObjectsWhenMatched.Count; k++) 
+			{
+                SharedUtils.SetActiveUI(calendarGroups[j].gameObjectsWhenMatched[k], calendarIsAvailable);
+			}
+		}
+	}
+}

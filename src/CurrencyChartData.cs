@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds CurrencyDef rows with no lookups beyond ChartDataObject.
+/// </summary>
+public class CurrencyChartData : ChartDataObject<CurrencyDef, CurrencyChartData> 
+{
+}

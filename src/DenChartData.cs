@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds DenDef rows with no extra lookups.
+/// </summary>
+public class DenChartData : ChartDataObject<DenDef, DenChartData> 
+{
+}

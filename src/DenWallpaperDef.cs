@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no chart columns beyond PurchasableDef.
+/// </summary>
+[System.Serializable]
+public class DenWallpaperDef : PurchasableDef 
+{
+	public override void LoadEntry()
+	{
+		base.LoadEntry();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds FactsDef rows with no extra lookups.
+/// </summary>
+public class FactsChartData : ChartDataObject<FactsDef, FactsChartData>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base for the interactive scene objects.
+/// </summary>
+public class Interactive : ManagedBehaviour {
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class LCR
+{
+    private static MonoBehaviour _instance;
+
+    private static bool quitting = false;
+
+    public static MonoBehaviour instance
+    {
+        get
+        {
+            // No DontDestroyOnLoad: the object dies with its scene and a new one is made on the
+            // next access.
+            if (_instance == null && !quitting && Application.isPlaying)
+            {
+                GameObject gameObject = new GameObject("LocalCoroutineObject");
+                _instance = gameObject.AddComponent<MonoBehaviour>();
+            }
+            return _instance;
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        quitting = true;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Default is 0, which is below Low, so it is not a quality step.
+/// </summary>
+[System.Serializable]
+public enum QualityLevel {
+    Default = 0,
+    Low = 10,
+    Medium = 20,
+    High = 30
+}

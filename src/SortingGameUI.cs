@@ -1,0 +1,17 @@
+using UnityEngine;
+using GameChartData;
+
+public class SortingGameUI : MonoBehaviour
+{
+    // Use this for initialization
+    void Start ()
+    {
+        
+    }
+    
+    // Update is called once per frame
+    void Update ()
+    {
+		
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Lookup table of TutorialDef rows; behaviour comes from ChartDataObject.
+/// </summary>
+public class TutorialChartData : ChartDataObject<TutorialDef, TutorialChartData>
+{
+}

@@ -1,0 +1,6 @@
+using WyrmTale;
+
+///<summary>
+///A simple delegate to pass data as a parameter.
+///</summary>
+public delegate void delegateNetworkData(JSON dataObj=null);

@@ -1,0 +1,4 @@
+///<summary>
+///A simple delegate to pass data as a parameter.
+///</summary>
+public delegate void delegateNetworkFabrikaFail(string message);
