@@ -273,6 +273,12 @@ public class ActorMover : MonoBehaviour
 	{
 		ClearMovementInput();
 	}
+
+	public void ClearMovementInput()
+	{
+		input_MoveRelative = Vector2.zero;
+		inputDirRelative = Vector3.zero;
+	}
 		
 	public void UpdateNavigationCostChart(NavigationCostChart theChange)
 	{

@@ -1,7 +1,7 @@
 public enum Actor_AttachNode
 {
 	/// <summary>
-	/// Values run from 0 to 13 with no gaps in declaration order.
+	/// Values run from 0 to 25 with no gaps in declaration order.
 	/// </summary>
 	Head_Accessory_Attach = 0, 
 	Back_Accessory_Attach = 1, 
@@ -16,5 +16,17 @@ public enum Actor_AttachNode
 	R_Eye_Attach = 10, 
 	Face_Accessory_Attach = 11, 
 	ChatBubble_Attach = 12, 
-	Emoticon_Attach = 13
+	Emoticon_Attach = 13, 
+	NodePersistentChatBubble = 14, 
+	NodePersistentEmote = 15, 
+	NodeHeadCenter = 16, 
+	NodeJawTip = 17, 
+	NodeSpineUpper = 18, 
+	NodeSpineMiddle = 19, 
+	NodeNeckMain = 20, 
+	NodeTail3 = 21, 
+	NodeFootFrontLeft = 22, 
+	NodeFootFrontRight = 23, 
+	NodeFootBackLeft = 24, 
+	NodeFootBackRight = 25
 }

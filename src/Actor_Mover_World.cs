@@ -1,4 +1,3 @@
-using skCollisionDetectors;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -83,7 +83,7 @@ public class AnimatedPath : MonoBehaviour
 		// trigger.
 		if (Avatar_Local.instance != null
 			&& inCollider.gameObject == Avatar_Local.instance.gameObject
-			&& Avatar_Local.instance.Mover.State == EntityMover.MoveState.STANDING)
+			&& Avatar_Local.instance.Mover.State == ActorMoverState.MoveInWorld)
 		{
 			if (type == EType.DOOR)
 			{

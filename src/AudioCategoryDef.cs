@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using SimpleJSON;
-
 [System.Serializable]
 public class AudioCategoryDef : BaseDef 
 {

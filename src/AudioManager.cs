@@ -35,7 +35,7 @@ public class AudioManager : SingletonManagerBase<AudioManager> {
         }
     }
 
-    public List<RuntimeMusicObject> activeMusicObjects;
+    public List<RuntimeMusicObject> activeMusicObjects = new List<RuntimeMusicObject>();
 
     static AudioMusicDef _currentLevelMusicDef;
     public static AudioMusicDef CurrentLevelMusicDef {
@@ -73,7 +73,7 @@ public class AudioManager : SingletonManagerBase<AudioManager> {
         }
     }
 
-    public List<RuntimeAudioObject> activeAudioObjects;
+    public List<RuntimeAudioObject> activeAudioObjects = new List<RuntimeAudioObject>();
 
     public void AddActiveAudioObject(RuntimeAudioObject inAudioObject) {
         activeAudioObjects.Add(inAudioObject);

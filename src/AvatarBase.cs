@@ -106,7 +106,7 @@ public class AvatarBase : ManagedBehaviour
             if (_actorUI == null && UI_HUD.instance != null)
             {
                 GameObject actorObj = (GameObject) SharedUtils.Instance(
-                    SingletonManager<WindowManager>.instance.uiActorPrefab);
+                    SingletonManagerBase<WindowManager>.instance.uiActorPrefab);
 
                 _actorUI = actorObj.GetComponent<UI_Actor>();
 
@@ -133,7 +133,7 @@ public class AvatarBase : ManagedBehaviour
             if (_actorUILoadingSpiral == null && UI_HUD.instance != null)
             {
                 GameObject actorObj = (GameObject) SharedUtils.Instance(
-                    SingletonManager<WindowManager>.instance.uiActorLoadingPrefab);
+                    SingletonManagerBase<WindowManager>.instance.uiActorLoadingPrefab);
 
                 _actorUILoadingSpiral = actorObj.GetComponent<UI_Actor_LoadingSpiral>();
 
@@ -251,10 +251,10 @@ public class AvatarBase : ManagedBehaviour
             }
         }
 
-        if (SingletonManager<AnalyticsManager>.instance != null)
+        if (SingletonManagerBase<AnalyticsManager>.instance != null)
         {
             AnalyticsDef nAnalyticsDef = ChartDataObject<AnalyticsDef, AnalyticsChartData>.GetDefWithDefID("17468");
-            SingletonManager<AnalyticsManager>.instance.AJEvent(nAnalyticsDef, inAction.animationName);
+            SingletonManagerBase<AnalyticsManager>.instance.AJEvent(nAnalyticsDef, inAction.animationName);
         }
 
         // This stores the def that was requested, not the dance replacement chosen below.
@@ -272,7 +272,7 @@ public class AvatarBase : ManagedBehaviour
             if (actor.ActiveAccessorySetDef.musicTrackID != "-1" && isLocal)
             {
                 _resetMusicOnFinishAction = true;
-                SingletonManager<AudioManager>.instance.PlayMusic(actor.ActiveAccessorySetDef.musicTrackID, null, null);
+                SingletonManagerBase<AudioManager>.instance.PlayMusic(actor.ActiveAccessorySetDef.musicTrackID, null, null);
             }
 
             // specialPropertyRef is split on '&' and its second field is used as the replacement
@@ -398,7 +398,7 @@ public class AvatarBase : ManagedBehaviour
         
         if (isLocal && _currentSlideItem.soundID != "-1" && !string.IsNullOrEmpty(_currentSlideItem.soundID))
         {
-            SingletonManager<AudioManager>.instance.PlaySound(_currentSlideItem.soundID, gameObject.transform.position, null, 0f, true);
+            SingletonManagerBase<AudioManager>.instance.PlaySound(_currentSlideItem.soundID, gameObject.transform.position, null, 0f, true);
         }
 
         // Each rider gets its own copy of the slide animation object, destroyed when the ride
@@ -456,7 +456,7 @@ public class AvatarBase : ManagedBehaviour
                 {
                     if (isLocal && _currentSlideItem.kickOffSoundID != "-1" && !string.IsNullOrEmpty(_currentSlideItem.kickOffSoundID))
                     {
-                        SingletonManager<AudioManager>.instance.PlaySound(_currentSlideItem.kickOffSoundID, gameObject.transform.position, null, 0f, true);
+                        SingletonManagerBase<AudioManager>.instance.PlaySound(_currentSlideItem.kickOffSoundID, gameObject.transform.position, null, 0f, true);
                     }
 
                     //set slide kicks off to true this will allow the ienumerator to transition the character out of a slide state correctly
@@ -924,7 +924,7 @@ public class AvatarBase : ManagedBehaviour
         if (imageDef != null)
         {
             yield return
-                SYBEVAN.instance.StartCoroutine(SingletonManager<BundleManager>.instance.LoadBundledAssetAtPath<Texture2D>(imageDef.bundleID,
+                SYBEVAN.instance.StartCoroutine(SingletonManagerBase<BundleManager>.instance.LoadBundledAssetAtPath<Texture2D>(imageDef.bundleID,
                     imageAsset => { _avatarIcon = imageAsset; }, null, QualityLevel.Default));
         }
         else
@@ -939,7 +939,7 @@ public class AvatarBase : ManagedBehaviour
 
         // This assumes LevelManager and its current level def exist. A null current level throws
         // here.
-        bool isMinigame = SingletonManager<LevelManager>.instance.currentLevelDef.levelType == ELevelType.MINIGAME;
+        bool isMinigame = SingletonManagerBase<LevelManager>.instance.currentLevelDef.levelType == ELevelType.MINIGAME;
 
         //minigames have no persistent emote display
         if (isMinigame == false)
@@ -1028,7 +1028,7 @@ public class AvatarBase : ManagedBehaviour
         //if this is the local player start switch then play swap sound effect
         if (isLocal)      
         {
-            SingletonManager<AudioManager>.instance.PlaySound("19640", new Vector3());
+            SingletonManagerBase<AudioManager>.instance.PlaySound("19640", new Vector3());
         }
 
         GameObject nSwitchFXObj = (GameObject) Instantiate(fxSwitchPrefab, actor.offsetBase.position, Quaternion.identity);
@@ -1111,7 +1111,7 @@ public class AvatarBase : ManagedBehaviour
                 // Entries whose def is not an AvatarAccessoryDef are skipped.
                 if (def == null) continue;
 
-                if (SingletonManager<AvatarManager>.instance.debugVerbose)
+                if (SingletonManagerBase<AvatarManager>.instance.debugVerbose)
                 {
                     Dbg.Log(" - " + accessory.def.defName);
                 }
@@ -1119,7 +1119,7 @@ public class AvatarBase : ManagedBehaviour
                 yield return
                     SYBEVAN.instance.StartCoroutine(actor.AttachAccessoryWithInfo(accessory, inAttached => { attached = inAttached; }, false));
 
-                if (SingletonManager<AvatarManager>.instance.debugVerbose && attached != null) Dbg.Log(attached.def.defName + "    - attached!");
+                if (SingletonManagerBase<AvatarManager>.instance.debugVerbose && attached != null) Dbg.Log(attached.def.defName + "    - attached!");
             }
             actor.UpdateAttachedAccessoriesForCurrentMesh();
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using GameDataEditor;
 
 public class Avatar_Local : AvatarBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GameDataEditor;
 
 /// <summary>
 /// Adds nothing to AvatarBase and uses its behaviour unchanged.

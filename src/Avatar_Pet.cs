@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using GameDataEditor;
 
 public class Avatar_Pet : AvatarBase
 {

@@ -1,6 +1,5 @@
 using System;
 
-using GameDataEditor;
 
 [Serializable]
 public class BaseDef : CSVReaderItemBase

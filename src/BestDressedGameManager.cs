@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
-
 public class BestDressedGameManager : MiniGameBase
 {
     private const int MAX_PLAYERS = 10, ITEMS_PER_ROUND = 50;

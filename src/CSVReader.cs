@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using skCollisionDetectors;
 
 //=======================================
 // this reads a csv (comma seperated value) chart

@@ -90,7 +90,7 @@ public class ChartDataManager : SingletonManagerBase<ChartDataManager>
     {
         // Charts are fetched at runtime only in Debug chart mode. In any other mode this returns
         // at once.
-        if (SingletonManagerBase<GlobalSettingsManager>.instance.chartMode != eChartMode.Debug) yield break;
+        if (SingletonManagerBase<GlobalSettingsManager>.instance.chartMode != ChartManagerMode.DownloadChart) yield break;
 
         bool isDownloading = false;
         //Process GameInit first
@@ -181,7 +181,7 @@ public class ChartDataManager : SingletonManagerBase<ChartDataManager>
 
     public IEnumerator DownloadAndReloadCharts(ChartInitMode inInitMode)
     {
-        if (SingletonManagerBase<GlobalSettingsManager>.instance.chartMode == eChartMode.Debug)
+        if (SingletonManagerBase<GlobalSettingsManager>.instance.chartMode == ChartManagerMode.DownloadChart)
         {
 
             Log("Downloading " + inInitMode.ToString() + " Charts");

@@ -703,10 +703,10 @@ public class DenItemManager : SingletonManagerBase<DenItemManager> {
             }
 
             if (def.itemLocation == DenAccessoryDef.EItemLocation.WALL ||
-                def.itemLocation == DenAccessoryDef.EItemLocation.ANYWHERE) {
+                def.itemLocation == DenAccessoryDef.EItemLocation.ALL) {
                 
                 if (def.itemLocation == DenAccessoryDef.EItemLocation.WALL ||
-                    def.itemLocation == DenAccessoryDef.EItemLocation.ANYWHERE) {
+                    def.itemLocation == DenAccessoryDef.EItemLocation.ALL) {
                     if (_denItemStub.storePivot == null) {
                         Dbg.LogError("Store Pivot is missing from: " + _denItemStub.gameObject.name);
                     } else {

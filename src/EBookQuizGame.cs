@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
-using DarkTonic.MasterAudio;
-
 /// <summary>
 /// Multiple-choice quiz page: shuffles answers, tracks one guess per question, grades on submit and
 /// unlocks a prize that is granted once.

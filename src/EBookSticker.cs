@@ -1,6 +1,4 @@
 using UnityEngine;
-using NGUI_Editor_Tools;
-using DarkTonic.MasterAudio;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

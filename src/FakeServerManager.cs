@@ -115,7 +115,7 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		InitFakeUserTable();
 
 		// If my current level being loaded is the lobby, send enter room for a few people as well.
-		if(LevelManager.instance.currentLevelDef.levelType == LevelType.LOBBY)
+		if(LevelManager.instance.currentLevelDef.levelType == ELevelType.WORLD)
 		{
 			SYBEVAN.instance.StartCoroutine(SendDummyAvatarCreates());
 		}
@@ -610,7 +610,7 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		// room join before the old avatars go away.
 		AvatarManager.Clear();
 
-		if(levelDef.levelType == LevelType.LOBBY)
+		if(levelDef.levelType == ELevelType.WORLD)
 		{
 			SYBEVAN.instance.StartCoroutine(SendDummyAvatarCreates());
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI16Bit;
 
 public class FingerDodgeUIController : MiniGameObject
 {

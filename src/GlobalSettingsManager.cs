@@ -134,7 +134,12 @@ public class GlobalSettingsManager : SingletonManagerBase<GlobalSettingsManager>
 
     public static string GetCDNBaseURL()
     {
-        string url = string.Empty;
+        // CONTENT_BASE_URL (e.g. file:///path/to/Data/) replaces the fixed addresses below.
+        string url = System.Environment.GetEnvironmentVariable("CONTENT_BASE_URL");
+        if (!string.IsNullOrEmpty(url))
+        {
+            return url.EndsWith("/") ? url : url + "/";
+        }
         switch (SingletonManagerBase<GlobalSettingsManager>.instance.serverTier)
         {
             case ServerTier.PROD:

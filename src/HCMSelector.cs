@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using AssemblyCSharp;
 
 // T is the child type
 

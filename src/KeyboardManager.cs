@@ -272,7 +272,7 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 			chatInputField.text = string.Empty;
 			return;
 		}
-		if (chatAdjustResult == ChatAdjustResult.EmptyText)
+		if (chatAdjustResult == ChatAdjustResult.Invalid)
 		{
 			string @string = LocalizationChartData.GetString("20391");
 			WindowManager.QueuePopupOK(@string, string.Empty, null, null);

@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Shared.Dens;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -7,13 +7,13 @@ public class LevelMagnet : ManagedBehaviour {
     /// move in progress is not redirected.
     /// </summary>
     public void TouchHoverStart(Touchable inTouchable) {
-        if (Avatar_Local.instance.Mover.State != AvatarMover.REST) { return; }
+        if (Avatar_Local.instance.Mover.State != ActorMoverState.MoveInWorld) { return; }
 
         Avatar_Local.instance.NavigateToPos(this.transform.position);
     }
 
     public void TouchStart(Touchable inTouchable) {
-        if (Avatar_Local.instance.Mover.State != AvatarMover.REST) { return; }
+        if (Avatar_Local.instance.Mover.State != ActorMoverState.MoveInWorld) { return; }
 
         Avatar_Local.instance.NavigateToPos(this.transform.position);
     }

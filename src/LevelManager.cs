@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Xml.Serialization;
 using CodeStage.AntiCheat.ObscuredTypes;
-using BRIMENIX.PropType;
 using FENSANOR;
-using FENSANOR_Command;
 using FENSANOR.NGUI;
-using FENSANOR.Loading;
 using UnityEngine;
 
 public class LevelManager : SingletonManagerBase<LevelManager>

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using BRIMENIX.PropType;
-using FENSANOR.Loading;
 using UnityEngine;
 
 [System.Serializable]

@@ -170,7 +170,7 @@ public class LocalizationChartData : ChartDataObject<LocalizationDef, Localizati
 	}
 
 	//---------------------------
-	public string Get(string inDefID, string inDefault = "-1")
+	public override string Get(string inDefID, string inDefault = "-1")
 	{
 		// The argument is tried as a def ID first, then as a def name. If neither matches,
 		// inDefault ("-1" unless given) is returned.

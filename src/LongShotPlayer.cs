@@ -143,7 +143,7 @@ public class LongShotPlayer : MiniGameObject
 		{
 			switch  (gameManager.currentGroundType)
 			{
-			case GroundType.FLAT: 	inSpawn = fxList[1];
+			case GroundType.ASH: 	inSpawn = fxList[1];
 									break;
 			case GroundType.DIRT: 	inSpawn = fxList[2];
 									break;

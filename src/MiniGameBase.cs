@@ -238,7 +238,7 @@ public class MiniGameBase : ManagedBehaviour
     {
         base.MOnDestroy();
 
-        if (SingletonManagerBase<GlobalSettingsManager>.instance != null && SingletonManagerBase<GlobalSettingsManager>.instance.bundleMode == BundleMode.DevelopmentOffline)
+        if (SingletonManagerBase<GlobalSettingsManager>.instance != null && SingletonManagerBase<GlobalSettingsManager>.instance.bundleMode == BundleManagerMode.ProjectFile)
         {
             int miniLayer = LayerMask.NameToLayer("MiniGameUI");
 

@@ -512,7 +512,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 						// A missing or "err" game_server entry is handled as server maintenance.
 						// The status is rewritten to 412 so the switch below reports maintenance,
 						// and the time is stored in LastMaintenanceMode.
-						if (game_server == null || game_server.Contains("err"))
+						if (game_server == null || game_server.ContainsKey("err"))
 						{
 							statusCode = 412;
 							SingletonManagerBase<NetworkManager>.instance.LastMaintenanceMode = DateTime.Now;
@@ -527,7 +527,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 							// them.
 							if (!ServerEnvironment.isUrlHardcoded || (SingletonManagerBase<GlobalSettingsManager>.instance.serverTier == ServerTier.PROD))
 							{
-								if (game_server.Contains("smartfoxServer"))
+								if (game_server.ContainsKey("smartfoxServer"))
 								{
 									ServerEnvironment.sfsURL = (string)game_server["smartfoxServer"];
 									ServerEnvironment.blueboxURL = (string)game_server["blueboxServer"];
@@ -541,12 +541,12 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 
 						// The presence of a "domains" key, whatever its value, marks the login as
 						// fast pass.
-						if (json.Contains("domains"))
+						if (json.ContainsKey("domains"))
 						{
 							loginIsFastPass = true;
 						}
 
-						JsonData user = (json.Contains("user") ? json["user"] : null);
+						JsonData user = (json.ContainsKey("user") ? json["user"] : null);
 						if (user != null && user["email"] != null)
 						{
 							// User check for email.  If exists then account is not guest.
@@ -556,7 +556,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 
 						// A missing expiry_in_days counts as 0, which still allows login; only a
 						// negative value blocks it.
-						UserInfo.Me.AccountExpirationDaysLeft = (json.Contains("expiry_in_days") ? (int)json["expiry_in_days"] : 0);
+						UserInfo.Me.AccountExpirationDaysLeft = (json.ContainsKey("expiry_in_days") ? (int)json["expiry_in_days"] : 0);
 						if (UserInfo.Me.AccountExpirationDaysLeft < 0)
 						{
 							// The status is rewritten to the enum value so the non-200 branch runs
@@ -673,7 +673,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 						JsonData json				= JsonMapper.ToObject(www.text);
 						JsonData game_server		= json["game_server"];
 
-						if (game_server == null || game_server.Contains("err"))
+						if (game_server == null || game_server.ContainsKey("err"))
 						{
 							statusCode = 412;
 							SingletonManagerBase<NetworkManager>.instance.LastMaintenanceMode = DateTime.Now;
@@ -684,7 +684,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 
 							if (!ServerEnvironment.isUrlHardcoded || (SingletonManagerBase<GlobalSettingsManager>.instance.serverTier == ServerTier.PROD))
 							{
-								if (game_server.Contains("smartfoxServer"))
+								if (game_server.ContainsKey("smartfoxServer"))
 								{
 									ServerEnvironment.sfsURL = (string)game_server["smartfoxServer"];
 									ServerEnvironment.blueboxURL = (string)game_server["blueboxServer"];
@@ -693,7 +693,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 
 							SingletonManagerBase<RealServerManager>.instance.SetServerConfig(ServerEnvironment);
 
-							JsonData user = (json.Contains("user") ? json["user"] : null);
+							JsonData user = (json.ContainsKey("user") ? json["user"] : null);
 							if (user != null && user["email"] != null)
 							{
 								// User check for email.  If exists then account is not guest.
@@ -701,7 +701,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 								UserInfo.Me.ParentEmail = (string)user["email"];
 							}
 
-							UserInfo.Me.AccountExpirationDaysLeft = (json.Contains("expiry_in_days") ? (int)json["expiry_in_days"] : 0);
+							UserInfo.Me.AccountExpirationDaysLeft = (json.ContainsKey("expiry_in_days") ? (int)json["expiry_in_days"] : 0);
 
 							if (UserInfo.Me.AccountExpirationDaysLeft < 0)
 							{
@@ -778,7 +778,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 						JsonData json				= JsonMapper.ToObject(www.text);
 						JsonData game_server		= json["game_server"];
 
-						if (game_server == null || game_server.Contains("err"))
+						if (game_server == null || game_server.ContainsKey("err"))
 						{
 							statusCode = 412;
 							SingletonManagerBase<NetworkManager>.instance.LastMaintenanceMode = DateTime.Now;
@@ -787,7 +787,7 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 						{
 							if (!ServerEnvironment.isUrlHardcoded || (SingletonManagerBase<GlobalSettingsManager>.instance.serverTier == ServerTier.PROD))
 							{
-								if (game_server.Contains("smartfoxServer"))
+								if (game_server.ContainsKey("smartfoxServer"))
 								{
 									ServerEnvironment.sfsURL = (string)game_server["smartfoxServer"];
 									ServerEnvironment.blueboxURL = (string)game_server["blueboxServer"];
@@ -1501,6 +1501,13 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 			default:												_serverEnvironment = _envDev;			break;
         }
 
+		// Settings point the web API and the game server at this machine, never at the fixed addresses above.
+		string webApi							= Environment.GetEnvironmentVariable("WEB_API_URL") ?? "http://127.0.0.1:5080/";
+		_serverEnvironment.webAPIURL			= webApi.EndsWith("/") ? webApi : webApi + "/";
+		_serverEnvironment.sfsURL				= Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
+		_serverEnvironment.sfsPort				= int.Parse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "9339");
+		_serverEnvironment.isUrlHardcoded		= true;
+
 		// Every endpoint property is built by appending to this base, so it must end with '/'.
 		_webAPIURL = _serverEnvironment.webAPIURL;
     }
@@ -1550,12 +1557,12 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 	public DateTime LastMaintenanceMode													{ get; private set; }
 	public static string GetSavedUserName()
 	{
-		return LocalSaveManager.GetString(_savedUserNameKey);
+		return LocalSaveManager.GetString(_savedUserNameKey, null, false);
 	}
 
 	public static string GetSavedToken()
 	{
-		return LocalSaveManager.GetString(_savedTokenKey);
+		return LocalSaveManager.GetString(_savedTokenKey, null, false);
 	}
 
 	public static void SaveLoginInfo()
@@ -1563,27 +1570,27 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 		// The user name is always saved; a null token leaves any earlier saved token in place.
 		if (SingletonManagerBase<NetworkManager>.instance._webAuthToken != null)
 		{
-			LocalSaveManager.SetString(_savedTokenKey, SingletonManagerBase<NetworkManager>.instance._webAuthToken);
+			LocalSaveManager.SetString(_savedTokenKey, SingletonManagerBase<NetworkManager>.instance._webAuthToken, false);
 		}
 
-		LocalSaveManager.SetString(_savedUserNameKey, UserName);
+		LocalSaveManager.SetString(_savedUserNameKey, UserName, false);
 	}
 
 	public static void ClearSavedToken()
 	{
-		LocalSaveManager.DeleteKey(_savedTokenKey);
+		LocalSaveManager.DeleteKey(_savedTokenKey, false);
 
 		// A guest's saved user name is removed along with the token; a registered user keeps the
 		// name for the next sign-in.
 		if (UserInfo.Me.IsGuest)
 		{
-			LocalSaveManager.DeleteKey(_savedUserNameKey);
+			LocalSaveManager.DeleteKey(_savedUserNameKey, false);
 		}
 	}
 
 	public static void ClearSavedLoginInfo()
 	{
-		LocalSaveManager.DeleteKey(_savedUserNameKey);
+		LocalSaveManager.DeleteKey(_savedUserNameKey, false);
 
 		ClearSavedToken();
 	}

@@ -221,7 +221,7 @@ public class OverflowGameManager : MiniGameBase
         {
             _waterTrailSFX.Stop(false);
         }
-        GameOver(lSuccess ? EWinCondition.SUCCESS : EWinCondition.FAIL);
+        GameOver(lSuccess ? EWinCondition.SUCCESS : EWinCondition.FAILURE);
         SingletonManagerBase<AudioManager>.instance.PlaySound("20480");
         MiniGamePopupUIManager.PopupResultSingleLevelFunFact();
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CollisionDetector;
 
 /// <summary>
 /// Manager for one peg-bouncing round: difficulty and level selection, board build, aiming and
@@ -808,7 +807,7 @@ public class PillBugsGameManager : MiniGameBase
                     // value not named in the switch becomes a purple peg sized by its value.
                     PillBugsData.EBoardData placementData = (PillBugsData.EBoardData)placement;
 
-                    if (placementData != PillBugsData.EBoardData.EMPTY)
+                    if (placementData != PillBugsData.EBoardData.NONE)
                     {
                         Order pathOrder = null;
 

@@ -1,18 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using Sfs2X;
-using Sfs2X.Core;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
-using Sfs2X.Entities.Variables;
-using Sfs2X.Util;
-using Sfs2X.Entities.Invitation;
-using Sfs2X.Requests;
-using Sfs2X.Requests.Game;
-using Sfs2X.Logging;
-using Sfs2X.Protocol.Serialization;
-
 /// <summary>
 /// Holds the result of the last head-to-head match and plays its follow-up (buddy prompt, emote)
 /// after the next level load.

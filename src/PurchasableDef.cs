@@ -1,4 +1,3 @@
-using GameDataEditor;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Bubbles;
-using UI;
-using Minigames.NinjaJrGame;
 
 /// <summary>
 /// Drives the trivia screen; the game manager calls in for each phase and tween callbacks call back

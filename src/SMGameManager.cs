@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using GameChartData;
 
 public class SMGameManager : MiniGameBase 
 {

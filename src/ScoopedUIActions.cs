@@ -18,13 +18,13 @@ public class ScoopedUIActions : MiniGameUIActions
 	/// <summary>
 	/// Green confirms leaving, so the game unpauses and then exits.
 	/// </summary>
-	public override void ButtonGreen(MiniGameBase.MiniGamePopupType inType)
+	public override void ButtonGreen(MiniGamePopupType inType)
 	{
 		PopupClosed();
 		_game.ExitGame();
 	}
 
-	public override void ButtonRed(MiniGameBase.MiniGamePopupType inType)
+	public override void ButtonRed(MiniGamePopupType inType)
 	{
 		PopupClosed();
 	}

@@ -33,7 +33,7 @@ public class SplashChartDataManager : SingletonManagerBase<SplashChartDataManage
             yield break;
         }
         // Charts are downloaded only in online chart mode; in other modes nothing is reloaded.
-        if (GlobalSettingsManager.instance.chartMode != ChartMode.Online)
+        if (GlobalSettingsManager.instance.chartMode != ChartManagerMode.DownloadChart)
         {
             yield break;
         }

@@ -292,7 +292,7 @@ public class TreasureHuntsGameManager : MiniGameBase
 							}
 							else
 							{
-								DALTETEC.Game.UserInfo.Me.SetTreasureHunt(defID, SingletonManagerBase<NetworkManager>.instance.GetCurrentJamaaTime());
+								UserInfo.Me.SetTreasureHunt(defID, SingletonManagerBase<NetworkManager>.instance.GetCurrentJamaaTime());
 							}
 						}
 						else
@@ -332,16 +332,16 @@ public class TreasureHuntsGameManager : MiniGameBase
                             }
                         }
 
-						int avatarID = DALTETEC.Game.UserInfo.Me.User.CurrentAvInfo.id;
+						int avatarID = UserInfo.Me.User.CurrentAvInfo.id;
 						// If the current avatar is not allowed in this hunt, the first allowed one
 						// the user owns is shown. If none is owned, the current one stays.
-						if (!_treasureHuntDef.allowedAvatars.Contains(DALTETEC.Game.UserInfo.Me.User.CurrentAvInfo.defID))
+						if (!_treasureHuntDef.allowedAvatars.Contains(UserInfo.Me.User.CurrentAvInfo.defID))
 						{
-							for (i = 0; i < DALTETEC.Game.UserInfo.Me.User.Avatars.Count; ++i)
+							for (i = 0; i < UserInfo.Me.User.Avatars.Count; ++i)
 							{
-								if (_treasureHuntDef.allowedAvatars.Contains(DALTETEC.Game.UserInfo.Me.User.Avatars[i].defID))
+								if (_treasureHuntDef.allowedAvatars.Contains(UserInfo.Me.User.Avatars[i].defID))
 								{
-									avatarID = DALTETEC.Game.UserInfo.Me.User.Avatars[i].id;
+									avatarID = UserInfo.Me.User.Avatars[i].id;
 									break;
 								}
 							}

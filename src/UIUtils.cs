@@ -4,6 +4,23 @@ using System.Collections.Generic;
 public static class UIUtils {
 
 	/// <summary>
+	/// Tween group numbers that scripts play by name (authored on the tweens' tweenGroup).
+	/// </summary>
+	public static class TweenGroupID
+	{
+		public const int Keyboard_Key_TapDown = 1;
+		public const int Keyboard_Key_TapScale = 2;
+		public const int Keyboard_Key_TapScaleSpecial = 3;
+		public const int Coop_Lady_Bug_Fly_In = 1;
+		public const int Coop_Lady_Bug_Fly_Out = 2;
+	}
+
+	public static class tweenDirections
+	{
+		public const int REVERSE = 3;
+	}
+
+	/// <summary>
 	/// plays any tweens with a matching tween group number.  defaults to playing the tween from the start
 	/// </summary>
 	/// <param name="tween">Tween.</param>

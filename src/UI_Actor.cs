@@ -1,9 +1,7 @@
-using Energy;
 using System.Collections;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataEnvironment;
 
 [ManagedBehaviourManager("WindowManager")]
 public class UI_Actor : ManagedBehaviour

@@ -1,5 +1,4 @@
 using System;
-using GameDataEditor;
 using UnityEngine;
 
 /// <summary>

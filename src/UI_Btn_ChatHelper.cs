@@ -1,4 +1,3 @@
-using GameDataEditor;
 
 /// <summary>
 /// UI Btn script for the helper buttons of bubble chat window

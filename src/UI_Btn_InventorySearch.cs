@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZALRIVO;
 using System.Collections;
 
 

@@ -1,4 +1,3 @@
-using ZALRIVO;
 using UnityEngine;
 
 

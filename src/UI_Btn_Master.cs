@@ -1,6 +1,4 @@
 using System;
-using GAF.Util.NGUI;
-using DRAVATRO.NGUI;
 using UnityEngine;
 
 [ManagedBehaviourManager("WindowManager")]

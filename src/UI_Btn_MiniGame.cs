@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using GAF.Util.NGUI;
-using DRAVATRO;
-using DRAVATRO.NGUI;
 using System.Collections.Generic;
 
 [ManagedBehaviourManager("WindowManager")]

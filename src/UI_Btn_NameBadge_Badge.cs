@@ -1,8 +1,4 @@
 using UnityEngine;
-using GAF.Util.NGUI;
-using DRAVATRO;
-using DRAVATRO.NGUI;
-
 [ManagedBehaviourManager("WindowManager")]
 public class UI_Btn_NameBadge_Badge : ManagedBehaviour {
 	private UI_Window_NameBadge panelNameBadge;

@@ -1,10 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using DRAVATRO.NGUI;
 using UnityEngine;
-using GAF.Util.NGUI;
-using DRAVATRO;
-
 [ManagedBehaviourManager("WindowManager")]
 public class UI_Btn_NameBadge_Bar : ManagedBehaviour {
 	private UI_Window_NameBadge panelNameBadge;

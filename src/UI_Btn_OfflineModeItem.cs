@@ -1,9 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using GAF.Util.NGUI;
 using FENSANOR.NGUI;
-using DRAVATRO;
-using DRAVATRO.NGUI;
 using UnityEngine;
 
 [ManagedBehaviourManager("WindowManager")]

@@ -1,8 +1,5 @@
 using System;
-using GAF.Util.NGUI;
 using FENSANOR.NGUI;
-using DRAVATRO;
-using ALDEFEN.Util;
 using UnityEngine;
 
 [ManagedBehaviourManager("WindowManager")]

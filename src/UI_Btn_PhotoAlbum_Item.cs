@@ -1,4 +1,3 @@
-using GAF.Util.NGUI;
 using FENSANOR.NGUI;
 using UnityEngine;
 

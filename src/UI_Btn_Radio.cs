@@ -1,7 +1,4 @@
-using GAF.Util.NGUI;
 using FENSANOR.NGUI;
-using DRAVATRO;
-using DRAVATRO.NGUI;
 using UnityEngine;
 
 [ManagedBehaviourManager("WindowManager")]

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using FENSANOR.NGUI;
-using GameChartData;
 
 public class UI_BuddyCard : UIWindow {
 	public GameObject groupOnOff;
@@ -207,7 +206,7 @@ public class UI_BuddyCard : UIWindow {
 					                           delegate(string button) {
 						if( button == "btn_yes" ) {
 							// Disconnect and go to login
-							NetworkManager.Disconnect();
+							NetworkManager.Disconnect(DisconnectReason.Manual);
 							UI_Window_Account_Login.AutoLoginOnNextOpen = true;
 							SingletonManagerBase<LevelManager>.instance.TeleportToLevel( SingletonManagerBase<GlobalSettingsManager>.instance.loginLevelID );//load login level with login window open
 						}

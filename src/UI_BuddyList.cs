@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using FENSANOR.NGUI;
-using SharedSerializables;
 
 /// <summary>
 /// Window with three tabbed lists of player rows (online buddies, all buddies, nearby avatars) that

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using FENSANOR.NGUI;
-using SharedSerializables;
 
 [ManagedBehaviourManager("WindowManager")]
 public class UI_BuddyRow : ManagedBehaviour {

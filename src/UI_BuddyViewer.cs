@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using FENSANOR.NGUI;
-using BELNOTEC.Framework;
 
 /// <summary>
 /// Shows a friend's avatar in two separate slots, card and confirm, each drawn by its own camera

@@ -22,7 +22,7 @@ public class UI_ButtonLock : ManagedBehaviour
 	
 	public EventDelegate onClick;
 
-	public UI_Window_Upsell.ECreateAccountFocus createAccountFocus = UI_Window_Upsell.ECreateAccountFocus.NONE;
+	public UI_Window_Upsell.ECreateAccountFocus createAccountFocus = UI_Window_Upsell.ECreateAccountFocus.GENERAL;
 	private static System.Action<string> afs;
 
 	public override void MOnEnable()

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using GAF.Asset;
-
 /// <summary>
 /// Developer debug overlay: FPS, build ID, level list, camera and scale sliders, data reset and
 /// currency grants.
@@ -289,7 +287,7 @@ public class UI_Debug : ManagedBehaviour
 
 	public void BtnClicked_TutorialTeleport()
 	{
-		FENSANOR.XtMessage.RoomXtHandler.RequestRoomFFM();
+		RoomXtHandler.RequestRoomFFM();
 	}
 	#endregion
 

@@ -373,7 +373,7 @@ public class UI_DenCustomize : UIWindow {
 	//--------------------------------------------------------
 	public void BtnClicked_DenItem() {
 		// Editing opens only while the local avatar is in the FREE mover state.
-		if(Avatar_Local.instance == null || Avatar_Local.instance.Mover.State != MoverStates.FREE) {
+		if(Avatar_Local.instance == null || Avatar_Local.instance.Mover.State != ActorMoverState.MoveInWorld) {
 			return;
 		}
 		SharedUtils.SetActiveUI(m_groupItemEdit, true);

@@ -31,7 +31,7 @@ public class UI_DenItem : ManagedBehaviour {
 	private bool _playerInProperState {
 		get {
 			bool didWork = false;
-			if(Avatar_Local.instance != null && Avatar_Local.instance.Mover != null && Avatar_Local.instance.Mover.State == MoverStates.FREE) {
+			if(Avatar_Local.instance != null && Avatar_Local.instance.Mover != null && Avatar_Local.instance.Mover.State == ActorMoverState.MoveInWorld) {
 				didWork = true;
 			}
 			return didWork;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using GAF;
 using System.Collections.Generic;
 
 public class UI_EBookFact : MonoBehaviour 

@@ -73,7 +73,7 @@ public class UI_FactsButton : ManagedBehaviour
 		
 		// The button shows only while the avatar is idle, at most 1 unit above it and within 6
 		// units, e.g. 5 units away and 0.5 above shows it.
-		bool tweenIn = (Avatar_Local.instance.Mover.State == Mover_Local.EState.Idling) && ((avatarPos.y - btnPos.y) <= 1f && distance <= 6f);
+		bool tweenIn = (Avatar_Local.instance.Mover.State == ActorMoverState.MoveInWorld) && ((avatarPos.y - btnPos.y) <= 1f && distance <= 6f);
 		
 		if (tweenIn)
 		{

@@ -368,7 +368,7 @@ public class UI_HUD : UIWindow {
         // the level is not "18713". When the avatar or mover is absent, the collider keeps its
         // last state.
         if (Avatar_Local.instance != null && Avatar_Local.instance.Mover != null && _colliderButtonMap != null) {
-            this._colliderButtonMap.enabled = Avatar_Local.instance.Mover.State == AvatarMover.EState.Normal && SingletonManagerBase<LevelManager>.instance.currentLevelID != "18713";
+            this._colliderButtonMap.enabled = Avatar_Local.instance.Mover.State == ActorMoverState.MoveInWorld && SingletonManagerBase<LevelManager>.instance.currentLevelID != "18713";
         }
 
         SharedUtils.SetActiveUI(this.denCustomizeButton, DenManager.MyDen);
@@ -770,7 +770,7 @@ public class UI_HUD : UIWindow {
     {
         // Den customizing starts only while the local avatar exists and its mover is in the Normal
         // state.
-        if (Avatar_Local.instance == null || Avatar_Local.instance.Mover.State != AvatarMover.EState.Normal)
+        if (Avatar_Local.instance == null || Avatar_Local.instance.Mover.State != ActorMoverState.MoveInWorld)
         {
             return;
         }

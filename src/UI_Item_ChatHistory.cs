@@ -141,7 +141,7 @@ public class UI_Item_ChatHistory:ManagedBehaviour
 		if(inChatHistory.mode == UI_ChatHistory.Mode.Buddy && IsBuddy){
 			inChatHistory.ResetChatHistory(_isMe);
 		}
-		if(inChatHistory.mode == UI_ChatHistory.Mode.Local){
+		if(inChatHistory.mode == UI_ChatHistory.Mode.All){
 			inChatHistory.ResetChatHistory(_isMe);
 		}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StringExtensions = FENSANOR.StringExtensions;
 using FENSANOR.NGUI;
 
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using FENSANOR;
 using FENSANOR.NGUI;
 
-using StringExtensions = FENSANOR.StringExtensions; //(Format)
 
 
 [ManagedBehaviourManagerAttribute("WindowManager")]

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using FENSANOR;
 using FENSANOR.NGUI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using FENSANOR.UI;
 
 /// <summary>
 /// Login window: signs in by saved token or by name and password, shows the last avatar, and routes

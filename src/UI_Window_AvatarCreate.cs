@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameAPIMessages;
 
 /// <summary>
 /// Window for choosing an avatar, either to create an account or to buy another one. It shows a 3D

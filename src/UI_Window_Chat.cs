@@ -185,7 +185,7 @@ public class UI_Window_Chat : UIWindow
 			SingletonManagerBase<AudioManager>.instance.PlaySound("16956");
 			Close();
 		}
-		else if (chatAdjustResult == ChatAdjustResult.Naughty)
+		else if (chatAdjustResult == ChatAdjustResult.Invalid)
 		{
 			chatInput.isSelected = false;
 			string @string = LocalizationChartData.GetString("20391");

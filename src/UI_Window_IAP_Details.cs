@@ -52,7 +52,7 @@ public class UI_Window_IAP_Details : FENSANOR.NGUI.UIWindow
         // The listener is added just before the purchase and removed in OnPurchaseResponse, so
         // each buy attempt hears one "OnIAP" message.
         MessageDispatcher.AddListener("OnIAP", OnPurchaseResponse);
-        SingletonManager<IAPManager>.instance.Purchase(_purchasableItem);
+        SingletonManagerBase<IAPManager>.instance.Purchase(_purchasableItem);
     }
 
     /// <summary>

@@ -353,7 +353,7 @@ public class UI_Window_Mail_Compose : FENSANOR.NGUI.UIWindow
 				return;
 			}
 			
-			if (chatAdjustResult == ChatAdjustResult.Empty)
+			if (chatAdjustResult == ChatAdjustResult.Invalid)
 			{
 				WindowManager.QueuePopupOK(LocalizationChartData.GetString("20426"), string.Empty, delegate(string button)
 				{

@@ -192,7 +192,7 @@ public class UI_Window_Map3D : UIWindow
         {
             // Any avatar movement closes the map, so the map cannot stay open while the player
             // walks.
-            if (Avatar_Local.instance.Mover.State != MoverBase.EState.IDLE)
+            if (Avatar_Local.instance.Mover.State != ActorMoverState.MoveInWorld)
             {
                 Close();
             }

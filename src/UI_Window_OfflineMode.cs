@@ -137,7 +137,8 @@ public class UI_Window_OfflineMode : UIWindow
     IEnumerator PingInternetForever() {
 
         while(true) {
-            WWW www = new WWW("http://google.com");
+            // Pings the web API that the WEB_API_URL setting names rather than a fixed outside address.
+            WWW www = new WWW(NetworkManager.ServerEnvironment.webAPIURL + "available_game_servers/" + NetworkManager.WebRegion);
 
             yield return www;
             // Any request error counts as offline.

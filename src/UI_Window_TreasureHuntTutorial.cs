@@ -1,54 +1,16 @@
-using GAF.Parsers;
-using GAF.Core;
-using GAF.Assets;
-using GAF.Extensions;
-using GAF;
 using System.Collections;
 using System.Collections.Generic;
-
-using AppsFlyerSDK;
-using SBS.Core;
-using SBCombat;
-using SBShared;
-using SBMovement;
-using SBBlowout;
 using UnityEngine;
-using SBBaseGame;
-using SBStore;
-using SBNet;
-using SBDynamicLoad;
-using SBFile;
-using SBInput;
-using SBTutorial;
-using SBAnalytics;
-using SBPersist;
-using SBOffer;
 #pragma warning disable 168
 #pragma warning disable 219
 
 using System.Collections;
 using System.Collections.Generic;
-using AppsFlyerSDK;
-using SBS.Core;
-using SBCombat;
-using SBShared;
-using SBMovement;
-using SBBlowout;
 using UnityEngine;
-using SBBaseGame;
-using SBStore;
-using SBNet;
-using SBDynamicLoad;
-using SBFile;
-using SBInput;
-using SBTutorial;
-using SBAnalytics;
-using SBPersist;
 
 
 
 
-using SBB.Auth;
 
 /// <summary>
 /// Shows three prize chest models once, and records in user var "20515" that the tutorial was seen.

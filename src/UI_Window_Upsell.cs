@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using FENSANOR;
-using FENSANOR.NGUI.Atlas;
 
 /// <summary>
 /// Upsell popup asking a guest to register or a parent to change chat type; its button closes every

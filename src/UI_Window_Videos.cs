@@ -1,6 +1,5 @@
 using UnityEngine;
 using FENSANOR;
-using FENSANOR.NGUI.Atlas;
 
 /// <summary>
 /// Lists the videos from a list chart def; the instance is set in MStart and cleared on destroy.

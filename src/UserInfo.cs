@@ -434,7 +434,7 @@ public class UserInfo
             IsModerator = (bool)data["isModerator"];
             IsMyDenPrivate = (bool)data["isMyDenPrivate"];
             // Presence of the key alone marks the user silenced, whatever value it holds.
-            IsSilenced = data.Contains("isSilenced") ? true : false;
+            IsSilenced = data.ContainsKey("isSilenced") ? true : false;
             NumLogins = (int)data["numLogins"];
             // The whole pending flag word is replaced, so IsGuest and NeedsFastPass come only from
             // the server.
@@ -443,7 +443,7 @@ public class UserInfo
             ChatSettingCurrent = (AccountChatType)(int)data["chatType"];
             ChatSettingBase = (AccountChatType)(int)data["chatTypeNonDegraded"];
 
-            if (data.Contains("numUnreadJags"))
+            if (data.ContainsKey("numUnreadJags"))
             {
                 NumUnreadJags = (int)data["numUnreadJags"];
             }
@@ -506,7 +506,7 @@ public class UserInfo
 
             //E-Books
             _ebooks = new HashSet<string>();
-            if (data.Contains("ebooks"))
+            if (data.ContainsKey("ebooks"))
             {
                 var ebooksJSONData = data["ebooks"];
                 int ebookCount = ebooksJSONData.Count;

@@ -57,7 +57,7 @@ namespace Minigames.Match3
 		Chainer _chain;
 		AvatarBase _playerAvatar;
 
-        global::WaveManager _waveManager;
+        WaveManager _waveManager;
 
 		List<BoardTile> tiles;
         BoardTile heartTile;

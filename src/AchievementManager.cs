@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps the progress of each achievement (by defID) and updates it; created by Core.
+/// </summary>
+public class AchievementManager : SingletonManagerBase<AchievementManager>
+{
+	Dictionary<string, int> _progress = new Dictionary<string, int>();
+	Dictionary<string, Achievement> _achievements = new Dictionary<string, Achievement>();
+
+	public override System.Collections.IEnumerator Init()
+	{
+		yield break;
+	}
+
+	public int GetAchievementProgress(string inDefID)
+	{
+		int progress;
+		return _progress.TryGetValue(inDefID, out progress) ? progress : 0;
+	}
+
+	public void SetAchievementProgress(string inDefID, int inProgress)
+	{
+		_progress[inDefID] = inProgress;
+	}
+
+	public Achievement UpdateAchievement(string inDefID, int inProgress)
+	{
+		Achievement achievement;
+		if (!_achievements.TryGetValue(inDefID, out achievement))
+		{
+			achievement = new Achievement(inDefID);
+			_achievements.Add(inDefID, achievement);
+		}
+		achievement.UpdateAchievement(inProgress);
+		Log("Achievement " + inDefID + ": " + achievement.status + " " + achievement.progress + "/" + achievement.progressTarget);
+		return achievement;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// MessageDispatcher event names (sent as ToString()).
+/// </summary>
+public enum EventName
+{
+	LevelLoaded
+}
