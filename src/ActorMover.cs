@@ -345,7 +345,7 @@ public class ActorMover : MonoBehaviour
 				
 				// TangentSpline mode prepends the actor's position, so a 3-point path becomes 4
 				// input points and the spline starts where the actor stands.
-				allPoints.Add(myActor.tr.position);
+				allPoints.Add(myActor.transform.position);
 				for (int ind = 0; ind < unSmoothedPath.Count; ++ind)
 				{
 					allPoints.Add(unSmoothedPath[ind]);

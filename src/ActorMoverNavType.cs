@@ -4,5 +4,6 @@ public enum ActorMoverNavType
 	/// StandardPathFind is 0 and the mover's default. Network moves use NetworkQueue.
 	/// </summary>
 	StandardPathFind, 
-	NetworkQueue
+	NetworkQueue,
+	Ruleset
 }

@@ -92,9 +92,9 @@ public class Actor_AttachedAccessory
 	public void SetColorFromDefIDs(string color1DefID, string color2DefID, string color3DefID, string color4DefID)
 	{
 		// Each def ID supplies its primary colour for channels 0 to 2.
-		SetColor(0, ColorDef.GetDefWithDefID(color1DefID, true).primaryColor);
-		SetColor(1, ColorDef.GetDefWithDefID(color2DefID, true).primaryColor);
-		SetColor(2, ColorDef.GetDefWithDefID(color3DefID, true).primaryColor);
+		SetColor(0, ColorChartData.GetDefWithDefID(color1DefID, true).primaryColor);
+		SetColor(1, ColorChartData.GetDefWithDefID(color2DefID, true).primaryColor);
+		SetColor(2, ColorChartData.GetDefWithDefID(color3DefID, true).primaryColor);
 	}
 	
 	//-------------------------------------------
@@ -126,7 +126,7 @@ public class Actor_AttachedAccessory
 	
 	//-------------------------------------------
 	//-------------------------------------------
-	public void SetProbeMultColor(Color? inMult, Color? inAdd)
+	public void SetProbeMultColor(Color? inMult, Color? inAdd = null)
 	{
 		// A null argument leaves that property as it was. Writing to sharedMaterials changes every
 		// renderer sharing those materials, not just this accessory.

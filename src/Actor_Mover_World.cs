@@ -1014,7 +1014,7 @@ public class Actor_Mover_World : ManagedBehaviour
 	{
 		// At quality levels above 10 the blob shadow is removed entirely; the shadow and detail
 		// level code below only runs at 10 or lower.
-		if (PlatformManager.Quality > 10 && shadowObj != null)
+		if ((int)PlatformManager.Quality > 10 && shadowObj != null)
 		{
 			UnityEngine.Object.Destroy(shadowObj);
 		}
@@ -1092,7 +1092,7 @@ public class Actor_Mover_World : ManagedBehaviour
 		{
 			_isAboveAccessory = false;
 			OffsetBase(_actor.transform.position);
-			Actor.SetAllSetAttachmentsActive(inVisible: false);
+			Actor.SetAllSetAttachmentsActive(inEnable: false);
 			return;
 		}
 		if (!_lastActorFinishedBuilding)
@@ -1149,11 +1149,11 @@ public class Actor_Mover_World : ManagedBehaviour
 				_actor.SetAnimationFloat("WalkType", Actor.ActiveAccessorySetDef.specialPropertyFloat);
 				if (VelocityMagnitude > 0.1f)
 				{
-					_actor.SetAllSetAttachmentsActive(inVisible: true);
+					_actor.SetAllSetAttachmentsActive(inEnable: true);
 				}
 				else
 				{
-					_actor.SetAllSetAttachmentsActive(inVisible: false);
+					_actor.SetAllSetAttachmentsActive(inEnable: false);
 				}
 			}
 			else
@@ -1162,11 +1162,11 @@ public class Actor_Mover_World : ManagedBehaviour
 				_actor.SetAnimationFloat("RunType", Actor.ActiveAccessorySetDef.specialPropertyFloat);
 				if (_speedPercent >= num)
 				{
-					_actor.SetAllSetAttachmentsActive(inVisible: true);
+					_actor.SetAllSetAttachmentsActive(inEnable: true);
 				}
 				else
 				{
-					_actor.SetAllSetAttachmentsActive(inVisible: false);
+					_actor.SetAllSetAttachmentsActive(inEnable: false);
 				}
 				num4 = 1f;
 			}
@@ -1312,7 +1312,7 @@ public class Actor_Mover_World : ManagedBehaviour
 				AvatarXtHandler.SendAvatarRotation(base.transform.rotation);
 			}
 		}
-		if (PlatformManager.Quality <= 10)
+		if ((int)PlatformManager.Quality <= 10)
 		{
 			bool flag2 = false;
 			if (_lastCamPos.x != PlayerCamera.instance.cachedCamera.transform.position.x)

@@ -43,7 +43,7 @@ public class AudioManager : SingletonManagerBase<AudioManager> {
             // The cached definition is re-fetched whenever the current level's musicTrackID
             // differs, so it follows level changes without an explicit reset.
             if (_currentLevelMusicDef == null || _currentLevelMusicDef.defID != Core.instance.levelManager.currentLevelDef.musicTrackID) {
-                _currentLevelMusicDef = AudioMusicDef.GetDefWithDefID(Core.instance.levelManager.currentLevelDef.musicTrackID);
+                _currentLevelMusicDef = AudioMusicChartData.GetDefWithDefID(Core.instance.levelManager.currentLevelDef.musicTrackID);
             }
             return _currentLevelMusicDef;
         }
@@ -253,7 +253,7 @@ public class AudioManager : SingletonManagerBase<AudioManager> {
             // No music
             return null;
         }
-        AudioMusicDef audioMusicDef = AudioMusicDef.GetDefWithDefID(inDefID);
+        AudioMusicDef audioMusicDef = AudioMusicChartData.GetDefWithDefID(inDefID);
 
         float fadeIn = (inFadeIn != null) ? inFadeIn.Value : audioMusicDef.fadeInTime;
         RuntimeMusicObject runtimeMusicObject = CreateMusicObject(audioMusicDef);
@@ -267,13 +267,13 @@ public class AudioManager : SingletonManagerBase<AudioManager> {
     public RuntimeAudioObject CreateAudioObject(string inDefID) {
         // "-1" means no sound and yields null without logging an error.
         if (inDefID != "-1") { // No sound
-            AudioDef audioDef = AudioDef.GetDefWithDefID(inDefID);
+            AudioDef audioDef = AudioChartData.GetDefWithDefID(inDefID);
             if (audioDef != null) {
                 Log("Creating audio object: " + audioDef.defName);
             } else { 
                 // Distinguishes an ID that exists in the clip chart from an unknown one, so the
                 // log says which chart was used wrongly.
-                AudioClipDef clipDef = AudioClipDef.GetDefWithDefID(inDefID);
+                AudioClipDef clipDef = AudioClipChartData.GetDefWithDefID(inDefID);
                 if(clipDef != null) {
                     LogError("Failed to play sound with clipdef: " + clipDef.defName + ". Use the audio chart to play sounds, not clip chart!");
                     return null;

@@ -9,5 +9,6 @@ public enum AvatarDataItemListRequest
 	FullItemList,
 	
 	
-	PartialItemList
+	PartialItemList,
+	CurrentAvatarDataListOnly
 }

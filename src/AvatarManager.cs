@@ -243,7 +243,7 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 		NavMesh.SamplePosition(pos, out hit, 50f, 1);
 		pos = hit.position;
 		Quaternion rot = Avatar_Local.instance.transform.rotation;
-		AvatarBase newAv = CreateAvatarNow("27979", avInfo, pos, rot);
+		AvatarBase newAv = CreateAvatarNow("27979", avInfo, pos, rot, null);
 	}
 
 	///<summary>Creates an avatar and returns it instantly w/o waiting for game object load or customization. Should only be used for dummys or testing.</summary>
@@ -620,7 +620,7 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 	#region NETWORK HANDLING
 
 
-	public static void AddAvatarMessage(string inMsg, int inUserId, ChatSeverity inSeverity)
+	public static void AddAvatarMessage(string inMsg, int inUserId, ChatSeverity inSeverity = ChatSeverity.None)
 	{
 		if (AvatarManager.instance.debugVerbose)
 		{

@@ -87,7 +87,7 @@ public class AvatarXtHandler : XtHandlerBase
 	/// <summary>
 	/// Request a specific avatar's information
 	/// </summary>
-	public static void RequestAvatarGet(string inUserName, bool inIsSearch)
+	public static void RequestAvatarGet(string inUserName, bool inIsSearch = false)
 	{
         // Payload is the user name, then "1" or "0" for the search flag.
         NetworkManager.MakeRequest("ag", new string[] { inUserName, inIsSearch ? "1" : "0" }, true, false, true);

@@ -75,7 +75,7 @@ public class BowlingInputHandler : MonoBehaviour
         {
             switch (_game.PlayerTurnState())
             {
-                case BowlingGameManager.GameState.PositionBall:     //For Touch Down
+                case 1:     //For Touch Down
                     // While placing, the ball sweeps on its own at _leftRightVelocity units per
                     // second between x = -4.0 and x = 3.4, bouncing at each edge.
                     Vector3 ballPosition = _rigidbody.position;
@@ -118,7 +118,7 @@ public class BowlingInputHandler : MonoBehaviour
                         }
                     }    
                     break;
-                case BowlingGameManager.GameState.OurTurn:          //For Throw Ball            
+                case 2:          //For Throw Ball            
                     if (Input.GetMouseButtonDown(0) || Input.GetMouseButton(0))
                     {
                         if (GetTouchPoint(Input.mousePosition))
@@ -223,10 +223,10 @@ public class BowlingInputHandler : MonoBehaviour
         _touchDown = false;
         switch (_game.PlayerTurnState())
         {
-            case BowlingGameManager.GameState.PositionBall:
+            case 1:
                 _game.HandlePositionBall();
                 break;
-            case BowlingGameManager.GameState.OurTurn:     
+            case 2:     
                 Vector3 force = Vector3.zero;
 
                 Vector3 ballPos = _rigidbody.position;

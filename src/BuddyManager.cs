@@ -111,7 +111,7 @@ public class BuddyManager : SingletonManagerBase<BuddyManager>
             WindowManager.QueuePopupOK(LocalizationChartData.GetString("2672"));
             break;
         case BuddyAddFlag.SEND_SUCCESS:
-            WindowManager.QueuePopupSendAnim(string.Format(LocalizationChartData.GetString("2531"), moderatedUserName), animator: "buddyRequest");
+            WindowManager.QueuePopupSendAnim(string.Format(LocalizationChartData.GetString("2531"), moderatedUserName), type: "buddyRequest");
             break;
         case BuddyAddFlag.FAILED_FULL:
         case BuddyAddFlag.FAILED_FULL_ON_CONFIRM:

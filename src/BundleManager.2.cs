@@ -619,7 +619,7 @@ public class BundleManager : SingletonManagerBase<BundleManager>
 		yield return SYBEVAN.instance.StartCoroutine( LoadBundledAssetAtPath<Object>(inPath, null, null, QualityLevel.Default, false, false, true));
 	}
 
-	public IEnumerator LoadBundledAssetAtPath<T>(string inPath, System.Action<T> inResult, string inSubID = null, QualityLevel inForceQuality = QualityLevel.Default, bool inStayLoaded = false, bool inHighPriority = false, bool inDownloadOnly = false) where T : Object
+	public IEnumerator LoadBundledAssetAtPath<T>(string inPath, System.Action<T> inResult = null, string inSubID = null, QualityLevel inForceQuality = QualityLevel.Default, bool inStayLoaded = false, bool inHighPriority = false, bool inDownloadOnly = false) where T : Object
 	{
         // Default quality uses the global setting; the RuntimeBundle still stores the raw
         // inForceQuality value.
@@ -627,7 +627,7 @@ public class BundleManager : SingletonManagerBase<BundleManager>
 		
 		// pick the priority order
 		string[] lookForPostfixes;
-		if(cQualityLevel == QualityLevel.Low)
+		if(cQualityLevel == QualityLevel.Low || cQualityLevel == QualityLevel.EmergencyLowTextures)
 		{
 			lookForPostfixes = _lqPostfixes;
 		}

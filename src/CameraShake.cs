@@ -106,7 +106,7 @@ public class CameraShake : MonoBehaviour {
                 {
                     for (int j = 0; j < socialRequirement.socialActions.Length; j++)
                     {
-                        AvatarActionDef actionDef = AvatarActionDef.GetDefWithDefID(socialRequirement.socialActions[j].socialID, true);
+                        AvatarActionDef actionDef = AvatarActionChartData.GetDefWithDefID(socialRequirement.socialActions[j].socialID, true);
                         if (actionDef != null && actor.currentAnim.ToLower() == actionDef.animationName.ToLower())
                         {
                             socialsMatchesFound++;

@@ -341,7 +341,7 @@ public class ChatManager : FENSANORMonoSingleton<ChatManager>
     {
         int maxLength = 0;
 
-        if (chatMethod == CommunicationMethod.BBS)
+        if (chatMethod == CommunicationMethod.Chat)
         {
             // A missing setting falls back to 0, which turns every message into an empty one.
             maxLength = GlobalChartData.GetIntWithDefID("17457", 0);

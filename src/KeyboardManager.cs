@@ -218,14 +218,14 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 			case ChatSeverity.High:
 			case ChatSeverity.Severe:
 				{
-					WindowManager.OpenWindow("UI_Window_ProtectiveChat", delegate (UIWindow w)
+					WindowManager.OpenWindow("UI_Window_ProtectiveChat", delegate (FENSANOR.NGUI.UIWindow w)
 					{
 						UI_Window_ProtectiveChat uI_Window_ProtectiveChat = w as UI_Window_ProtectiveChat;
 						if (uI_Window_ProtectiveChat)
 						{
 							uI_Window_ProtectiveChat.Setup(chatSeverity, chatTag, (int)chatBanHours);
 						}
-					}, false, false);
+					});
 					break;
 				}
 			case ChatSeverity.Medium:
@@ -268,7 +268,7 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 		// open. Every other result gets the warning popup and closes the keyboard.
 		if (chatAdjustResult == ChatAdjustResult.Valid)
 		{
-			Avatar_Local.instance.Chat(chatInputField.text);
+			Avatar_Local.instance.Chat(chatInputField.text, ChatSeverity.None);
 			chatInputField.text = string.Empty;
 			return;
 		}
@@ -518,7 +518,7 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 			focusedInputField.KeyPress(inKeySetup, (!inOverrideShiftState.HasValue) ? KeyboardManager.instance._activeBuiltLayout.shiftState : inOverrideShiftState.Value);
 			// One-shot shift: after a plain character (command None), shift is released unless
 			// caps lock is on.
-			if (inKeySetup.command == KeyboardKeyCommand.None && !KeyboardManager.instance._activeBuiltLayout.capsLock && KeyboardManager.instance._activeBuiltLayout.shiftState)
+			if (inKeySetup.command == KeyboardKeyCommand.Letter && !KeyboardManager.instance._activeBuiltLayout.capsLock && KeyboardManager.instance._activeBuiltLayout.shiftState)
 			{
 				KeyboardManager.instance.SetShiftState(false);
 			}

@@ -42,12 +42,12 @@ public class LocalSaveManager
         Dbg.LogError("********** Delete All Local Saves **********");
     }
     
-    public static bool HasKey(string inKey, bool inUseUserID)
+    public static bool HasKey(string inKey, bool inUseUserID = false)
     {
         return ObscuredPrefs.HasKey(GetKey(inKey, inUseUserID));
     }
     
-    public static void DeleteKey(string inKey, bool inUseUserID)
+    public static void DeleteKey(string inKey, bool inUseUserID = false)
     {
         ObscuredPrefs.DeleteKey(GetKey(inKey, inUseUserID));
     }
@@ -55,18 +55,18 @@ public class LocalSaveManager
     /// <summary>
     /// With inSaveNow false the value is kept in memory only, until some later call saves.
     /// </summary>
-    public static void SetInt(string inKey, ObscuredInt inValue, bool inUseUserID, bool inSaveNow = true)
+    public static void SetInt(string inKey, ObscuredInt inValue, bool inUseUserID = false, bool inSaveNow = true)
     {
         ObscuredPrefs.SetInt(GetKey(inKey, inUseUserID), inValue);
         Save(inSaveNow);
     }
 
-    public static ObscuredInt GetInt(string inKey, bool inUseUserID)
+    public static ObscuredInt GetInt(string inKey, bool inUseUserID = false)
     {
         return GetInt(inKey, 0, inUseUserID);
     }
 
-    public static ObscuredInt GetInt(string inKey, ObscuredInt inDefault, bool inUseUserID)
+    public static ObscuredInt GetInt(string inKey, ObscuredInt inDefault, bool inUseUserID = false)
     {
         return ObscuredPrefs.GetInt(GetKey(inKey, inUseUserID), inDefault);
     }
@@ -103,18 +103,18 @@ public class LocalSaveManager
         return ObscuredPrefs.GetBool(GetKey(inKey, inUseUserID), inDefault);
     }
 
-    public static void SetString(string inKey, ObscuredString inValue, bool inUseUserID, bool inSaveNow = true)
+    public static void SetString(string inKey, ObscuredString inValue, bool inUseUserID = false, bool inSaveNow = true)
     {
         ObscuredPrefs.SetString(GetKey(inKey, inUseUserID), inValue);
         Save(inSaveNow);
     }
 
-    public static ObscuredString GetString(string inKey, bool inUseUserID)
+    public static ObscuredString GetString(string inKey, bool inUseUserID = false)
     {
         return GetString(inKey, string.Empty, inUseUserID);
     }
 
-    public static ObscuredString GetString(string inKey, ObscuredString inDefault, bool inUseUserID)
+    public static ObscuredString GetString(string inKey, ObscuredString inDefault, bool inUseUserID = false)
     {
         return ObscuredPrefs.GetString(GetKey(inKey, inUseUserID), inDefault);
     }

@@ -234,26 +234,26 @@ public class LongShotUIController : MiniGameObject
 
     private IEnumerator Fail()
     {
-        UIUtils.PlayTweenGroup(gameObject, 22, true, true, -1, false, -1, -1, null);
+        UIUtils.PlayTweenGroup(gameObject, 22, true, true, -1, false, -1, -1);
         SharedUtils.SetActiveUI(groupStuntSucceed, false);
         // Fail group is toggled off then on so it shows again even when it is already active.
         SharedUtils.SetActiveUI(groupStuntFail, false);
         SharedUtils.SetActiveUI(groupStuntFail, true);
         yield return new WaitForSeconds(1);
         // Only tween group 22 plays back after the one second delay.
-        UIUtils.PlayTweenGroup(gameObject, 22, false, true, -1, false, -1, -1, null);
+        UIUtils.PlayTweenGroup(gameObject, 22, false, true, -1, false, -1, -1);
     }
 
     private IEnumerator Succeed()
     {
-        UIUtils.PlayTweenGroup(gameObject, 23, true, true, -1, false, -1, -1, null);
-        UIUtils.PlayTweenGroup(gameObject, 24, true, true, -1, false, -1, -1, null);
+        UIUtils.PlayTweenGroup(gameObject, 23, true, true, -1, false, -1, -1);
+        UIUtils.PlayTweenGroup(gameObject, 24, true, true, -1, false, -1, -1);
         SharedUtils.SetActiveUI(groupStuntFail, false);
         SharedUtils.SetActiveUI(groupStuntSucceed, false);
         SharedUtils.SetActiveUI(groupStuntSucceed, true);
         yield return new WaitForSeconds(1);
         // Group 24 is left as it is; only group 23 plays back.
-        UIUtils.PlayTweenGroup(gameObject, 23, false, true, -1, false, -1, -1, null);
+        UIUtils.PlayTweenGroup(gameObject, 23, false, true, -1, false, -1, -1);
     }
 
     public void SetTrickGemBonus(int inValue)

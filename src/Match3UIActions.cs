@@ -23,7 +23,7 @@ public class Match3UIActions : MiniGameUIActions
 
         // Green on the result popup goes back to level selection; on any other popup it replays
         // the same level.
-        if (inType == MiniGamePopupType.RESULT)
+        if (inType == MiniGamePopupType.ResultSimplePVP)
         {
             _game.GoToLevelSelection();
         }

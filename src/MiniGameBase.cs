@@ -566,7 +566,7 @@ public class MiniGameBase : ManagedBehaviour
     }
     
     //Allows the game to set the avatar animation
-    public void SetAvatarAnimation(int inAvatarIndex, string inAnimName, bool inOneShot, bool inAllowRepeat = false)
+    public void SetAvatarAnimation(int inAvatarIndex, string inAnimName, bool inOneShot = false, bool inAllowRepeat = false)
     {
         if ( _gameAvatarInfo == null )
             return;

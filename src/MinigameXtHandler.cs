@@ -183,7 +183,7 @@ public class MinigameXtHandler : XtHandlerBase
 					UserNameStatus userNameStatus = (UserNameStatus)(int.Parse(inData[5]));
 					// Flagged or new names are swapped for localized placeholder text so they are
 					// never shown.
-					if(userNameStatus == UserNameStatus.Inappropriate)
+					if(userNameStatus == UserNameStatus.GuestJammer)
 					{
 						userName = LocalizationChartData.GetString("20970");
 					}

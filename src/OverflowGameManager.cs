@@ -70,7 +70,7 @@ public class OverflowGameManager : MiniGameBase
     public override void MAwake()
     {
         base.MAwake();
-        grid.UpdateGridDimensions();
+        grid.UpdateGridDimensions(null);
     }
 
     public override void MStart()

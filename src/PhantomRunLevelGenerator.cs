@@ -90,7 +90,7 @@ public class PhantomRunLevelGenerator : MonoBehaviour {
 	/// </summary>
 	public void SetupCheckpointRewards()
 	{
-		MiniGameBalanceDef balanceDef = MiniGameBalanceDef.GetDefWithDefID("20420", true);
+		MiniGameBalanceDef balanceDef = MiniGameBalanceChartData.GetDefWithDefID("20420", true);
 		if (balanceDef != null)
 		{
 			endlessCheckpointReward = balanceDef.Int;
@@ -98,7 +98,7 @@ public class PhantomRunLevelGenerator : MonoBehaviour {
 		
 		for (int i = 0; i < templates.Length; ++i)
 		{
-			MiniGameBalanceDef defGem = MiniGameBalanceDef.GetDefWithDefName("PhantomRun_Checkpoint"+(i+1), false);
+			MiniGameBalanceDef defGem = MiniGameBalanceChartData.GetDefWithDefName("PhantomRun_Checkpoint"+(i+1), false);
 			if (defGem != null)
 			{
 				templates[i].checkpointGemReward = defGem.Int;

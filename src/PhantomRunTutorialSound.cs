@@ -1,4 +1,5 @@
 using UnityEngine;
+using Minigames.PhantomRunner;
 
 public class PhantomRunTutorialSound : MonoBehaviour {
 	public UITweener tutorialSwipeTween;

@@ -123,7 +123,7 @@ public class RuntimeAudioObject : MonoBehaviour
 			AudioManager.storedSequenceClipIndices[audioDef.defID] = index;
 		}
 		audioDef.runtimeLastPlayedClipIndex = index;
-		return AudioClipDef.GetDefWithDefID(audioDef.clipDefIDs[index]);
+		return AudioClipChartData.GetDefWithDefID(audioDef.clipDefIDs[index]);
 	}
 
 	public void Stop(bool inFadeOut = false)

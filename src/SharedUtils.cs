@@ -116,7 +116,7 @@ public static class SharedUtils
 
 	//=== Objects and UI =====================================================
 
-	public static Object Instance(Object inPrefab)
+	public static Object Instance(this Object inPrefab)
 	{
 		return Object.Instantiate(inPrefab);
 	}

@@ -997,7 +997,7 @@ public class StoreManager : SingletonManagerBase<StoreManager>
             // Any currency other than Sapphires uses the gem popup.
             if (inDef.storeCurrencyType != CurrencyType.Sapphires)
             {
-                WindowManager.QueuePopupNeedGems(DLCMsgbody,locTitle,null,null,null);
+                WindowManager.QueuePopupNeedGems(DLCMsgbody,locTitle);
             }
             else
             {

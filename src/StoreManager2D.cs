@@ -251,7 +251,7 @@ public class StoreManager2D : ManagedBehaviour
 			for (int i2 = 0; i2 < _infos.Count; i2++)
 			{
 				PurchasedItemInfo pif = _infos[i2];
-				if (!StoreManager.AvailableInStore(pif.def))
+				if (!StoreManager.AvailableInStore(pif.def as PurchasableDef))
 				{
 					Dbg.Log("Removed : " + pif.def.defName + " from store - NOT AVAILABLE");
 

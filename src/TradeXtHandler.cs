@@ -180,23 +180,23 @@ public class TradeXtHandler : XtHandlerBase
         for (int i = 0; i < numClothingItems; i++)
         {
             tradeItems.Add(new TradeItem(TradeItemType.AvatarAccessory,
-                    defId: inData[readIndex++],
-                    invIndex: int.Parse(inData[readIndex++]),
-                    color1: inData[readIndex++],
-                    color2: inData[readIndex++],
-                    color3: inData[readIndex++],
-                    color4: inData[readIndex++]));
+                    inData[readIndex++],
+                    int.Parse(inData[readIndex++]),
+                    inData[readIndex++],
+                    inData[readIndex++],
+                    inData[readIndex++],
+                    inData[readIndex++]));
         }
 
         for (int i = 0; i < numDenItems; i++)
         {
             tradeItems.Add(new TradeItem(TradeItemType.DenAccessory,
-                    defId: inData[readIndex++],
-                    invIndex: int.Parse(inData[readIndex++]),
-                    color1: inData[readIndex++],
-                    color2: inData[readIndex++],
-                    color3: inData[readIndex++],
-                    color4: inData[readIndex++]));
+                    inData[readIndex++],
+                    int.Parse(inData[readIndex++]),
+                    inData[readIndex++],
+                    inData[readIndex++],
+                    inData[readIndex++],
+                    inData[readIndex++]));
         }
 
         UserInfo user = UserInfo.GetByUserName(userName);
@@ -334,7 +334,7 @@ public class TradeXtHandler : XtHandlerBase
                         {
                             case TradeItemType.AvatarAccessory:
                                 AvatarAccessoryInfo info = new AvatarAccessoryInfo();
-                                info.def = AvatarAccessoryDef.GetDefWithDefID(tradeItem.defId);
+                                info.def = AvatarAccessoryChartData.GetDefWithDefID(tradeItem.defId);
                                 info.invIndex = tradeItem.invIndex;
                                 info.color1DefID = tradeItem.color1DefID;
                                 info.color2DefID = tradeItem.color2DefID;
@@ -344,7 +344,7 @@ public class TradeXtHandler : XtHandlerBase
                                 break;
                             case TradeItemType.DenAccessory:
                                 DenAccessoryInfo info2 = new DenAccessoryInfo();
-                                info2.def = DenAccessoryDef.GetDefWithDefID(tradeItem.defId);
+                                info2.def = DenAccessoryChartData.GetDefWithDefID(tradeItem.defId);
                                 info2.invIndex = tradeItem.invIndex;
                                 info2.color1DefID = tradeItem.color1DefID;
                                 info2.color2DefID = tradeItem.color2DefID;

@@ -98,7 +98,7 @@ public class TreasureHuntHandler : XtHandlerBase
             string huntDefID = inData[readIndex++];
             // Unknown ids are logged and skipped so one bad entry does not block the rest of the
             // list.
-            if (TreasureHuntDef.GetDefWithDefID(huntDefID, true) == null)
+            if (TreasureHuntChartData.GetDefWithDefID(huntDefID, true) == null)
             {
                 Dbg.LogError("Received invalid treasureHuntDefID in Treasure Hunt list from server! huntDefID=" + huntDefID);
                 continue;
@@ -143,7 +143,7 @@ public class TreasureHuntHandler : XtHandlerBase
 
             if (AnalyticsManager.instance != null)
             {
-                AnalyticsDef eventDef = AnalyticsDef.GetDefWithDefID("20545");
+                AnalyticsDef eventDef = AnalyticsChartData.GetDefWithDefID("20545");
                 // The hunt def id must parse as an int here, or this line throws after the local
                 // state has already changed.
                 AnalyticsManager.instance.AJEvent(eventDef, String.Empty, String.Empty, int.Parse(thHuntDefID));

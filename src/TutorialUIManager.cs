@@ -196,7 +196,7 @@ public class TutorialUIManager : MonoBehaviour
     /// </summary>
     /// <param name="dialogue">The chat to be played</param>
     /// <param name="isLastMessage">Is this the last chat the peck should say?</param>
-    public IEnumerator DoPeckUIChat(DialogueItem dialogue, bool isLastMessage)
+    public IEnumerator DoPeckUIChat(DialogueItem dialogue, bool isLastMessage = false)
     {
         // Stops the previous clip so that two lines of dialogue never overlap.
         if (currentDialogue != null)

@@ -31,7 +31,7 @@ public static class UIUtils {
 		PlayTweenGroup(tween.gameObject, tween.tweenGroup, forward, startOver, delay, logVerbose);
 	}
 	
-	public static void PlayTweenGroup(GameObject gameObject, int tweenGroup, bool forward = true, bool startOver = true, float delay = -1, bool logVerbose = false, float randMin=-1, float randMax=-1) 
+	public static void PlayTweenGroup(this GameObject gameObject, int tweenGroup, bool forward = true, bool startOver = true, float delay = -1, bool logVerbose = false, float randMin=-1, float randMax=-1, bool bDiscardIfPlaying = false) 
 	{
 		var tweens = new List<UITweener>();
 		// Searches inactive children too? No: only active ones are returned by this overload, so
@@ -39,7 +39,7 @@ public static class UIUtils {
 		UITweener[] allTweens = gameObject.GetComponentsInChildren<UITweener>();	// this should really only be called once or twice and not every frame so allowing the allCalls instead of setting up a notification system
 		foreach (UITweener tween in allTweens)
 		{
-			if (tween.tweenGroup == tweenGroup)
+			if (tween.tweenGroup == tweenGroup && !(bDiscardIfPlaying && tween.enabled))
 			{
 				tweens.Add(tween);
 			}
@@ -86,7 +86,7 @@ public static class UIUtils {
 	/// <summary>
 	/// Disabling stops the tweens where they are unless resetToFrom rewinds them first.
 	/// </summary>
-	public static void StopTweenGroup(GameObject gameObject, int tweenGroup, bool resetToFrom) 
+	public static void StopTweenGroup(GameObject gameObject, int tweenGroup, bool resetToFrom = false) 
 	{
 		var tweens = new List<UITweener>();
 		UITweener[] allTweens = gameObject.GetComponentsInChildren<UITweener>();	// this should really only be called once or twice and not every frame so allowing the allCalls instead of setting up a notification system

@@ -510,7 +510,7 @@ public class UI_Actor : ManagedBehaviour
 			return;
 
 		// Tags are shown only while walking and not spin-locked.
-		if (_mover.State != ActorMoverState.Walking)
+		if (_mover.State != ActorMoverState.MoveInWorld)
 		{
 			HideNameBar();
 			return;

@@ -137,7 +137,9 @@ public class UI_AvatarViewer : ManagedBehaviour
 		DizzyUpdate();
 	}
 
-	public void Refresh(AvatarInfo inInfo, bool inZoomToFit, QualityLevel inTextureQuality = QualityLevel.High, QualityLevel inShaderQuality = QualityLevel.High)
+	public void Refresh() { Refresh(avatarInfo); }
+
+	public void Refresh(AvatarInfo inInfo, bool inZoomToFit = false, QualityLevel inTextureQuality = QualityLevel.High, QualityLevel inShaderQuality = QualityLevel.High)
 	{
 		Refresh(inInfo, inZoomToFit, theme, inTextureQuality, inShaderQuality);
 	}

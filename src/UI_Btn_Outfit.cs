@@ -43,7 +43,7 @@ public class UI_Btn_Outfit : ManagedBehaviour {
 		SharedUtils.SetActiveUI(groupAdd, mode == MODE.add);
 	}
 	
-	public void Setup(UI_Window_AvatarClothing inWindow,  MODE inMode, int Index, List<AvatarAccessoryInfo> inAccessories)
+	public void Setup(UI_Window_AvatarClothing inWindow,  MODE inMode, int Index, List<AvatarAccessoryInfo> inAccessories = null)
 	{
 		mode = inMode;
 		_clothingWindow = inWindow;

@@ -95,7 +95,7 @@ public class UI_BuddyList : FENSANOR.NGUI.UIWindow {
 
 		if(AnalyticsManager.instance != null)
 		{
-			AnalyticsDef analyticsDef = AnalyticsDef.GetDefWithDefID("17473", true);
+			AnalyticsDef analyticsDef = AnalyticsChartData.GetDefWithDefID("17473", true);
 			AnalyticsManager.instance.AJEvent(analyticsDef);
 		}
 	}

@@ -74,7 +74,7 @@ public class UI_Item_ChatHistory:ManagedBehaviour
 
 	#region Public Methods
 
-	public void Setup(UserInfo inUser, string inMessage, int Index, UI_ChatHistory inChatHistory, bool isOdd, UISprite scrollBG, bool isSameUser, bool isSameBuddy)
+	public void Setup(UserInfo inUser, string inMessage, int Index, UI_ChatHistory inChatHistory, bool isOdd, UISprite scrollBG, bool isSameUser = false, bool isSameBuddy = false)
 	{
 		// A user or avatar missing leaves the line unchanged, including any earlier text.
 		if(inUser == null || inUser.CurrentAvInfo == null)

@@ -30,7 +30,7 @@ public class UI_Popup_RequiredAvatar : UIWindow
 		// leaves the grid with only its existing children.
 		for (int i = 0; i < _treasureHuntDef.allowedAvatars.Count; ++i)
 		{
-			int avatarDefID = _treasureHuntDef.allowedAvatars[i];
+			string avatarDefID = _treasureHuntDef.allowedAvatars[i];
 			AvatarDef avatarDef = AvatarChartData.GetDefWithDefID(avatarDefID, true);
 			
 			UITexture texture = SharedUtils.Instance(textureHead) as UITexture;
@@ -58,7 +58,7 @@ public class UI_Popup_RequiredAvatar : UIWindow
 		// its icon is set.
 		for (int i = 0; i < _partyDef.allowedAvatarDefIDs.Count; ++i)
 		{
-			int avatarDefID = _partyDef.allowedAvatarDefIDs[i];
+			string avatarDefID = _partyDef.allowedAvatarDefIDs[i];
 			AvatarDef avatarDef = AvatarChartData.GetDefWithDefID(avatarDefID, true);
 			Dbg.LogError(avatarDef.defName);
 			UITexture texture = SharedUtils.Instance(textureHead) as UITexture;

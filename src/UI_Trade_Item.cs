@@ -142,7 +142,7 @@ public class UI_Trade_Item : ManagedBehaviour
         item = inTradeItem;
         if (assigned)
         {
-            if (inTradeItem.type == TradeItemType.AvatarItem)
+            if (inTradeItem.type == TradeItemType.AvatarAccessory)
                 def = AvatarAccessoryChartData.GetDefWithDefID(inTradeItem.defId);
             else
                 def = DenAccessoryChartData.GetDefWithDefID(inTradeItem.defId);

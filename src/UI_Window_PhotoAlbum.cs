@@ -153,7 +153,7 @@ public class UI_Window_PhotoAlbum : UIWindow
             photo.transform.localPosition = Vector3.zero;
             photo.transform.localScale = Vector3.one;
             photo.transform.localRotation = Quaternion.identity;
-            photo.Setup(window: this, index: i);
+            photo.Setup(this, i);
             _photoList.Add(photo);
         }
 
@@ -338,7 +338,7 @@ public class UI_Window_PhotoAlbum : UIWindow
                 pageDot.transform.localPosition = Vector3.zero;
                 pageDot.transform.localScale = Vector3.one;
                 pageDot.transform.localRotation = Quaternion.identity;
-                pageDot.Setup(window: this, pageNumber: i);
+                pageDot.Setup(this, i);
                 pageDots._pageDotList.Add(pageDot);
             }
             pageDots.pageDotGrid.repositionNow = true;

@@ -30,7 +30,7 @@ public class UserCommXtHandler : XtHandlerBase
 		}
 	}
 
-    public static void SendHostPvp(string inDefID)
+    public static void SendHostPvp(string inDefID = null)
     {
 		SendUserCommMessage( (inDefID != null) ? inDefID : "0" , ChatType.HostPVP);
     }

@@ -92,7 +92,7 @@ public class UserInfo
     public int nameBarData { get; set; }
     public bool isGuide { get; set; }
 
-    public string GetUserName(bool isForDisplay)
+    public string GetUserName(bool isForDisplay = false)
     {
         if (isForDisplay)
         {

@@ -60,7 +60,7 @@ public class UserVarHandler : XtHandlerBase
             int value = int.Parse(inData[readIndex++]);
             // Values from the bulk load are stored with bitState true and the warning suppressed,
             // while a single set in HandleSet uses false.
-            UserInfo.Me.SetUserVar(defID, value, _bitState: true, _suppressDebugWarning: true);
+            UserInfo.Me.SetUserVar(defID, value, true, true);
         }
 
         MessageDispatcher.SendMessage("Network.zg");

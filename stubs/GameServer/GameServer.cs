@@ -1,6 +1,9 @@
-// Plain stand-in of the game's SmartFox server on loopback (wire format: SfsWire). Any name logs in, the password "wrong"
-// is refused; rooms are made on first join; extension messages are echoed to the users of the sender's room.
-// It is not the game's server logic. Port: first argument, else env GAME_SERVER_PORT, else 9339 (0 picks a free port).
+// Plain stand-in of the game's SmartFox server on loopback (wire format: SfsWire); not the game's server logic.
+// Any name logs in (password "wrong" is refused) and gets the login JSON; the xt requests of the login, account and room
+// paths are answered in the shapes the handlers read, from the request and kept state (accounts, avatar look, user vars,
+// positions); chat and movement reach the others in the room. Level/avatar def ids come from the Data charts.
+// Usage: GameServer [port [webApiPort [name:password[:email] ...]]]; port also env GAME_SERVER_PORT, else 9339 (0: free
+// port). With webApiPort the web API stand-in runs in this process, linked (see Link). Charts: env GAME_DATA_DIR.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,17 +18,65 @@ namespace GameServerStandIn
 {
 	public sealed class GameServer
 	{
-		sealed class Session { public int id; public string name; public Room room; public StreamWriter writer; public TcpClient tcp; }
+		sealed class Account
+		{
+			public string name, hash, email, token;
+			public bool guest;
+			public int dbId;
+			public string[] look;	// avatar def, body1, body2, pattern colour, eye colour, pattern, eye, eyelashes
+			public string avName = "15188|15229|15377";
+			public readonly Dictionary<string, string> vars = new Dictionary<string, string> { ["19813"] = "1" };
+		}
+		sealed class Session { public int id; public string name; public Account acct; public Room room; public StreamWriter writer; public TcpClient tcp; public string[] pos = { "0", "0", "0", "0" }; }
 		sealed class Room { public int id; public string name; public int max = 50; public readonly List<Session> users = new List<Session>(); }
 
+		const int AvatarId = 1;
 		readonly TcpListener listener;
 		readonly object gate = new object();
 		readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
 		readonly List<Session> sessions = new List<Session>();
-		int nextUserId, nextRoomId;
+		readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
+		readonly List<string[]> levels = new List<string[]>();		// DefID, DefName, LevelType, LocalizedName
+		readonly Dictionary<string, string[]> avatars = new Dictionary<string, string[]>();
+		string firstAvatar = "";
+		int nextUserId, nextRoomId = 1, nextDbId = 1000;
 
-		public GameServer(int port) { listener = new TcpListener(IPAddress.Loopback, port); }
+		/// <summary>True when the name belongs to an account elsewhere (e.g. the web API).</summary>
+		public Func<string, bool> NameTaken;
+		/// <summary>Called for each account made here: name, SHA-256 hex of the password (null for a guest), e-mail, token.</summary>
+		public Action<string, string, string, string> Registered;
+
+		public GameServer(int port, string dataDir = null)
+		{
+			listener = new TcpListener(IPAddress.Loopback, port);
+			dataDir = dataDir ?? Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Path.Combine("Data", "Dev", "charts");
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "Level.csv")))
+				levels.Add(new[] { r["DefID"], r["DefName"], r["LevelType"], r["LocalizedName"] });
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "Avatar.csv")))
+			{
+				string[] c = (r["DefaultColor"] + "|||").Split('|');
+				avatars[r["DefID"]] = new[] { r["DefID"], c[0], c[1], c[2], c[3], r["DefaultPatternRef"], r["DefaultEyeRef"], "0" };
+				if (firstAvatar.Length == 0) firstAvatar = r["DefID"];
+			}
+		}
+
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+		/// <summary>Shares accounts with the web API stand-in running in this process.</summary>
+		public void Link(WebApiStandIn.WebApiServer api) { NameTaken = api.HasAccount; Registered = api.AddRegistered; }
+
+		static IEnumerable<Dictionary<string, string>> Csv(string path)
+		{
+			if (!File.Exists(path)) yield break;
+			string[] lines = File.ReadAllLines(path), head = lines[0].Split(',');
+			for (int i = 1; i < lines.Length; i++)
+			{
+				string[] f = lines[i].Split(',');
+				Dictionary<string, string> d = new Dictionary<string, string>();
+				for (int j = 0; j < head.Length; j++) d[head[j]] = j < f.Length ? f[j] : "";
+				yield return d;
+			}
+		}
 
 		public void Start()
 		{
@@ -65,8 +116,33 @@ namespace GameServerStandIn
 			try { SfsWire.Write(s.writer, m); } catch (Exception e) when (e is IOException || e is ObjectDisposedException) { }
 		}
 
+		/// <summary>Extension reply as the handlers read it: {cmd, roomId, fields...}.</summary>
+		static void Xt(Session s, string cmd, params string[] fields)
+		{
+			JsonArray a = new JsonArray(cmd, (s.room?.id ?? 1).ToString());
+			foreach (string f in fields) a.Add(f ?? "");
+			JsonObject x = SfsWire.Msg("xt"); x["type"] = "str"; x["data"] = a;
+			Send(s, x);
+		}
+
+		static void ToOthers(Session s, string cmd, params string[] fields)
+		{
+			if (s.room != null) foreach (Session o in s.room.users) if (o != s) Xt(o, cmd, fields);
+		}
+
 		static JsonObject UserJson(Session s) => new JsonObject { ["id"] = s.id, ["name"] = s.name };
 		static JsonObject RoomJson(Room r) => new JsonObject { ["id"] = r.id, ["name"] = r.name, ["users"] = r.users.Count, ["max"] = r.max, ["game"] = false, ["priv"] = false };
+		static string Status(Account a) => a.guest ? "0" : "2";
+
+		Account NewAccount(string name, bool guest, string avatarDef = null)
+		{
+			Account a = new Account { name = name, guest = guest, dbId = ++nextDbId, token = Guid.NewGuid().ToString("N") };
+			string[] look;
+			a.look = (string[])(avatars.TryGetValue(avatarDef ?? firstAvatar, out look) ? look : new[] { avatarDef ?? "", "", "", "", "", "", "", "0" }).Clone();
+			return accounts[name] = a;
+		}
+
+		bool Taken(string name) => accounts.ContainsKey(name) || (NameTaken?.Invoke(name) ?? false);
 
 		void Handle(Session s, JsonObject m)
 		{
@@ -75,14 +151,13 @@ namespace GameServerStandIn
 			{
 				JsonObject reply = SfsWire.Msg("login");
 				string name = (string)m["name"];
-				if ((string)m["pass"] == "wrong" || string.IsNullOrEmpty(name)) { reply["ok"] = false; reply["error"] = "Login refused"; }
-				else
-				{
-					if (s.name == null) s.id = ++nextUserId;
-					s.name = name;
-					reply["ok"] = true; reply["id"] = s.id; reply["name"] = name;
-				}
+				bool accountZone = (string)m["zone"] == "fensanorAccountZone";
+				if ((string)m["pass"] == "wrong" || (!accountZone && string.IsNullOrEmpty(name))) { reply["ok"] = false; reply["error"] = "Login refused"; Send(s, reply); return; }
+				if (s.name == null) s.id = ++nextUserId;
+				s.name = string.IsNullOrEmpty(name) ? "account" + s.id : name;
+				reply["ok"] = true; reply["id"] = s.id; reply["name"] = s.name;
 				Send(s, reply);
+				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); }
 				return;
 			}
 			if (s.name == null)
@@ -99,28 +174,167 @@ namespace GameServerStandIn
 					Send(s, rl);
 					break;
 				case "join":
-					string roomName = (string)m["room"] ?? "";
-					Room room;
-					if (!rooms.TryGetValue(roomName, out room)) rooms[roomName] = room = new Room { id = ++nextRoomId, name = roomName };
-					if (room == s.room) break;
-					if (room.users.Count >= room.max) { JsonObject e = SfsWire.Msg("joinError"); e["error"] = "Room is full"; Send(s, e); break; }
-					Leave(s);
-					foreach (Session o in room.users) { JsonObject en = SfsWire.Msg("userEnter"); en["room"] = room.id; en["user"] = UserJson(s); Send(o, en); }
-					room.users.Add(s);
-					s.room = room;
-					JsonArray users = new JsonArray();
-					foreach (Session o in room.users) users.Add(UserJson(o));
-					JsonObject j = SfsWire.Msg("join"); j["room"] = RoomJson(room); j["users"] = users;
-					Send(s, j);
+					Join(s, (string)m["room"] ?? "");
 					break;
 				case "xt":
-					JsonArray data = new JsonArray((string)m["cmd"], (s.room?.id ?? -1).ToString());
-					if (m["data"] is JsonArray a) foreach (JsonNode n in a) data.Add((string)n);
-					int to = m["to"] == null ? -1 : (int)m["to"];
-					List<Session> targets = to >= 0 ? sessions.FindAll(o => o.name != null && o.id == to) : s.room != null ? s.room.users : new List<Session> { s };
-					foreach (Session o in targets) { JsonObject x = SfsWire.Msg("xt"); x["type"] = "str"; x["data"] = data.DeepClone(); Send(o, x); }
+					List<string> d = new List<string>();
+					if (m["data"] is JsonArray arr) foreach (JsonNode n in arr) d.Add((string)n ?? "");
+					HandleXt(s, (string)m["cmd"] ?? "", d.ToArray(), m["to"] == null ? -1 : (int)m["to"]);
 					break;
 			}
+		}
+
+		void SendLogin(Session s)
+		{
+			Account a = s.acct;
+			JsonObject p = new JsonObject
+			{
+				["chatType"] = 2, ["chatTypeNonDegraded"] = 2, ["userNameStatus"] = a.guest ? 0 : 2, ["hasOnlineBuddies"] = false, ["dbUserId"] = a.dbId,
+				["newspaperTimestamp"] = 1415054044, ["isMyDenPrivate"] = false, ["accountTypeChanged"] = false, ["activePetInvId"] = 0,
+				["activeDenRoomId"] = 0, ["dailyGiftIndex"] = 337, ["ticketCount"] = 0, ["userId"] = s.id, ["userName"] = a.name,
+				["jamaaTime"] = (long)(DateTime.UtcNow - new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds, ["avName"] = a.avName,
+				["sgChatTypeNonDegraded"] = 2, ["numDaysLeftOnSubscription"] = 0, ["interactions"] = 1023, ["activeDenRoomInvId"] = 0, ["numUnreadJags"] = 0,
+				["diamondCount"] = 10000, ["isGuide"] = false, ["orbCount"] = 0, ["recyclePercentage"] = 0.3, ["gemCount"] = 100000, ["avId"] = AvatarId,
+				["numLogins"] = 1, ["isModerator"] = false, ["lastBroadcastMessage"] = "", ["sessionId"] = s.id, ["accountType"] = 1,
+				["pendingFlags"] = a.guest ? 0 : 2, ["maxDenItems"] = 100, ["maxDenRooms"] = 24, ["maxGifts"] = 999, ["maxTradeItems"] = 12,
+				["maxClothingItems"] = 100, ["maxAvatars"] = 25, ["iapDefIds"] = "", ["unlockedAvatars"] = string.Join("|", avatars.Keys), ["unlockedDenRooms"] = "1847",
+			};
+			JsonObject x = SfsWire.Msg("xt"); x["type"] = "json";
+			x["data"] = new JsonObject { ["_cmd"] = "login", ["status"] = 1, ["statusId"] = 1, ["params"] = p };
+			Send(s, x);
+		}
+
+		void HandleXt(Session s, string cmd, string[] d, int to)
+		{
+			Account a = s.acct, o;
+			string F(int i) => i < d.Length ? d[i] : "";
+			switch (cmd)
+			{
+				case "lcg":		// guest account: "0", client version, avatar def, 3 name def ids
+					string guest;
+					for (int g = accounts.Count + 1; Taken(guest = "Guest" + g); g++) { }
+					a = NewAccount(guest, true, F(2));
+					a.avName = F(3) + "|" + F(4) + "|" + F(5);
+					Registered?.Invoke(a.name, null, null, a.token);
+					Xt(s, "lcg", "1", "0", a.name, a.token);
+					break;
+				case "uua":		// name check: "0", name
+					if (!Taken(F(1))) { Xt(s, "uua", "1"); break; }
+					List<string> free = new List<string> { "-3" };
+					for (int i = 1; free.Count < 4; i++) if (!Taken(F(1) + i)) free.Add(F(1) + i);
+					Xt(s, "uua", free.ToArray());
+					break;
+				case "uar":		// register: name, e-mail, password hash, birthday, gender
+					string status = F(0).Trim().Length == 0 || (Taken(F(0)) && a?.name != F(0)) ? "-27" : F(1).IndexOf('@') <= 0 ? "-8" : F(2).Length == 0 ? "-5" : "1";
+					if (status != "1") { Xt(s, "uar", status); break; }
+					if (a == null) a = NewAccount(F(0), false);
+					accounts.Remove(a.name);
+					accounts[a.name = F(0)] = a;
+					a.hash = F(2); a.email = F(1); a.guest = false; a.token = Guid.NewGuid().ToString("N");
+					Registered?.Invoke(a.name, a.hash, a.email, a.token);
+					Xt(s, "uar", "1", a.token);
+					try { s.tcp.Client.Shutdown(SocketShutdown.Send); } catch (Exception e) when (e is SocketException || e is ObjectDisposedException) { }
+					break;
+				case "al":		// avatar list: count, names
+					List<string> al = new List<string> { F(0) };
+					for (int i = 1; i <= (int.TryParse(F(0), out int n) ? n : 0); i++)
+					{
+						al.Add(F(i));
+						if (F(i) == s.name) al.Add("0");
+						if (accounts.TryGetValue(F(i), out o)) al.AddRange(new[] { "1", AvatarId.ToString(), "0", o.avName }); else al.Add("0");
+					}
+					Xt(s, "al", al.ToArray());
+					break;
+				case "ad":		// avatar data: user name, avatar id, list type
+					if (!accounts.TryGetValue(F(0), out o)) break;
+					List<string> ad = new List<string> { o.name, "0", "0", Status(o), AvatarId.ToString() };
+					ad.AddRange(o.look);
+					ad.AddRange(new[] { o.avName, "0", "0" });
+					Xt(s, "ad", ad.ToArray());
+					break;
+				case "ap":		// paint: body1, body2, pattern colour, eye colour, pattern, eye, eyelashes
+					if (a != null) for (int i = 0; i < 7; i++) a.look[i + 1] = F(i);
+					Xt(s, "ap", "1");
+					break;
+				case "zg":
+					List<string> zg = new List<string> { (a?.vars.Count ?? 0).ToString() };
+					if (a != null) foreach (KeyValuePair<string, string> v in a.vars) zg.AddRange(new[] { v.Key, "0", v.Value });
+					Xt(s, "zg", zg.ToArray());
+					break;
+				case "zs":		// def id, value, bit state: the value is kept as sent
+					if (a != null) a.vars[F(0)] = F(1);
+					Xt(s, "zs", F(0), F(1));
+					break;
+				case "rj":
+				case "dj":
+					JoinLevel(s, F(0), cmd == "dj");
+					break;
+				case "au":		// node count, nodes (x, y, z), rotation, teleport
+					int last = 1 + 3 * ((int.TryParse(F(0), out int nodes) ? nodes : 1) - 1);
+					s.pos = new[] { F(last), F(last + 1), F(last + 2), F(d.Length - 2) };
+					List<string> au = new List<string> { "1", s.id.ToString() };
+					au.AddRange(d);
+					ToOthers(s, "au", au.ToArray());
+					break;
+				case "aur":
+					s.pos[3] = F(0);
+					ToOthers(s, "aur", "1", s.id.ToString(), F(0));
+					break;
+				case "uc":		// chat: "text%type", room id, to user id
+					int cut = F(0).LastIndexOf('%');
+					string[] uc = { s.id.ToString(), cut < 0 ? F(0) : F(0).Substring(0, cut), cut < 0 ? "0" : F(0).Substring(cut + 1), "0" };
+					if (to >= 0) { foreach (Session u in sessions) if (u.id == to && u != s) Xt(u, "uc", uc); Xt(s, "uc", uc); }
+					else if (s.room != null) foreach (Session u in s.room.users) Xt(u, "uc", uc);
+					else Xt(s, "uc", uc);
+					break;
+			}
+		}
+
+		/// <summary>Moves the session into the named room; sends the SmartFox join and enter/leave notices. Null when full.</summary>
+		Room Join(Session s, string roomName)
+		{
+			Room room;
+			if (!rooms.TryGetValue(roomName, out room)) rooms[roomName] = room = new Room { id = ++nextRoomId, name = roomName };
+			if (room == s.room) return room;
+			if (room.users.Count >= room.max) { JsonObject e = SfsWire.Msg("joinError"); e["error"] = "This room is currently full"; Send(s, e); return null; }
+			Leave(s);
+			foreach (Session o in room.users) { JsonObject en = SfsWire.Msg("userEnter"); en["room"] = room.id; en["user"] = UserJson(s); Send(o, en); }
+			room.users.Add(s);
+			s.room = room;
+			JsonArray users = new JsonArray();
+			foreach (Session o in room.users) users.Add(UserJson(o));
+			JsonObject j = SfsWire.Msg("join"); j["room"] = RoomJson(room); j["users"] = users;
+			Send(s, j);
+			return room;
+		}
+
+		/// <summary>Room join of the game ("rj"/"dj"): level def from the room name (a den joins the first den level).</summary>
+		void JoinLevel(Session s, string roomName, bool den)
+		{
+			string defName = roomName.Split('#', '|', '@')[0].Replace('.', '/');
+			string[] level = levels.Find(l => den ? l[2] == "30" : string.Equals(l[1], defName, StringComparison.OrdinalIgnoreCase));
+			string[] parts = roomName.Split('#');
+			int shard = 1;
+			if (!den && parts.Length > 1 && (!int.TryParse(parts[1], out shard) || shard < 0)) shard = 1;
+			if (!den && roomName.IndexOf('|') < 0) roomName = parts[0] + "#" + shard;
+			if (level == null) { Xt(s, "rj", "0", "DJEERR"); return; }
+			Room room = Join(s, roomName);
+			if (room == null) { Xt(s, "rj", "0", "This room is currently full"); return; }
+			Xt(s, "rj", "1", "0", roomName, level[0], room.id.ToString(), room.users.Count.ToString(), room.max.ToString(), "0", "0", "0",
+				level[2] == "10" ? "1" : "0", "0", "0", level[3], "", AvatarId.ToString(), "0", "0", shard.ToString());
+			foreach (Session o in room.users)
+				if (o != s && o.acct != null) Xt(s, "ac", Create(o));
+			if (s.acct != null) ToOthers(s, "ac", Create(s));
+		}
+
+		static string[] Create(Session u)
+		{
+			List<string> f = new List<string> { u.id.ToString() };
+			f.AddRange(u.pos);
+			f.AddRange(new[] { "", u.acct.name, AvatarId.ToString(), u.acct.avName });
+			f.AddRange(u.acct.look);
+			f.AddRange(new[] { "0", Status(u.acct), "0" });
+			return f.ToArray();
 		}
 
 		void Leave(Session s)
@@ -128,21 +342,38 @@ namespace GameServerStandIn
 			Room r = s.room;
 			if (r == null) return;
 			r.users.Remove(s);
+			foreach (Session o in r.users)
+			{
+				JsonObject l = SfsWire.Msg("userLeave"); l["room"] = r.id; l["user"] = UserJson(s); Send(o, l);
+				if (s.acct != null) Xt(o, "ar", s.id.ToString());
+			}
 			s.room = null;
-			foreach (Session o in r.users) { JsonObject l = SfsWire.Msg("userLeave"); l["room"] = r.id; l["user"] = UserJson(s); Send(o, l); }
 		}
 
 		public static int Main(string[] args)
 		{
-			int port;
-			if (args.Length > 0 ? !int.TryParse(args[0], out port) : !int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "9339", out port))
+			int port, apiPort = -1;
+			if (!int.TryParse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "9339", out port)
+				|| args.Length > 1 && !int.TryParse(args[1], out apiPort))
 			{
-				Console.Error.WriteLine("usage: GameServer [port]");
+				Console.Error.WriteLine("usage: GameServer [port [webApiPort [name:password[:email] ...]]]");
 				return 1;
 			}
 			GameServer server = new GameServer(port);
 			server.Start();
 			Console.WriteLine("GameServer listening on 127.0.0.1:" + server.Port);
+			if (apiPort >= 0)
+			{
+				WebApiStandIn.WebApiServer api = new WebApiStandIn.WebApiServer(apiPort, Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1");
+				for (int i = 2; i < args.Length; i++)
+				{
+					string[] f = args[i].Split(':', 3);
+					if (f.Length >= 2) api.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null);
+				}
+				server.Link(api);
+				api.Start();
+				Console.WriteLine("WebApi listening on http://127.0.0.1:" + api.Port + "/");
+			}
 			Thread.Sleep(Timeout.Infinite);
 			return 0;
 		}

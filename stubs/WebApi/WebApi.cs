@@ -1,6 +1,7 @@
 // Plain stand-in of the game's web API (sign-in service) on loopback, answering in the shapes src/NetworkManager.cs parses.
 // It is not the game's server logic. Accounts live in memory (from the arguments name:password[:email]); a token login
-// by a name it does not know (an account the game server made) keeps that name with that token.
+// by a name it does not know (an account the game server made) keeps that name with that token. The game server stand-in
+// adds the accounts it makes through AddRegistered (password as SHA-256 hex) when both run in one process.
 // Usage: WebApi [port] [name:password[:email] ...]; port also from env WEB_API_PORT, else 5080 (0 picks a free port).
 // The game server address it hands out is env GAME_SERVER_HOST, else 127.0.0.1.
 using System;
@@ -17,7 +18,7 @@ namespace WebApiStandIn
 {
 	public sealed class WebApiServer
 	{
-		sealed class Account { public string name, password, email, token; }
+		sealed class Account { public string name, password, email, token, hash; }
 
 		readonly TcpListener listener;
 		readonly object gate = new object();
@@ -35,6 +36,14 @@ namespace WebApiStandIn
 		public void AddAccount(string name, string password, string email = null)
 		{
 			lock (gate) accounts[name] = new Account { name = name, password = password, email = email };
+		}
+
+		public bool HasAccount(string name) { lock (gate) return accounts.ContainsKey(name); }
+
+		/// <summary>An account made by the game server: password as its SHA-256 hex (null for a guest), token for token login.</summary>
+		public void AddRegistered(string name, string passwordHash, string email, string token)
+		{
+			lock (gate) accounts[name] = new Account { name = name, hash = passwordHash, email = email, token = token };
 		}
 
 		public void Start()
@@ -120,7 +129,7 @@ namespace WebApiStandIn
 			{
 				case "login" when method == "POST":
 					if (!accounts.TryGetValue(form.TryGetValue("screen_name", out v) ? v : "", out a)) { status = 403; return "Invalid username"; }
-					if (!form.TryGetValue("password", out v) || v != a.password) { status = 404; return "Invalid password"; }
+					if (!form.TryGetValue("password", out v) || (a.hash != null ? Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(v))).ToLowerInvariant() != a.hash : v != a.password)) { status = 404; return "Invalid password"; }
 					return Session(a).ToJsonString();
 				case "game_auth_token" when method == "GET" && p.Length == 3:
 					if (!accounts.TryGetValue(p[1], out a)) accounts[p[1]] = a = new Account { name = p[1], token = p[2] };

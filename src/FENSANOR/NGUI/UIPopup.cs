@@ -15,6 +15,8 @@ namespace FENSANOR.NGUI
 
 		public event Action<string> OnConfirmEvent;
 
+		public string Message { get { return _message != null ? _message.text : null; } set { if (_message != null) _message.text = value; } }
+
 		public override void MAwake()
 		{
 			base.MAwake();

@@ -411,7 +411,7 @@ namespace FENSANOR.NGUI
             Close(false, true);
         }
 
-        public virtual void Close(bool inForceClose, bool inAnimate)
+        public virtual void Close(bool inForceClose, bool inAnimate = true)
         {
             if (inForceClose || CanClose)
             {

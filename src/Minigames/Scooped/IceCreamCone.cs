@@ -68,7 +68,7 @@ namespace Minigames.Scooped
                 }
             }
             // Play sound
-            if (inSelection > ScoopedSelectionType.None && inSelection <= ScoopedSelectionType.IceCream_Grape)
+            if (inSelection > ScoopedSelectionType.None && inSelection <= ScoopedSelectionType.IceCream_Toffee)
             {
                 ScoopedAudio.PlayIceCreamSelected();
             }
@@ -102,7 +102,7 @@ namespace Minigames.Scooped
 			return null;
 		}
 		
-		public void Clear(bool doFail, bool doSuccessFX)
+		public void Clear(bool doFail, bool doSuccessFX = false)
 		{
 			if (doSuccessFX)
 			{

@@ -83,6 +83,24 @@ namespace UnityEngine
 				}
 			return s_fields[t] = l.ToArray();
 		}
+		/// <summary>As the engine's serializer leaves a new component: null serialized arrays, lists, strings and plain classes filled.</summary>
+		internal static void InitSerialized(object c, int depth = 0)
+		{
+			if (depth > 3) return;
+			foreach (var f in Fields(c.GetType()))
+			{
+				if (f.GetValue(c) != null) continue;
+				var t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(c, "");
+				else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+				{
+					var v = Activator.CreateInstance(t);
+					if (!(v is System.Collections.IList)) InitSerialized(v, depth + 1);
+					f.SetValue(c, v);
+				}
+			}
+		}
 		static bool Serializable(Type t)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.Assembly == s_engine) return true;

@@ -7,7 +7,7 @@ namespace UnityEngine
 	public static class EngineLoop
 	{
 		public const float FrameTime = 1f / 30f;
-		public static Func<string, Type, Object> assetLoader;
+		public static Func<string, Type, Object> assetLoader = ViewLoader.Load;
 		public static bool assetMode;
 		public static bool quitRequested { get; internal set; }
 		internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
@@ -132,7 +132,12 @@ namespace UnityEngine
 			c.m_go?.m_components.Remove(c);
 		}
 
-		internal static int SceneIndex(string name) => s_scenes.FindIndex(s => s.name == name);
+		internal static int SceneIndex(string name)
+		{
+			int i = s_scenes.FindIndex(s => s.name == name);
+			if (i < 0 && ViewLoader.Has("Scenes/" + name)) { RegisterScene(name, ViewLoader.Scene("Scenes/" + name)); i = s_scenes.Count - 1; }
+			return i;
+		}
 		internal static AsyncOperation QueueLoad(int index, bool additive)
 		{
 			var op = new AsyncOperation();

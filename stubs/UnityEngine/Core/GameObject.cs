@@ -48,6 +48,7 @@ namespace UnityEngine
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) if (rt != null && GetComponent(rt) == null) AddInternal(rt, awaken);
 			var c = (Component)Activator.CreateInstance(type, true);
+			if (type.Assembly != typeof(GameObject).Assembly) Cloner.InitSerialized(c);
 			return Attach(c, awaken);
 		}
 		internal Component Attach(Component c, bool awaken)

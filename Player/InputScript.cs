@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+// A player's input, one action a line: "wait <frames>", "until <object path> [max frames]",
+// "tap <object path>", "type <text>" (into the selected input; "\n" submits), "#" comments.
+// An object path is "Root/Child/..." from a scene root, or a single name found anywhere.
+public class InputScript
+{
+	readonly Queue<string> _lines;
+	int _wait;
+	public bool failed;
+
+	public InputScript(IEnumerable<string> lines) { _lines = new Queue<string>(lines); }
+
+	public static InputScript Load(string path) { return new InputScript(File.ReadAllLines(path)); }
+
+	/// <summary>Runs the actions due before the next frame; true when the script has ended.</summary>
+	public bool Step()
+	{
+		while (true)
+		{
+			if (_wait > 0) { _wait--; return false; }
+			if (_lines.Count == 0) return true;
+			string line = _lines.Peek().Trim();
+			string verb = line.Split(' ')[0];
+			string arg = line.Length > verb.Length ? line.Substring(verb.Length + 1).Trim() : "";
+			switch (verb)
+			{
+				case "": case "#": break;
+				case "wait": _wait = int.Parse(arg); break;
+				case "until":
+					string[] parts = arg.Split(' ');
+					if (Find(parts[0]) == null)
+					{
+						int max = parts.Length > 1 ? int.Parse(parts[1]) : 600;
+						if (++_untilFrames <= max) return false;
+						Debug.LogError("Input: gave up waiting for " + parts[0]);
+						failed = true;
+						return true;
+					}
+					_untilFrames = 0;
+					break;
+				case "tap":
+					GameObject go = Find(arg);
+					if (go == null) { Debug.LogError("Input: nothing to tap at " + arg); failed = true; return true; }
+					Debug.Log("Input: tap " + arg);
+					UICamera.Tap(go);
+					break;
+				case "type":
+					UIInput input = UICamera.selectedObject != null ? UICamera.selectedObject.GetComponent<UIInput>() : null;
+					if (input == null) { Debug.LogError("Input: no input selected for typing"); failed = true; return true; }
+					input.Insert(arg.Replace("\\n", "\n"));
+					break;
+				default:
+					if (!verb.StartsWith("#")) { Debug.LogError("Input: unknown action " + line); failed = true; return true; }
+					break;
+			}
+			_lines.Dequeue();
+		}
+	}
+
+	int _untilFrames;
+
+	/// <summary>An active object by path from a scene root, or by name.</summary>
+	public static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		return go != null && go.activeInHierarchy ? go : null;
+	}
+}
