@@ -14,6 +14,7 @@ public static class Scenes
 	{
 		EngineLoop.RegisterScene(Splash, BuildSplash);
 		EngineLoop.RegisterScene(Main, BuildMain);
+		EngineLoop.RegisterScene("Buffer", () => new GameObject("LevelBuffer").AddComponent<LevelBuffer>());
 	}
 
 	static void BuildSplash()
@@ -64,7 +65,36 @@ public static class Scenes
 			if (manager is GlobalSettingsManager settings) Settings(settings);
 			field.SetValue(core, manager);
 		}
+		Inspector(core);
 		root.SetActive(true);
+		ViewLoader.Scene("Scenes/Main")();
+	}
+
+	/// <summary>The managers' inspector values that the code cannot run without.</summary>
+	static void Inspector(Core core)
+	{
+		TouchManager touch = core.GetComponent<TouchManager>();
+		touch.touchableLayers = new TouchableLayerList();
+		foreach (string layer in new[] { "World", "Interactive", "DenItems", "DenStackables", "EBookComponent" })
+			touch.touchableLayers.Add(new TouchableLayer { name = layer });
+		touch.touchableLayerModes = new TouchableLayerModeList();
+		touch.touchableLayerModes.Add(Mode("Default", "Interactive", "World"));
+		touch.touchableLayerModes.Add(Mode("DenEdit", "DenStackables", "DenItems", "Interactive", "World"));
+		touch.touchableLayerModes.Add(Mode("EBook", "EBookComponent"));
+		touch.defaultTouchableLayerMode = "Default";
+		KeyboardManager keyboard = core.GetComponent<KeyboardManager>();
+		keyboard.rootPrefab = Resources.Load<GameObject>("UI/Keyboard/UI_Keyboard_Root");
+		keyboard.languageLayoutObjects = new System.Collections.Generic.List<UI_Keyboard_Layout> { Resources.Load<UI_Keyboard_Layout>("UI/Keyboard/UI_Keyboard_Layout_English") };
+		DenItemManager den = core.gameObject.AddComponent<DenItemManager>();
+		den.defaultFlooring = "32010";
+		den.defaultWallpaper = "32011";
+	}
+
+	static TouchableLayerMode Mode(string name, params string[] layers)
+	{
+		TouchableLayerMode mode = new TouchableLayerMode { name = name, layers = new TouchableLayerModeLayerList() };
+		foreach (string layer in layers) mode.layers.Add(new TouchableLayerModeLayerItem { name = layer });
+		return mode;
 	}
 
 	/// <summary>The inspector values of the global settings: the build, the version the charts require, the levels.</summary>
@@ -74,6 +104,7 @@ public static class Scenes
 		settings.currentBuild = "Dev";
 		settings.loginLevelID = "1470";
 		settings.startLevelID = "1470";
+		settings.startAvatarID = "2034";
 	}
 
 	/// <summary>Chart fields hold chart assets in the scene: each gets its chart object.</summary>

@@ -111,6 +111,7 @@ public class CSVReader<T> where T : CSVReaderItemBase, new()
                 }
             }
         }
+        if (tempString.Length > 0) testList.Add(tempString.ToString());
 
         for (int i = 0; i < testList.Count; i++)
         {

@@ -158,7 +158,7 @@ public class ChatManager : FENSANORMonoSingleton<ChatManager>
         List<ChatWordValidationResult> retVal = new List<ChatWordValidationResult>();
 
         // The text is cut to the chat method's length limit before splitting. For methods other
-        // than BBS and JAG the limit is 0, which empties the text.
+        // than Chat and JAG the limit is 0, which empties the text.
         text = FixLength(text, chatMethod);
         text = FixSpacing(text);
         string[] words = text.Split(new char[] {' '});

@@ -250,6 +250,9 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 			case 'm':	// Minigame
 				HandleMinigameRequest(inMsg);
 				break;
+			case 'z':	// User vars: the fake user has visited the hub; a set is echoed back
+				NetworkManager.instance.OnStrMessageReceived(inMsg.cmd == "zg" ? new string[] { "zg", "-1", "1", "19813", "0", "1" } : new string[] { "zs", "-1", inMsg.data[0], inMsg.data[1] });
+				break;
 			default:
 				break;
 			}
@@ -271,6 +274,7 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 
 		UserInfo.Me.User.avatarAccessories = new List<AvatarAccessoryInfo>();
 		UserInfo.Me.User.denAccessories = new List<DenAccessoryInfo>();
+		UserInfo.Me.User.tradeItems = new List<TradeItem>();
 
 		// Give Avatar Accessories
 		int invId = 0;
@@ -629,6 +633,9 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		case 'p':	//'ap'
 			HandleAvatarPaint(inMsg);
 			break;
+		case 'b':	//'ab'
+			HandleAvatarBuy(inMsg);
+			break;
 		default:
 			break;
 		}
@@ -637,6 +644,8 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 	private void HandleAvatarList(QueuedMessage inMsg)
 	{
 		MessageDispatcher.SendMessage(DictionaryMessage.Create("Network.al", "userInfo", UserInfo.Me.User));
+		// The fake avatars already hold their data, so the current one's data follows as a real "ad" reply would.
+		MessageDispatcher.SendMessage(DictionaryMessage.Create("Network.ad", "avInfo", UserInfo.Me.User.CurrentAvInfo));
 	}
 
 	private void HandleAvatarSwitch(QueuedMessage inMsg)
@@ -657,6 +666,26 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		data[index++] = UserInfo.Me.User.sfsUserId.ToString();
 		data[index++] = newAvatar.id.ToString();
         NetworkManager.instance.OnStrMessageReceived(data);
+	}
+
+	// Data: name part 1, 2, 3, avatar def. A name with a part left unpicked ("-1") is refused.
+	private void HandleAvatarBuy(QueuedMessage inMsg)
+	{
+		string[] d = inMsg.data;
+		AvatarDef avatarDef = AvatarChartData.GetDefWithDefID(d[3]);
+		if(avatarDef == null || Array.Exists(d, s => string.IsNullOrEmpty(s) || s == "-1"))
+		{
+			NetworkManager.instance.OnStrMessageReceived(new string[] { "ab", "1", "0" });
+			return;
+		}
+		int id = 100;
+		foreach(AvatarInfo av in UserInfo.Me.User.Avatars)
+			id = Math.Max(id, av.id + 1);
+		AvatarInfo avatarInfo = AvatarInfo.Create(UserInfo.Me.User, id, -1);
+		avatarInfo.invIndex = UserInfo.Me.User.Avatars.Count - 1;
+		avatarInfo.DefaultLook(avatarDef);
+		avatarInfo.avName = d[0] + "|" + d[1] + "|" + d[2];
+		NetworkManager.instance.OnStrMessageReceived(new string[] { "ab", "1", "1", id.ToString(), avatarInfo.invIndex.ToString() });
 	}
 
 	private void HandleAvatarPaint(QueuedMessage inMsg)
@@ -727,10 +756,9 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		data[index++] = "ir";
 		data[index++] = "1";
 		data[index++] = "1";
-		// The refund is 30% of the store cost added to current gems, sent as a float string, so a
-		// cost of 25 with 100 gems gives "107.5". The item is not removed here, and a bad
-		// inventory index throws on ai.def.
-		data[index++] = (UserInfo.Me.Gems + (def.storeCost * 0.3f)).ToString();
+		// The refund is the item's recycle value added to current gems. The item is not removed
+		// here, and a bad inventory index throws on ai.def.
+		data[index++] = (UserInfo.Me.Gems + def.storeRecycleValue).ToString();
 		data[index++] = 0.ToString();
 		NetworkManager.instance.OnStrMessageReceived(data);
 	}
@@ -906,7 +934,7 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		data[index++] = "dir";
 		data[index++] = "1";
 		data[index++] = "1";
-		data[index++] = (UserInfo.Me.Gems + (def.storeCost * 0.3f)).ToString();
+		data[index++] = (UserInfo.Me.Gems + def.storeRecycleValue).ToString();
 		data[index++] = 0.ToString();
 		NetworkManager.instance.OnStrMessageReceived(data);
 	}

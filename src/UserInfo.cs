@@ -367,7 +367,7 @@ public class UserInfo
             set
             {
                 Dbg.Log("IsGuest changed to " + value);
-                if (value) { _pendingFlags |= (1 << 1); } else { _pendingFlags &= ~(1 << 1); }
+                if (value) { _pendingFlags &= ~(1 << 1); } else { _pendingFlags |= (1 << 1); }
             }
         }
 

@@ -16,7 +16,7 @@ using SmartFoxClientAPI;
 
 namespace GameServerStandIn
 {
-	public sealed class GameServer
+	public sealed partial class GameServer
 	{
 		sealed class Account
 		{
@@ -286,6 +286,9 @@ namespace GameServerStandIn
 					if (to >= 0) { foreach (Session u in sessions) if (u.id == to && u != s) Xt(u, "uc", uc); Xt(s, "uc", uc); }
 					else if (s.room != null) foreach (Session u in s.room.users) Xt(u, "uc", uc);
 					else Xt(s, "uc", uc);
+					break;
+				default:
+					if (a != null) Social(s, a, cmd, F);
 					break;
 			}
 		}

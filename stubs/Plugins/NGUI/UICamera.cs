@@ -252,6 +252,39 @@ public class UICamera : MonoBehaviour
 		current = null;
 	}
 
+	// Stand-in input entry: a finger held on go at a screen position (Press), moved (Drag) and lifted (Release).
+	public static void Press(GameObject go, Vector2 pos)
+	{
+		MouseOrTouch t = GetTouch(0);
+		t.pos = t.lastPos = lastTouchPosition = pos; t.delta = t.totalDelta = Vector2.zero;
+		t.current = t.pressed = go; t.dragged = null; t.pressTime = RealTime.time;
+		Send(t, go, "OnPress", true);
+	}
+	public static void Drag(Vector2 pos)
+	{
+		MouseOrTouch t = GetTouch(0);
+		if (t.pressed == null) return;
+		t.delta = pos - t.pos; t.totalDelta += t.delta; t.lastPos = t.pos; t.pos = lastTouchPosition = pos;
+		if (t.dragged == null) { t.dragged = t.pressed; Send(t, t.dragged, "OnDragStart", null); }
+		Send(t, t.dragged, "OnDrag", t.delta);
+	}
+	public static void Release()
+	{
+		MouseOrTouch t = GetTouch(0);
+		GameObject go = t.pressed, dragged = t.dragged;
+		t.pressed = t.current = t.dragged = null;
+		if (go != null) Send(t, go, "OnPress", false);
+		if (dragged != null) Send(t, dragged, "OnDragEnd", null);
+	}
+	static void Send(MouseOrTouch t, GameObject go, string func, object arg)
+	{
+		current = FindCameraForLayer(go.layer) ?? (list.Count > 0 ? list[0] : null);
+		currentCamera = current != null ? current.cachedCamera : null;
+		currentTouchID = 0; currentTouch = t;
+		Notify(go, func, arg);
+		currentTouch = null; currentTouchID = -100; current = null;
+	}
+
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }
 }

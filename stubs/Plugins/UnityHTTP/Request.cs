@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -38,7 +39,8 @@ namespace HTTP
 			foreach (KeyValuePair<string, string> h in form.headers) AddHeader(h.Key, h.Value);
 		}
 
-		public bool isDone => task != null && task.IsCompleted;
+		// Frames take no real time here, so a poll waits for the answer (HttpClient's timeout bounds it).
+		public bool isDone => task != null && task.Wait(Timeout.Infinite);
 
 		public void AddHeader(string name, string value) { headers.Add(new KeyValuePair<string, string>(name, value)); }
 

@@ -185,7 +185,7 @@ namespace UnityEngine
 			s_destroy.Clear(); s_loads.Clear(); s_scenes.Clear(); s_resources.Clear();
 			Time.ResetAll(); quitRequested = false; assetMode = false;
 			SceneManager.s_active = default; Application.loadedLevelName = ""; Application.loadedLevel = 0;
-			PlayerPrefs.Forget();
+			PlayerPrefs.Forget(); Input.Clear();
 		}
 	}
 

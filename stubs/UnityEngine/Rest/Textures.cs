@@ -27,6 +27,7 @@ namespace UnityEngine
 		public int mipmapCount { get; private set; } = 1;
 		public bool isReadable => true;
 		public bool alphaIsTransparency { get; set; }
+		Texture2D() : this(1, 1) { } // the blank placeholder for missing art
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = System.Math.Max(0, width); this.height = System.Math.Max(0, height); this.format = format; mipmapCount = mipmap ? 2 : 1; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }

@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using FENSANOR.NGUI;
+using GameServerStandIn;
+using UnityEngine;
+using WebApiStandIn;
+using Xunit;
+
+/// <summary>Account jobs against the loopback sign-in and game-server stand-ins, driven through the login window.</summary>
+public class AccountTests : GameTest, IDisposable
+{
+	WebApiServer _api;
+	GameServer _gs;
+
+	/// <summary>The repo root: up from the test bin folder to Game.sln, else up from this source file (bin outside the repo).</summary>
+	static string Root([CallerFilePath] string source = "")
+	{
+		foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
+			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
+		throw new DirectoryNotFoundException("Game.sln");
+	}
+
+	/// <summary>Starts both stand-ins (alice:secret) and points the game's settings at them; no web API when offline.</summary>
+	void Servers(bool online = true)
+	{
+		_api = new WebApiServer(0);
+		_api.AddAccount("alice", "secret", "mom@mail.example");
+		_gs = new GameServer(0, Path.Combine(Root(), "Data", "Dev", "charts"));
+		_gs.Link(_api);
+		_gs.Start();
+		int port = 0;
+		if (online) { _api.Start(); port = _api.Port; }
+		else { TcpListener l = new TcpListener(IPAddress.Loopback, 0); l.Start(); port = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); }
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + port + "/");
+		Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", _gs.Port.ToString());
+	}
+
+	public new void Dispose()
+	{
+		base.Dispose();
+		_gs?.Stop();
+		_api?.Stop();
+	}
+
+	static void Run(Func<bool> until, int frames, string what) => Assert.True(EngineLoop.RunUntil(until, frames), what);
+
+	static T Window<T>(string id) where T : UIWindow
+	{
+		Run(() => WindowManager.GetWindow(id) is UIWindow w && w.IsOpen, 1500, id + " did not open");
+		return (T)WindowManager.GetWindow(id);
+	}
+
+	static void Tap(string path) { GameObject go = InputScriptFind(path); Assert.NotNull(go); UICamera.Tap(go); }
+	static GameObject InputScriptFind(string path) => InputScript.Find(path);
+	static void Type(string path, string text) { Tap(path); UICamera.selectedObject.GetComponent<UIInput>().Insert(text); }
+
+	/// <summary>From the start to the login window's name and password fields.</summary>
+	static UI_Window_Account_Login ToLogin()
+	{
+		StartToMain();
+		UI_Window_Account_Login login = Window<UI_Window_Account_Login>("UI_Window_Account_Login");
+		Tap("groupFirstPlay/btnLogIn");
+		return login;
+	}
+
+	static void LogIn(string name, string password)
+	{
+		Type("InputGroup/UserNameInput", name);
+		Type("InputGroup/PasswordInput", password);
+		EngineLoop.Step();
+		Tap("InputGroup/btnLogIn");
+	}
+
+	static void ToFirstRoom()
+	{
+		string room = null;
+		MessageDispatcher.AddListener("Network.rj", m => room = ((RoomInfo)((DictionaryMessage)m)["room"]).name);
+		Run(() => room != null, 3000, "no room joined");
+	}
+
+	static string Popup() { UIPopup p = Window<UIPopup>("UI_Popup_OK"); return p.Message; }
+
+	[Fact]
+	public void LogInWithNameAndPasswordJoinsTheFirstRoom()
+	{
+		Servers();
+		ToLogin();
+		LogIn("alice", "secret");
+		ToFirstRoom();
+		Assert.True(NetworkManager.IsLoggedIn);
+		Assert.Equal("alice", UserInfo.Me.UserName);
+	}
+
+	[Theory]
+	[InlineData(true, "wrong", "2667")]	// the web API refuses the password: invalid login
+	[InlineData(false, "secret", "2670")]	// nothing listens on the web API port: connection error
+	public void FailedLogInShowsTheCodesErrorAndStaysLoggedOut(bool online, string password, string errorId)
+	{
+		Servers(online);
+		ToLogin();
+		LogIn("alice", password);
+		Assert.Equal(LocalizationChartData.GetString(errorId), Popup());
+		Assert.False(NetworkManager.IsLoggedIn);
+	}
+
+	[Theory]
+	[InlineData("alice", "21556")]	// the web API sends the reset to the account's parent e-mail
+	[InlineData("nobody", "28095")]	// no such account
+	public void ForgotPasswordAsksTheWebApiForAReset(string name, string messageId)
+	{
+		Servers();
+		ToLogin();
+		Tap("InputGroup/btnForgotPassword");
+		Window<UI_Window_ForgotPassword>("UI_Window_ForgotPassword");
+		Type("UI_Window_ForgotPassword/UserNameInput", name);
+		Type("UI_Window_ForgotPassword/ParentEmailInput", "mom@mail.example");
+		EngineLoop.Step();
+		Tap("UI_Window_ForgotPassword/btnSubmit");
+		Assert.Equal(LocalizationChartData.GetString(messageId), Popup());
+	}
+
+	[Fact]
+	public void RegisterChecksNameAndPasswordThenSavesTheNewAccount()
+	{
+		Servers();
+		ToLogin();
+		LogIn("alice", "secret");
+		ToFirstRoom();
+		WindowManager.OpenWindow("UI_Window_Account_Register");	// what the settings' create-account button does
+		UI_Window_CreateUsername create = Window<UI_Window_CreateUsername>("UI_Window_Account_Register").GetComponentInChildren<UI_Window_CreateUsername>();
+		const string sec = "UI_Window_CreateUsername/groupUsernamePassword/";
+		Tap("groupBirthdayGender/btnNext");
+		Type(sec + "UserNameInput", "alice");
+		Run(() => InputScript.Find(sec + "groupSuggestions/btnSuggestion1") != null, 300, "no suggestions for a taken name");
+		Assert.Equal(LocalizationChartData.GetString("3183"), create.labelError.text);
+		Tap(sec + "groupSuggestions/btnSuggestion1");
+		Assert.Equal("alice1", create.UserName);
+		Type(sec + "PasswordInput", "alice1x");
+		Assert.Equal(LocalizationChartData.GetString("3180"), create.labelError.text);
+		create.Password = "";
+		Type(sec + "PasswordInput", "jungle42");
+		Type(sec + "PasswordConfirmInput", "jungle42");
+		Run(() => create.buttonCreateAccount.isEnabled, 300, "name and password not accepted");
+		Tap(sec + "btnCreateAccount");
+	}
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTests : GameTest
+{
+	// Logs in on the fake server and joins the game's level through the level manager, as the games list does.
+	static T LoadGame<T>(string inLevelID) where T : MiniGameBase
+	{
+		LevelManager.startScene = "Main";
+		StartToMain();
+		if (string.IsNullOrEmpty(GlobalSettingsManager.instance.startAvatarID)) GlobalSettingsManager.instance.startAvatarID = "2034";
+		NetworkManager.LoginToFakeServer();
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User != null && LevelManager.instance.levelLoaded, 3000), "not logged in");
+		LevelManager.instance.TeleportToLevel(inLevelID);
+		Assert.True(EngineLoop.RunUntil(() => MiniGameBase.instance is T, 1000), inLevelID + " did not start");
+		return (T)MiniGameBase.instance;
+	}
+
+	static GameObject Shown(string inName)
+	{
+		GameObject go = null;
+		Assert.True(EngineLoop.RunUntil(() => (go = GameObject.Find(inName)) != null, 600), inName + " not shown");
+		return go;
+	}
+
+	static string Text(GameObject inParent, string inPath) { return inParent.transform.Find(inPath).GetComponent<UILabel>().text; }
+
+	static FingerDodgeGameManager FingerDodgeHeld()
+	{
+		FingerDodgeGameManager game = LoadGame<FingerDodgeGameManager>("17319");
+		Assert.True(EngineLoop.RunUntil(() => game.touchControls.activeInHierarchy, 200), "start menu not shown");
+		EngineLoop.RunFrames(5);
+		UICamera.Press(game.touchControls, new Vector2(512, 384));
+		UICamera.Drag(new Vector2(512, 500));
+		return game;
+	}
+
+	[Fact]
+	public void FingerDodgeClimbsWhileHeldAndPaysGemsForDistanceAndGoalsWhenLifted()
+	{
+		FingerDodgeGameManager game = FingerDodgeHeld();
+		Assert.True(EngineLoop.RunUntil(() => game.Player.transform.position.y > 12f, 100), "player did not climb");
+		UICamera.Release();
+		int distance = int.Parse(game.distanceLabel.text);
+		Assert.Equal("10", game.gemCountLabel.text);
+		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
+		Assert.Equal((distance * 3 + 10).ToString(), Text(Shown("SingleRound"), "Gems"));
+		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.FingerDodge.GetHighScore() == distance, 300), "high score not saved");
+	}
+
+	[Fact]
+	public void FingerDodgeForgivesOneEarlyLiftThenFails()
+	{
+		FingerDodgeGameManager game = FingerDodgeHeld();
+		UICamera.Release();
+		Assert.False(game.GameStart);
+		Assert.True(game.fingerDownPopUpText.activeSelf);
+		Assert.False(game.gameOverPopUpText.activeSelf);
+		EngineLoop.RunFrames(5);
+		UICamera.Press(game.touchControls, new Vector2(512, 384));
+		Assert.True(game.GameStart);
+		UICamera.Release();
+		Assert.True(game.gameOverPopUpText.activeSelf);
+	}
+}

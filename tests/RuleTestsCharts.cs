@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RuleTestsCharts : GameTest
+{
+	[Fact]
+	public void CsvCellsQuotesEmptyCellsAndBadRowsFollowTheReaderRules()
+	{
+		string csv = "String,DefID,Int,DefName,Float,Bool\r\n" +
+			"\"a, b\",X1,7,One,2.5,yes\r\n\r\n" +
+			"\"two\nlines\",x2,,Two,,\r\n" +
+			"\"a \"\"b\"\"\",x3,3.9,,,TRUE\r\n" +
+			"`q`,x4\r\n" +
+			"`q`,x5,1,Five,1,\"0\"";
+		List<GlobalDef> defs = CSVReader<GlobalDef>.LoadCSV("Test", csv, false);
+		Assert.Equal(new[] { "x1", "x2", "x3", "x5" }, defs.Select(d => d.defID));
+		Assert.Equal(("a, b", 7, "One", 2.5f, true), (defs[0].stringValue, defs[0].intValue, defs[0].defName, defs[0].floatValue, defs[0].boolValue));
+		Assert.Equal(("two\nlines", 0, 0f, false), (defs[1].stringValue, defs[1].intValue, defs[1].floatValue, defs[1].boolValue));
+		Assert.Equal(("a b", 3, "", true), (defs[2].stringValue, defs[2].intValue, defs[2].defName, defs[2].boolValue));
+		Assert.Equal(("\"q\"", false, "Test"), (defs[3].stringValue, defs[3].boolValue, defs[3].sheetKey));
+	}
+
+	[Fact]
+	public void ColourAndListCellsParse()
+	{
+		ColorDef c = CSVReader<ColorDef>.LoadCSV("Color", "DefID,DefName,PrimaryRGB,BodySecondaryRGB,EyeSecondaryRGB\n1,C,#FF000080,\"0,255,0\",\n", false)[0];
+		Assert.Equal(new Color(1f, 0f, 0f, 128f / 255f), c.primaryColor);
+		Assert.Equal(new Color(0f, 1f, 0f, 1f), c.bodySecondaryColor);
+		Assert.Equal(Color.white, c.eyeSecondaryColor);
+		ListDef l = CSVReader<ListDef>.LoadCSV("List", "DefID,DefName,Refs,Strings\n1,L,\"Avatar, 2034,,2035\",a|b||c\n", false)[0];
+		Assert.Equal("Avatar", l.refsChart);
+		Assert.Equal(new[] { "2034", "2035", "a", "b", "c" }, l.refs.Concat(l.strings));
+		AvatarAccessoryDef a = CSVReader<AvatarAccessoryDef>.LoadCSV("AvatarAccessory", "DefID,DefName,ColorList,UIPosition\n1,A,\"AB|2,3\",\"1,2\"\n", false)[0];
+		Assert.Equal(new List<List<string>> { new List<string> { "ab", "2" }, new List<string> { "3" } }, a.colorDefIDs);
+		Assert.Equal(new Vector3(1, 2, 0), a.uiPosition);
+	}
+
+	static void Download<D, C>(ChartDataObject<D, C> inChart) where D : BaseDef, new() where C : ChartDataObject<D, C>
+	{
+		inChart.StartDownloadCSVChartRunTime();
+		Assert.True(EngineLoop.RunUntil(() => !inChart.isDownloading, 100));
+	}
+
+	[Fact]
+	public void ChartsDownloadFromTheContentURLLookUpIgnoringCaseAndFailWhenMissingOrEncoded()
+	{
+		StartToMain();
+		string root = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		string charts = Path.Combine(root, GlobalSettingsManager.instance.currentBuild, "charts");
+		Directory.CreateDirectory(charts);
+		File.WriteAllText(Path.Combine(charts, "Color.csv"), "DefID,DefName,PrimaryRGB\nAB12,Sky Blue,2F6FD0\nab12,Dup,000000\n7,Red,C8302B\n");
+		File.WriteAllText(Path.Combine(charts, "List.csv"), "%%Aq5RC4DALeV6%%DefID,DefName\n1,Hidden\n");
+		string oldURL = Environment.GetEnvironmentVariable("CONTENT_BASE_URL");
+		ColorChartData oldColors = ColorChartData.instance;
+		try
+		{
+			Environment.SetEnvironmentVariable("CONTENT_BASE_URL", new Uri(root + "/").AbsoluteUri);
+			ColorChartData colors = new ColorChartData();
+			Download(colors);
+			colors.SetInstance();
+			Assert.True(colors.isSuccess);
+			ColorDef sky = ColorChartData.GetDefWithDefID("ab12");
+			Assert.Equal(("Sky Blue", 0x2F / 255f), (sky.defName, sky.primaryColor.r));
+			Assert.Same(sky, ColorChartData.GetDefWithDefName("SKY blue"));
+			Assert.Null(ColorChartData.GetDefWithDefID("nope"));
+			Assert.Equal(new[] { "Red", "Sky Blue" }, ColorChartData.GetDefsWithDefIDs(new List<string> { "7", "nope", "AB12" }).Select(d => d.defName));
+
+			ChatChartData missing = new ChatChartData();
+			Download(missing);
+			ListChartData encoded = new ListChartData();
+			Download(encoded);
+			Assert.Equal((false, false), (missing.isSuccess, encoded.isSuccess));
+			Assert.Empty(missing.defList.Concat<BaseDef>(encoded.defList));
+			Assert.Equal(string.Empty, CDNParser.DeProcess("DefID,DefName\n1,Hidden\n"));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("CONTENT_BASE_URL", oldURL);
+			ColorChartData.instance = oldColors;
+		}
+	}
+}

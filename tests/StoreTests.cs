@@ -1,0 +1,99 @@
+using UnityEngine;
+using FENSANOR.NGUI;
+using Xunit;
+
+public class StoreTests : GameTest
+{
+	internal static void Login()
+	{
+		StartToMain();
+		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Window_Account_Login") is UIWindow w && w.IsOpen, 1500), "no login window");
+		NetworkManager.LoginToFakeServer();
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User?.tradeItems != null, 600), "fake login gave no items");
+	}
+
+	static UI_Popup_StoreItem OpenItem(string inDefID)
+	{
+		WindowManager.OpenWindow("UI_Popup_StoreItem");
+		Assert.True(EngineLoop.RunUntil(() => UI_Popup_StoreItem.instance != null, 300), "store item popup did not open");
+		AvatarAccessoryDef def = AvatarAccessoryChartData.GetDefWithDefID(inDefID);
+		AvatarAccessoryInfo info = new AvatarAccessoryInfo { def = def, color1DefID = def.colorDefIDs[0][0], color2DefID = def.colorDefIDs[0][1], color3DefID = def.colorDefIDs[0][2], color4DefID = def.colorDefIDs[0][3] };
+		UI_Popup_StoreItem.instance.UpdateWindowPropertiesFromShop("34001", info, info.color1DefID, info.color2DefID, info.color3DefID, info.color4DefID);
+		Assert.True(EngineLoop.RunUntil(() => UI_Popup_StoreItem.instance.buttonBuy.isEnabled, 300), "item did not load");
+		return UI_Popup_StoreItem.instance;
+	}
+
+	[Fact]
+	public void BuyClothingWithGemsFromTheShop()
+	{
+		Login();
+		Assert.Equal(StoreManager.EStoreType.AVATARACCESSORY, StoreManager.instance.GetStoreType("34001"));
+		Assert.Contains("1581", StoreManager.instance.GetAccessories("34001", StoreManager.EStoreType.AVATARACCESSORY));
+		int gems = UserInfo.Me.Gems, count = UserInfo.Me.User.avatarAccessories.Count;
+		OpenItem("1581").BtnClicked_Buy();
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.avatarAccessories.Count == count + 1, 300), "item not in inventory");
+		Assert.Equal("1581", UserInfo.Me.User.avatarAccessories[count].def.defID);
+		Assert.Equal(gems - 200, UserInfo.Me.Gems);
+	}
+
+	[Fact]
+	public void TooLittleCurrencyBuysNothingAndShowsNeedGemsToMembers()
+	{
+		Login();
+		UserInfo.Me.Gems = 150;
+		OpenItem("1581").BtnClicked_Buy();
+		EngineLoop.RunUntil(() => false, 120);
+		Assert.Null(WindowManager.GetWindow("UI_Popup_NeedGems"));
+		UserInfo.Me.IsGuest = false;
+		int count = UserInfo.Me.User.avatarAccessories.Count;
+		OpenItem("1581").BtnClicked_Buy();
+		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Popup_NeedGems") is UIPopup p && p.IsOpen, 300), "no need-gems popup");
+		Assert.Equal("You need 50 more Gems for Tall Hat. Get more?", ((UIPopup)WindowManager.GetWindow("UI_Popup_NeedGems")).Message);
+		EngineLoop.RunUntil(() => false, 120);
+		UserInfo.Me.Sapphires = 4;
+		OpenItem("34101").BtnClicked_Buy();
+		EngineLoop.RunUntil(() => false, 120);
+		Assert.Equal(count, UserInfo.Me.User.avatarAccessories.Count);
+		Assert.Equal(150, UserInfo.Me.Gems);
+		Assert.Equal(4, UserInfo.Me.Sapphires);
+	}
+
+	[Fact]
+	public void RecycleClothingPaysTheRecyclePercentOfItsPrice()
+	{
+		Login();
+		WindowManager.OpenWindow("UI_Window_RecycleItem");
+		Assert.True(EngineLoop.RunUntil(() => UI_Window_RecycleItem.instance != null, 300));
+		UI_Window_RecycleItem window = UI_Window_RecycleItem.instance;
+		window.Setup(UI_Window_RecycleItem.ERecycleType.AVATAR_ACC);
+		EngineLoop.Step();
+		UI_Btn_RecycleItem hat = System.Array.Find(window.grid.GetComponentsInChildren<UI_Btn_RecycleItem>(), b => b.itemInfo.def.defID == "1581");
+		int gems = UserInfo.Me.Gems, invIndex = hat.itemInfo.invIndex;
+		hat.BtnClicked_Recycle();
+		Assert.True(EngineLoop.RunUntil(() => window.labelConfirm.text == "Recycle Tall Hat for 100 Gems?", 60), window.labelConfirm.text);
+		window.BtnClicked_Confirm_Yes();
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.GetAvatarAccessoryByInvIndex(invIndex) == null, 300), "item not removed");
+		Assert.Equal(gems + 100, UserInfo.Me.Gems);
+	}
+
+	[Fact]
+	public void GemPackPurchaseGoesToBillingWhichAnswersUnpaid()
+	{
+		Login();
+		Unibiller.TestAddItem(new PurchasableItem("gems", "ajpw.gems.test", 4.99m, "USD", "$4.99"));
+		IAPDef pack = ChartDataObject<IAPDef, IAPChartData>.GetDefWithDefID("34201");
+		UI_Window_IAP_Details details = null;
+		WindowManager.OpenWindow("UI_Window_IAP_Details", w => details = (UI_Window_IAP_Details)w);
+		Assert.True(EngineLoop.RunUntil(() => details != null, 300));
+		SYBEVAN.instance.StartCoroutine(details.Setup(pack));
+		EngineLoop.Step();
+		int gems = UserInfo.Me.Gems, maxItems = UserInfo.Me.MaxClothingItems;
+		details.ParentChallengeSuccess_Purchase();
+		EngineLoop.RunUntil(() => false, 60);
+		Assert.False(details.groupLoadingPurchase.activeSelf);
+		Assert.True(details.IsOpen);
+		Assert.DoesNotContain("34201", UserInfo.Me.PurchasedIAPDefIds);
+		Assert.Equal(gems, UserInfo.Me.Gems);
+		Assert.Equal(maxItems, UserInfo.Me.MaxClothingItems);
+	}
+}
