@@ -84,10 +84,16 @@ public static class Scenes
 		touch.defaultTouchableLayerMode = "Default";
 		KeyboardManager keyboard = core.GetComponent<KeyboardManager>();
 		keyboard.rootPrefab = Resources.Load<GameObject>("UI/Keyboard/UI_Keyboard_Root");
+		keyboard.keyPrefab = Resources.Load<GameObject>("UI/Keyboard/UI_Keyboard_Key").GetComponent<UI_Keyboard_Key>();
+		keyboard.builtLayoutPrefab = Resources.Load<GameObject>("UI/Keyboard/UI_Keyboard_Built_Layout");
 		keyboard.languageLayoutObjects = new System.Collections.Generic.List<UI_Keyboard_Layout> { Resources.Load<UI_Keyboard_Layout>("UI/Keyboard/UI_Keyboard_Layout_English") };
 		DenItemManager den = core.gameObject.AddComponent<DenItemManager>();
 		den.defaultFlooring = "32010";
 		den.defaultWallpaper = "32011";
+		den.PlacementObject = new GameObject("DenPlacement");
+		den.PlacementObject.transform.SetParent(core.transform, false);
+		den.PlacementObject.AddComponent<MeshRenderer>();
+		den.PlacementObject.SetActive(false);
 	}
 
 	static TouchableLayerMode Mode(string name, params string[] layers)

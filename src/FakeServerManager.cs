@@ -858,6 +858,9 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		case "dir":
 			HandleDenItemRecycle(inMsg);
 			break;
+		case "dpg":	// Den lock: the fake user's own flag
+			NetworkManager.instance.OnStrMessageReceived(new string[] { "dpg", "-1", inMsg.data[0], UserInfo.Me.IsMyDenPrivate ? "1" : "0" });
+			break;
 		}
 	}
 

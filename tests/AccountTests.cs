@@ -55,24 +55,21 @@ public class AccountTests : GameTest, IDisposable
 		return (T)WindowManager.GetWindow(id);
 	}
 
-	static void Tap(string path) { GameObject go = InputScriptFind(path); Assert.NotNull(go); UICamera.Tap(go); }
-	static GameObject InputScriptFind(string path) => InputScript.Find(path);
+	static void Tap(string path) { EngineLoop.Step(); GameObject go = InputScript.Find(path); Assert.NotNull(go); UICamera.Tap(go); }
 	static void Type(string path, string text) { Tap(path); UICamera.selectedObject.GetComponent<UIInput>().Insert(text); }
 
 	/// <summary>From the start to the login window's name and password fields.</summary>
-	static UI_Window_Account_Login ToLogin()
+	static void ToLogin()
 	{
 		StartToMain();
-		UI_Window_Account_Login login = Window<UI_Window_Account_Login>("UI_Window_Account_Login");
+		Window<UI_Window_Account_Login>("UI_Window_Account_Login");
 		Tap("groupFirstPlay/btnLogIn");
-		return login;
 	}
 
 	static void LogIn(string name, string password)
 	{
 		Type("InputGroup/UserNameInput", name);
 		Type("InputGroup/PasswordInput", password);
-		EngineLoop.Step();
 		Tap("InputGroup/btnLogIn");
 	}
 
@@ -119,7 +116,6 @@ public class AccountTests : GameTest, IDisposable
 		Window<UI_Window_ForgotPassword>("UI_Window_ForgotPassword");
 		Type("UI_Window_ForgotPassword/UserNameInput", name);
 		Type("UI_Window_ForgotPassword/ParentEmailInput", "mom@mail.example");
-		EngineLoop.Step();
 		Tap("UI_Window_ForgotPassword/btnSubmit");
 		Assert.Equal(LocalizationChartData.GetString(messageId), Popup());
 	}
@@ -132,9 +128,10 @@ public class AccountTests : GameTest, IDisposable
 		LogIn("alice", "secret");
 		ToFirstRoom();
 		WindowManager.OpenWindow("UI_Window_Account_Register");	// what the settings' create-account button does
-		UI_Window_CreateUsername create = Window<UI_Window_CreateUsername>("UI_Window_Account_Register").GetComponentInChildren<UI_Window_CreateUsername>();
+		UI_Window_CreateUsername create = Window<UI_Window_Account_Register>("UI_Window_Account_Register").createUserName;
 		const string sec = "UI_Window_CreateUsername/groupUsernamePassword/";
 		Tap("groupBirthdayGender/btnNext");
+		Assert.False(create.buttonCreateAccount.isEnabled);	// empty fields
 		Type(sec + "UserNameInput", "alice");
 		Run(() => InputScript.Find(sec + "groupSuggestions/btnSuggestion1") != null, 300, "no suggestions for a taken name");
 		Assert.Equal(LocalizationChartData.GetString("3183"), create.labelError.text);
@@ -147,5 +144,17 @@ public class AccountTests : GameTest, IDisposable
 		Type(sec + "PasswordConfirmInput", "jungle42");
 		Run(() => create.buttonCreateAccount.isEnabled, 300, "name and password not accepted");
 		Tap(sec + "btnCreateAccount");
+		UI_Window_ParentEmail parent = UI_Window_Account_Register.instance.parentEmail;
+		Assert.True(parent.IsOpen);
+		Type("UI_Window_ParentEmail/ParentEmailInput", "mom@");
+		EngineLoop.Step();
+		Assert.True(parent.parentEmailNotOK.activeSelf);
+		Assert.False(parent.createAccountButton.isEnabled);
+		Type("UI_Window_ParentEmail/ParentEmailInput", "mail.example");
+		Type("UI_Window_ParentEmail/ParentEmailConfirmInput", "mom@mail.example");
+		Tap("UI_Window_ParentEmail/btnCreateAccount");
+		Run(() => NetworkManager.GetSavedUserName() == "alice1", 300, "account not registered");
+		ToFirstRoom();
+		Assert.Equal("alice1", UserInfo.Me.UserName);
 	}
 }

@@ -24,12 +24,18 @@ public class LoginTests : GameTest
 		Tap(Login + "groupFirstPlay/btnLogIn");
 	}
 
-	[Fact]
-	public void SkipLogsInToFakeServerAndJoinsLobbyWithAvatarAndHud()
+	/// <summary>For any test: from the start, taps the login window's fake-server button and waits until the lobby is loaded.</summary>
+	internal static void ToLobby()
 	{
 		OpenLoginForm();
 		Tap(Login + "groupNotLoading/btnSkip");
 		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400), "lobby not joined");
+	}
+
+	[Fact]
+	public void SkipLogsInToFakeServerAndJoinsLobbyWithAvatarAndHud()
+	{
+		ToLobby();
 		Assert.True(NetworkManager.IsFakeServerMode && NetworkManager.IsLoggedIn);
 		Assert.Equal("Jamaa_World", Application.loadedLevelName);
 		Assert.NotNull(Avatar_Local.instance);
