@@ -48,7 +48,7 @@ public class UI_Btn_MapItem : ManagedBehaviour {
 
 	public void BtnClicked()
 	{
-		SingletonManagerBase<LevelManager>.instance.TeleportToLevel(_levelDef.defName, false, true);
+		SingletonManagerBase<LevelManager>.instance.TeleportToLevel(_levelDef.defID, false, true);
 		
 		WindowManager.CloseWindow("UI_Window_Map");
 	}
