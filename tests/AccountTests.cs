@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using FENSANOR.NGUI;
 using GameServerStandIn;
 using UnityEngine;
@@ -15,21 +13,12 @@ public class AccountTests : GameTest, IDisposable
 	WebApiServer _api;
 	GameServer _gs;
 
-	/// <summary>The repo root: up from the test bin folder to Game.sln, else up from this source file (bin outside the repo).</summary>
-	static string Root([CallerFilePath] string source = "")
-	{
-		foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
-			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-				if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
-		throw new DirectoryNotFoundException("Game.sln");
-	}
-
 	/// <summary>Starts both stand-ins (alice:secret) and points the game's settings at them; no web API when offline.</summary>
 	void Servers(bool online = true)
 	{
 		_api = new WebApiServer(0);
 		_api.AddAccount("alice", "secret", "mom@mail.example");
-		_gs = new GameServer(0, Path.Combine(Root(), "Data", "Dev", "charts"));
+		_gs = new GameServer(0, ChartsDir);
 		_gs.Link(_api);
 		_gs.Start();
 		int port = 0;

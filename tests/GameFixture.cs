@@ -15,6 +15,8 @@ public abstract class GameTest : IDisposable
 	/// <summary>The checkout this file was built from: its Data/ is the content URL, wherever the tests run.</summary>
 	public static readonly string RepoRoot = Path.GetDirectoryName(Path.GetDirectoryName(SourcePath()));
 	static string SourcePath([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
+	/// <summary>The shipped charts, for the game-server stand-in.</summary>
+	protected static readonly string ChartsDir = Path.Combine(RepoRoot, "Data", "Dev", "charts");
 
 	static GameTest()
 	{

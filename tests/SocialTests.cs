@@ -45,7 +45,7 @@ public class SocialTests : GameTest, IDisposable
 	Peer LogIn(string other)
 	{
 		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, Charts());
+		gs = new GameServer(0, ChartsDir);
 		gs.Link(api); gs.Start();
 		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
@@ -54,15 +54,6 @@ public class SocialTests : GameTest, IDisposable
 		NetworkManager.Login("alice", "secret");
 		Assert.True(Until(() => NetworkManager.IsLoggedIn && UserInfo.Me.User != null), "not logged in");
 		return peer;
-	}
-
-	static string Charts()
-	{
-		string u = Environment.GetEnvironmentVariable("CONTENT_BASE_URL");
-		if (u != null) return new Uri(new Uri(u), "Dev/charts").LocalPath;
-		for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-			if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return Path.Combine(d.FullName, "Data", "Dev", "charts");
-		return null;
 	}
 
 	/// <summary>Runs frames until done; the stand-ins answer over sockets in real time.</summary>

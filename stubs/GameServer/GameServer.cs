@@ -80,13 +80,7 @@ namespace GameServerStandIn
 
 		public void Start()
 		{
-			listener.Start();
-			new Thread(() =>
-			{
-				try { while (true) { TcpClient c = listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
-				catch (SocketException) { }
-				catch (ObjectDisposedException) { }
-			}) { IsBackground = true }.Start();
+			WebApiStandIn.WebApiServer.Listen(listener, Serve);
 		}
 
 		public void Stop()

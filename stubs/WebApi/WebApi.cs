@@ -48,16 +48,22 @@ namespace WebApiStandIn
 
 		public void Start()
 		{
+			Listen(listener, Serve);
+		}
+
+		public void Stop() => listener.Stop();
+
+		/// <summary>Starts the listener and serves each connection on its own thread until the listener stops.</summary>
+		public static void Listen(TcpListener listener, Action<TcpClient> serve)
+		{
 			listener.Start();
 			new Thread(() =>
 			{
-				try { while (true) { TcpClient c = listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
+				try { while (true) { TcpClient c = listener.AcceptTcpClient(); new Thread(() => serve(c)) { IsBackground = true }.Start(); } }
 				catch (SocketException) { }
 				catch (ObjectDisposedException) { }
 			}) { IsBackground = true }.Start();
 		}
-
-		public void Stop() => listener.Stop();
 
 		void Serve(TcpClient c)
 		{
