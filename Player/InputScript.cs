@@ -4,7 +4,8 @@ using System.IO;
 using UnityEngine;
 
 // A player's input, one action a line: "wait <frames>", "until <object path> [max frames]",
-// "tap <object path>", "type <text>" (into the selected input; "\n" submits), "#" comments.
+// "tap <object path>", "tapworld <x> <y> <z>" (a finger tapping that world point as the main camera sees it, over no widget),
+// "type <text>" (into the selected input; "\n" submits), "#" comments.
 // An object path is "Root/Child/..." from a scene root, or a single name found anywhere.
 public class InputScript
 {
@@ -48,6 +49,22 @@ public class InputScript
 					Debug.Log("Input: tap " + arg);
 					UICamera.Tap(go);
 					break;
+				case "tapworld":
+					if (_finger == null)
+					{
+						float[] v = Array.ConvertAll(arg.Split(' '), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+						Camera cam = Camera.main;
+						if (cam == null || UICamera.fallThrough == null) { Debug.LogError("Input: no main camera or fall-through for " + line); failed = true; return true; }
+						_finger = cam.WorldToScreenPoint(new Vector3(v[0], v[1], v[2]));
+						Debug.Log("Input: tapworld " + arg);
+						UICamera.Press(UICamera.fallThrough, _finger.Value);
+						Input.SetTouches(new Touch { position = _finger.Value, phase = TouchPhase.Began });
+						return false;
+					}
+					UICamera.Release();
+					Input.SetTouches();
+					_finger = null;
+					break;
 				case "type":
 					UIInput input = UICamera.selectedObject != null ? UICamera.selectedObject.GetComponent<UIInput>() : null;
 					if (input == null) { Debug.LogError("Input: no input selected for typing"); failed = true; return true; }
@@ -62,6 +79,7 @@ public class InputScript
 	}
 
 	int _untilFrames;
+	Vector2? _finger;
 
 	/// <summary>An active object by path from a scene root, or by name.</summary>
 	public static GameObject Find(string path)

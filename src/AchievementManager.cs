@@ -7,6 +7,7 @@ public class AchievementManager : SingletonManagerBase<AchievementManager>
 {
 	Dictionary<string, int> _progress = new Dictionary<string, int>();
 	Dictionary<string, Achievement> _achievements = new Dictionary<string, Achievement>();
+	List<Achievement> _toShow = new List<Achievement>();
 
 	public override System.Collections.IEnumerator Init()
 	{
@@ -34,6 +35,16 @@ public class AchievementManager : SingletonManagerBase<AchievementManager>
 		}
 		achievement.UpdateAchievement(inProgress);
 		Log("Achievement " + inDefID + ": " + achievement.status + " " + achievement.progress + "/" + achievement.progressTarget);
+		_toShow.Add(achievement);
+		WindowManager.OpenWindow(UIWindowId.AchievementNotication, ShowNotifications);
 		return achievement;
+	}
+
+	void ShowNotifications(FENSANOR.NGUI.UIWindow inWindow)
+	{
+		UI_Popup_Achievement_Notification popup = inWindow as UI_Popup_Achievement_Notification;
+		if (popup == null) return;
+		for (int i = 0; i < _toShow.Count; i++) popup.AddToDisplayQueue(_toShow[i]);
+		_toShow.Clear();
 	}
 }

@@ -250,13 +250,25 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 			case 'm':	// Minigame
 				HandleMinigameRequest(inMsg);
 				break;
-			case 'z':	// User vars: the fake user has visited the hub; a set is echoed back
-				NetworkManager.instance.OnStrMessageReceived(inMsg.cmd == "zg" ? new string[] { "zg", "-1", "1", "19813", "0", "1" } : new string[] { "zs", "-1", inMsg.data[0], inMsg.data[1] });
+			case 'j':	// Treasure hunts: a start is accepted; a finish or cancel succeeds with no prize
+				NetworkManager.instance.OnStrMessageReceived(inMsg.cmd == "js" ? new string[] { "js", "-1", "1", inMsg.data[1] } : new string[] { inMsg.cmd, "-1", "1", inMsg.data[0], "0" });
+				break;
+			case 'z':	// User vars: the fake user has visited the hub unless FAKE_NEW_PLAYER=1; a set is echoed back
+				NetworkManager.instance.OnStrMessageReceived(inMsg.cmd == "zg" ? new string[] { "zg", "-1", "1", "19813", "0", Environment.GetEnvironmentVariable("FAKE_NEW_PLAYER") == "1" ? "0" : "1" } : new string[] { "zs", "-1", inMsg.data[0], ZsValue(inMsg.data) });
 				break;
 			default:
 				break;
 			}
 		}
+	}
+
+	// A set of a bit-field var names a bit and its state, any other var its value; the answer carries the whole new value
+	static string ZsValue(string[] inData)
+	{
+		UserVarDef def = ChartDataObject<UserVarDef, UserVarsChartData>.GetDefWithDefID(inData[0], true);
+		if (def != null && def.type != UserVarDef.EVarType.BIT_FIELD) return inData[1];
+		int value = UserInfo.Me.GetUserVar(inData[0]), bit = 1 << int.Parse(inData[1]);
+		return (inData.Length > 2 && inData[2] == "0" ? value & ~bit : value | bit).ToString();
 	}
 
 	IEnumerator GiveItems()
@@ -341,6 +353,11 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
                 }
             }
         }
+
+		// Give Den Rooms: every den in the chart; inventory id 0 is the active den the login names
+		UserInfo.Me.User.denRooms = new List<DenRoomItemInfo>();
+		for (int i = 0; i < DenChartData.instance.defList.Count; i++)
+			UserInfo.Me.AddItemToInventory(DenChartData.instance.defList[i], 0, i);
 
 		yield break;
 	}
@@ -592,6 +609,9 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		case "rj":
 			HandleJoinRoom(inMsg.data);
 			break;
+		case "rf":	// First five minutes: a player who has not visited the hub goes to the tutorial
+			NetworkManager.instance.OnStrMessageReceived(new string[] { "rf", "-1", "1" });
+			break;
 		}
 	}
 
@@ -603,7 +623,7 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 		string roomPath = inData[0];
 		// The text before '#' is the level def name, with dots in the path standing for slashes.
 		// GetDefWithDefName must find a def, because levelDef is used without a null check.
-		string[] split = roomPath.Split('#');
+		string[] split = roomPath.Split('#', '|');
 		string defName = split[0].Replace('.', '/');
 		LevelDef levelDef = LevelChartData.GetDefWithDefName(defName);
 
@@ -857,6 +877,10 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 			break;
 		case "dir":
 			HandleDenItemRecycle(inMsg);
+			break;
+		case "dc":	// Den change: the owned den room by inventory id
+			DenRoomItemInfo room = UserInfo.Me.User.denRooms.Find(r => r.invIndex == int.Parse(inMsg.data[0]));
+			NetworkManager.instance.OnStrMessageReceived(new string[] { "dc", "-1", room.def.defID, inMsg.data[0] });
 			break;
 		case "dpg":	// Den lock: the fake user's own flag
 			NetworkManager.instance.OnStrMessageReceived(new string[] { "dpg", "-1", inMsg.data[0], UserInfo.Me.IsMyDenPrivate ? "1" : "0" });

@@ -126,6 +126,12 @@ public class LevelManager : SingletonManagerBase<LevelManager>
 		yield return null;
 	}
 
+	public override void Deinit()
+	{
+		base.Deinit();
+		startScene = "Main";	// the restarted core loads the start level again
+	}
+
     public void EventServerWantsUsToReloadCharts(IMessage inMessage)
     {
         Dbg.Log("Server requested that we download and reload charts next level");

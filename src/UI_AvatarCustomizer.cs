@@ -69,8 +69,17 @@ public class UI_AvatarCustomizer : UIWindow
 	{
 		base.OnOpen();
 		_lookChanged = false;
+		if (UI_AvatarViewer.instance != null) UI_AvatarViewer.instance.Refresh(UserInfo.Me.User.CurrentAvInfo, false, UI_AvatarViewer.ThemeSelection.customizer);
+		UI_HUD.instance.Loading(false);
 		UpdateModeSettings();
 		ShowMenu(desiredMenu == EAvatarCustomizeMenus.NAMEBADGE ? EAvatarCustomizeMenus.COLORS : desiredMenu);
+	}
+
+	protected override void OnClose()
+	{
+		base.OnClose();
+		if (UI_AvatarViewer.instance != null) UI_AvatarViewer.instance.SetOff();
+		UI_HUD.instance.SetVisibility(true);
 	}
 
 	public void UpdateModeSettings()

@@ -573,10 +573,11 @@ public class UI_Window_Account_Login : UIWindow
 				}
 				else
 				{
-					// Returns before the timeout starts, yet the "OnLogin" listener added above
-					// stays registered.
+					// Returns before the timeout starts, so the wait and the listener are undone here.
 					if ((UserName.Length == 0) || (Password.Length == 0))
 					{
+						MessageDispatcher.RemoveListener("OnLogin", OnNetworkLogin);
+						StopWaiting();
 						WindowManager.QueuePopupOK(LocalizationChartData.GetString("2667"), string.Empty, OnPopupClosed_NoInput); // login_error_invalid
 						return;
 					}

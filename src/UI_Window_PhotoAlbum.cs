@@ -382,6 +382,11 @@ public class UI_Window_PhotoAlbum : UIWindow
         pageDots._pageDotList.Clear();
     }
 
+    void CenterOnFirstPage()
+    {
+        GoToPage(0);
+    }
+
     public void GoToPage(int inPageNumber)
     {
         // inPageNumber must be a valid index into _albumPages.

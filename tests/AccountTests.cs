@@ -146,4 +146,39 @@ public class AccountTests : GameTest, IDisposable
 		ToFirstRoom();
 		Assert.Equal("alice1", UserInfo.Me.UserName);
 	}
+
+	[Fact]
+	public void LogOutFromTheHudGoesBackToLoginAndLogsInAgain()
+	{
+		LoginTests.ToLobby();
+		EngineLoop.RunFrames(60);
+		Tap("UI_HUD/groupOnOff/btnLogOut");
+		Window<UIPopup>("UI_Popup_YesNo");
+		Tap("UI_Popup_YesNo/btn_yes");
+		Run(() => InputScript.Find("UI_Window_Account_Login/groupNotLoading/btnSkip") != null, 2400, "not back at login");
+		Assert.Null(InputScript.Find("UI_HUD"));
+		Tap("UI_Window_Account_Login/groupNotLoading/btnSkip");
+		Run(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400, "lobby not joined again");
+		Assert.True(NetworkManager.IsLoggedIn);
+	}
+
+	[Theory]
+	[InlineData(null, 1)]	// the address shown: the web API resends the activation e-mail
+	[InlineData("dad@other.example", 0)]	// a new address: the game updates it with its token instead
+	public void ExpiredAccountGetsTheParentEmailResentFromThePermissionWindow(string email, int resends)
+	{
+		Servers();
+		_api.AddAccount("bob", "secret", "dad@mail.example", -1);
+		ToLogin();
+		LogIn("bob", "secret");
+		UI_Window_ParentPermission w = Window<UI_Window_ParentPermission>("UI_Window_ParentPermission");
+		Assert.Equal(LocalizationChartData.GetString("21031"), w.labelTitle.text);
+		Tap("UI_Window_ParentPermission/btnOpenResendPanel");
+		Assert.Equal("dad@mail.example", w.Email);
+		if (email != null) { w.Email = ""; Type("UI_Window_ParentPermission/groupEmailUpdateResend/EmailInput", email); }
+		Tap("UI_Window_ParentPermission/groupEmailUpdateResend/btnResendEmail");
+		Assert.Equal(LocalizationChartData.GetString("21175"), Popup());
+		Assert.Equal(resends, _api.activationMails);
+		Assert.False(NetworkManager.IsLoggedIn);
+	}
 }

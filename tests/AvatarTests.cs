@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using GameServerStandIn;
+using WebApiStandIn;
 using UnityEngine;
 using Xunit;
 
@@ -61,5 +65,110 @@ public class AvatarTests : GameTest
 		ClothingXtHandler.RequestUseItems(new List<int>(), new List<int> { item.invIndex });
 		Assert.True(EngineLoop.RunUntil(() => changes == 2, 300));
 		Assert.False(item.IsEquipped(av.invIndex, av.currEnviroType));
+	}
+
+	static void Tap(string path)
+	{
+		Assert.True(EngineLoop.RunUntil(() => InputScript.Find(path) != null, 600), "nothing to tap at " + path);
+		UICamera.Tap(InputScript.Find(path));
+	}
+
+	/// <summary>Runs frames until done; the stand-ins answer over sockets in real time.</summary>
+	static void Until(Func<bool> done, string what)
+	{
+		var sw = System.Diagnostics.Stopwatch.StartNew();
+		while (!done()) { Assert.True(sw.ElapsedMilliseconds < 8000, what); EngineLoop.Step(); System.Threading.Thread.Sleep(1); }
+	}
+
+	[Fact]
+	public void EmotesAndActionsGoThroughTheServerToTheOthersInTheRoom()
+	{
+		var api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
+		var gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		try
+		{
+			StartToMain();
+			const string Form = "UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
+			Tap("UI_Window_Account_Login/groupFirstPlay/btnLogIn");
+			Tap(Form + "UserNameInput"); UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
+			Tap(Form + "PasswordInput"); UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
+			EngineLoop.RunFrames(2);
+			Tap(Form + "btnLogIn");
+			Until(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && Avatar_Local.instance != null, "lobby not joined");
+			var bob = new SocialTests.Peer(gs.Port, "bob");
+			bob.Xt("rj", "Jamaa.World");
+			Until(() => AvatarManager.GetByUserName("bob")?.actor?.finishedBuilding == true, "bob not shown");
+
+			Tap("UI_HUD/groupOnOff/btnEmotes");
+			Tap("Window_Emotes/parentChatNotOpen/Grid/Happy");
+			Until(() => bob.got.ToArray().Any(m => m[0] == "uc" && m[3] == "31101" && m[4] == "2"), "bob did not get the emote");
+			Tap("UI_HUD/groupOnOff/btnActions");
+			Tap("Window_Actions/parentChatNotOpen/Grid/Dance");
+			Until(() => bob.got.ToArray().Any(m => m[0] == "uc" && m[3] == "1858" && m[4] == "3"), "bob did not get the action");
+			Assert.Equal("1858", Avatar_Local.instance.CurrentActionDef.defID);
+
+			// Bob's own action, relayed by the server, plays on his avatar here.
+			bob.Xt("uc", "1859%3");
+			Until(() => AvatarManager.GetByUserName("bob").CurrentActionDef?.defID == "1859", "bob's action not shown");
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	[Fact]
+	public void SwitchToTheOtherAvatarAndAddOnlyWhileTheAccountHasRoom()
+	{
+		LoginTests.ToLobby();
+		Assert.True(AddAvatar("2035", "30501", "30503", "30505"));
+		AvatarInfo other = UserInfo.Me.User.Avatars.Find(a => a != UserInfo.Me.User.CurrentAvInfo);
+		Tap("UI_HUD/groupOnOff/groupAvatarSwitching/btnSwitchAvatar");
+		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_Btn_AvatarSelect>().Any(b => b.avatarInfo == other && !b.isLoading), 600), "no button for the other avatar");
+		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<UI_Btn_AvatarSelect>().First(b => b.avatarInfo == other).gameObject);
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.CurrentAvInfo == other && Avatar_Local.instance?.info == other && WindowManager.GetWindow("UI_Window_AvatarSwitch") == null, 900), "not switched");
+
+		// A full account (as many animals as it may hold) gets the "inventory full" popup instead of the name window.
+		UserInfo.Me.MaxAvatars = UserInfo.Me.User.Avatars.Count;
+		Tap("UI_HUD/groupOnOff/groupAvatarSwitching/btnSwitchAvatar");
+		Tap("UI_Window_AvatarSwitch/Scroll/Grid/00AA_Add");
+		Func<UI_Btn_AvatarSelect> unowned = () => UI_Window_AvatarCreate.instance?._buttons.FirstOrDefault(b => !b.isOwned && b.spawnedAvatar?.actor.finishedBuilding == true);
+		Assert.True(EngineLoop.RunUntil(() => unowned() != null, 600), "no animal to buy");
+		UICamera.Tap(unowned().gameObject);
+		EngineLoop.RunFrames(5);
+		Tap("UI_Window_AvatarCreate/group2DUI/groupPurchase/btnBuy");
+		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Popup_OK")?.IsOpen == true, 300), "no popup");
+		Assert.Equal(string.Format(LocalizationChartData.GetString("20927"), UserInfo.Me.MaxAvatars), WindowManager.GetWindow("UI_Popup_OK").GetComponent<FENSANOR.NGUI.UIPopup>().Message);
+		Assert.False(WindowManager.GetWindow("UI_Window_CreateAName")?.IsOpen == true);
+
+		// With room, a guest (the fake server's account) is sent to the "create a free account" upsell instead.
+		Tap("UI_Popup_OK/btn_ok");
+		UserInfo.Me.MaxAvatars = 25;
+		Tap("UI_Window_AvatarCreate/group2DUI/groupPurchase/btnBuy");
+		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Window_Upsell")?.IsOpen == true, 300), "no upsell");
+		Assert.True(UserInfo.Me.IsGuest);
+		Assert.False(WindowManager.GetWindow("UI_Window_CreateAName")?.IsOpen == true);
+	}
+
+	[Fact]
+	public void RecolourThePatternAndChooseANameBar()
+	{
+		LoginTests.ToLobby();
+		const string W = "UI_Window_AvatarCustomize/";
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Tap(W + "groupEditing/tabPatterns");
+		EngineLoop.RunFrames(10);
+		Tap(W + "groupEditing/groupPatterns/btnPattern01");
+		Tap(W + "groupNameBadge/btnToggle");
+		Assert.True(EngineLoop.RunUntil(() => InputScript.Find("Window_NameBadge/scrollBar/Grid")?.transform.childCount == 6, 300), "no name bars");
+		UICamera.Tap(InputScript.Find("Window_NameBadge/scrollBar/Grid").transform.GetChild(4).gameObject);
+		Assert.Equal("namebar_red", Avatar_Local.instance.actorUI.textureNameBar.spriteName);
+		Assert.Equal(NameBadgeChartData.GetDefWithDefID("1480").labelColor, Avatar_Local.instance.actorUI.labelNameBar.color);
+
+		// Closing sends the new look (pattern 2001 of the chart) to the server, which confirms it.
+		bool? painted = null;
+		MessageDispatcher.AddListener("Network.ap", m => painted = (bool)((DataMessage)m).data);
+		Tap(W + "btnClose");
+		Assert.True(EngineLoop.RunUntil(() => painted == true, 300), "look not saved");
+		Assert.Equal("2001", UserInfo.Me.User.CurrentAvInfo.patternDefID);
 	}
 }

@@ -63,7 +63,7 @@ static class Statics
 				try { v = f.GetValue(null); } catch (Exception) { continue; }
 				var items = new List<object>();
 				if (v is IDictionary d) foreach (DictionaryEntry e in d) items.Add(e);
-				else if (v is IList l) foreach (object o in l) items.Add(o);
+				else if (v is IEnumerable c && !(v is string)) foreach (object o in c) items.Add(o);	// lists, queues, sets
 				list.Add((f, v, items.ToArray()));
 			}
 		return list;
@@ -75,7 +75,10 @@ static class Statics
 		{
 			if (!field.IsInitOnly) field.SetValue(null, value);
 			if (value is IDictionary d && !d.IsReadOnly) { d.Clear(); foreach (DictionaryEntry e in items) d[e.Key] = e.Value; }
-			else if (value is IList l && !l.IsReadOnly && !l.IsFixedSize) { l.Clear(); foreach (object o in items) l.Add(o); }
+			else if (value is IList l) { if (!l.IsReadOnly && !l.IsFixedSize) { l.Clear(); foreach (object o in items) l.Add(o); } }
+			else if (value is IEnumerable && !(value is string) && value.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear
+				&& (value.GetType().GetMethod("Enqueue") ?? value.GetType().GetMethod("Add")) is MethodInfo add)
+			{ clear.Invoke(value, null); foreach (object o in items) add.Invoke(value, new[] { o }); }	// queues and sets are not ILists
 		}
 	}
 }

@@ -71,5 +71,6 @@ public class LoginTests : GameTest
 		Assert.False(NetworkManager.IsLoggedIn || NetworkManager.IsConnected);
 		Tap("CameraPopups/Popups/UI_Popup_OK/btn_ok");
 		Assert.Null(Find("CameraPopups/Popups/UI_Popup_OK"));
+		Assert.Same(UICamera.selectedObject, Find(Login + "groupNotLoading/groupLoggedOut/InputGroup/UserNameInput"));	// back at the form, not "Logging in…"
 	}
 }

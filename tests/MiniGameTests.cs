@@ -4,7 +4,7 @@ using Xunit;
 public class MiniGameTests : GameTest
 {
 	// Logs in on the fake server and joins the game's level through the level manager, as the games list does.
-	static T LoadGame<T>(string inLevelID) where T : MiniGameBase
+	internal static T LoadGame<T>(string inLevelID) where T : MiniGameBase
 	{
 		LevelManager.startScene = "Main";
 		StartToMain();
@@ -16,14 +16,14 @@ public class MiniGameTests : GameTest
 		return (T)MiniGameBase.instance;
 	}
 
-	static GameObject Shown(string inName)
+	internal static GameObject Shown(string inName)
 	{
 		GameObject go = null;
 		Assert.True(EngineLoop.RunUntil(() => (go = GameObject.Find(inName)) != null, 600), inName + " not shown");
 		return go;
 	}
 
-	static string Text(GameObject inParent, string inPath) { return inParent.transform.Find(inPath).GetComponent<UILabel>().text; }
+	internal static string Text(GameObject inParent, string inPath) { return inParent.transform.Find(inPath).GetComponent<UILabel>().text; }
 
 	static FingerDodgeGameManager FingerDodgeHeld()
 	{

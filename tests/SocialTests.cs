@@ -18,7 +18,7 @@ public class SocialTests : GameTest, IDisposable
 	WebApiServer api;
 	GameServer gs;
 
-	sealed class Peer
+	internal sealed class Peer
 	{
 		readonly StreamWriter w;
 		public readonly ConcurrentQueue<string[]> got = new ConcurrentQueue<string[]>();

@@ -77,23 +77,41 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
-	public void GemPackPurchaseGoesToBillingWhichAnswersUnpaid()
+	public void GemOffersFromTheHudListPricesAndBuyingGoesToBillingWhichAnswersUnpaid()
 	{
-		Login();
+		LoginTests.ToLobby();
 		Unibiller.TestAddItem(new PurchasableItem("gems", "ajpw.gems.test", 4.99m, "USD", "$4.99"));
-		IAPDef pack = ChartDataObject<IAPDef, IAPChartData>.GetDefWithDefID("34201");
-		UI_Window_IAP_Details details = null;
-		WindowManager.OpenWindow("UI_Window_IAP_Details", w => details = (UI_Window_IAP_Details)w);
-		Assert.True(EngineLoop.RunUntil(() => details != null, 300));
-		SYBEVAN.instance.StartCoroutine(details.Setup(pack));
-		EngineLoop.Step();
+		UICamera.Tap(InputScript.Find("UI_HUD/groupOnOff/btnIAP"));
+		Assert.True(EngineLoop.RunUntil(() => UI_Window_IAP.instance != null && InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_Pack") != null, 300), "no gem offers");
+		Assert.Equal("$4.99", UI_Window_IAP.instance.grid.GetComponentInChildren<UI_Btn_IAP>().labelPrice.text);
+		UICamera.Tap(InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_Pack"));
+		UI_Window_IAP_Details details = UI_Window_IAP.instance.windowIAPDetails;
+		Assert.True(EngineLoop.RunUntil(() => details.IsOpen && details.labelPrice.text.EndsWith("$4.99"), 300), "no offer details");
 		int gems = UserInfo.Me.Gems, maxItems = UserInfo.Me.MaxClothingItems;
 		details.ParentChallengeSuccess_Purchase();
 		EngineLoop.RunUntil(() => false, 60);
 		Assert.False(details.groupLoadingPurchase.activeSelf);
-		Assert.True(details.IsOpen);
+		Assert.True(details.IsOpen && UI_Window_IAP.instance != null);
 		Assert.DoesNotContain("34201", UserInfo.Me.PurchasedIAPDefIds);
 		Assert.Equal(gems, UserInfo.Me.Gems);
 		Assert.Equal(maxItems, UserInfo.Me.MaxClothingItems);
+	}
+
+	[Fact]
+	public void BuyWithSapphiresAndTooFewSapphiresShowsTheirPopup()
+	{
+		Login();
+		UserInfo.Me.Sapphires = 7;
+		UserInfo.Me.IsGuest = false;
+		int count = UserInfo.Me.User.avatarAccessories.Count;
+		OpenItem("34101").BtnClicked_Buy();
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.avatarAccessories.Count == count + 1, 300), "crown not in inventory");
+		Assert.Equal("34101", UserInfo.Me.User.avatarAccessories[count].def.defID);
+		Assert.Equal(2, UserInfo.Me.Sapphires);
+		EngineLoop.RunUntil(() => false, 120);
+		OpenItem("34101").BtnClicked_Buy();
+		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Popup_NeedSapphires") is UIPopup p && p.IsOpen, 300), "no need-sapphires popup");
+		Assert.Equal("You need 3 more Sapphires for Crown. Get more?", ((UIPopup)WindowManager.GetWindow("UI_Popup_NeedSapphires")).Message);
+		Assert.Equal(count + 1, UserInfo.Me.User.avatarAccessories.Count);
 	}
 }

@@ -1,5 +1,5 @@
 // Plain stand-in (part of GameServer): the social xt requests (avatar get by name, buddies, block list, jags, party list,
-// player reports) answered in the shapes the handlers read, from kept state; not the game's server logic.
+// party join, player reports) answered in the shapes the handlers read, from kept state; not the game's server logic.
 using System;
 using System.Collections.Generic;
 
@@ -96,6 +96,10 @@ namespace GameServerStandIn
 					break;
 				case "sl":
 					Xt(s, "sl", "0");
+					break;
+				case "sj":		// party join: party def id; joins the room of the party's level (Party.csv LevelRef)
+					string[] pl = parties.TryGetValue(F(0), out string lr) ? levels.Find(l => l[0] == lr) : null;
+					if (pl == null) Xt(s, "rj", "0", "DJEERR"); else JoinLevel(s, pl[1], false);
 					break;
 				case "fr":		// report: user name, rule
 					Reports.Add(new[] { a.name, F(0), F(1) });

@@ -38,6 +38,7 @@ namespace GameServerStandIn
 		readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
 		readonly List<string[]> levels = new List<string[]>();		// DefID, DefName, LevelType, LocalizedName
 		readonly Dictionary<string, string[]> avatars = new Dictionary<string, string[]>();
+		readonly Dictionary<string, string> parties = new Dictionary<string, string>();	// party DefID -> LevelRef
 		string firstAvatar = "";
 		int nextUserId, nextRoomId = 1, nextDbId = 1000;
 
@@ -58,6 +59,8 @@ namespace GameServerStandIn
 				avatars[r["DefID"]] = new[] { r["DefID"], c[0], c[1], c[2], c[3], r["DefaultPatternRef"], r["DefaultEyeRef"], "0" };
 				if (firstAvatar.Length == 0) firstAvatar = r["DefID"];
 			}
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "Party.csv"))) parties[r["DefID"]] = r["LevelRef"];
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "MiniGame.csv"))) games[r["DefID"]] = r["LevelRef"];
 		}
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -282,7 +285,7 @@ namespace GameServerStandIn
 					else Xt(s, "uc", uc);
 					break;
 				default:
-					if (a != null) Social(s, a, cmd, F);
+					if (a != null && !Minigame(s, a, cmd, d)) Social(s, a, cmd, F);
 					break;
 			}
 		}
@@ -353,7 +356,7 @@ namespace GameServerStandIn
 			if (!int.TryParse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "9339", out port)
 				|| args.Length > 1 && !int.TryParse(args[1], out apiPort))
 			{
-				Console.Error.WriteLine("usage: GameServer [port [webApiPort [name:password[:email] ...]]]");
+				Console.Error.WriteLine("usage: GameServer [port [webApiPort [name:password[:email[:days]] ...]]]");
 				return 1;
 			}
 			GameServer server = new GameServer(port);
@@ -364,8 +367,8 @@ namespace GameServerStandIn
 				WebApiStandIn.WebApiServer api = new WebApiStandIn.WebApiServer(apiPort, Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1");
 				for (int i = 2; i < args.Length; i++)
 				{
-					string[] f = args[i].Split(':', 3);
-					if (f.Length >= 2) api.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null);
+					string[] f = args[i].Split(':', 4);
+					if (f.Length >= 2) api.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null, f.Length > 3 ? int.Parse(f[3]) : null);
 				}
 				server.Link(api);
 				api.Start();

@@ -2,7 +2,7 @@
 // It is not the game's server logic. Accounts live in memory (from the arguments name:password[:email]); a token login
 // by a name it does not know (an account the game server made) keeps that name with that token. The game server stand-in
 // adds the accounts it makes through AddRegistered (password as SHA-256 hex) when both run in one process.
-// Usage: WebApi [port] [name:password[:email] ...]; port also from env WEB_API_PORT, else 5080 (0 picks a free port).
+// Usage: WebApi [port] [name:password[:email[:days left, below 0 expired]] ...]; port also from env WEB_API_PORT, else 5080 (0 picks a free port).
 // The game server address it hands out is env GAME_SERVER_HOST, else 127.0.0.1.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,7 @@ namespace WebApiStandIn
 {
 	public sealed class WebApiServer
 	{
-		sealed class Account { public string name, password, email, token, hash; }
+		sealed class Account { public string name, password, email, token, hash; public int? days; }
 
 		readonly TcpListener listener;
 		readonly object gate = new object();
@@ -33,10 +33,13 @@ namespace WebApiStandIn
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
-		public void AddAccount(string name, string password, string email = null)
+		public void AddAccount(string name, string password, string email = null, int? days = null)
 		{
-			lock (gate) accounts[name] = new Account { name = name, password = password, email = email };
+			lock (gate) accounts[name] = new Account { name = name, password = password, email = email, days = days };
 		}
+
+		/// <summary>Activation e-mails sent on request (resend_activation_email).</summary>
+		public int activationMails;
 
 		public bool HasAccount(string name) { lock (gate) return accounts.ContainsKey(name); }
 
@@ -116,11 +119,13 @@ namespace WebApiStandIn
 		JsonObject Session(Account a)
 		{
 			a.token = a.token ?? Guid.NewGuid().ToString("N");
-			return new JsonObject
+			JsonObject o = new JsonObject
 			{
 				["game_auth_token"] = Guid.NewGuid().ToString("N"), ["web_auth_token"] = a.token,
 				["game_server"] = GameServer(), ["user"] = new JsonObject { ["email"] = a.email },
 			};
+			if (a.days != null) o["expiry_in_days"] = a.days;
+			return o;
 		}
 
 		string Handle(string method, string target, string body, out int status)
@@ -150,6 +155,7 @@ namespace WebApiStandIn
 				case "game_account" when p.Length == 4 && p[2] == "resend_activation_email" && method == "POST":
 					if (!accounts.TryGetValue(p[1], out a)) { status = 404; return "Game account not found"; }
 					if (string.IsNullOrEmpty(a.email)) { status = 400; return "No parent e-mail"; }
+					activationMails++;
 					return "Activation e-mail sent";
 				case "game_account" when p.Length == 4 && p[2] == "user" && method == "PUT":
 					if (!accounts.TryGetValue(p[1], out a)) { status = 404; return "Game account not found"; }
@@ -173,14 +179,14 @@ namespace WebApiStandIn
 			int first = args.Length > 0 && !args[0].Contains(':') ? 1 : 0;
 			if (!int.TryParse(first == 1 ? args[0] : Environment.GetEnvironmentVariable("WEB_API_PORT") ?? "5080", out port))
 			{
-				Console.Error.WriteLine("usage: WebApi [port] [name:password[:email] ...]");
+				Console.Error.WriteLine("usage: WebApi [port] [name:password[:email[:days]] ...]");
 				return 1;
 			}
 			WebApiServer server = new WebApiServer(port, Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1");
 			for (int i = first; i < args.Length; i++)
 			{
-				string[] f = args[i].Split(':', 3);
-				if (f.Length >= 2) server.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null);
+				string[] f = args[i].Split(':', 4);
+				if (f.Length >= 2) server.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null, f.Length > 3 ? int.Parse(f[3]) : null);
 			}
 			server.Start();
 			Console.WriteLine("WebApi listening on http://127.0.0.1:" + server.Port + "/");

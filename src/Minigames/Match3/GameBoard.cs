@@ -73,6 +73,7 @@ namespace Minigames.Match3
 
 		void Update()
 		{
+			if (State == GameBoardState.Ready) { UpdateInput(); return; }
 			if (State != GameBoardState.MoveTiles || _cells == null) return;
 			bool falling = false;
 			foreach (GameBoardCell cell in _cells)
@@ -84,6 +85,37 @@ namespace Minigames.Match3
 				falling |= stillFalling;
 			}
 			if (!falling) State = GameBoardState.Ready;
+		}
+
+		/// <summary>
+		/// While held the chainer follows the touch; on release a chain of three or more is handed to
+		/// the attack (the heart heals, the rest attack) and tiles beside it lose one modifier hit.
+		/// </summary>
+		void UpdateInput()
+		{
+			Match3GameManager game = (Match3GameManager)MiniGameBase.instance;
+			if (game == null || game.IsPaused()) return;
+			if (Input.GetMouseButton(0)) { game.chainer.UpdateChain(); return; }
+			List<BoardTile> chain = game.chainer.chain;
+			if (chain == null || chain.Count == 0) return;
+			if (chain.Count < 3) { game.chainer.ClearChain(); return; }
+			State = GameBoardState.ConsumingChain;
+			List<BoardTile> tiles = new List<BoardTile>(chain);
+			game.attackManager.OnChainCompleted();
+			bool heart = false;
+			foreach (BoardTile tile in tiles)
+			{
+				game.chainer.DestroyTileInChain(tile);
+				if (tile.TileType == BoardTileType.PinkHeart && !heart) { heart = true; game.attackManager.AddHeartTile(tile); }
+				else game.attackManager.AddTileToAttack(tile);
+			}
+			foreach (GameBoardCell cell in _cells)
+			{
+				if (cell == null || IsGone(cell.tile) || cell.tile.TileModifier == TileModifierType.None) continue;
+				foreach (BoardTile tile in tiles)
+					if (Mathf.Abs(tile.BoardPos.col - cell.tile.BoardPos.col) <= 1 && Mathf.Abs(tile.BoardPos.row - cell.tile.BoardPos.row) <= 1) { cell.tile.Hit(); break; }
+			}
+			game.attackManager.OnChainConsumed();
 		}
 
 		public void OnTileChained(BoardTile inTile)

@@ -73,12 +73,14 @@ namespace UnityEngine
 				}
 				Time.inFixedTimeStep = true;
 				ForEach(b => b.m_fixed);
+				Contacts.Step();
 				Coroutines.Run(Coroutines.Fixed);
 				Time.inFixedTimeStep = false;
 				ForEach(b => b.m_update);
 				Coroutines.Run(Coroutines.NextFrame);
 				afterUpdate?.Invoke();
 				ForEach(b => b.m_late);
+				ForEach(b => b.m_post != null && b.GetComponent<Camera>() is Camera c && c.enabled ? b.m_post : null); // cameras "render": OnPostRender
 				Coroutines.Run(Coroutines.EndOfFrame);
 				Invoker.Run();
 				RunDestroyQueue();

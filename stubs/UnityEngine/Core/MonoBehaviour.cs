@@ -7,7 +7,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool m_started;
-		[NonSerialized] internal Action m_update, m_late, m_fixed;
+		[NonSerialized] internal Action m_update, m_late, m_fixed, m_post;
 		[NonSerialized] internal bool m_bound;
 		public bool useGUILayout { get; set; } = true;
 		public bool runInEditMode { get; set; }

@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-		public static Object[] FindObjectsOfType(Type type) => FindAll(type, false).ToArray();
+		public static Object[] FindObjectsOfType(Type type) { var l = FindAll(type, false); if (!typeof(Object).IsAssignableFrom(type)) return l.ToArray(); var a = (Object[])Array.CreateInstance(type, l.Count); l.CopyTo(a); return a; }
 		internal static List<Object> FindAll(Type type, bool all)
 		{
 			var r = new List<Object>();

@@ -70,7 +70,7 @@ namespace UnityEngine
 		internal static void BindLoop(MonoBehaviour mb)
 		{
 			mb.m_bound = true;
-			mb.m_update = Bind(mb, "Update"); mb.m_late = Bind(mb, "LateUpdate"); mb.m_fixed = Bind(mb, "FixedUpdate");
+			mb.m_update = Bind(mb, "Update"); mb.m_late = Bind(mb, "LateUpdate"); mb.m_fixed = Bind(mb, "FixedUpdate"); mb.m_post = Bind(mb, "OnPostRender");
 		}
 		internal static void Run(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
 	}

@@ -85,7 +85,7 @@ namespace UnityEngine
 			var pending = new List<(object target, JsonElement fields, GameObject root)>();
 			if (!e.TryGetProperty("components", out _) && e.TryGetProperty("type", out var st))
 			{
-				var so = ScriptableObject.CreateInstance(FindType(st.GetString()));
+				var so = Plain(FindType(st.GetString()));
 				so.name = defName; SetFields(so, e, null);
 				return so;
 			}
@@ -109,21 +109,23 @@ namespace UnityEngine
 			root ??= go;
 			if (parent != null) go.transform.SetParent(parent, false);
 			if (e.TryGetProperty("active", out var a)) go.m_activeSelf = a.GetBoolean();
-			if (e.TryGetProperty("layer", out var l)) go.layer = l.GetInt32();
+			if (e.TryGetProperty("layer", out var l)) go.layer = l.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(l.GetString()) : l.GetInt32();
 			if (Str(e, "tag") is string tag) go.tag = tag;
 			if (e.TryGetProperty("pos", out var p)) go.transform.localPosition = (Vector3)Value(p, typeof(Vector3), go);
 			if (e.TryGetProperty("scale", out var s)) go.transform.localScale = (Vector3)Value(s, typeof(Vector3), go);
 			if (e.TryGetProperty("components", out var cs))
 				foreach (var c in cs.EnumerateArray())
 				{
-					var type = FindType(Str(c, "type"));
-					if (type == null) { Debug.LogError("View " + defName + ": no component type " + Str(c, "type")); continue; }
+					string tn = Str(c, "component") ?? Str(c, "type");
+					var type = FindType(tn);
+					if (type == null) { Debug.LogError("View " + defName + ": no component type " + tn); continue; }
 					var comp = go.AddComponent(type);
 					if (comp != null) pending.Add((comp, c, root));
 				}
 			if (e.TryGetProperty("children", out var ch)) foreach (var c in ch.EnumerateArray()) Node(c, go.transform, null, pending, root);
 			return go;
 		}
+		static Object Plain(Type t) => typeof(ScriptableObject).IsAssignableFrom(t) ? ScriptableObject.CreateInstance(t) : (Object)Activator.CreateInstance(t, true);
 		static string Str(JsonElement e, string n) => e.ValueKind == JsonValueKind.Object && e.TryGetProperty(n, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
 
 		static Type FindType(string name)
@@ -152,7 +154,7 @@ namespace UnityEngine
 		{
 			foreach (var p in e.EnumerateObject())
 			{
-				if (p.Name == "type") continue;
+				if (p.Name == "component" || p.Name == "type" && !e.TryGetProperty("component", out _)) continue;
 				MemberInfo m = null;
 				for (var t = target.GetType(); t != null && m == null; t = t.BaseType) m = (MemberInfo)t.GetField(p.Name, F) ?? t.GetProperty(p.Name, F);
 				try
@@ -177,6 +179,7 @@ namespace UnityEngine
 				return Enum.ToObject(t, bits);
 			}
 			if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(v.GetDouble(), t, System.Globalization.CultureInfo.InvariantCulture);
+			if (typeof(Object).IsAssignableFrom(t) && v.ValueKind == JsonValueKind.Object) { var io = Plain(FindType(Str(v, "type")) ?? t); SetFields(io, v, root); return io; }
 			if (typeof(Object).IsAssignableFrom(t)) return Ref(v.GetString(), t, root);
 			if (t.IsArray)
 			{

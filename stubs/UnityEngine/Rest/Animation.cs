@@ -160,8 +160,10 @@ namespace UnityEngine
 
 	public class RuntimeAnimatorController : Object
 	{
-		// Stand-in content (set by the start or tests): the clips, the states (full or short names), the parameters and the state machine behaviours.
+		// Stand-in content (set by the start, tests or a view): the clips (a state plays the clip of its name), the states (full or short names),
+		// the parameters, the state machine behaviours and the triggers that (re)start the state of their name ("Trigger>State": that state).
 		public AnimationClip[] clips = new AnimationClip[0];
+		public List<string> triggers = new List<string>();
 		public List<string> states = new List<string>();
 		public List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
 		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
@@ -178,7 +180,7 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get => _base;
-			set { _base = value; if (value != null) { states = value.states; parameters = value.parameters; behaviours = value.behaviours; } }
+			set { _base = value; if (value != null) { states = value.states; parameters = value.parameters; behaviours = value.behaviours; triggers = value.triggers; } }
 		}
 		public override AnimationClip[] animationClips { get { var b = _base != null ? _base.animationClips : new AnimationClip[0]; for (int i = 0; i < b.Length; i++) if (b[i] != null && _over.TryGetValue(b[i].name, out var o) && o != null) b[i] = o; return b; } }
 		internal override AnimationClip Clip(string name) => _over.TryGetValue(name, out var o) && o != null ? o : _base?.Clip(name);
@@ -202,7 +204,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		class Layer { public string full, shortName; public float start, startNorm, weight = 1f; public bool set; }
+		class Layer { public string full, shortName; public float start, startNorm, weight = 1f, evt; public bool set; }
 		readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
 		readonly Dictionary<int, int> _ints = new Dictionary<int, int>();
 		readonly Dictionary<int, bool> _bools = new Dictionary<int, bool>();
@@ -252,9 +254,33 @@ namespace UnityEngine
 			s_live.RemoveAll(a => a == null);
 			foreach (var a in s_live.ToArray())
 			{
-				if (!a.isActiveAndEnabled || a._controller == null || a.Behaviours().Count == 0) continue;
+				if (!a.isActiveAndEnabled || a._controller == null) continue;
 				for (int i = 0; i < a._layers.Count; i++)
-					if (a._layers[i].set) { var info = a.GetCurrentAnimatorStateInfo(i); foreach (var b in a.Behaviours().ToArray()) if (b) Messages.Run(() => b.OnStateUpdate(a, info, i)); }
+					if (a._layers[i].set) { var info = a.GetCurrentAnimatorStateInfo(i); foreach (var b in a.Behaviours().ToArray()) if (b) Messages.Run(() => b.OnStateUpdate(a, info, i)); a.Events(a._layers[i], info); }
+			}
+		}
+		// Clip events whose time the state's clip time passed since the last frame (every loop of a looping clip).
+		void Events(Layer l, AnimatorStateInfo info)
+		{
+			var clip = StateClip(l);
+			var evs = clip != null && fireEvents ? clip.events : null;
+			if (evs == null || evs.Length == 0 || info.length <= 0f) return;
+			float len = info.length, t1 = info.normalizedTime * len, t0 = float.IsNaN(l.evt) ? l.startNorm * len - 1e-4f : l.evt;
+			l.evt = t1;
+			for (float b = clip.isLooping ? Mathf.Floor(t0 / len) * len : 0f; b <= t1; b += len)
+			{
+				foreach (var e in evs) { float x = b + e.time; if (x > t0 && x <= t1 && x <= b + len) Fire(e); }
+				if (!clip.isLooping) break;
+			}
+		}
+		void Fire(AnimationEvent e)
+		{
+			foreach (var c in GetComponents<MonoBehaviour>())
+			{
+				var m = Messages.Find(c.GetType(), e.functionName, -1);
+				if (m == null) continue;
+				var ps = m.GetParameters(); var t = ps.Length == 1 ? ps[0].ParameterType : null;
+				Messages.Call(c, m, t == null ? null : t == typeof(float) ? e.floatParameter : t == typeof(int) ? e.intParameter : t == typeof(string) ? e.stringParameter : t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter);
 			}
 		}
 
@@ -283,8 +309,8 @@ namespace UnityEngine
 		public void SetBool(int id, bool v) => _bools[id] = v;
 		public bool GetBool(string name) => GetBool(StringToHash(name));
 		public bool GetBool(int id) => _bools.TryGetValue(id, out var v) ? v : Def(id)?.defaultBool ?? false;
-		public void SetTrigger(string name) => _bools[Id(name)] = true;
-		public void SetTrigger(int id) => _bools[id] = true;
+		public void SetTrigger(string name) => SetTrigger(Id(name));
+		public void SetTrigger(int id) { var n = _controller?.triggers.Find(t => StringToHash(t.Split('>')[0]) == id); if (n != null) Play(n.Substring(n.IndexOf('>') + 1), -1, 0f); else _bools[id] = true; }
 		public void ResetTrigger(string name) => _bools[Id(name)] = false;
 		public void ResetTrigger(int id) => _bools[id] = false;
 		public bool IsParameterControlledByCurve(string name) => false;
@@ -338,7 +364,7 @@ namespace UnityEngine
 			int li = System.Math.Max(0, layer);
 			if (l.set && !same) { var old = GetCurrentAnimatorStateInfo(li); foreach (var b in bs) if (b) Messages.Run(() => b.OnStateExit(this, old, li)); }
 			l.full = n.Contains(".") ? n : "Base Layer." + n; l.shortName = Short(n); l.set = true;
-			l.start = Time.time; l.startNorm = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			l.start = Time.time; l.startNorm = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime; l.evt = float.NaN;
 			if (!same) { var info = GetCurrentAnimatorStateInfo(li); foreach (var b in bs) if (b) Messages.Run(() => b.OnStateEnter(this, info, li)); }
 		}
 		public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) => Play(stateName, layer, fixedTime);

@@ -79,7 +79,11 @@ namespace UnityEngine
 		public override Bounds bounds => LocalBox(transform, center, new Vector3(radius * 2f, Mathf.Max(height, radius * 2f), radius * 2f));
 		public CollisionFlags Move(Vector3 motion)
 		{
-			transform.position += motion;
+			Vector3 asked = motion; Bounds b = bounds; float foot = b.min.y; // a downward move stops on the top of a solid collider below
+			if (motion.y < 0f)
+				foreach (var c in Physics.OverlapBox(b.center + new Vector3(motion.x, motion.y * 0.5f, motion.z), new Vector3(b.extents.x, b.extents.y - motion.y * 0.5f, b.extents.z), default, Physics.AllLayers, QueryTriggerInteraction.Ignore))
+					if (c != this && c.bounds.max.y <= foot + 1e-3f && c.bounds.max.y > foot + motion.y) motion.y = c.bounds.max.y - foot;
+			transform.position += motion; motion = asked;
 			float dt = Time.deltaTime;
 			velocity = dt > 0f ? motion / dt : Vector3.zero;
 			isGrounded = motion.y <= 0f;

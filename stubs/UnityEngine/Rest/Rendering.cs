@@ -82,6 +82,7 @@ namespace UnityEngine
 		readonly HashSet<string> _keywords = new HashSet<string>();
 		Shader _shader;
 		int? _queue;
+		internal Material() { }
 		public Material(Shader shader) { _shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source) { CopyPropertiesFromMaterial(source); if (source != null) { _shader = source._shader; name = source.name; _queue = source._queue; } }
 		public Material(string contents) { _shader = Shader.Find(contents ?? ""); }

@@ -1,0 +1,63 @@
+// Engine stand-in: contact messages (3D). Once per fixed step, live colliders whose world bounds overlap, one of them on a Rigidbody
+// or CharacterController, get OnTriggerEnter/Stay/Exit (either is a trigger; the other Collider) or OnCollisionEnter/Stay/Exit
+// (neither is; one body not kinematic). Sent to the collider's object and its rigidbody's. No forces are applied.
+using System.Collections.Generic;
+namespace UnityEngine
+{
+	internal static class Contacts
+	{
+		class Item { public Collider c; public Rigidbody rb; public Bounds b; public bool body; }
+		static Dictionary<(Collider, Collider), bool> s_touching = new Dictionary<(Collider, Collider), bool>();
+
+		internal static void Step()
+		{
+			var live = new List<Item>();
+			bool anyBody = false;
+			foreach (var go in GameObject.s_all.ToArray())
+				if (!go.m_destroyed && go.activeInHierarchy)
+					foreach (var comp in go.m_components)
+						if (comp is Collider c && c.enabled && !c.m_destroyed)
+						{
+							var it = new Item { c = c, rb = c.attachedRigidbody, b = c.bounds };
+							it.body = it.rb != null ? it.rb.detectCollisions : c is CharacterController cc && cc.detectCollisions;
+							anyBody |= it.body; live.Add(it);
+						}
+			if (!anyBody && s_touching.Count == 0) return;
+			var now = new Dictionary<(Collider, Collider), bool>();
+			for (int i = 0; i < live.Count; i++)
+				for (int j = i + 1; j < live.Count; j++)
+				{
+					Item a = live[i], b = live[j];
+					if (!a.body && !b.body || a.rb != null && a.rb == b.rb || a.c.gameObject == b.c.gameObject) continue;
+					if (!a.b.Intersects(b.b) || Physics.GetIgnoreLayerCollision(a.c.gameObject.layer, b.c.gameObject.layer) || Physics.GetIgnoreCollision(a.c, b.c)) continue;
+					bool trigger = a.c.isTrigger || b.c.isTrigger;
+					if (!trigger && !(a.rb != null && !a.rb.isKinematic) && !(b.rb != null && !b.rb.isKinematic)) continue;
+					now[(a.c, b.c)] = trigger;
+				}
+			var old = s_touching; s_touching = now;
+			foreach (var p in now) Send(p.Key.Item1, p.Key.Item2, p.Value, old.ContainsKey(p.Key) ? "Stay" : "Enter");
+			foreach (var p in old) if (!now.ContainsKey(p.Key) && p.Key.Item1 && p.Key.Item2 && p.Key.Item1.Live && p.Key.Item2.Live) Send(p.Key.Item1, p.Key.Item2, p.Value, "Exit");
+		}
+
+		static void Send(Collider a, Collider b, bool trigger, string phase)
+		{
+			To(a, b, trigger, phase);
+			To(b, a, trigger, phase);
+		}
+		static void To(Collider self, Collider other, bool trigger, string phase)
+		{
+			if (!self || !other) return;
+			object arg = other;
+			if (!trigger)
+			{
+				Vector3 v(Collider c) => c.attachedRigidbody != null ? c.attachedRigidbody.velocity : Vector3.zero;
+				Vector3 p = other.ClosestPointOnBounds(self.bounds.center);
+				arg = new Collision { collider = other, relativeVelocity = v(other) - v(self), contacts = new[] { new ContactPoint { point = p, normal = (self.bounds.center - p).normalized, thisCollider = self, otherCollider = other } } };
+			}
+			string msg = (trigger ? "OnTrigger" : "OnCollision") + phase;
+			Messages.Send(self.gameObject, msg, arg, false);
+			var rb = self.attachedRigidbody;
+			if (rb != null && rb.gameObject != self.gameObject) Messages.Send(rb.gameObject, msg, arg, false);
+		}
+	}
+}

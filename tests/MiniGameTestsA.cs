@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using Minigames.Match3;
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTestsA : GameTest
+{
+	// Presses at each tile on the game camera's screen in turn, then lifts, as a finger dragged along the board.
+	static void Swipe(Camera inCam, IList<BoardTile> inTiles)
+	{
+		foreach (BoardTile t in inTiles) { Input.SetMouse(inCam.WorldToScreenPoint(t.Center), true); EngineLoop.Step(); }
+		Input.SetMouse(Input.mousePosition);
+		EngineLoop.Step();
+	}
+
+	// First run of three tiles of one type, each touching the one before (diagonals count).
+	static List<BoardTile> FindChain(GameBoard inBoard, int inLength)
+	{
+		BoardTile[] tiles = inBoard.GetComponentsInChildren<BoardTile>();
+		foreach (BoardTile a in tiles)
+		{
+			if (a.TileType == BoardTileType.PinkHeart) continue;
+			var chain = new List<BoardTile> { a };
+			while (chain.Count < inLength)
+			{
+				BoardTile last = chain[chain.Count - 1], next = null;
+				foreach (BoardTile b in tiles)
+					if (!chain.Contains(b) && b.TileType == a.TileType && Mathf.Abs(b.BoardPos.col - last.BoardPos.col) <= 1 && Mathf.Abs(b.BoardPos.row - last.BoardPos.row) <= 1) { next = b; break; }
+				if (next == null) break;
+				chain.Add(next);
+			}
+			if (chain.Count == inLength) return chain;
+		}
+		return null;
+	}
+
+	[Fact]
+	public void Match3ChainOfThreeKillsThePhantomAndPaysItsGems()
+	{
+		Random.InitState(3);
+		Match3GameManager game = MiniGameTests.LoadGame<Match3GameManager>("26398");
+		Assert.True(EngineLoop.RunUntil(() => game.uiManager.difficultySelectScreen.activeSelf, 600), "level select not shown");
+		UICamera.Tap(game.uiManager.difficultySelectScreen.transform.Find("btnRandom").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => game.gameBoard.State == GameBoardState.Ready, 300), "board did not settle");
+		Camera cam = game.gameCamera;
+		List<BoardTile> chain = FindChain(game.gameBoard, 3);
+		Assert.NotNull(chain);
+		Swipe(cam, chain.GetRange(0, 2));
+		Assert.Equal(GameBoardState.Ready, game.gameBoard.State);
+		Assert.Empty(game.chainer.chain);
+		Swipe(cam, chain);
+		Assert.Equal(GameBoardState.ConsumingChain, game.gameBoard.State);
+		// The avatar's attack clip event lands the blow once the tiles have reached it.
+		Assert.True(EngineLoop.RunUntil(() => !chain[0].gameObject.activeSelf, 300), "tiles not collected");
+		GameObject result = MiniGameTests.Shown("SimplePVP");
+		Assert.Equal("50", MiniGameTests.Text(result, "Gems"));
+		Assert.Equal("50", game.uiManager.gemText.text);
+	}
+}

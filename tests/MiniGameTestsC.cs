@@ -1,0 +1,102 @@
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTestsC : GameTest
+{
+	static GameObject Obj(Component inRoot, string inPath) { return inRoot.transform.Find(inPath).gameObject; }
+
+	[Fact]
+	public void HotCocoaMachinePacksTheFourChoicesIntoTheCocoaEmote()
+	{
+		HCMGameManager game = MiniGameTests.LoadGame<HCMGameManager>("1466");
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Obj(game.cupSelector, "Tall"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSwapColor"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSelectColor"));
+		Assert.True(EngineLoop.RunUntil(() => game.cocoaSelector.IsShowing, 200), "cocoa not offered");
+		UICamera.Press(game.lever.gameObject, new Vector2(500, 500));
+		UICamera.Drag(new Vector2(500, 300));
+		UICamera.Release();
+		Assert.Equal(1, game.lever.LeverState);
+		UICamera.Tap(Obj(game.cocoaSelector, "White"));
+		Assert.True(EngineLoop.RunUntil(() => game.toppingSelector1.IsShowing, 300), "toppings not offered");
+		Assert.True(game.temperatureWarmEffect.activeSelf && !game.temperatureHotEffect.activeSelf);
+		UICamera.Tap(Obj(game.toppingSelector1, "Marshmallow"));
+		Assert.True(EngineLoop.RunUntil(() => game.toppingSelector2.IsShowing, 100), "second toppings not offered");
+		UICamera.Tap(Obj(game.toppingSelector2, "CinnamonDust"));
+		Assert.True(EngineLoop.RunUntil(() => game.enjoyText.activeSelf, 100), "result not shown");
+		Assert.True(game.secondaryToppingsMarshmallows[3].activeSelf && !game.secondaryToppingsMarshmallows[2].activeSelf && !game.secondaryToppingsCream[3].activeSelf);
+		// cup 1 colour 1 of 2 -> 3, white cocoa 2, marshmallow 1, cinnamon dust on marshmallow 3*2+1 = 7; six bits each
+		Assert.Equal("3578", UserInfo.Me.PendingPersistentEmoteDefId);
+		Assert.Equal(3 | 2 << 6 | 1 << 12 | 7 << 18, UserInfo.Me.PendingPersistentEmoteData);
+	}
+
+	// The next falling fruit of the flavour asked for (or of another one); the stand-in has no gravity, so the test drops it.
+	static GameObject Fruit(bool inGrape)
+	{
+		GameObject found = null;
+		Assert.True(EngineLoop.RunUntil(() => (found = System.Array.Find(Object.FindObjectsOfType<SMFruit>(), f => f.gameObject.activeInHierarchy && f.name.Contains("SM_Grape") == inGrape)?.gameObject) != null, 300), "no fruit");
+		return found;
+	}
+
+	// Holds the finger over the fruit so the cup slides under it, then lets it fall into the cup.
+	static void Catch(SMGameManager inGame, GameObject inFruit)
+	{
+		Input.SetMouse(inGame.cam.WorldToScreenPoint(inFruit.transform.position), true);
+		EngineLoop.Step();
+		Input.SetMouse(Input.mousePosition);
+		Assert.Equal(inFruit.transform.position.x, inGame.smoothieCup.transform.position.x, 2);
+		inFruit.transform.position = inGame.smoothieCup.transform.position;
+		EngineLoop.RunFrames(2);
+	}
+
+	static int Filled(SMGameManager inGame) { int n = 0; foreach (Transform t in inGame.smoothieCup.transform.Find("Smoothie")) if (t.gameObject.activeSelf) n++; return n; }
+
+	[Fact]
+	public void SmoothieFillsOneLevelPerRightFruitLosesOneForAWrongOneAndEndsFullWithTheFlavourEmote()
+	{
+		Random.InitState(5);
+		SMGameManager game = MiniGameTests.LoadGame<SMGameManager>("21683");
+		Assert.True(EngineLoop.RunUntil(() => game.uiManager.popup_pickAFlavor.activeSelf, 300), "flavours not offered");
+		UICamera.Tap(game.uiManager.popup_pickAFlavor.transform.Find("btnGrape").gameObject);
+		Assert.True(game.fruitHighlight.transform.Find("SM_Grape_Highlight").gameObject.activeSelf);
+		Catch(game, Fruit(false));
+		Assert.Equal(0, Filled(game));
+		Catch(game, Fruit(true));
+		Catch(game, Fruit(true));
+		Catch(game, Fruit(false));
+		Assert.Equal(1, Filled(game));
+		for (int i = 0; i < 4; i++) Catch(game, Fruit(true));
+		Assert.True(game._gameFinished);
+		Assert.Equal(5, Filled(game));
+		Assert.True(EngineLoop.RunUntil(() => game.enjoyText.activeSelf, 100), "result not shown");
+		Assert.Equal("21810", UserInfo.Me.PendingPersistentEmoteDefId);
+		Assert.Equal((int)SMGameManager.SMFlavor.SMFlavor_Grape, UserInfo.Me.PendingPersistentEmoteData);
+	}
+
+	[Fact]
+	public void PhantomBlastTiltsTheStageToItsLimitCountsGemPickupsAndCompletesAtTheFinish()
+	{
+		PhantomBlastGameManager game = MiniGameTests.LoadGame<PhantomBlastGameManager>("21552");
+		Assert.True(EngineLoop.RunUntil(() => game.gameStart, 300), "stage not started");
+		Transform ball = game.playerBall.transform, stage = game.levelManager.currentLevel.transform;
+		Assert.Equal(game.levelManager.levelStart.position, ball.position);
+		Input.SetAxis("Vertical", 1);
+		EngineLoop.RunFrames(15);
+		Assert.Equal(5f, Quaternion.Angle(stage.rotation, Quaternion.identity), 0.4f);
+		EngineLoop.RunFrames(60);
+		Assert.True(Quaternion.Angle(stage.rotation, Quaternion.Euler(10, 0, 10)) < 0.1f);
+		Input.SetAxis("Vertical", 0);
+		// No rigid-body simulation in the stand-in: the ball is put where rolling would take it.
+		ball.position = stage.Find("World/Gem").position;
+		EngineLoop.RunFrames(3);
+		Assert.Equal("5", game.uiManager.gemCountLabel.text);
+		Assert.False(stage.Find("World/Gem/Mesh").gameObject.activeSelf);
+		ball.position = stage.Find("World/Finish").position;
+		EngineLoop.RunFrames(2);
+		Assert.True(game.levelCompleted && !game.gameStart && game.uiManager.levelCompleteText.activeSelf);
+		Assert.True(EngineLoop.RunUntil(() => game.gameStart, 300), "next stage not started");
+		Assert.Equal(2, game.currentLevelIndex);
+		Assert.Equal(0, game.gemCount);
+	}
+}

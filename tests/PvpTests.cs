@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using WebApiStandIn;
+using Xunit;
+
+/// <summary>Two-player mini games on the game-server stand-in (a match-maker and relay). Bob is a plain socket client that plays
+/// the other side: his moves and the game's turn results go out in the game's own "mm" shapes.</summary>
+public class PvpTests : GameTest, IDisposable
+{
+	WebApiServer api;
+	GameServer gs;
+	SocialTests.Peer bob;
+	const string Login = "Camera/Windows/UI_Window_Account_Login/";
+
+	static void Tap(string path)
+	{
+		GameObject go = null;
+		Assert.True(Net(() => (go = InputScript.Find(path)) != null), "nothing to tap at " + path);
+		UICamera.Tap(go);
+		EngineLoop.RunFrames(2);
+	}
+
+	static bool Net(Func<bool> done, int ms = 10000)
+	{
+		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
+		{
+			if (sw.ElapsedMilliseconds > ms) return false;
+			EngineLoop.Step();
+		}
+		return true;
+	}
+
+	static void Until(Func<bool> done, string what) => Assert.True(Net(done), what);
+
+	/// <summary>Alice logs in through the login window into the world; bob is online.</summary>
+	void LogIn()
+	{
+		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
+		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		bob = new SocialTests.Peer(gs.Port, "bob");
+		StartToMain();
+		Tap(Login + "groupFirstPlay/btnLogIn");
+		Tap(Login + "groupNotLoading/groupLoggedOut/InputGroup/UserNameInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
+		Tap(Login + "groupNotLoading/groupLoggedOut/InputGroup/PasswordInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
+		EngineLoop.RunFrames(2);
+		Tap(Login + "groupNotLoading/groupLoggedOut/InputGroup/btnLogIn");
+		Until(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+	}
+
+	int Count(string type) => bob.got.Count(m => m[0] == "mm" && m[2] == type);
+
+	/// <summary>Bob's side of one message, once alice has sent the n-th message of the type it answers.</summary>
+	void Answer(string type, int n, params string[] reply)
+	{
+		Until(() => Count(type) >= n, "alice sent no " + type);
+		bob.Xt("mm", new[] { "19000" }.Concat(reply).ToArray());
+	}
+
+	[Fact]
+	public void HostFourGemBobJoinsAndAliceWinsWithFourInAColumn()
+	{
+		LogIn();
+		WindowManager.OpenWindow("UI_Window_PVPGames");
+		Tap("UI_Window_PVPGames/Scroll/Grid/PvpFourGem");
+		Until(() => bob.got.Any(m => m[0] == "uc" && m[3] == ((int)ChatType.HostPVP).ToString()) || Avatar_Local.instance.info.hostPvpDef != null, "not hosting");
+		bob.Xt("mcp", "19000", "0", "alice");
+		Until(() => MiniGameBase.instance is FourGemGameManager && bob.Got("ms"), "game did not start");
+		FourGemGameManager game = (FourGemGameManager)MiniGameBase.instance;
+		string[] ms = bob.got.First(m => m[0] == "ms");
+		Assert.Equal(new[] { "19000", UserInfo.Me.User.sfsUserId.ToString(), "alice", "1", ms[6], "bob", "1" }, ms.Skip(2));
+		Answer("init", 1, "init", ms[3], "alice", "1", ms[6], "bob", "1");
+		Tap("FourGem/UI/groupHowToPlay/btnClose");
+		Answer("ready", 1, "round", "0");
+		for (int turn = 0; turn < 4; turn++)
+		{
+			Until(() => game.uiManager.groupPlayer1Turn.activeSelf, "not alice's turn");
+			game.HandleTouchDown(new Vector3(3, 0, 0));
+			game.HandleTouchUp();
+			if (turn < 3)
+			{
+				Answer("mark", turn + 1, "mark", "0", "0", "0", "0", "1");
+				Answer("markdone", 2 * turn + 1, "markdone");
+				bob.Xt("mm", "19000", "mark", "1", "1", "0", "0", "0");
+				Answer("markdone", 2 * turn + 2, "markdone");
+			}
+		}
+		Answer("mark", 4, "mark", "0", "0", "1", "0", "0", "0", "0", "1", "0", "2", "0", "3");
+		Answer("markdone", 7, "markdone");
+		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
+		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<FourGemEndGamePopUp>().labelRoundResult.text);
+		Tap("FourGem/UI/EndGame/btnClose");
+		Until(() => bob.Got("ml") && Avatar_Local.instance != null && WindowManager.GetWindow("UI_Popup_YesNo") != null, "no buddy prompt back in the world");
+	}
+
+	[Fact]
+	public void AcceptBobsInviteAndAFullBoardIsATie()
+	{
+		LogIn();
+		bob.Xt("mp", "19000", "0", "alice");
+		Tap("UI_Popup_GameInvite/btnAccept");
+		Until(() => MiniGameBase.instance is FourGemGameManager && bob.Got("ms"), "game did not start");
+		FourGemGameManager game = (FourGemGameManager)MiniGameBase.instance;
+		string[] ms = bob.got.First(m => m[0] == "ms");
+		Assert.Equal(new[] { "bob", "alice" }, new[] { ms[4], ms[7] });
+		Answer("init", 1, "init", ms[3], "bob", "1", ms[6], "alice", "1");
+		Answer("init", 1, "round", "0");
+		bob.Xt("mm", "19000", "mark", "0", "2", "0", "1", "0");
+		Answer("markdone", 1, "markdone");
+		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
+		Assert.Equal("Draw!", game.uiManager.groupEndGamePopup.GetComponent<FourGemEndGamePopUp>().labelRoundResult.text);
+		Assert.False(WindowManager.GetWindow("UI_Popup_GameInvite")?.IsOpen ?? false);
+	}
+
+	[Fact]
+	public void DeclinedOrWithdrawnInvitesEndWithoutAGame()
+	{
+		LogIn();
+		bob.Xt("mp", "19000", "0", "alice");
+		Tap("UI_Popup_GameInvite/btnDecline");
+		Until(() => bob.got.Any(m => m[0] == "mp" && m[3] == "1"), "bob not told");
+		bob.Xt("mp", "19000", "0", "alice");
+		Until(() => WindowManager.GetWindow("UI_Popup_GameInvite")?.IsOpen ?? false, "no second invite");
+		bob.Xt("mp", "19000", "1");
+		Until(() => !(WindowManager.GetWindow("UI_Popup_GameInvite")?.IsOpen ?? false), "invite stays open");
+		Net(() => false, 300);
+		Assert.Null(MiniGameBase.instance);
+		Assert.False(bob.Got("ms"));
+	}
+
+	public new void Dispose()
+	{
+		gs?.Stop(); api?.Stop();
+		base.Dispose();
+	}
+}

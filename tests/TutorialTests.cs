@@ -1,0 +1,39 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The new-player tutorial: a player who has not visited the hub (user var 19813 is 0) is sent to level 18713.</summary>
+public class TutorialTests : GameTest, IDisposable
+{
+	const string Login = "Camera/Windows/UI_Window_Account_Login/";
+
+	public new void Dispose() { base.Dispose(); Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", null); }
+
+	static void Tap(string path)
+	{
+		Assert.True(EngineLoop.RunUntil(() => InputScript.Find(path) != null, 1500), "nothing to tap at " + path);
+		UICamera.Tap(InputScript.Find(path));
+		EngineLoop.RunFrames(2);
+	}
+
+	static void ToTutorial()
+	{
+		Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", "1");
+		StartToMain();
+		Tap(Login + "groupFirstPlay/btnLogIn");
+		Tap(Login + "groupNotLoading/btnSkip");
+		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "18713", 2400), "tutorial level not joined");
+	}
+
+	[Fact]
+	public void NewPlayerMeetsPeckThenSkipsToTheWorld()
+	{
+		ToTutorial();
+		Assert.True(EngineLoop.RunUntil(() => TutorialManager.avatarPeck != null && TutorialManager.avatarPeck.transform.localScale == Vector3.one, 600), "Peck did not appear");
+		Assert.True(LocalSaveManager.GetBool("InTutorial", true));
+		Tap("botRight_grp/btnSkip");
+		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400), "world not joined");
+		// Skipping marks the hub visited (19813) and "just finished" (27872), which the HUD spends at once on the what-next popup.
+		Assert.Equal((1, 0), (UserInfo.Me.GetUserVar("19813"), UserInfo.Me.GetUserVar("27872")));
+	}
+}
