@@ -13,6 +13,7 @@ public class PvpTests : GameTest, IDisposable
 	GameServer gs;
 	SocialTests.Peer bob;
 	const string Login = "Camera/Windows/UI_Window_Account_Login/";
+	string def = "19000";
 
 	static void Tap(string path)
 	{
@@ -59,7 +60,7 @@ public class PvpTests : GameTest, IDisposable
 	void Answer(string type, int n, params string[] reply)
 	{
 		Until(() => Count(type) >= n, "alice sent no " + type);
-		bob.Xt("mm", new[] { "19000" }.Concat(reply).ToArray());
+		bob.Xt("mm", new[] { def }.Concat(reply).ToArray());
 	}
 
 	[Fact]
@@ -131,6 +132,42 @@ public class PvpTests : GameTest, IDisposable
 		Net(() => false, 300);
 		Assert.Null(MiniGameBase.instance);
 		Assert.False(bob.Got("ms"));
+	}
+
+	/// <summary>Bob invites alice to the game, she accepts; bob, as the server would, answers her "init" with both players.</summary>
+	string[] AcceptInvite<T>(string game) where T : MiniGameBase
+	{
+		LogIn();
+		bob.Xt("mp", def = game, "0", "alice");
+		Tap("UI_Popup_GameInvite/btnAccept");
+		Until(() => MiniGameBase.instance is T && bob.Got("ms"), "game did not start");
+		string[] ms = bob.got.First(m => m[0] == "ms");
+		Answer("init", 1, "init", ms[3], "bob", "1", ms[6], "alice", "1");
+		return ms;
+	}
+
+	[Fact]
+	public void MatchingCubeAliceFindsMorePairsAndWins()
+	{
+		AcceptInvite<MatchingCubeGameManager>("19001");
+		MatchingCubeGameManager game = (MatchingCubeGameManager)MiniGameBase.instance;
+		Until(() => game.uiManager.labelPlayer2.text == "bob", "no names");
+		Tap("MatchingCube/UI/HowToPlay/btnClose");
+		Answer("ready", 1, "round", "7");
+		Until(() => game.input.enabled, "no countdown end");
+		ILookup<int, MatchingCubeCube> pairs = game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>().ToLookup(c => c._textureID);
+		Assert.Equal(32, pairs.Count);
+		for (int id = 0; id < 17; id++)
+			foreach (MatchingCubeCube c in pairs[id]) game.handleCubeSelect(c.gameObject);
+		EngineLoop.RunFrames(2);
+		Until(() => Count("match") == 17 && Count("select") == 17, "alice's matches not sent");
+		for (int id = 17; id < 32; id++) bob.Xt("mm", def, "match", id.ToString());
+		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
+		Assert.Equal(new[] { "17", "15" }, new[] { game.uiManager.labelPlayer1Matches.text, game.uiManager.labelPlayer2Matches.text });
+		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<MatchingCubeEndGamePopUp>().labelRoundResult.text);
+		Assert.Empty(game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>());
+		Tap("MatchingCube/UI/EndGame/btnClose");
+		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
 	}
 
 	public new void Dispose()

@@ -61,6 +61,7 @@ namespace GameServerStandIn
 			}
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "Party.csv"))) parties[r["DefID"]] = r["LevelRef"];
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "MiniGame.csv"))) games[r["DefID"]] = r["LevelRef"];
+			LoadStore(dataDir);
 		}
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -154,7 +155,7 @@ namespace GameServerStandIn
 				s.name = string.IsNullOrEmpty(name) ? "account" + s.id : name;
 				reply["ok"] = true; reply["id"] = s.id; reply["name"] = s.name;
 				Send(s, reply);
-				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); }
+				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); SendGoods(s); }
 				return;
 			}
 			if (s.name == null)
@@ -191,7 +192,7 @@ namespace GameServerStandIn
 				["activeDenRoomId"] = 0, ["dailyGiftIndex"] = 337, ["ticketCount"] = 0, ["userId"] = s.id, ["userName"] = a.name,
 				["jamaaTime"] = (long)(DateTime.UtcNow - new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds, ["avName"] = a.avName,
 				["sgChatTypeNonDegraded"] = 2, ["numDaysLeftOnSubscription"] = 0, ["interactions"] = 1023, ["activeDenRoomInvId"] = 0, ["numUnreadJags"] = 0,
-				["diamondCount"] = 10000, ["isGuide"] = false, ["orbCount"] = 0, ["recyclePercentage"] = 0.3, ["gemCount"] = 100000, ["avId"] = AvatarId,
+				["diamondCount"] = Wallet(a)[1], ["isGuide"] = false, ["orbCount"] = 0, ["recyclePercentage"] = 0.3, ["gemCount"] = Wallet(a)[0], ["avId"] = AvatarId,
 				["numLogins"] = 1, ["isModerator"] = false, ["lastBroadcastMessage"] = "", ["sessionId"] = s.id, ["accountType"] = 1,
 				["pendingFlags"] = a.guest ? 0 : 2, ["maxDenItems"] = 100, ["maxDenRooms"] = 24, ["maxGifts"] = 999, ["maxTradeItems"] = 12,
 				["maxClothingItems"] = 100, ["maxAvatars"] = 25, ["iapDefIds"] = "", ["unlockedAvatars"] = string.Join("|", avatars.Keys), ["unlockedDenRooms"] = "1847",
@@ -285,7 +286,7 @@ namespace GameServerStandIn
 					else Xt(s, "uc", uc);
 					break;
 				default:
-					if (a != null && !Minigame(s, a, cmd, d)) Social(s, a, cmd, F);
+					if (a != null && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
 					break;
 			}
 		}

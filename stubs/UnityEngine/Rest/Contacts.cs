@@ -11,6 +11,9 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
+			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (no gravity, no forces between bodies)
+				if (!go.m_destroyed && go.activeInHierarchy)
+					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed && !r.isKinematic && r.velocity != Vector3.zero) r.transform.position += r.velocity * Time.fixedDeltaTime;
 			var live = new List<Item>();
 			bool anyBody = false;
 			foreach (var go in GameObject.s_all.ToArray())

@@ -1,0 +1,69 @@
+// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices, and
+// the daily gift ("gd": the DailyGift row dated today UTC, gems only) given as a gift push and taken with "gr"; not the game's server logic.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace GameServerStandIn
+{
+	public sealed partial class GameServer
+	{
+		readonly Dictionary<string, string[]> clothes = new Dictionary<string, string[]>();	// DefID -> currency type, cost, colours
+		readonly Dictionary<Account, int[]> wallets = new Dictionary<Account, int[]>();		// gems, sapphires
+		readonly Dictionary<Account, List<string>> owned = new Dictionary<Account, List<string>>();	// avatar item DefIDs by inventory id - 1
+		readonly Dictionary<int, int> giftGems = new Dictionary<int, int>();
+		/// <summary>DailyGift chart rows (DefID, Date "month/day", UserVar, UserVarBit, Gems); tests may add one.</summary>
+		public readonly List<Dictionary<string, string>> DailyGifts = new List<Dictionary<string, string>>();
+		int nextGift;
+
+		void LoadStore(string dataDir)
+		{
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "AvatarAccessory.csv")))
+				clothes[r["DefID"]] = new[] { r["StoreCurrencyType"], r["StoreCost"] };
+			DailyGifts.AddRange(Csv(Path.Combine(dataDir, "DailyGift.csv")));
+		}
+
+		int[] Wallet(Account a) { int[] w; if (!wallets.TryGetValue(a, out w)) wallets[a] = w = new[] { 100000, 10000 }; return w; }
+
+		bool Store(Session s, Account a, string cmd, string[] d)
+		{
+			string F(int i) => i < d.Length ? d[i] : "";
+			int[] w = Wallet(a);
+			switch (cmd)
+			{
+				case "ib":		// buy: store def, item def, colour index; reply: balance, currency type, new inventory id
+					string[] item;
+					int cur = 0, cost = 0;
+					if (!clothes.TryGetValue(F(1), out item) || !int.TryParse(item[0], out cur) || cur > 1 || !int.TryParse(item[1], out cost) || w[cur] < cost) { Xt(s, "ib", "0"); break; }
+					w[cur] -= cost;
+					if (!owned.ContainsKey(a)) owned[a] = new List<string>();
+					owned[a].Add(F(1));
+					Xt(s, "ib", "1", w[cur].ToString(), cur.ToString(), owned[a].Count.ToString());
+					break;
+				case "gd":		// daily gift: pushed as a currency gift ("gp"), the row's bit set in its user var, then "gd" 1 and the gift id
+					string today = DateTime.UtcNow.Month + "/" + DateTime.UtcNow.Day;
+					Dictionary<string, string> g = DailyGifts.Find(r => r["Date"] == today);
+					int bit = 0, gems = 0, v = 0;
+					string uv = g?["UserVar"] ?? "", have;
+					if (a.vars.TryGetValue(uv, out have)) int.TryParse(have, out v);
+					if (g == null || !int.TryParse(g["UserVarBit"], out bit) || !int.TryParse(g["Gems"], out gems) || gems <= 0 || (v >> bit & 1) == 1) { Xt(s, "gd", "0"); break; }
+					a.vars[uv] = (v | 1 << bit).ToString();
+					Xt(s, "zs", uv, a.vars[uv]);
+					giftGems[++nextGift] = gems;
+					Xt(s, "gp", "1", "5", g["DefID"], nextGift.ToString(), "9", "0", "0", gems.ToString());
+					Xt(s, "gd", "1", nextGift.ToString());
+					break;
+				case "gr":		// gift redeem: id, "1" accept; an accepted gift's gems go to the wallet ("cu" gems total)
+					int id;
+					if (!int.TryParse(F(0), out id) || !giftGems.TryGetValue(id, out gems)) break;
+					giftGems.Remove(id);
+					if (F(1) == "1") { w[0] += gems; Xt(s, "cu", "0", w[0].ToString()); }
+					Xt(s, "gr", id.ToString());
+					break;
+				default:
+					return false;
+			}
+			return true;
+		}
+	}
+}
