@@ -37,9 +37,9 @@ public class MiniGameTestsA : GameTest
 	[Fact]
 	public void Match3ChainOfThreeKillsThePhantomAndPaysItsGems()
 	{
-		Random.InitState(3);
 		Match3GameManager game = MiniGameTests.LoadGame<Match3GameManager>("26398");
 		Assert.True(EngineLoop.RunUntil(() => game.uiManager.difficultySelectScreen.activeSelf, 600), "level select not shown");
+		Random.InitState(3); // after loading, whose frame count follows the file reads
 		UICamera.Tap(game.uiManager.difficultySelectScreen.transform.Find("btnRandom").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => game.gameBoard.State == GameBoardState.Ready, 300), "board did not settle");
 		Camera cam = game.gameCamera;

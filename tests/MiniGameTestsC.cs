@@ -38,7 +38,7 @@ public class MiniGameTestsC : GameTest
 		Assert.Equal(3 | 2 << 6 | 1 << 12 | 7 << 18, UserInfo.Me.PendingPersistentEmoteData);
 	}
 
-	// The next falling fruit of the flavour asked for (or of another one); the stand-in has no gravity, so the test drops it.
+	// The next falling fruit of the flavour asked for (or of another one); the test drops it into the cup at once.
 	static GameObject Fruit(bool inGrape)
 	{
 		GameObject found = null;
@@ -62,9 +62,9 @@ public class MiniGameTestsC : GameTest
 	[Fact]
 	public void SmoothieFillsOneLevelPerRightFruitLosesOneForAWrongOneAndEndsFullWithTheFlavourEmote()
 	{
-		Random.InitState(5);
 		SMGameManager game = MiniGameTests.LoadGame<SMGameManager>("21683");
 		Assert.True(EngineLoop.RunUntil(() => game.uiManager.popup_pickAFlavor.activeSelf, 300), "flavours not offered");
+		Random.InitState(5); // after loading, whose frame count follows the file reads: the fruits that fall on their own then come the same way each run
 		UICamera.Tap(game.uiManager.popup_pickAFlavor.transform.Find("btnGrape").gameObject);
 		Assert.True(game.fruitHighlight.transform.Find("SM_Grape_Highlight").gameObject.activeSelf);
 		Catch(game, Fruit(false));
