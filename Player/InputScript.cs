@@ -5,6 +5,7 @@ using UnityEngine;
 
 // A player's input, one action a line: "wait <frames>", "until <object path> [max frames]",
 // "tap <object path>", "tapworld <x> <y> <z>" (a finger tapping that world point as the main camera sees it, over no widget),
+// "dragworld <x1> <y1> <z1> <x2> <y2> <z2>" (a finger pressed on the first world point, moved to the second for 4 frames, lifted),
 // "type <text>" (into the selected input; "\n" submits), "#" comments.
 // An object path is "Root/Child/..." from a scene root, or a single name found anywhere.
 public class InputScript
@@ -65,6 +66,31 @@ public class InputScript
 					Input.SetTouches();
 					_finger = null;
 					break;
+				case "dragworld":
+					if (_dragFrames == 0)
+					{
+						float[] d = Array.ConvertAll(arg.Split(' '), x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture));
+						Camera dcam = Camera.main;
+						if (dcam == null || UICamera.fallThrough == null) { Debug.LogError("Input: no main camera or fall-through for " + line); failed = true; return true; }
+						_finger = dcam.WorldToScreenPoint(new Vector3(d[0], d[1], d[2]));
+						_dragTo = dcam.WorldToScreenPoint(new Vector3(d[3], d[4], d[5]));
+						Debug.Log("Input: dragworld " + arg);
+						UICamera.Press(UICamera.fallThrough, _finger.Value);
+						Input.SetTouches(new Touch { position = _finger.Value, phase = TouchPhase.Began });
+						_dragFrames = 1;
+						return false;
+					}
+					if (_dragFrames++ <= 4)
+					{
+						UICamera.Drag(_dragTo);
+						Input.SetTouches(new Touch { position = _dragTo, deltaPosition = _dragTo - _finger.Value, phase = TouchPhase.Moved });
+						return false;
+					}
+					UICamera.Release();
+					Input.SetTouches();
+					_finger = null;
+					_dragFrames = 0;
+					break;
 				case "type":
 					UIInput input = UICamera.selectedObject != null ? UICamera.selectedObject.GetComponent<UIInput>() : null;
 					if (input == null) { Debug.LogError("Input: no input selected for typing"); failed = true; return true; }
@@ -80,6 +106,8 @@ public class InputScript
 
 	int _untilFrames;
 	Vector2? _finger;
+	Vector2 _dragTo;
+	int _dragFrames;
 
 	/// <summary>An active object by path from a scene root, or by name.</summary>
 	public static GameObject Find(string path)

@@ -78,7 +78,7 @@ public static class Scenes
 		foreach (string layer in new[] { "World", "Interactive", "DenItems", "DenStackables", "EBookComponent" })
 			touch.touchableLayers.Add(new TouchableLayer { name = layer });
 		touch.touchableLayerModes = new TouchableLayerModeList();
-		touch.touchableLayerModes.Add(Mode("Default", "Interactive", "World"));
+		touch.touchableLayerModes.Add(Mode("Default", "Interactive", "World", "EBookComponent"));
 		touch.touchableLayerModes.Add(Mode("DenEdit", "DenStackables", "DenItems", "Interactive", "World"));
 		touch.touchableLayerModes.Add(Mode("EBook", "EBookComponent"));
 		touch.defaultTouchableLayerMode = "Default";
@@ -92,7 +92,7 @@ public static class Scenes
 		den.defaultWallpaper = "32011";
 		den.PlacementObject = new GameObject("DenPlacement");
 		den.PlacementObject.transform.SetParent(core.transform, false);
-		den.PlacementObject.AddComponent<MeshRenderer>();
+		den.PlacementObject.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
 		den.PlacementObject.SetActive(false);
 	}
 

@@ -1252,7 +1252,7 @@ public class Actor_Mover_World : ManagedBehaviour
 				_navCurrentTraveledDist += num6;
 				_navCurrentSegmentTraveledDist += num6;
 				Vector3 vector2 = (_navQueue[0] - base.transform.position).normalized * num6;
-				base.transform.Translate(vector2);
+				base.transform.Translate(vector2, Space.World);
 				Vector3 vector3 = _navQueue[0] - base.transform.position;
 				// This is only true when the queue is empty, which cannot happen inside this
 				// branch, so the else branch always runs here.

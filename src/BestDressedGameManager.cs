@@ -184,6 +184,7 @@ public class BestDressedGameManager : MiniGameBase
 
         yield return new WaitForEndOfFrame();
 
+        MinigameXtHandler.Start(miniGameID);
         uiManager.ShowCloseButton();
 
 		yield return StartCoroutine(PlayGame());

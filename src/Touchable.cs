@@ -177,6 +177,8 @@ public class Touchable : ManagedBehaviour
 				}
 			}
 		}		
+		// Added in code, the layer name is set after OnEnable has already tried to register.
+		TouchRegister(usesTouchLayerName);
 	}
 	
 	//called when you touch down within the touch raycast and is validated.

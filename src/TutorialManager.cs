@@ -392,7 +392,7 @@ public class TutorialManager : ManagedBehaviour
         if (RepeatDialogueRoutine != null)
         {
             Dbg.Log("stopping repeating dialogue");
-            StopCoroutine(RepeatDialogueRoutine);
+            SYBEVAN.instance.StopCoroutine(RepeatDialogueRoutine);
         }
         // Stopping the coroutine does not silence a line already playing, so the audio is stopped
         // too.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FENSANOR.NGUI;
 using UnityEngine;
 
@@ -161,5 +162,17 @@ public class UI_AvatarCustomizer : UIWindow
 	{
 		if (_lookChanged && mode.modeSelection != Modes.EMODE.BUDDY) AvatarXtHandler.RequestPaint();
 		_lookChanged = false;
+		if (mode.modeSelection == Modes.EMODE.NORMAL) SaveClothing();
+	}
+
+	/// <summary>Sends what the viewer avatar wears now against what the avatar wore: items put on and taken off.</summary>
+	void SaveClothing()
+	{
+		AvatarInfo av = UserInfo.Me.User.CurrentAvInfo;
+		if (ViewerAvatar == null || ViewerAvatar.actor == null || av == null) return;
+		List<int> worn = ViewerAvatar.actor.GetAllAttachedAccessoryInfos().ConvertAll(i => i.invIndex);
+		List<int> had = UserInfo.Me.User.avatarAccessories.FindAll(i => i.IsEquipped(av.invIndex, av.currEnviroType)).ConvertAll(i => i.invIndex);
+		List<int> add = worn.FindAll(i => !had.Contains(i)), remove = had.FindAll(i => !worn.Contains(i));
+		if (add.Count + remove.Count > 0) ClothingXtHandler.RequestUseItems(add, remove);
 	}
 }

@@ -171,4 +171,40 @@ public class AvatarTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => painted == true, 300), "look not saved");
 		Assert.Equal("2001", UserInfo.Me.User.CurrentAvInfo.patternDefID);
 	}
+	[Fact]
+	public void SaveAnOutfitThenPutItOnAgainThroughTheServer()
+	{
+		LoginTests.ToLobby();
+		AvatarInfo av = UserInfo.Me.User.CurrentAvInfo;
+		AvatarAccessoryInfo item = UserInfo.Me.User.avatarAccessories.Find(a => a.def.defName == "Head_StovepipeHat");
+		int changes = 0;
+		MessageDispatcher.AddListener("Network.ilc", m => changes++);
+		ClothingXtHandler.RequestUseItems(new List<int> { item.invIndex }, new List<int>());
+		Assert.True(EngineLoop.RunUntil(() => changes == 1, 300));
+		const string W = "UI_Window_AvatarCustomize/", C = W + "groupAvatarClothing/window_avatar_accessories/";
+		Func<bool> viewerWears = () => UI_AvatarViewer.instance.finishedSpawning && UI_AvatarViewer.instance.spawnedPlayer.GetAllAttachedAccessoryInfos().Contains(item);
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Assert.True(EngineLoop.RunUntil(viewerWears, 600), "not worn in the customiser");
+		Tap(C + "topMenu/btnOutfits");
+		Tap(C + "groupOutfits/Scroll/Table/UI_Btn_Outfit(Clone)");
+		Assert.Equal(item.invIndex.ToString(), (string)LocalSaveManager.GetString("savedOutfit.000", ""));
+
+		// Change clothes (take everything off), close: the server takes the item off.
+		Tap(C + "topMenu/btnClearAll");
+		Tap("UI_Popup_YesNo/btn_yes");
+		Tap(W + "btnClose");
+		Assert.True(EngineLoop.RunUntil(() => changes == 2, 300), "clothes not sent");
+		Assert.False(item.IsEquipped(av.invIndex, av.currEnviroType));
+
+		// The saved outfit puts it back on.
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Tap(C + "topMenu/btnOutfits");
+		Func<UI_Btn_Outfit> saved = () => UnityEngine.Object.FindObjectsOfType<UI_Btn_Outfit>().FirstOrDefault(b => b.mode == UI_Btn_Outfit.MODE.set && b.gameObject.activeInHierarchy);
+		Assert.True(EngineLoop.RunUntil(() => saved() != null && UI_AvatarViewer.instance.finishedSpawning, 600), "no saved outfit");
+		UICamera.Tap(saved().gameObject);
+		Assert.True(EngineLoop.RunUntil(viewerWears, 600), "outfit not applied");
+		Tap(W + "btnClose");
+		Assert.True(EngineLoop.RunUntil(() => changes == 3, 300), "outfit not sent");
+		Assert.True(item.IsEquipped(av.invIndex, av.currEnviroType));
+	}
 }

@@ -1,9 +1,21 @@
+using System;
 using System.Linq;
+using GameServerStandIn;
 using UnityEngine;
+using WebApiStandIn;
 using Xunit;
 
-public class DenTests : GameTest
+public class DenTests : GameTest, IDisposable
 {
+	WebApiServer api;
+	GameServer gs;
+
+	public new void Dispose()
+	{
+		gs?.Stop(); api?.Stop();
+		base.Dispose();
+	}
+
 	static void GoToMyDen()
 	{
 		StoreTests.Login();
@@ -26,24 +38,137 @@ public class DenTests : GameTest
 		Assert.True(DenManager.MyDen);
 	}
 
-	[Fact]
-	public void PlaceMoveAndPutAwayADenItem()
+	const string Customize = "Camera/Windows/UI_Window_DenCustomize/";
+
+	static UI_DenCustomize OpenCustomize()
 	{
 		GoToMyDen();
+		EngineLoop.RunFrames(2);
+		UICamera.Tap(GameObject.Find("Camera/Non-Windows/UI_HUD/groupOnOff/btnDenCustomize"));
+		Assert.True(EngineLoop.RunUntil(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen && Entry("Rug") != null, 300), "customize window did not open");
+		return UI_DenCustomize.instance;
+	}
+
+	static UI_DenItem Entry(string inName) => UI_DenCustomize.instance.cat.tableFurniture.GetComponentsInChildren<UI_DenItem>().FirstOrDefault(i => i.name == inName);
+
+	static DenItem Place(UI_DenItem inEntry)
+	{
+		UICamera.Tap(inEntry.gameObject);
 		DenItemManager dim = DenItemManager.instance;
-		DenAccessoryInfo rug = UserInfo.Me.User.denAccessories.Find(a => a.def.defID == "32001");
-		SYBEVAN.instance.StartCoroutine(dim.External_SpawnDenItem(rug, false));
-		Assert.True(EngineLoop.RunUntil(() => dim.DenItem != null && dim.denItems.Count == 1, 600), "item not placed");
-		DenItem item = dim.DenItem;
-		dim.DragDenItemStart();
+		Assert.True(EngineLoop.RunUntil(() => dim.DenItem != null && dim.denItems.Count == 1 && inEntry.highlight.activeSelf, 600), "item not placed");
+		return dim.DenItem;
+	}
+
+	[Fact]
+	public void PlaceMoveRotateAndPutAwayFromTheCustomizeWindow()
+	{
+		UI_DenCustomize win = OpenCustomize();
+		Assert.True(DenManager.instance.Customizing);
+		Assert.False(win.groupSwitchDenButton.activeSelf); // a guest cannot switch dens
+		Assert.Equal(UserInfo.Me.User.denAccessories.Count, win.cat.tableFurniture.GetComponentsInChildren<UI_DenItem>().Length);
+		UI_DenItem rug = Entry("Rug");
+		DenItem item = Place(rug);
+		DenItemManager dim = DenItemManager.instance;
+		dim.DragDenItemStart(); // a finger dragging the placed item, as TouchManager takes it
+		EngineLoop.Step();
 		Assert.False(item.gameObject.activeSelf);
+		Assert.True(win.m_groupItemMove.activeSelf && !win.m_groupItemEdit.activeSelf);
 		dim.ReleaseDenItem();
-		Assert.True(item.gameObject.activeSelf);
-		dim.RotateDenItem(true, true);
-		dim.RemoveAccessory(item);
+		EngineLoop.Step();
+		Assert.True(item.gameObject.activeSelf && win.m_groupItemEdit.activeSelf);
+		float y = item.transform.eulerAngles.y;
+		UICamera.Tap(GameObject.Find(Customize + "groupItemEdit/btnRotate"));
+		Assert.Equal((y + 45) % 360, item.transform.eulerAngles.y, 2);
+		UICamera.Tap(GameObject.Find(Customize + "groupItemEdit/btnPutAway"));
 		EngineLoop.Step();
 		Assert.Empty(dim.denItems);
 		Assert.Null(dim.DenItem);
+		Assert.False(rug.highlight.activeSelf);
+		UICamera.Tap(GameObject.Find(Customize + "groupAll/groupOnOff/groupTopMenu/btnClose"));
+		Assert.True(EngineLoop.RunUntil(() => !win.IsOpen, 300), "window did not close");
+		Assert.False(DenManager.instance.Customizing);
+	}
+
+	[Fact]
+	public void TappingAPlacedEntryPutsItAwayAndFlooringSwapsBack()
+	{
+		OpenCustomize();
+		DenItemManager dim = DenItemManager.instance;
+		Place(Entry("Rug"));
+		UICamera.Tap(Entry("Rug").gameObject);
+		EngineLoop.Step();
+		Assert.Empty(dim.denItems);
+		UI_DenItem floor = Entry("Plain Floor");
+		UICamera.Tap(floor.gameObject);
+		Assert.True(EngineLoop.RunUntil(() => dim.flooring == floor.denAccessoryInfo && floor.highlight.activeSelf, 300), "flooring not laid");
+		Assert.Empty(dim.denItems);
+		UICamera.Tap(floor.gameObject);
+		Assert.Null(dim.flooring);
+	}
+
+	[Fact]
+	public void RecycleAPlacedItemFromTheCustomizeWindowForGems()
+	{
+		OpenCustomize();
+		DenItemManager dim = DenItemManager.instance;
+		DenAccessoryInfo rug = Entry("Rug").denAccessoryInfo;
+		Place(Entry("Rug"));
+		UICamera.Tap(GameObject.Find(Customize + "groupAll/groupOnOff/groupTopMenu/btnRecycle"));
+		UI_Btn_RecycleItem btn = null;
+		Assert.True(EngineLoop.RunUntil(() => (btn = UI_Window_RecycleItem.instance?.grid.GetComponentsInChildren<UI_Btn_RecycleItem>().FirstOrDefault(b => b.itemInfo == rug)) != null, 300), "recycle window not set up");
+		Assert.Null(dim.DenItem); // the held item is let go before recycling
+		int gems = UserInfo.Me.Gems, count = UserInfo.Me.User.denAccessories.Count;
+		UICamera.Tap(btn.gameObject);
+		UICamera.Tap(GameObject.Find("Camera/Windows/UI_Window_RecycleItem/confirm/btnYes"));
+		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.denAccessories.Count == count - 1, 300), "not recycled");
+		Assert.Equal(gems + 50, UserInfo.Me.Gems);
+		EngineLoop.Step();
+		Assert.True(dim.denItems.All(d => d == null), "placed item not removed");
+		Assert.Null(Entry("Rug"));
+	}
+
+	static bool Net(Func<bool> done)
+	{
+		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
+		{
+			if (sw.ElapsedMilliseconds > 10000) return false;
+			EngineLoop.Step();
+		}
+		return true;
+	}
+
+	static void Tap(string inPath)
+	{
+		GameObject go = InputScript.Find(inPath);
+		Assert.True(go != null, "nothing to tap at " + inPath);
+		UICamera.Tap(go);
+		EngineLoop.RunFrames(2);
+	}
+
+	/// <summary>The tutorial needs a real login (game-server stand-in): the fake server never shows it.</summary>
+	[Fact]
+	public void FirstVisitToTheDenShowsTheTutorialOnceItsButtonOpensCustomize()
+	{
+		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
+		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		const string Login = "Camera/Windows/UI_Window_Account_Login/", Form = Login + "groupNotLoading/groupLoggedOut/InputGroup/", Tutorial = "Camera/Windows/UI_Window_DenTutorial/btnDenCustomize";
+		StartToMain();
+		Assert.True(EngineLoop.RunUntil(() => InputScript.Find(Login + "groupFirstPlay/btnLogIn") != null, 1200), "no login window");
+		Tap(Login + "groupFirstPlay/btnLogIn");
+		Tap(Form + "UserNameInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
+		Tap(Form + "PasswordInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
+		EngineLoop.RunFrames(2);
+		Tap(Form + "btnLogIn");
+		Assert.True(Net(() => InputScript.Find("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen") != null && LevelBase.instance != null && LevelBase.instance.loaded), "not in the world");
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
+		Assert.True(Net(() => InputScript.Find(Tutorial) != null && LevelBase.instance.loaded && Avatar_Local.instance?.Mover.State == ActorMoverState.MoveInWorld), "no den tutorial");
+		Tap(Tutorial);
+		Assert.True(Net(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen), "customize window did not open");
+		Assert.True(Net(() => UserInfo.Me.GetUserVarBit("20515", 0)), "tutorial flag not kept"); // so it shows no more
 	}
 
 	[Fact]
@@ -88,30 +213,6 @@ public class DenTests : GameTest
 		Arrive("1440");
 		Assert.Equal(ELevelType.DEN, LevelManager.instance.currentLevelDef.levelType);
 		Assert.NotNull(Avatar_Local.instance);
-	}
-
-	[Fact]
-	public void RotateAndRecycleAPlacedItemForGems()
-	{
-		GoToMyDen();
-		DenItemManager dim = DenItemManager.instance;
-		DenAccessoryInfo rug = UserInfo.Me.User.denAccessories.Find(a => a.def.defID == "32001");
-		SYBEVAN.instance.StartCoroutine(dim.External_SpawnDenItem(rug, false));
-		Assert.True(EngineLoop.RunUntil(() => dim.DenItem != null, 600), "item not placed");
-		float y = dim.DenItem.transform.eulerAngles.y;
-		dim.RotateDenItem(true, true);
-		Assert.Equal((y + 45) % 360, dim.DenItem.transform.eulerAngles.y, 2);
-		dim.SendDenStateChange();
-		dim.ResetDenItem(); // what the customize window's recycle button does before opening the window
-		UI_Window_RecycleItem win = Open<UI_Window_RecycleItem>("UI_Window_RecycleItem");
-		win.Setup(UI_Window_RecycleItem.ERecycleType.DEN_ACC);
-		int gems = UserInfo.Me.Gems, count = UserInfo.Me.User.denAccessories.Count;
-		win.grid.GetComponentsInChildren<UI_Btn_RecycleItem>().First(b => b.itemInfo == rug).BtnClicked_Recycle();
-		win.BtnClicked_Confirm_Yes();
-		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.denAccessories.Count == count - 1, 300), "not recycled");
-		Assert.Equal(gems + 50, UserInfo.Me.Gems);
-		EngineLoop.Step();
-		Assert.True(dim.denItems.All(d => d == null), "placed item not removed");
 	}
 
 	[Fact]

@@ -120,4 +120,96 @@ public class ExtrasTests : GameTest
 		Tap(map + "UI_Window_TreasureHunt_Start/groupButtonCanGo/btnStart");
 		Assert.True(Until(() => started && Find(map) == null, 120), "hunt not started");
 	}
+	static void Play(params string[] lines)
+	{
+		var script = new InputScript(lines);
+		while (!script.Step()) EngineLoop.Step();
+		EngineLoop.Step();
+		Assert.False(script.failed);
+	}
+
+	static string TapAt(Component c)
+	{
+		Vector3 p = c.GetComponent<BoxCollider>().bounds.center;
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "tapworld {0} {1} {2}", p.x, p.y, p.z);
+	}
+
+	[Fact]
+	public void ReadTheFoxEBookAndPlayItsGamesToTheirPrizes()
+	{
+		LoginTests.ToLobby();
+		Assert.True(Until(() => Find("Level/EBookSplash/ebookSelection") != null), "no e-book stand");
+		Tap("Level/EBookSplash/ebookSelection");
+		Assert.True(Until(() => Find("Camera/Windows/UI_Window_EBook/scroll/grid/Fox") != null), "no e-book list");
+		Tap("Camera/Windows/UI_Window_EBook/scroll/grid/Fox");
+		Assert.True(Until(() => EBookGAF.instance != null && EBookGAF.instance.GetComponent<Touchable>() != null, 900), "book not open");
+		EBookGAF book = EBookGAF.instance;
+		Assert.Equal("The Arctic Fox", Find("EBook/Book/Leaf0/Front/Title").GetComponent<UILabel>().text);
+		const string next = "dragworld 650 -600 0 300 -600 0";
+		Play("tapworld 300 -800 -1", "wait 2", "tapworld 550 -900 -1", "wait 2", next, "wait 30");
+		Assert.True(book.GetBadgeBit(0) && book.GetStickerBit(0) && !book.GetFoundBit(25));
+		EBookQuizGame quiz = EBookQuizGame.instance;
+		Assert.Equal("What color is an arctic fox in winter?", quiz.quiz[0].labelQuestion.text);
+		UILabel right = quiz.quiz[0].labelAnswers[quiz.quiz[0].correctAnswer];
+		Assert.Equal("White", right.text);
+		Play(TapAt(right), "wait 2", "tapworld -100 -600 -1", "wait 2", "tapworld -525 -925 -1", "wait 2");
+		Assert.True(book.GetFoundBit(28), "no quiz prize");
+		Assert.Null(Find("EBook/Book/Leaf0/Back/Quiz/Prize"));
+		EBookMatch[] cards = Find("EBook/Book/Leaf1/Front/Match").GetComponentsInChildren<EBookMatch>();
+		Assert.Equal(18, cards.Length);
+		EngineLoop.RunFrames(15);
+		foreach (EBookMatch a in cards)
+			foreach (EBookMatch b in cards)
+				if (a != b && a.idx == b.idx && !a.isMatched) Play(TapAt(a), "wait 20", TapAt(b), "wait 20");
+		Assert.True(book.GetFoundBit(27), "match not completed");
+		Play(next, "wait 30", "tapworld 300 -800 -1", "wait 2", "tapworld 550 -900 -1", "wait 5");
+		Assert.True(book.GetFoundBit(25) && book.GetFoundBit(26), "badges or stickers not completed");
+		Assert.True(Find("EBook/Book/Leaf1/Back/Sticker1") != null && Find("EBook/Book/Leaf2/Front/StickerBtn1") == null);
+		Assert.True(Until(() => WindowManager.GetWindow("UI_Popup_Gift") != null, 120), "no gift shown");
+		Tap("EBook/UI/btnClose");
+		Assert.True(Until(() => LevelManager.instance.currentLevelDef.defID == "1446" && LevelManager.instance.levelLoaded, 900), "not back in the world");
+	}
+
+	/// <summary>The hunt game runs on the game-server stand-in (the fake server drops minigame messages); it answers in real time.</summary>
+	[Fact]
+	public void FindTheHuntsChestsAndClaimTheirGems()
+	{
+		var api = new WebApiStandIn.WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
+		var gs = new GameServerStandIn.GameServer(0, ChartsDir) { HuntRandom = new System.Random(7) };
+		gs.Link(api); gs.Start();
+		System.Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
+		System.Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		try
+		{
+			StartToMain();
+			const string L = "UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
+			System.Action<string> tap = p => { GameObject go = null; Net(() => (go = Find(p)) != null, "nothing at " + p); UICamera.Tap(go); EngineLoop.RunFrames(2); };
+			tap("UI_Window_Account_Login/groupFirstPlay/btnLogIn");
+			tap(L + "UserNameInput"); Play("type alice");
+			tap(L + "PasswordInput"); Play("type secret", "wait 2");
+			tap(L + "btnLogIn");
+			Net(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+			string world = LevelManager.instance.currentLevelID;
+			int gems = UserInfo.Me.Gems;
+			TreasureHuntHandler.StartTreasureHunt("92310", UserInfo.Me.User.CurrentAvInfo.id);
+			const string ui = "TreasureHunts/UI/";
+			Net(() => Find(ui + "labelKeys") != null && Find(ui + "labelKeys").GetComponent<UILabel>().text == "4", "no hunt");
+			tap(ui + "popupInstructions/btnClose");
+			for (int i = 0; i < 9 && Find(ui + "labelKeys").GetComponent<UILabel>().text != "0"; i++)
+				Play(string.Format("tapworld {0} 0 {1}", i % 3, -(i / 3)), "wait 40");
+			int gifts = 0;
+			Net(() => { if (Find("UI_Popup_Gift/visible/ok/btnOK") is GameObject ok) { gifts++; UICamera.Tap(ok); } return Find(ui + "popupCongratulations/btnClose") != null; }, "no congratulations");
+			Assert.True(gifts > 0 && UserInfo.Me.Gems > gems + 4 * 5, "no gems from the chests");
+			Assert.Contains("92310", UserInfo.Me.treasureHuntDefIdsCompletedToday);
+			tap(ui + "popupCongratulations/btnClose");
+			Net(() => LevelManager.instance.currentLevelID == world && LevelManager.instance.levelLoaded, "not back in the world");
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	static void Net(System.Func<bool> done, string what)
+	{
+		var sw = System.Diagnostics.Stopwatch.StartNew();
+		for (; !done(); System.Threading.Thread.Sleep(1)) { Assert.True(sw.ElapsedMilliseconds < 10000, what); EngineLoop.Step(); }
+	}
 }

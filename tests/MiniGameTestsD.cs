@@ -4,19 +4,51 @@ using static MiniGameTests;
 
 public class MiniGameTestsD : GameTest
 {
+	static FallingPhantom FirstPhantom(FallingPhantomsGameManager inGame)
+	{
+		FallingPhantom first = null;
+		Assert.True(EngineLoop.RunUntil(() => (first = FallingPhantomsPool.instance?.PhantomList?.Find(p => p.gameObject.activeSelf)) != null, 900), "round not started");
+		return first;
+	}
+
+	// Ends the round: the fun fact popup's green button shows the ranking of all eight players.
+	static GameObject Results()
+	{
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SingleRoundFunFact") != null, 2400), "round did not end");
+		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
+		return Shown("Results");
+	}
+
 	[Fact]
-	public void FallingPhantomsProbe()
+	public void FallingPhantomsFirstPlayerKnockedOutPlacesLastAndTakesTheLastReward()
 	{
 		FallingPhantomsGameManager game = LoadGame<FallingPhantomsGameManager>("41116");
-		System.Console.WriteLine("LOADED");
-		Assert.True(EngineLoop.RunUntil(() => FallingPhantomsPool.instance?.PhantomList != null && FallingPhantomsPool.instance.PhantomList.Exists(p => p.gameObject.activeSelf), 900), "round not started");
-		System.Console.WriteLine("STARTED " + Time.frameCount);
-		for (int i = 0; i < 20; i++)
-		{
-			EngineLoop.RunFrames(30);
-			string s = "";
-			foreach (var p in FallingPhantomsPool.instance.PhantomList) if (p.gameObject.activeSelf) s += p.transform.position + " ";
-			System.Console.WriteLine("T " + i + " player " + game.Player.transform.position + " phantoms " + s);
-		}
+		FallingPhantom p = FirstPhantom(game);
+		// Presses the playfield where the first phantom will come down, so the avatar walks under it.
+		Vector3 v = p.fpRigidbody.velocity, at = p.transform.position;
+		Input.SetMouse(game.gameCamera.WorldToScreenPoint(new Vector3(at.x + v.x * (at.y - 1f) / -v.y, 2f, 1.95f)), true);
+		EngineLoop.Step();
+		Input.SetMouse(Input.mousePosition);
+		Assert.True(EngineLoop.RunUntil(() => !game.Player.activeSelf, 200), "player not hit");
+		Assert.Equal("8th", game.uiManager.personalResultsRank.text);
+		Assert.Equal("5", game.uiManager.personalResultsReward.text);
+		GameObject r = Results();
+		Assert.True(r.transform.Find("7/H").gameObject.activeSelf);
+		Assert.Equal("8th " + UserInfo.Me.User.CurrentAvInfo.avName + " 5", Text(r, "7/Rank") + " " + Text(r, "7/Name") + " " + Text(r, "7/Gems"));
+		Assert.Equal("1st 50", Text(r, "0/Rank") + " " + Text(r, "0/Gems"));
+		Assert.Equal(0, MiniGameUserData.FallingPhantoms.GetWinStreak());
+	}
+
+	[Fact]
+	public void FallingPhantomsSurvivorsShareFirstPlaceAndTheWinCounts()
+	{
+		FallingPhantomsGameManager game = LoadGame<FallingPhantomsGameManager>("41116");
+		game.totalGameTime = 1f;
+		FirstPhantom(game);
+		GameObject r = Results();
+		for (int i = 0; i < 8; i++) Assert.Equal("1st 50", Text(r, i + "/Rank") + " " + Text(r, i + "/Gems"));
+		Assert.True(r.transform.Find("0/H").gameObject.activeSelf);
+		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.FallingPhantoms.GetWinCount() == 1 && MiniGameUserData.FallingPhantoms.GetWinStreak() == 1
+			&& MiniGameUserData.FallingPhantoms.GetSurviveCount() == 1, 300), "win not saved");
 	}
 }

@@ -33,21 +33,30 @@ public class TradeTests : GameTest, IDisposable
 		EngineLoop.RunFrames(2);
 	}
 
-	/// <summary>Alice logs in into the world with her items; bob is online.</summary>
-	void LogIn()
+	const string Login = "Camera/Windows/UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
+
+	/// <summary>Alice logs in through the login window into the world, once each player has the given items; bob is online.</summary>
+	void LogIn(Action give)
 	{
 		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
 		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		give();
 		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
 		bob = new SocialTests.Peer(gs.Port, "bob");
 		StartToMain();
-		NetworkManager.Login("alice", "secret");
+		Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnLogIn");
+		Tap(Login + "UserNameInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
+		Tap(Login + "PasswordInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
+		EngineLoop.RunFrames(2);
+		Tap(Login + "btnLogIn");
 		Until(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
 	}
 
 	/// <summary>What bob's card does when his listed item is tapped: the trade window in request mode, asking for that item.</summary>
-	static UserInfo AskFor(string user)
+	static void AskFor(string user)
 	{
 		AvatarXtHandler.RequestAvatarGet(user, false);
 		UserInfo other = null;
@@ -59,38 +68,73 @@ public class TradeTests : GameTest, IDisposable
 			((UI_Window_Trade)w).SetMode(UI_Window_Trade.Mode.Request);
 			UI_Window_Trade_Request.Open(other, other.tradeItems[0]);
 		}));
-		return other;
 	}
 
-	static string[] Mine(int type) => type == 0 ? UserInfo.Me.User.avatarAccessories.Select(i => i.def.defID).ToArray() : UserInfo.Me.User.denAccessories.Select(i => i.def.defID).ToArray();
+	static string[] Clothes() => UserInfo.Me.User.avatarAccessories.Select(i => i.def.defID).ToArray();
 
 	[Fact]
 	public void AskForBobsListedItemOfferMineAndSeeThemSwapWhenHeAccepts()
 	{
-		LogIn_With(() => { gs.GiveItem("alice", 0, "1576"); gs.GiveItem("bob", 0, "1581", true); });
+		LogIn(() => { gs.GiveItem("alice", 0, "1576"); gs.GiveItem("bob", 0, "1581", true); });
 		AskFor("bob");
 		Tap("UI_Window_Trade/groupAccessories/scroll/grid/Wings");
-		Tap("UI_Window_Trade/request/btnTrade");
+		Tap("UI_Window_Trade/listOffer/btnTrade");
 		Until(() => bob.Got("ti"), "bob got no request");
 		Assert.Equal(new[] { "ti", "0", "alice", "2", "0", "1", "1", "0", "1576" }, bob.got.First(m => m[0] == "ti").Where((f, i) => i != 1).Take(9));
 		bob.Xt("ti", "1", "1");
-		Until(() => Mine(0).SequenceEqual(new[] { "1581" }), "items did not change hands");
+		Until(() => Clothes().SequenceEqual(new[] { "1581" }), "items did not change hands");
+		Until(() => WindowManager.GetWindow("UI_Popup_Trade_Success")?.GetComponent<UI_Window_Trade_Success>().itemsParent.transform.childCount == 1, "no success popup");
 		Tap("UI_Popup_Trade_Success/btnOK");
+		Assert.Null(WindowManager.GetWindow("UI_Window_Trade"));
 		Assert.Equal(new[] { "1576" }, gs.ItemsOf("bob", 0));
 		Assert.Equal(new[] { "1581" }, gs.ItemsOf("alice", 0));
 	}
 
-	void LogIn_With(Action give)
+
+	static string Popup() => WindowManager.GetWindow("UI_Popup_OK")?.GetComponent<FENSANOR.NGUI.UIPopup>().Message;
+
+	[Fact]
+	public void AnEmptyOfferIsNotSentAndARefusedOrDeclinedTradeMovesNothing()
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		give();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
-		bob = new SocialTests.Peer(gs.Port, "bob");
-		StartToMain();
-		NetworkManager.Login("alice", "secret");
-		Until(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+		LogIn(() => { gs.GiveItem("alice", 0, "1576"); gs.GiveItem("bob", 0, "1581", true); });
+		AskFor("bob");
+		Tap("UI_Window_Trade/listOffer/btnTrade");
+		Until(() => Popup() == LocalizationChartData.GetString("17639"), "no popup for an empty offer");
+		Tap("UI_Popup_OK/btn_ok");
+		Tap("UI_Window_Trade/groupAccessories/scroll/grid/Wings");
+		Tap("UI_Window_Trade/listOffer/btnTrade");
+		Until(() => bob.Got("ti"), "bob got no request");
+		Assert.Single(bob.got, m => m[0] == "ti");
+		bob.Xt("ti", "1", "0");
+		Until(() => Popup() == "bob said no to your trade.", "no refusal popup");
+		Assert.Null(WindowManager.GetWindow("UI_Window_Trade"));
+
+		bob.Xt("ti", "0", "alice", "0", "1", "1", "0", "0", "1");
+		Tap("UI_Window_Trade_Requested/btnView");
+		var asked = (UI_Window_Trade_Requested)WindowManager.GetWindow("UI_Window_Trade_Requested");
+		Assert.Equal("bob wants to trade with you!", asked.labelNotificationFromUser.text);
+		Assert.Equal(1, asked.gridIncomingItems.transform.childCount);
+		Tap("UI_Window_Trade_Requested/UI_Window_Trade_Details/btnNo");
+		Until(() => bob.got.Count(m => m[0] == "ti") == 2, "bob heard nothing");
+		Assert.Equal(new[] { "2", "alice" }, bob.got.Last(m => m[0] == "ti").Skip(2).Take(2));
+		Assert.Equal(new[] { "1576" }, Clothes());
+		Assert.Equal(new[] { "1581" }, gs.ItemsOf("bob", 0));
+	}
+
+	[Fact]
+	public void MyTradeListStopsAtTwelveItemsAndTheServerKeepsItForOthers()
+	{
+		LogIn(() => { for (int i = 0; i < 13; i++) gs.GiveItem("alice", 0, "1576"); });
+		SYBEVAN.instance.StartCoroutine(WindowManager.OpenBundledWindow("UI_Window_Trade", w => ((UI_Window_Trade)w).SetMode(UI_Window_Trade.Mode.Edit)));
+		for (int i = 0; i < 13; i++) Tap("UI_Window_Trade/groupAccessories/scroll/grid/Wings");
+		Until(() => Popup() == "Your trade list is full.", "no popup at the limit");
+		Assert.Equal(12, InputScript.Find("UI_Window_Trade/listMine/scroll/grid").transform.childCount);
+		Tap("UI_Popup_OK/btn_ok");
+		Tap("UI_Window_Trade/btnClose");
+		Assert.Equal(12, UserInfo.Me.User.tradeItems.Count);
+		bob.Xt("tl", "alice");
+		Until(() => bob.got.Count(m => m[0] == "tl") == 2, "bob got no list");
+		Assert.Equal(new[] { "alice", "12", "0" }, bob.got.Last(m => m[0] == "tl").Skip(2).Take(3));
 	}
 
 	public new void Dispose()

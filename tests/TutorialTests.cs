@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -35,5 +36,35 @@ public class TutorialTests : GameTest, IDisposable
 		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400), "world not joined");
 		// Skipping marks the hub visited (19813) and "just finished" (27872), which the HUD spends at once on the what-next popup.
 		Assert.Equal((1, 0), (UserInfo.Me.GetUserVar("19813"), UserInfo.Me.GetUserVar("27872")));
+	}
+
+	static void Play(string[] lines)
+	{
+		var script = new InputScript(lines);
+		while (!script.Step()) EngineLoop.Step();
+		Assert.False(script.failed);
+	}
+
+	[Fact]
+	public void NewPlayerFollowsPeckToTheChestAndWalksIntoJamaa()
+	{
+		// The Player's script, played in three parts to look at the greeting and the reward on the way.
+		string[] lines = File.ReadAllLines(Path.Combine(RepoRoot, "Player", "Scripts", "tutorial.txt"));
+		int a = Array.IndexOf(lines, "tap UI_HUD/groupOnOff/btnCustomizeAvatar"), b = Array.IndexOf(lines, "tap UI_Popup_Gift/visible/ok/btnOK");
+		Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", "1");
+		StartToMain();
+		Play(lines[..a]);
+		// Crossing the bridge fired its trigger's event (set in the level view), so the helpers greet.
+		Assert.Equal(LocalizationChartData.GetString("18734"), TutorialNPCManager.NPCs[0].actorUI.labelChatBubble.text);
+		Play(lines[a..b]);
+		Assert.Equal("50 Gems", ((UI_Popup_Gift)WindowManager.GetWindow("UI_Popup_Gift")).labelItemName.text);
+		Play(lines[b..]);
+		Assert.True(LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446");
+		Assert.Equal(1, UserInfo.Me.GetUserVar("19813"));
+		// Peck's reminders (repeated every 10 s on the shared coroutine runner) ended when the player did as asked.
+		AudioDef line = AudioChartData.GetDefWithDefID("30730");
+		float last = line.runtimeLastPlayedTime;
+		EngineLoop.RunFrames(330);
+		Assert.Equal(last, line.runtimeLastPlayedTime);
 	}
 }

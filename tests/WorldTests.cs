@@ -19,12 +19,17 @@ public class WorldTests : GameTest
 		Travel("1445", "Jamaa_Interior_Store");
 		Travel("1446", "Jamaa_World");
 
+		Assert.Equal(new Vector3(1, 0, 2), Visitor().transform.position);
+	}
+
+	static AvatarBase Visitor()
+	{
 		// An avatar create as the fake server sends it for a user entering the room (FakeServerManager.SendDummyAvatarCreates).
 		AvatarInfo a = UserInfo.Me.User.CurrentAvInfo;
 		NetworkManager.instance.OnStrMessageReceived(new[] { "ac", "1", "77", "1", "0", "2", "90", "", "Visitor", "10", a.avName, a.defID,
 			a.colorBody1DefID, a.colorBody2DefID, a.colorPatternDefID, a.colorEyeDefID, a.patternDefID, a.eyeDefID, "0", "0", "2", "0" });
 		Assert.True(EngineLoop.RunUntil(() => AvatarManager.GetByUserName("Visitor")?.actor?.finishedBuilding == true, 600), "visitor not shown");
-		Assert.Equal(new Vector3(1, 0, 2), AvatarManager.GetByUserName("Visitor").transform.position);
+		return AvatarManager.GetByUserName("Visitor");
 	}
 
 	static void Play(params string[] lines)
@@ -114,5 +119,97 @@ public class WorldTests : GameTest
 		EngineLoop.RunFrames(30);
 		Assert.Equal("1446", LevelManager.instance.currentLevelID);
 		Assert.Equal(ActorMoverState.MoveInWorld, Avatar_Local.instance.Mover.State);
+	}
+
+	static void WalkTo(string x_y_z)
+	{
+		Play("tapworld " + x_y_z);
+		Assert.True(EngineLoop.RunUntil(() => !Avatar_Local.instance.Mover.HasNavigationQueue(), 900), "still walking");
+	}
+
+	[Fact]
+	public void WalkingOntoTheSlideRidesItToItsEndAndAnotherAvatarSlidesWhenTheServerSaysSo()
+	{
+		LoginTests.ToLobby();
+		AvatarBase me = Avatar_Local.instance;
+		Play("tapworld -8 0 10");
+		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.Slide, 900), "no ride");
+		Assert.True(EngineLoop.RunUntil(() => me.transform.parent.name == "attach", 30));
+		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.MoveInWorld, 300), "still riding");
+		Assert.True(Vector3.Distance(me.transform.position, new Vector3(-8, 0, 16)) < 3, "left the ride at " + me.transform.position);
+		Assert.Null(GameObject.Find("SlideRide"));
+		AvatarBase visitor = Visitor();
+		NetworkManager.instance.OnStrMessageReceived(new[] { "uc", "1", "77", "Slide1", "6" });
+		Assert.Equal(ActorMoverState.Slide, visitor.Mover.State);
+	}
+
+	[Fact]
+	public void WalkingIntoAGateShowsItsButtonWhoseActionCarriesTheAvatarAndThenHidesIt()
+	{
+		LoginTests.ToLobby();
+		Transform me = Avatar_Local.instance.transform;
+		WalkTo("-3 0 18");
+		Play("until Level/Gate/Button 30", "tap Level/Gate/Button", "wait 2");
+		Assert.False(Avatar_Local.instance.Mover.enabled);
+		Assert.Equal("attach", me.parent.name);
+		Assert.True(EngineLoop.RunUntil(() => Avatar_Local.instance.Mover.enabled, 120), "action did not end");
+		Assert.Null(InputScript.Find("Level/Gate/Button"));
+		Assert.True(Vector3.Distance(me.position, new Vector3(-3, 0, 21)) < 0.1f);
+	}
+
+	[Fact]
+	public void DancingInTheSocialSpotStartsItsEffectsAndWalkingOutStopsThem()
+	{
+		LoginTests.ToLobby();
+		Transform spot = GameObject.Find("Level/SocialSpot").transform;
+		GameObject fountain = spot.Find("Fountain").gameObject, sparkle = spot.Find("Sparkle").gameObject;
+		WalkTo("-3 0 12");
+		Assert.False(fountain.activeSelf || sparkle.activeSelf);
+		Play("tap Camera/Non-Windows/UI_HUD/groupOnOff/btnActions", "until Window_Actions/parentChatNotOpen/Grid/Dance 300", "tap Window_Actions/parentChatNotOpen/Grid/Dance", "wait 10");
+		Assert.True(fountain.activeSelf && sparkle.activeSelf);
+		Play("tapworld 0 0 4");
+		Assert.True(EngineLoop.RunUntil(() => !fountain.activeSelf && !sparkle.activeSelf, 120), "effects still on");
+	}
+
+	[Fact]
+	public void TheSpawnerKeepsItsBoxFullReplacingTheOldestAndItsBallsBounceOffTheGround()
+	{
+		LoginTests.ToLobby();
+		Transform balls = GameObject.Find("InteractiveParent").transform;
+		Assert.Equal(6, balls.childCount);
+		string oldest = balls.GetChild(0).name;
+		Assert.True(EngineLoop.RunUntil(() => balls.GetChild(0).name != oldest, 61));
+		Assert.Equal(6, balls.childCount);
+		Rigidbody newest = balls.GetChild(5).GetComponent<Rigidbody>();
+		Assert.True(EngineLoop.RunUntil(() => newest.velocity.y < 0, 5), "not falling");
+		Assert.True(EngineLoop.RunUntil(() => newest.velocity.y > 0, 55), "no bounce");
+	}
+
+	[Fact]
+	public void ThePillarFadesWhileBetweenTheCameraAndTheAvatar()
+	{
+		LoginTests.ToLobby();
+		Material m = GameObject.Find("Level/Pillar").GetComponent<Renderer>().material;
+		Play("tapworld -10 0 20");
+		Assert.True(EngineLoop.RunUntil(() => m.shader?.name == "Fade" && m.color.a < 0.5f, 900), "not faded");
+		Play("tapworld -4 0 24");
+		Assert.True(EngineLoop.RunUntil(() => m.shader == null, 900), "not back");
+	}
+
+	[Fact]
+	public void BalloonsRiseAndATapPopsOne()
+	{
+		LoginTests.ToLobby();
+		Assert.True(EngineLoop.RunUntil(() => Object.FindObjectsOfType<BalloonMover>().Length == 6, 300), "balloons missing");
+		Vector3 cam = Camera.main.transform.position;
+		BalloonMover b = System.Linq.Enumerable.MinBy(Object.FindObjectsOfType<BalloonMover>(), x => Vector3.Distance(x.transform.position, cam));
+		Vector3 p = b.transform.position;
+		EngineLoop.Step();
+		Assert.True(b.transform.position.y > p.y);
+		p = b.transform.position;
+		Play(System.FormattableString.Invariant($"tapworld {p.x} {p.y} {p.z}"));
+		Assert.False(b);
+		Assert.Equal(5, Object.FindObjectsOfType<BalloonMover>().Length);
+		Assert.NotNull(GameObject.Find("BalloonBurst(Clone)"));
 	}
 }

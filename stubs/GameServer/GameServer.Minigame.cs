@@ -48,11 +48,14 @@ namespace GameServerStandIn
 					if ((o = Online(F(2))) != null && o != s) StartMatch(F(0), o, s);
 					break;
 				case "mm":
-					if (!opponents.TryGetValue(s, out o)) break;
+					if (Trivia(s, d) || BestDressed(s, d) || !opponents.TryGetValue(s, out o)) break;
 					if (d.Length > 0) Xt(o, "mm", d[1..]);
 					break;
+				case "ms":		// a loaded game asks for its players
+					BestDressedStart(s);
+					break;
 				case "rjp":
-					if (opponents.TryGetValue(s, out o)) { opponents.Remove(s); opponents.Remove(o); Xt(o, "ml", s.id.ToString()); }
+					if (opponents.TryGetValue(s, out o)) { opponents.Remove(s); opponents.Remove(o); Xt(o, "ml", LeaverId(s)); }
 					if (before.TryGetValue(s, out string back)) JoinLevel(s, back, false);
 					break;
 				default:
@@ -74,6 +77,8 @@ namespace GameServerStandIn
 				JoinLevel(p, room, false);
 			}
 			opponents[p0] = p1; opponents[p1] = p0;
+			if (def == TriviaDef) NewTrivia(room, p0, p1);
+			NewBestDressed(def, room, p0, p1);
 		}
 	}
 }

@@ -39,6 +39,7 @@ namespace GameServerStandIn
 		readonly List<string[]> levels = new List<string[]>();		// DefID, DefName, LevelType, LocalizedName
 		readonly Dictionary<string, string[]> avatars = new Dictionary<string, string[]>();
 		readonly Dictionary<string, string> parties = new Dictionary<string, string>();	// party DefID -> LevelRef
+		readonly HashSet<string> bitVars = new HashSet<string>();	// bit-field user vars: a set names a bit and its state
 		string firstAvatar = "";
 		int nextUserId, nextRoomId = 1, nextDbId = 1000;
 
@@ -60,8 +61,12 @@ namespace GameServerStandIn
 				if (firstAvatar.Length == 0) firstAvatar = r["DefID"];
 			}
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "Party.csv"))) parties[r["DefID"]] = r["LevelRef"];
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "UserVars.csv"))) if (r["Type"] == "2") bitVars.Add(r["DefID"]);
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "MiniGame.csv"))) games[r["DefID"]] = r["LevelRef"];
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "PvpTrivia.csv"))) triviaChart.Add(new[] { r["Question"], r["Answer"], r["Wrong1"], r["Wrong2"] });
+			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "BestDressed.csv"))) bdChart.Add(new[] { r["Theme"], r["AiName"] });
 			LoadStore(dataDir);
+			LoadHunts(dataDir);
 		}
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -259,9 +264,11 @@ namespace GameServerStandIn
 					if (a != null) foreach (KeyValuePair<string, string> v in a.vars) zg.AddRange(new[] { v.Key, "0", v.Value });
 					Xt(s, "zg", zg.ToArray());
 					break;
-				case "zs":		// def id, value, bit state: the value is kept as sent
-					if (a != null) a.vars[F(0)] = F(1);
-					Xt(s, "zs", F(0), F(1));
+				case "zs":		// def id, value (a bit-field var: the bit), bit state; answers the whole new value
+					string zv = F(1);
+					if (bitVars.Contains(F(0))) { int.TryParse(a != null && a.vars.TryGetValue(F(0), out string zo) ? zo : "0", out int zi); int zb = 1 << int.Parse(F(1)); zv = (F(2) == "0" ? zi & ~zb : zi | zb).ToString(); }
+					if (a != null) a.vars[F(0)] = zv;
+					Xt(s, "zs", F(0), zv);
 					break;
 				case "rj":
 				case "dj":
@@ -286,7 +293,7 @@ namespace GameServerStandIn
 					else Xt(s, "uc", uc);
 					break;
 				default:
-					if (a != null && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
+					if (a != null && !Hunts(s, a, cmd, d) && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
 					break;
 			}
 		}

@@ -76,6 +76,7 @@ namespace UnityEngine
 				Contacts.Step();
 				Coroutines.Run(Coroutines.Fixed);
 				Time.inFixedTimeStep = false;
+				Input.SendMouseDown();
 				ForEach(b => b.m_update);
 				Coroutines.Run(Coroutines.NextFrame);
 				afterUpdate?.Invoke();
@@ -187,7 +188,7 @@ namespace UnityEngine
 			s_destroy.Clear(); s_loads.Clear(); s_scenes.Clear(); s_resources.Clear();
 			Time.ResetAll(); quitRequested = false; assetMode = false;
 			SceneManager.s_active = default; Application.loadedLevelName = ""; Application.loadedLevel = 0;
-			PlayerPrefs.Forget(); Input.Clear();
+			PlayerPrefs.Forget(); Input.Clear(); Random.seed = 0;
 		}
 	}
 

@@ -255,6 +255,7 @@ namespace UnityEngine
 			foreach (var a in s_live.ToArray())
 			{
 				if (!a.isActiveAndEnabled || a._controller == null) continue;
+				if (a._fade is var (fh, fl, fn)) { a._fade = null; a.Play(fh, fl, fn); }
 				for (int i = 0; i < a._layers.Count; i++)
 					if (a._layers[i].set) { var info = a.GetCurrentAnimatorStateInfo(i); foreach (var b in a.Behaviours().ToArray()) if (b) Messages.Run(() => b.OnStateUpdate(a, info, i)); a.Events(a._layers[i], info); }
 			}
@@ -355,6 +356,7 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
+			_fade = null;
 			string n = Resolve(stateNameHash);
 			if (n == null) { if (logWarnings) Debug.LogWarning("Animator.GotoState: State could not be found"); return; }
 			var l = L(layer);
@@ -368,10 +370,12 @@ namespace UnityEngine
 			if (!same) { var info = GetCurrentAnimatorStateInfo(li); foreach (var b in bs) if (b) Messages.Run(() => b.OnStateEnter(this, info, li)); }
 		}
 		public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) => Play(stateName, layer, fixedTime);
-		public void CrossFade(string stateName, float transitionDuration) => Play(stateName, -1, float.NegativeInfinity);
-		public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName, layer, float.NegativeInfinity);
-		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
-		public void CrossFade(int stateHashName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateHashName, layer, normalizedTime);
+		// A cross-fade (duration > 0) takes the new state at the next animator update, as the current state stays the old one meanwhile.
+		(int h, int l, float n)? _fade;
+		public void CrossFade(string stateName, float transitionDuration) => CrossFade(stateName, transitionDuration, -1, float.NegativeInfinity);
+		public void CrossFade(string stateName, float transitionDuration, int layer) => CrossFade(stateName, transitionDuration, layer, float.NegativeInfinity);
+		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { if (stateName != null) Id(stateName); CrossFade(StringToHash(stateName), transitionDuration, layer, normalizedTime); }
+		public void CrossFade(int stateHashName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { if (transitionDuration > 0f) _fade = (stateHashName, layer, normalizedTime); else Play(stateHashName, layer, normalizedTime); }
 		public void CrossFadeInFixedTime(string stateName, float transitionDuration, int layer = -1, float fixedTime = 0f) => Play(stateName, layer, float.NegativeInfinity);
 		public void CrossFadeInFixedTime(int stateHashName, float transitionDuration, int layer = -1, float fixedTime = 0f) => Play(stateHashName, layer, float.NegativeInfinity);
 

@@ -1,4 +1,4 @@
-// Engine stand-in: UnityEngine.Events (real listener lists).
+// Engine stand-in: UnityEngine.Events (real listener lists; persistent calls as a view sets them: "m_Calls": [{"m_Target", "m_MethodName"}]).
 using System.Collections.Generic;
 namespace UnityEngine.Events
 {
@@ -10,8 +10,20 @@ namespace UnityEngine.Events
 	[System.Serializable]
 	public abstract class UnityEventBase
 	{
+		[System.Serializable] public class PersistentCall { public Object m_Target; public string m_MethodName; }
+		[SerializeField] List<PersistentCall> m_Calls = new List<PersistentCall>();
 		public abstract void RemoveAllListeners();
-		public int GetPersistentEventCount() => 0;
+		public int GetPersistentEventCount() => m_Calls.Count;
+		protected void InvokePersistent(params object[] args)
+		{
+			foreach (var c in m_Calls.ToArray())
+			{
+				if (c.m_Target == null) continue;
+				var m = c.m_Target.GetType().GetMethod(c.m_MethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+				if (m == null) Debug.LogError("UnityEvent: " + c.m_Target.GetType().Name + " has no method " + c.m_MethodName);
+				else m.Invoke(c.m_Target, m.GetParameters().Length == args.Length ? args : null);
+			}
+		}
 	}
 
 	public abstract class UnityEventList<D> : UnityEventBase where D : System.Delegate
@@ -26,21 +38,21 @@ namespace UnityEngine.Events
 	[System.Serializable]
 	public class UnityEvent : UnityEventList<UnityAction>
 	{
-		public void Invoke() { foreach (var l in Snapshot()) l(); }
+		public void Invoke() { InvokePersistent(); foreach (var l in Snapshot()) l(); }
 	}
 	[System.Serializable]
 	public class UnityEvent<T0> : UnityEventList<UnityAction<T0>>
 	{
-		public void Invoke(T0 a) { foreach (var l in Snapshot()) l(a); }
+		public void Invoke(T0 a) { InvokePersistent(a); foreach (var l in Snapshot()) l(a); }
 	}
 	[System.Serializable]
 	public class UnityEvent<T0, T1> : UnityEventList<UnityAction<T0, T1>>
 	{
-		public void Invoke(T0 a, T1 b) { foreach (var l in Snapshot()) l(a, b); }
+		public void Invoke(T0 a, T1 b) { InvokePersistent(a, b); foreach (var l in Snapshot()) l(a, b); }
 	}
 	[System.Serializable]
 	public class UnityEvent<T0, T1, T2> : UnityEventList<UnityAction<T0, T1, T2>>
 	{
-		public void Invoke(T0 a, T1 b, T2 c) { foreach (var l in Snapshot()) l(a, b, c); }
+		public void Invoke(T0 a, T1 b, T2 c) { InvokePersistent(a, b, c); foreach (var l in Snapshot()) l(a, b, c); }
 	}
 }

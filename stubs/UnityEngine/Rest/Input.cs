@@ -74,6 +74,17 @@ namespace UnityEngine
 			if (up) _keysUp.Add(key); else _keysUp.Remove(key);
 		}
 		public static void SetAxis(string name, float value) => _axes[name] = value;
+		// OnMouseDown: a press (mouse button 0, or a new first touch while touches simulate the mouse) goes to the collider the main camera sees there.
+		static Touch[] s_seen;
+		internal static void SendMouseDown()
+		{
+			bool touch = simulateMouseWithTouches && _touches != s_seen && _touches.Length > 0 && _touches[0].phase == TouchPhase.Began;
+			s_seen = _touches;
+			Camera cam = Camera.main;
+			if (!(_down[0] || touch) || cam == null) return;
+			if (Physics.Raycast(cam.ScreenPointToRay(touch ? (Vector3)_touches[0].position : mousePosition), out RaycastHit hit, cam.farClipPlane, cam.cullingMask & ~4))
+				Messages.Send(hit.collider.gameObject, "OnMouseDown", null, false);
+		}
 		public static void Clear()
 		{
 			_touches = new Touch[0];

@@ -23,7 +23,10 @@ namespace UnityEngine
 		public const int AllAreas = -1;
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = areaMask, hit = true };
+			Vector3 p = sourcePosition; float best = maxDistance; // the top of the nearest solid collider below within maxDistance, else the point itself
+			foreach (var g in Physics.RaycastAll(p, Vector3.down, maxDistance, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+				if (g.distance <= best && !(g.collider is CharacterController)) { best = g.distance; p = g.point; }
+			hit = new NavMeshHit { position = p, normal = Vector3.up, distance = (p - sourcePosition).magnitude, mask = areaMask, hit = true };
 			return true;
 		}
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
