@@ -4,7 +4,7 @@ using static MiniGameTests;
 
 public class MiniGameTestsD : GameTest
 {
-	static FallingPhantom FirstPhantom(FallingPhantomsGameManager inGame)
+	static FallingPhantom FirstPhantom()
 	{
 		FallingPhantom first = null;
 		Assert.True(EngineLoop.RunUntil(() => (first = FallingPhantomsPool.instance?.PhantomList?.Find(p => p.gameObject.activeSelf)) != null, 900), "round not started");
@@ -23,7 +23,8 @@ public class MiniGameTestsD : GameTest
 	public void FallingPhantomsFirstPlayerKnockedOutPlacesLastAndTakesTheLastReward()
 	{
 		FallingPhantomsGameManager game = LoadGame<FallingPhantomsGameManager>("41116");
-		FallingPhantom p = FirstPhantom(game);
+		Random.InitState(1); // after loading, whose frame count follows the file reads
+		FallingPhantom p = FirstPhantom();
 		// Presses the playfield where the first phantom will come down, so the avatar walks under it.
 		Vector3 v = p.fpRigidbody.velocity, at = p.transform.position;
 		Input.SetMouse(game.gameCamera.WorldToScreenPoint(new Vector3(at.x + v.x * (at.y - 1f) / -v.y, 2f, 1.95f)), true);
@@ -43,8 +44,9 @@ public class MiniGameTestsD : GameTest
 	public void FallingPhantomsSurvivorsShareFirstPlaceAndTheWinCounts()
 	{
 		FallingPhantomsGameManager game = LoadGame<FallingPhantomsGameManager>("41116");
+		Random.InitState(1); // after loading, whose frame count follows the file reads
 		game.totalGameTime = 1f;
-		FirstPhantom(game);
+		FirstPhantom();
 		GameObject r = Results();
 		for (int i = 0; i < 8; i++) Assert.Equal("1st 50", Text(r, i + "/Rank") + " " + Text(r, i + "/Gems"));
 		Assert.True(r.transform.Find("0/H").gameObject.activeSelf);

@@ -134,25 +134,58 @@ public class PvpTests : GameTest, IDisposable
 		Assert.False(bob.Got("ms"));
 	}
 
-	/// <summary>Bob invites alice to the game, she accepts; bob, as the server would, answers her "init" with both players.</summary>
-	string[] AcceptInvite<T>(string game) where T : MiniGameBase
+	/// <summary>Bob invites alice to the game and she accepts.</summary>
+	T AcceptInvite<T>(string game) where T : MiniGameBase
 	{
 		LogIn();
 		bob.Xt("mp", def = game, "0", "alice");
 		Tap("UI_Popup_GameInvite/btnAccept");
 		Until(() => MiniGameBase.instance is T && bob.Got("ms"), "game did not start");
+		return (T)MiniGameBase.instance;
+	}
+
+	/// <summary>Bob, as the relay-only server leaves it to the players, answers alice's "init" with both players.</summary>
+	void InitBoth()
+	{
 		string[] ms = bob.got.First(m => m[0] == "ms");
 		Answer("init", 1, "init", ms[3], "bob", "1", ms[6], "alice", "1");
-		return ms;
+	}
+
+	[Fact]
+	public void TriviaServerAsksFiveQuestionsAndAliceWinsFiveToFour()
+	{
+		PvpTriviaGameManager game = AcceptInvite<PvpTriviaGameManager>("21869");
+		bob.Xt("mm", def, "init");
+		Until(() => Count("init") == 1, "server sent no init");
+		for (int i = 0; i < 3; i++) bob.Xt("mm", def, "ready");
+		Until(() => game.uiManager.labelPlayer1Score != null && game.uiManager.closeButton.gameObject.activeSelf, "no init at alice");
+		if (game.uiManager.groupHowToPlay.activeSelf) Tap("Trivia/UI/HowToPlay/btnClose");	// else closed by itself after 5 s
+		for (int q = 1; q <= 5; q++)
+		{
+			Until(() => Count("question") == q && game.uiManager.labelQuestionNumberFG.text == q + " / 5", "no question " + q);
+			string[] m = bob.got.Where(x => x[0] == "mm" && x[2] == "question").Last();
+			Assert.Equal(game._answerId.ToString(), m[3]);
+			Assert.Equal(LocalizationChartData.GetString(m[5]), game.uiManager.labelTheQuestion.text);
+			Tap("Trivia/UI/Questions/btnAnswer" + (game._answerId + 1));
+			bob.Xt("mm", def, "question", q == 3 ? ((int.Parse(m[3]) + 1) % 3).ToString() : m[3]);
+			Until(() => Count("answer") == q, "no answer " + q);
+			if (q < 5) bob.Xt("mm", def, "ready");
+		}
+		Assert.Equal(new[] { "answer", "1", "2", "1", "4", "1", "5" }, bob.got.Last(m => m[0] == "mm").Skip(2));
+		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
+		Assert.Equal(new[] { "5", "4" }, new[] { game.uiManager.labelPlayer1Score.text, game.uiManager.labelPlayer2Score.text });
+		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<PvpTriviaEndGamePopUp>().labelRoundResult.text);
+		Tap("Trivia/UI/EndGame/btnClose");
+		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
 	}
 
 	[Fact]
 	public void MatchingCubeAliceFindsMorePairsAndWins()
 	{
-		AcceptInvite<MatchingCubeGameManager>("19001");
-		MatchingCubeGameManager game = (MatchingCubeGameManager)MiniGameBase.instance;
+		MatchingCubeGameManager game = AcceptInvite<MatchingCubeGameManager>("19001");
+		InitBoth();
 		Until(() => game.uiManager.labelPlayer2.text == "bob", "no names");
-		Tap("MatchingCube/UI/HowToPlay/btnClose");
+		if (game.uiManager.groupHowToPlayPopup.activeSelf) Tap("MatchingCube/UI/HowToPlay/btnClose");	// else closed by itself after 5 s
 		Answer("ready", 1, "round", "7");
 		Until(() => game.input.enabled, "no countdown end");
 		ILookup<int, MatchingCubeCube> pairs = game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>().ToLookup(c => c._textureID);
@@ -167,6 +200,36 @@ public class PvpTests : GameTest, IDisposable
 		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<MatchingCubeEndGamePopUp>().labelRoundResult.text);
 		Assert.Empty(game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>());
 		Tap("MatchingCube/UI/EndGame/btnClose");
+		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
+	}
+
+	[Fact]
+	public void BestDressedServerRunsARoundAndAliceWinsTheVote()
+	{
+		BestDressedGameManager game = AcceptInvite<BestDressedGameManager>("21903");
+		const string ui = "BestDressed/UI/";
+		bob.Xt("mm", def, "go");
+		Until(() => Count("ri") == 1 && Count("rs") == 1, "no round");
+		string[] go = bob.got.First(m => m[0] == "mm" && m[2] == "go");
+		Assert.Equal("5", go[3]);
+		Until(() => game.customizerActive && InputScript.Find(ui + "Customizer/btnDone") != null, "no dressing up");
+		Tap(ui + "Customizer/btnDone");
+		bob.Xt("mm", def, "re");
+		Until(() => Count("vs") == 1, "no voting");
+		bob.Xt("mm", def, "ve", "3", "2", "1", "1", "3", "1", "1", "4", "2", "2", "1", "1");	// bob is player 0, alice 1
+		Until(() => InputScript.Find(ui + "Vote/btnVote1") != null, "no vote button for bob");
+		Assert.Null(InputScript.Find(ui + "Vote/btnVote2"));
+		Tap(ui + "Vote/btnVote1");
+		Until(() => Count("sr") == 1, "no result sent");
+		Assert.Equal(new[] { "1", "1", "1", UserInfo.Me.UserId.ToString(), "3", "1" }, bob.got.First(m => m[0] == "mm" && m[2] == "sr").Skip(6).Take(6));
+		Until(() => game.uiManager.grp_Results.activeSelf, "no results");
+		BestDressedUIManager.ResultRow top = game.uiManager.resultRows[0];
+		Assert.True(top.groupIsMe.activeSelf);
+		Assert.Equal(new[] { "1", "3", "125" }, new[] { top.labelRank.text, top.labelVotes.text, top.labelPoints.text });
+		Assert.Equal(new[] { "2", "1" }, new[] { game.uiManager.resultRows[1].labelRank.text, game.uiManager.resultRows[1].labelVotes.text });
+		Assert.False(game.uiManager.resultRows[5].group.activeSelf);
+		Tap(ui + "btnClose");
+		Tap(ui + "ExitConfirmation/btnYes");
 		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
 	}
 

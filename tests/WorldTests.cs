@@ -48,7 +48,7 @@ public class WorldTests : GameTest
 		Transform me = Avatar_Local.instance.transform;
 		Play("tapworld 4 0 3");
 		Assert.True(mover.HasNavigationQueue());
-		Assert.True(EngineLoop.RunUntil(() => !mover.HasNavigationQueue(), 300), "still walking");
+		Assert.True(EngineLoop.RunUntil(() => !mover.HasNavigationQueue(), 40), "still walking");
 		Vector3 at = me.position;
 		Assert.True(Vector3.Distance(at, new Vector3(4, 0, 3)) < 0.2f, "stopped at " + at);
 		EngineLoop.RunFrames(10);
@@ -124,7 +124,7 @@ public class WorldTests : GameTest
 	static void WalkTo(string x_y_z)
 	{
 		Play("tapworld " + x_y_z);
-		Assert.True(EngineLoop.RunUntil(() => !Avatar_Local.instance.Mover.HasNavigationQueue(), 900), "still walking");
+		Assert.True(EngineLoop.RunUntil(() => !Avatar_Local.instance.Mover.HasNavigationQueue(), 100), "still walking");
 	}
 
 	[Fact]
@@ -133,7 +133,7 @@ public class WorldTests : GameTest
 		LoginTests.ToLobby();
 		AvatarBase me = Avatar_Local.instance;
 		Play("tapworld -8 0 10");
-		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.Slide, 900), "no ride");
+		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.Slide, 60), "no ride");
 		Assert.True(EngineLoop.RunUntil(() => me.transform.parent.name == "attach", 30));
 		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.MoveInWorld, 300), "still riding");
 		Assert.True(Vector3.Distance(me.transform.position, new Vector3(-8, 0, 16)) < 3, "left the ride at " + me.transform.position);
@@ -191,9 +191,9 @@ public class WorldTests : GameTest
 		LoginTests.ToLobby();
 		Material m = GameObject.Find("Level/Pillar").GetComponent<Renderer>().material;
 		Play("tapworld -10 0 20");
-		Assert.True(EngineLoop.RunUntil(() => m.shader?.name == "Fade" && m.color.a < 0.5f, 900), "not faded");
+		Assert.True(EngineLoop.RunUntil(() => m.shader?.name == "Fade" && m.color.a < 0.5f, 120), "not faded");
 		Play("tapworld -4 0 24");
-		Assert.True(EngineLoop.RunUntil(() => m.shader == null, 900), "not back");
+		Assert.True(EngineLoop.RunUntil(() => m.shader == null, 120), "not back");
 	}
 
 	[Fact]
