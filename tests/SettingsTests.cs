@@ -80,4 +80,61 @@ public class SettingsTests : GameTest
 		Tap("UI_Popup_BuddyRequestAccepted/btnSkip");
 		Run(() => WindowManager.CurrentPopup == null, 120, "popup not closed");
 	}
+
+	[Fact]
+	public void AfterTheTutorialTheWhatNextPopupSendsThePlayerToTheDen()
+	{
+		Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", "1");
+		try
+		{
+			StartToMain();
+			foreach (string b in new[] { "UI_Window_Account_Login/groupFirstPlay/btnLogIn", "UI_Window_Account_Login/groupNotLoading/btnSkip", "botRight_grp/btnSkip" })
+			{
+				Run(() => InputScript.Find(b) != null, 2400, "nothing at " + b);
+				Tap(b);
+			}
+			UI_Popup_WhatNext w = Window<UI_Popup_WhatNext>("UI_Popup_WhatNext");
+			Run(() => UserInfo.Me.GetUserVar("27872") == 0 && UserInfo.Me.GetUserVarBit("20515", 6), 60, "what-next flags not spent");	// shown once only
+			Transform den = w.grid.transform.GetChild(0);
+			Assert.Equal("My Den", den.GetComponentInChildren<UILabel>().text);
+			UICamera.Tap(den.gameObject);
+			Run(() => LevelManager.instance.currentLevelDef?.defID == "1440" && LevelManager.instance.levelLoaded && !LevelManager.IsLoading, 1500, "den did not load");
+			Assert.Null(WindowManager.GetWindow("UI_Popup_WhatNext") as UIWindow is { IsOpen: true } ? w : null);
+		}
+		finally { Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", null); }
+	}
+
+	[Fact]
+	public void SentBuddyRequestPlaysTheEnvelopeThenClosesItselfOrOnSkip()
+	{
+		LoginTests.ToLobby();
+		for (int i = 0; i < 2; i++)
+		{
+			NetworkManager.instance.OnStrMessageReceived(new[] { "ba", "-1", "1", "bob", "2" });	// the server took the request
+			UI_Popup_SendAnim p = Window<UI_Popup_SendAnim>("UI_Popup_SendAnim");
+			Assert.Equal(string.Format(LocalizationChartData.GetString("2531"), "bob"), p.Message);
+			Assert.False(p.textureIcon.gameObject.activeSelf);	// the formatted text is not the bare string, so no icon
+			if (i == 0) Run(() => !p.IsOpen, 200, "envelope did not close itself");
+			else { Tap("UI_Popup_SendAnim/btnSkip"); Run(() => WindowManager.CurrentPopup == null, 60, "skip did not close it"); }
+		}
+	}
+
+	[Fact]
+	public void HuntStartWithoutAnAllowedAnimalShowsTheRequiredAvatarUntilCancelled()
+	{
+		LoginTests.ToLobby();
+		UserInfo.Me.User.Avatars.RemoveAll(a => a.defID == "2034" || a.defID == "2035" || a.defID == "2");	// the hunt takes these
+		const string map = "UI_Window_TreasureHuntMap/";
+		foreach (string b in new[] { "UI_HUD/groupOnOff/btnTreasureHunts", map + "UI_Window_TreasureHuntTutorial/btnOK",
+			map + "pivot/createTreasureHuntButtonLocations/UI_Btn_TreasureHunt_Create(Clone) CrystalSands", map + "UI_Window_TreasureHunt_Start/groupButtonCantGo/btnCantGo" })
+		{
+			Run(() => InputScript.Find(b) != null, 600, "nothing at " + b);
+			Tap(b);
+		}
+		UI_Popup_RequiredAvatar p = Window<UI_Popup_RequiredAvatar>("UI_Popup_RequiredAvatar");
+		Assert.Equal("Only a Wolf can go on this hunt!", p.message.text);
+		Assert.Equal(4, p.gridAnimals.transform.childCount);	// one head a hunt animal
+		Tap("UI_Popup_RequiredAvatar/btnCancel");
+		Run(() => !p.IsOpen && p.gridAnimals.transform.childCount == 1, 120, "popup not closed and cleared");
+	}
 }

@@ -34,8 +34,8 @@ public class TutorialTests : GameTest, IDisposable
 		Assert.True(LocalSaveManager.GetBool("InTutorial", true));
 		Tap("botRight_grp/btnSkip");
 		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400), "world not joined");
-		// Skipping marks the hub visited (19813) and "just finished" (27872), which the HUD spends at once on the what-next popup.
-		Assert.Equal((1, 0), (UserInfo.Me.GetUserVar("19813"), UserInfo.Me.GetUserVar("27872")));
+		// Skipping marks the hub visited (19813) and "just finished" (27872), which the HUD spends on the what-next popup once the world is shown.
+		Assert.Equal((1, 1), (UserInfo.Me.GetUserVar("19813"), UserInfo.Me.GetUserVar("27872")));
 	}
 
 	static void Play(string[] lines)
