@@ -23,7 +23,7 @@ public class StoreTests : GameTest, IDisposable
 		Tap(L + "UserNameInput"); Play("type alice");
 		Tap(L + "PasswordInput"); Play("type secret", "wait 2");
 		Tap(L + "btnLogIn");
-		Net(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+		Net(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && !LevelManager.IsLoading, "not in the world");
 	}
 
 	/// <summary>Runs frames until done; the stand-ins and file loads answer in real time.</summary>
