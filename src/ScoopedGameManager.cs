@@ -66,6 +66,7 @@ public class ScoopedGameManager : MiniGameBase
 	{
 		base.MAwake();
 		MessageDispatcher.AddListener( "Network.ms", OnMinigameStart );
+		MinigameXtHandler.Start(miniGameID);
 	}
 	
 	public override void MStart()

@@ -233,6 +233,44 @@ public class PvpTests : GameTest, IDisposable
 		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
 	}
 
+	[Fact]
+	public void ScoopedAliceFillsFiveConesFirstAndWins()
+	{
+		ScoopedGameManager game = AcceptInvite<ScoopedGameManager>("27238");
+		Until(() => game.uiManager.howToPlay.activeSelf, "no how to play");
+		Assert.Equal("bob", game.uiManager.player2Hud.playerName.text);
+		Tap("Scooped/UI/HowToPlay/btnClose");
+		bob.Xt("mm", def, "ready");
+		Until(() => Count("start") == 1 && game.uiManager.info.activeSelf, "no start");
+		var cones = (System.Collections.Generic.List<Minigames.Scooped.ScoopedSelectionType>[])typeof(ScoopedGameManager)
+			.GetField("_cones", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
+		Assert.Equal(new[] { 1, 2, 4, 5, 7 }, cones.Select(c => c.Count));
+		EngineLoop.RunFrames(50);
+		foreach (var t in cones[0]) bob.Xt("mm", def, "sc_click", ((int)t).ToString());
+		Until(() => game.player1.completeCones == 1 && game.uiManager.player2Hud.playerNameWinning.gameObject.activeSelf, "bob's cone not shown");
+		TapItem(game, (int)cones[0][0] == 0 ? 1 : 0);
+		Until(() => game.uiManager.player1Hud.negativeExclamation.activeSelf, "wrong item taken");
+		for (int c = 0; c < 5; c++)
+		{
+			foreach (var t in cones[c]) TapItem(game, (int)t);
+			Until(() => game.player2.completeCones == c + 1, "cone " + c + " not done");
+		}
+		Until(() => Count("sc_click") == 19 && game.uiManager.results.activeSelf, "no result");
+		Assert.Equal(new[] { "sc_done", UserInfo.Me.User.sfsUserId.ToString() }, bob.got.Last(m => m[0] == "mm").Skip(2));
+		Assert.Equal("You win!", game.uiManager.infoTextFront.text);
+		Assert.Equal(MiniGameBase.EWinCondition.SUCCESS, game.winCondition);
+		Tap("Scooped/UI/Results/btnClose");
+		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
+	}
+
+	static void TapItem(ScoopedGameManager game, int item)
+	{
+		Input.SetMouse(game.gameCamera.WorldToScreenPoint(game.transform.Find("Items/" + item).position), true, true);
+		EngineLoop.Step();
+		Input.SetMouse(Input.mousePosition);
+		EngineLoop.Step();
+	}
+
 	public new void Dispose()
 	{
 		gs?.Stop(); api?.Stop();

@@ -48,11 +48,12 @@ namespace GameServerStandIn
 					if ((o = Online(F(2))) != null && o != s) StartMatch(F(0), o, s);
 					break;
 				case "mm":
-					if (Trivia(s, d) || BestDressed(s, d) || !opponents.TryGetValue(s, out o)) break;
+					if (Trivia(s, d) || BestDressed(s, d) || Scooped(s, d) || !opponents.TryGetValue(s, out o)) break;
 					if (d.Length > 0) Xt(o, "mm", d[1..]);
 					break;
 				case "ms":		// a loaded game asks for its players
 					BestDressedStart(s);
+					ScoopedStart(s);
 					break;
 				case "rjp":
 					if (opponents.TryGetValue(s, out o)) { opponents.Remove(s); opponents.Remove(o); Xt(o, "ml", LeaverId(s)); }
@@ -79,6 +80,7 @@ namespace GameServerStandIn
 			opponents[p0] = p1; opponents[p1] = p0;
 			if (def == TriviaDef) NewTrivia(room, p0, p1);
 			NewBestDressed(def, room, p0, p1);
+			NewScooped(def, room, p0, p1);
 		}
 	}
 }
