@@ -92,7 +92,7 @@ public class StoreTests : GameTest, IDisposable
 		Tap("UI_HUD/groupOnOff/btnDailyGifts");
 		Tap("UI_Window_DailyGifts/Grid/Today!");
 		Net(() => Open("UI_Popup_Gift"), "no gift popup");
-		Play("wait 10");
+		Play("wait 75"); // the opened gift's 2 s animation, after which the calendar listens for the popup's close
 		Tap("UI_Popup_Gift/visible/ok/btnOK");
 		Net(() => UserInfo.Me.Gems == gems + today.gems && UserInfo.Me.gifts.Count == 0 && !Open("UI_Window_DailyGifts"), "no gems or calendar still open");
 		Assert.True(UserInfo.Me.HasRedeemedDailyGift(today));
