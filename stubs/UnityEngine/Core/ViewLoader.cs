@@ -207,7 +207,8 @@ namespace UnityEngine
 			if (v.ValueKind == JsonValueKind.Number)
 				foreach (var m in t.GetMethods(BindingFlags.Public | BindingFlags.Static))
 					if (m.Name == "op_Implicit" && m.ReturnType == t && m.GetParameters()[0].ParameterType == typeof(int)) return m.Invoke(null, new object[] { v.GetInt32() });
-			var o = Activator.CreateInstance(t, true);
+			// a [Serializable] class without a parameterless constructor is made as the engine's serializer makes it, with no constructor run
+			var o = t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			SetFields(o, v, root);
 			return o;
 		}

@@ -1,0 +1,80 @@
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using WebApiStandIn;
+using Xunit;
+
+/// <summary>Jags through the inbox and compose windows, against the game-server stand-in; bob is a plain socket client.</summary>
+public class JagUiTests : GameTest, IDisposable
+{
+	WebApiServer api;
+	GameServer gs;
+
+	static void Until(Func<bool> done, string what)
+	{
+		var sw = System.Diagnostics.Stopwatch.StartNew();
+		for (; !done(); System.Threading.Thread.Sleep(1))
+		{
+			Assert.True(sw.ElapsedMilliseconds < 10000, what);
+			EngineLoop.Step();
+		}
+	}
+
+	static void Tap(string path)
+	{
+		GameObject go = null;
+		Until(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
+		UICamera.Tap(go);
+		EngineLoop.RunFrames(2);
+	}
+
+	const string Login = "Camera/Windows/UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/", Inbox = "UI_Window_Mail/", Compose = "UI_Window_Mail_Compose/";
+
+	[Fact]
+	public void ReadAJagReplyWithAChosenStampAndDeleteIt()
+	{
+		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
+		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		var bob = new SocialTests.Peer(gs.Port, "bob");
+		StartToMain();
+		Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnLogIn");
+		Tap(Login + "UserNameInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
+		Tap(Login + "PasswordInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
+		EngineLoop.RunFrames(2);
+		Tap(Login + "btnLogIn");
+		Until(() => UI_HUD.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+		bob.Xt("ba", "alice");
+		Until(() => bob.Got("ba"), "no buddy request");
+		BuddyXtHandler.RequestBuddyAddConfirm("bob", true);
+		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");
+		bob.Xt("es", "alice", "40901", "40902", "2", "Hello jammer", "0", "-1");
+		Until(() => JagManager.instance.JagList.Count == 1, "no jag");
+
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnJagInbox");
+		Until(() => UI_Inbox.instance?.messageTextLabel.text == "Hello jammer", "jag not shown");
+		JagInfo jag = UI_Inbox.selectedInboxItem.jagInfo;
+		Until(() => jag.IsRead && UI_Inbox.instance.backgroundTexture.mainTexture != null, "jag not read");
+
+		Tap(Inbox + "messageWindow/groupNotYesNo/btnReply");
+		Until(() => WindowManager.GetWindow("UI_Window_Mail_Compose") is UI_Window_Mail_Compose c && c.JagStamps?.Count == 2, "no compose window");
+		Tap(Compose + "stamps/grid/JagStamp2");
+		Tap(Compose + "messageInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("Hello the jammer");
+		Tap(Compose + "btnSend");
+		Until(() => bob.got.ToArray() is var g && Array.Exists(g, m => m[0] == "ep" && m[4] == "40901" && m[5] == "40903" && m[7] == "Hello the jammer"), "bob got no jag");
+
+		Tap(Inbox + "groupTrashButton/btnTrash");
+		Until(() => JagManager.instance.JagList.Count == 0 && InputScript.Find(Inbox + "groupInboxEmpty") != null, "jag not deleted");
+		Assert.Null(UI_Inbox.selectedInboxItem);
+	}
+
+	public new void Dispose()
+	{
+		gs?.Stop(); api?.Stop();
+		base.Dispose();
+	}
+}
