@@ -21,6 +21,8 @@ public class LoginTests : GameTest
 	{
 		StartToMain();
 		Assert.True(EngineLoop.RunUntil(() => Find(Login + "groupFirstPlay/btnLogIn") != null, 1200), "login window did not open");
+		// the login level reloads the charts one by one; a test that adds defs later must not have them reloaded away
+		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded, 1200), "login level not loaded");
 		Tap(Login + "groupFirstPlay/btnLogIn");
 	}
 

@@ -18,6 +18,7 @@ public class StoreTests : GameTest, IDisposable
 		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
 		StartToMain();
+		Net(() => LevelBase.instance != null && LevelBase.instance.loaded, "login level not loaded");	// its Login_Init reloads every chart (~250 frames); a def added before that is dropped
 		const string L = "UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
 		Tap("UI_Window_Account_Login/groupFirstPlay/btnLogIn");
 		Tap(L + "UserNameInput"); Play("type alice");
@@ -73,6 +74,34 @@ public class StoreTests : GameTest, IDisposable
 		UICamera.Tap(UI_Popup_StoreItem.instance.buttonBuy.gameObject);
 		Net(() => UserInfo.Me.User.avatarAccessories.Exists(i => i.def.defID == "1581"), "hat not in inventory");
 		Assert.Equal(gems - 200, UserInfo.Me.Gems);
+	}
+
+	[Fact]
+	public void DailyGiftOpenedFromTheHudGivesTodaysGemsOnce()
+	{
+		RealLogin();
+		DateTime now = DateTime.UtcNow;
+		DailyGiftDef today = DailyGiftChartData.GetDailyGiftForToday();
+		if (today == null)
+		{
+			today = new DailyGiftDef { defID = "27659", defName = "DailyGift_Today", month = now.Month, day = now.Day, userVarDefId = "27660", userVarBit = 0, gems = 500, avatarAccessoryDefId = "-1", denAccessoryDefId = "-1" };
+			DailyGiftChartData.instance.AddDef(today);
+			ListChartData.GetDefWithDefID("27651").refs.Add("27659");
+			gs.DailyGifts.Add(new System.Collections.Generic.Dictionary<string, string> { ["DefID"] = "27659", ["Date"] = now.Month + "/" + now.Day, ["UserVar"] = "27660", ["UserVarBit"] = "0", ["Gems"] = "500" });
+		}
+		int gems = UserInfo.Me.Gems;
+		Tap("UI_HUD/groupOnOff/btnDailyGifts");
+		Tap("UI_Window_DailyGifts/Grid/Today!");
+		Net(() => Open("UI_Popup_Gift"), "no gift popup");
+		Play("wait 75"); // the opened gift's 2 s animation, after which the calendar listens for the popup's close
+		Tap("UI_Popup_Gift/visible/ok/btnOK");
+		Net(() => UserInfo.Me.Gems == gems + today.gems && UserInfo.Me.gifts.Count == 0 && !Open("UI_Window_DailyGifts"), "no gems or calendar still open");
+		Assert.True(UserInfo.Me.HasRedeemedDailyGift(today));
+		Tap("UI_HUD/groupOnOff/btnDailyGifts");
+		Tap("UI_Window_DailyGifts/Grid/Today!");
+		Play("wait 90");
+		Assert.False(Open("UI_Popup_Gift"));
+		Assert.Equal(gems + today.gems, UserInfo.Me.Gems);
 	}
 
 	internal static void Login()
