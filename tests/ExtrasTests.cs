@@ -86,6 +86,7 @@ public class ExtrasTests : GameTest
 		Tap(cam + "btnTakePic");
 		Assert.True(Until(() => Find(cam + "windowPhotoConfirm/btnSave") != null, 60), "no photo");
 		Assert.NotNull(Find(cam + "windowPhotoConfirm/texturePhotoConfirm").GetComponent<UITexture>().mainTexture);
+		Assert.True(Until(() => Find("Window_Flash") == null, 60), "flash stays");
 		Tap(cam + "windowPhotoConfirm/btnSave");
 		Assert.True(Until(() => Find(cam + "windowSuccessfulSave/btnGotoAlbum") != null, 60), "not saved");
 		Tap(cam + "windowSuccessfulSave/btnGotoAlbum");
