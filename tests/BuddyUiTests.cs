@@ -10,39 +10,13 @@ public class BuddyUiTests : GameTest, IDisposable
 	WebApiServer api;
 	GameServer gs;
 
-	static void Until(Func<bool> done, string what)
-	{
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		for (; !done(); System.Threading.Thread.Sleep(1)) { Assert.True(sw.ElapsedMilliseconds < 10000, what); EngineLoop.Step(); }
-	}
-
-	static void Tap(string path)
-	{
-		GameObject go = null;
-		Until(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
-	const string Login = "Camera/Windows/UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
+	static void Until(Func<bool> done, string what) => ReportUiTests.Until(done, what);
+	static void Tap(string path) => ReportUiTests.Tap(path);
 
 	[Fact]
 	public void OpenTheBuddyListFromTheHudTapABuddyAndRemoveHimOnHisCard()
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
-		var bob = new SocialTests.Peer(gs.Port, "bob");
-		StartToMain();
-		Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnLogIn");
-		Tap(Login + "UserNameInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
-		Tap(Login + "PasswordInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
-		EngineLoop.RunFrames(2);
-		Tap(Login + "btnLogIn");
-		Until(() => LevelBase.instance != null && LevelBase.instance.loaded && UI_HUD.instance != null, "not in the world");
+		gs = ReportUiTests.LogIn(out api, out var bob);
 		BuddyXtHandler.RequestBuddyAdd("bob");
 		Until(() => bob.Got("bar"), "bob was not asked");
 		bob.Xt("bac", "alice", "1");

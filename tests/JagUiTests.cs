@@ -10,43 +10,15 @@ public class JagUiTests : GameTest, IDisposable
 	WebApiServer api;
 	GameServer gs;
 
-	static void Until(Func<bool> done, string what)
-	{
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		for (; !done(); System.Threading.Thread.Sleep(1))
-		{
-			Assert.True(sw.ElapsedMilliseconds < 10000, what);
-			EngineLoop.Step();
-		}
-	}
+	static void Until(Func<bool> done, string what) => ReportUiTests.Until(done, what);
+	static void Tap(string path) => ReportUiTests.Tap(path);
 
-	static void Tap(string path)
-	{
-		GameObject go = null;
-		Until(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
-	const string Login = "Camera/Windows/UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/", Inbox = "UI_Window_Mail/", Compose = "UI_Window_Mail_Compose/";
+	const string Inbox = "UI_Window_Mail/", Compose = "UI_Window_Mail_Compose/";
 
 	[Fact]
 	public void ReadAJagReplyWithAChosenStampAndDeleteIt()
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
-		var bob = new SocialTests.Peer(gs.Port, "bob");
-		StartToMain();
-		Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnLogIn");
-		Tap(Login + "UserNameInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
-		Tap(Login + "PasswordInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
-		EngineLoop.RunFrames(2);
-		Tap(Login + "btnLogIn");
-		Until(() => UI_HUD.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+		gs = ReportUiTests.LogIn(out api, out var bob);
 		bob.Xt("ba", "alice");
 		Until(() => bob.Got("ba"), "no buddy request");
 		BuddyXtHandler.RequestBuddyAddConfirm("bob", true);
