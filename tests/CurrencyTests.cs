@@ -5,23 +5,12 @@ using Xunit;
 
 public class CurrencyTests : GameTest
 {
-	static UI_Popup_StoreItem OpenItem(string inDefID)
-	{
-		WindowManager.OpenWindow("UI_Popup_StoreItem");
-		Assert.True(EngineLoop.RunUntil(() => UI_Popup_StoreItem.instance != null, 300), "store item popup did not open");
-		AvatarAccessoryDef def = AvatarAccessoryChartData.GetDefWithDefID(inDefID);
-		AvatarAccessoryInfo info = new AvatarAccessoryInfo { def = def, color1DefID = def.colorDefIDs[0][0], color2DefID = def.colorDefIDs[0][1], color3DefID = def.colorDefIDs[0][2], color4DefID = def.colorDefIDs[0][3] };
-		UI_Popup_StoreItem.instance.UpdateWindowPropertiesFromShop("34001", info, info.color1DefID, info.color2DefID, info.color3DefID, info.color4DefID);
-		Assert.True(EngineLoop.RunUntil(() => UI_Popup_StoreItem.instance.buttonBuy.isEnabled, 300), "item did not load");
-		return UI_Popup_StoreItem.instance;
-	}
-
 	[Fact]
 	public void CurrencyBarOpensWithTheStoreItemShowsTheBalanceAndFollowsAPurchase()
 	{
 		LoginTests.ToLobby();
 		UserInfo.Me.Gems = 12345; UserInfo.Me.Sapphires = 7;
-		UI_Popup_StoreItem item = OpenItem("1581");
+		UI_Popup_StoreItem item = StoreTests.OpenItem("1581");
 		Assert.True(EngineLoop.RunUntil(() => UI_Window_Currency.instance != null, 300), "no currency bar");
 		UI_Window_Currency bar = UI_Window_Currency.instance;
 		Assert.Equal(new[] { "12,345", "7" }, new[] { bar.labelGems.text, bar.labelSapphires.text });

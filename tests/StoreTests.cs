@@ -112,7 +112,7 @@ public class StoreTests : GameTest, IDisposable
 		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User?.tradeItems != null, 600), "fake login gave no items");
 	}
 
-	static UI_Popup_StoreItem OpenItem(string inDefID)
+	internal static UI_Popup_StoreItem OpenItem(string inDefID)
 	{
 		WindowManager.OpenWindow("UI_Popup_StoreItem");
 		Assert.True(EngineLoop.RunUntil(() => UI_Popup_StoreItem.instance != null, 300), "store item popup did not open");
