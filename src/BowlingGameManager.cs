@@ -860,7 +860,7 @@ public class BowlingGameManager : MiniGameBase
 			
 			// Without bAll, standing pins are left alone and only fallen pins are cleared, using
 			// the same test as the scoring.
-			if(!bAll && (pin.body.position.y < -0.5f || pin.body.transform.up.y < 0.8f))
+			if(!bAll && !(pin.body.position.y < -0.5f || pin.body.transform.up.y < 0.8f))
 			{
 				continue;
 			}

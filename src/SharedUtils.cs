@@ -598,7 +598,10 @@ public static class SharedUtils
 			Dbg.LogError("LoadMiniGame: no mini game def");
 			return;
 		}
-		SYBEVAN.instance.StartCoroutine(LevelManager.instance.LoadLevel(inDef.levelRef));
+		MiniGameBase.lastLoadMinigameID = inDef.defID;
+		// Mini-game levels are joined through the server ("mj") outside the fake server (LevelManager.LoadLevel).
+		if (NetworkManager.IsRealServerMode) MinigameXtHandler.Join(inDef);
+		else SYBEVAN.instance.StartCoroutine(LevelManager.instance.LoadLevel(inDef.levelRef));
 	}
 
 	/// <summary>Spawns the environment (a BundleIDDef's path) under inParent.</summary>

@@ -36,30 +36,19 @@ public class AccountTests : GameTest, IDisposable
 		_api?.Stop();
 	}
 
-	static void Run(Func<bool> until, int frames, string what) => Assert.True(EngineLoop.RunUntil(until, frames), what);
-
-	static T Window<T>(string id) where T : UIWindow
-	{
-		Run(() => WindowManager.GetWindow(id) is UIWindow w && w.IsOpen, 1500, id + " did not open");
-		return (T)WindowManager.GetWindow(id);
-	}
-
-	static void Tap(string path) { EngineLoop.Step(); GameObject go = InputScript.Find(path); Assert.NotNull(go); UICamera.Tap(go); }
-	static void Type(string path, string text) { Tap(path); UICamera.selectedObject.GetComponent<UIInput>().Insert(text); }
-
 	/// <summary>From the start to the login window's name and password fields.</summary>
 	static void ToLogin()
 	{
 		StartToMain();
 		Window<UI_Window_Account_Login>("UI_Window_Account_Login");
-		Tap("groupFirstPlay/btnLogIn");
+		Press("groupFirstPlay/btnLogIn");
 	}
 
 	static void LogIn(string name, string password)
 	{
 		Type("InputGroup/UserNameInput", name);
 		Type("InputGroup/PasswordInput", password);
-		Tap("InputGroup/btnLogIn");
+		Press("InputGroup/btnLogIn");
 	}
 
 	static void ToFirstRoom()
@@ -101,11 +90,11 @@ public class AccountTests : GameTest, IDisposable
 	{
 		Servers();
 		ToLogin();
-		Tap("InputGroup/btnForgotPassword");
+		Press("InputGroup/btnForgotPassword");
 		Window<UI_Window_ForgotPassword>("UI_Window_ForgotPassword");
 		Type("UI_Window_ForgotPassword/UserNameInput", name);
 		Type("UI_Window_ForgotPassword/ParentEmailInput", "mom@mail.example");
-		Tap("UI_Window_ForgotPassword/btnSubmit");
+		Press("UI_Window_ForgotPassword/btnSubmit");
 		Assert.Equal(LocalizationChartData.GetString(messageId), Popup());
 	}
 
@@ -119,12 +108,12 @@ public class AccountTests : GameTest, IDisposable
 		WindowManager.OpenWindow("UI_Window_Account_Register");	// what the settings' create-account button does
 		UI_Window_CreateUsername create = Window<UI_Window_Account_Register>("UI_Window_Account_Register").createUserName;
 		const string sec = "UI_Window_CreateUsername/groupUsernamePassword/";
-		Tap("groupBirthdayGender/btnNext");
+		Press("groupBirthdayGender/btnNext");
 		Assert.False(create.buttonCreateAccount.isEnabled);	// empty fields
 		Type(sec + "UserNameInput", "alice");
 		Run(() => InputScript.Find(sec + "groupSuggestions/btnSuggestion1") != null, 300, "no suggestions for a taken name");
 		Assert.Equal(LocalizationChartData.GetString("3183"), create.labelError.text);
-		Tap(sec + "groupSuggestions/btnSuggestion1");
+		Press(sec + "groupSuggestions/btnSuggestion1");
 		Assert.Equal("alice1", create.UserName);
 		Type(sec + "PasswordInput", "alice1x");
 		Assert.Equal(LocalizationChartData.GetString("3180"), create.labelError.text);
@@ -132,7 +121,7 @@ public class AccountTests : GameTest, IDisposable
 		Type(sec + "PasswordInput", "jungle42");
 		Type(sec + "PasswordConfirmInput", "jungle42");
 		Run(() => create.buttonCreateAccount.isEnabled, 300, "name and password not accepted");
-		Tap(sec + "btnCreateAccount");
+		Press(sec + "btnCreateAccount");
 		UI_Window_ParentEmail parent = UI_Window_Account_Register.instance.parentEmail;
 		Assert.True(parent.IsOpen);
 		Type("UI_Window_ParentEmail/ParentEmailInput", "mom@");
@@ -141,7 +130,7 @@ public class AccountTests : GameTest, IDisposable
 		Assert.False(parent.createAccountButton.isEnabled);
 		Type("UI_Window_ParentEmail/ParentEmailInput", "mail.example");
 		Type("UI_Window_ParentEmail/ParentEmailConfirmInput", "mom@mail.example");
-		Tap("UI_Window_ParentEmail/btnCreateAccount");
+		Press("UI_Window_ParentEmail/btnCreateAccount");
 		Run(() => NetworkManager.GetSavedUserName() == "alice1", 300, "account not registered");
 		ToFirstRoom();
 		Assert.Equal("alice1", UserInfo.Me.UserName);
@@ -152,12 +141,12 @@ public class AccountTests : GameTest, IDisposable
 	{
 		LoginTests.ToLobby();
 		EngineLoop.RunFrames(60);
-		Tap("UI_HUD/groupOnOff/btnLogOut");
+		Press("UI_HUD/groupOnOff/btnLogOut");
 		Window<UIPopup>("UI_Popup_YesNo");
-		Tap("UI_Popup_YesNo/btn_yes");
+		Press("UI_Popup_YesNo/btn_yes");
 		Run(() => InputScript.Find("UI_Window_Account_Login/groupNotLoading/btnSkip") != null, 2400, "not back at login");
 		Assert.Null(InputScript.Find("UI_HUD"));
-		Tap("UI_Window_Account_Login/groupNotLoading/btnSkip");
+		Press("UI_Window_Account_Login/groupNotLoading/btnSkip");
 		Run(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400, "lobby not joined again");
 		Assert.True(NetworkManager.IsLoggedIn);
 	}
@@ -173,10 +162,10 @@ public class AccountTests : GameTest, IDisposable
 		LogIn("bob", "secret");
 		UI_Window_ParentPermission w = Window<UI_Window_ParentPermission>("UI_Window_ParentPermission");
 		Assert.Equal(LocalizationChartData.GetString("21031"), w.labelTitle.text);
-		Tap("UI_Window_ParentPermission/btnOpenResendPanel");
+		Press("UI_Window_ParentPermission/btnOpenResendPanel");
 		Assert.Equal("dad@mail.example", w.Email);
 		if (email != null) { w.Email = ""; Type("UI_Window_ParentPermission/groupEmailUpdateResend/EmailInput", email); }
-		Tap("UI_Window_ParentPermission/groupEmailUpdateResend/btnResendEmail");
+		Press("UI_Window_ParentPermission/groupEmailUpdateResend/btnResendEmail");
 		Assert.Equal(LocalizationChartData.GetString("21175"), Popup());
 		Assert.Equal(resends, _api.activationMails);
 		Assert.False(NetworkManager.IsLoggedIn);

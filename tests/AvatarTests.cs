@@ -67,36 +67,14 @@ public class AvatarTests : GameTest
 		Assert.False(item.IsEquipped(av.invIndex, av.currEnviroType));
 	}
 
-	static void Tap(string path)
-	{
-		Assert.True(EngineLoop.RunUntil(() => InputScript.Find(path) != null, 600), "nothing to tap at " + path);
-		UICamera.Tap(InputScript.Find(path));
-	}
-
-	/// <summary>Runs frames until done; the stand-ins answer over sockets in real time.</summary>
-	static void Until(Func<bool> done, string what)
-	{
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		while (!done()) { Assert.True(sw.ElapsedMilliseconds < 8000, what); EngineLoop.Step(); System.Threading.Thread.Sleep(1); }
-	}
-
 	[Fact]
 	public void EmotesAndActionsGoThroughTheServerToTheOthersInTheRoom()
 	{
-		var api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		var gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		var gs = StartStandIns(out var api);
 		try
 		{
 			StartToMain();
-			const string Form = "UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
-			Tap("UI_Window_Account_Login/groupFirstPlay/btnLogIn");
-			Tap(Form + "UserNameInput"); UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
-			Tap(Form + "PasswordInput"); UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
-			EngineLoop.RunFrames(2);
-			Tap(Form + "btnLogIn");
-			Until(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && Avatar_Local.instance != null, "lobby not joined");
+			LogInThroughTheWindow(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && Avatar_Local.instance != null);
 			var bob = new SocialTests.Peer(gs.Port, "bob");
 			bob.Xt("rj", "Jamaa.World");
 			Until(() => AvatarManager.GetByUserName("bob")?.actor?.finishedBuilding == true, "bob not shown");

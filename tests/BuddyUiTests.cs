@@ -10,13 +10,10 @@ public class BuddyUiTests : GameTest, IDisposable
 	WebApiServer api;
 	GameServer gs;
 
-	static void Until(Func<bool> done, string what) => ReportUiTests.Until(done, what);
-	static void Tap(string path) => ReportUiTests.Tap(path);
-
 	[Fact]
 	public void OpenTheBuddyListFromTheHudTapABuddyAndRemoveHimOnHisCard()
 	{
-		gs = ReportUiTests.LogIn(out api, out var bob);
+		gs = LogIn(out api, out var bob);
 		BuddyXtHandler.RequestBuddyAdd("bob");
 		Until(() => bob.Got("bar"), "bob was not asked");
 		bob.Xt("bac", "alice", "1");

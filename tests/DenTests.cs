@@ -127,48 +127,19 @@ public class DenTests : GameTest, IDisposable
 		Assert.Null(Entry("Rug"));
 	}
 
-	static bool Net(Func<bool> done)
-	{
-		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
-		{
-			if (sw.ElapsedMilliseconds > 10000) return false;
-			EngineLoop.Step();
-		}
-		return true;
-	}
-
-	static void Tap(string inPath)
-	{
-		GameObject go = InputScript.Find(inPath);
-		Assert.True(go != null, "nothing to tap at " + inPath);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
 	/// <summary>The tutorial needs a real login (game-server stand-in): the fake server never shows it.</summary>
 	[Fact]
 	public void FirstVisitToTheDenShowsTheTutorialOnceItsButtonOpensCustomize()
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
-		const string Login = "Camera/Windows/UI_Window_Account_Login/", Form = Login + "groupNotLoading/groupLoggedOut/InputGroup/", Tutorial = "Camera/Windows/UI_Window_DenTutorial/btnDenCustomize";
+		const string Tutorial = "Camera/Windows/UI_Window_DenTutorial/btnDenCustomize";
+		gs = StartStandIns(out api);
 		StartToMain();
-		Assert.True(EngineLoop.RunUntil(() => InputScript.Find(Login + "groupFirstPlay/btnLogIn") != null, 1200), "no login window");
-		Tap(Login + "groupFirstPlay/btnLogIn");
-		Tap(Form + "UserNameInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
-		Tap(Form + "PasswordInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
-		EngineLoop.RunFrames(2);
-		Tap(Form + "btnLogIn");
-		Assert.True(Net(() => InputScript.Find("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen") != null && LevelBase.instance != null && LevelBase.instance.loaded), "not in the world");
+		LogInThroughTheWindow(() => InputScript.Find("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen") != null && LevelBase.instance != null && LevelBase.instance.loaded);
 		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
-		Assert.True(Net(() => InputScript.Find(Tutorial) != null && LevelBase.instance.loaded && Avatar_Local.instance?.Mover.State == ActorMoverState.MoveInWorld), "no den tutorial");
+		Until(() => InputScript.Find(Tutorial) != null && LevelBase.instance.loaded && Avatar_Local.instance?.Mover.State == ActorMoverState.MoveInWorld, "no den tutorial");
 		Tap(Tutorial);
-		Assert.True(Net(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen), "customize window did not open");
-		Assert.True(Net(() => UserInfo.Me.GetUserVarBit("20515", 0)), "tutorial flag not kept"); // so it shows no more
+		Until(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen, "customize window did not open");
+		Until(() => UserInfo.Me.GetUserVarBit("20515", 0), "tutorial flag not kept"); // so it shows no more
 	}
 
 	[Fact]

@@ -4,29 +4,17 @@ using Xunit;
 /// <summary>Achievements, treasure hunts, e-books and facts, videos, the photo camera and album.</summary>
 public class ExtrasTests : GameTest
 {
-	static GameObject Find(string path) { return InputScript.Find(path); }
-
-	static void Tap(string path)
-	{
-		GameObject go = Find(path);
-		Assert.True(go != null, "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
-	static bool Until(System.Func<bool> done, int frames = 600) { return EngineLoop.RunUntil(done, frames); }
-
 	[Fact]
 	public void EarnAnAchievementAndSeeItsNotification()
 	{
 		LoginTests.ToLobby();
 		const string grid = "Camera/Non-Windows/UI_Popup_Achievement_Notification/grid";
 		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnTestAchievements");
-		Assert.True(Until(() => Find(grid + "/1 of 10") != null), "no notification");
-		Assert.True(Until(() => Find(grid + "/1 of 10") == null, 300), "notification stays");
+		Run(() => Find(grid + "/1 of 10") != null, 600, "no notification");
+		Run(() => Find(grid + "/1 of 10") == null, 300, "notification stays");
 		AchievementManager.instance.SetAchievementProgress(AchievementsDefDefines.PLACE10DENITEMS, 9);
 		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnTestAchievements");
-		Assert.True(Until(() => Find(grid + "/Completed 10!/groupCompleted") != null), "not completed");
+		Run(() => Find(grid + "/Completed 10!/groupCompleted") != null, 600, "not completed");
 		Assert.Equal(1f, Find(grid + "/Completed 10!/bar").GetComponent<UIProgressBar>().value);
 	}
 
@@ -40,15 +28,15 @@ public class ExtrasTests : GameTest
 		try
 		{
 			LoginTests.ToLobby();
-			Assert.True(Until(() => Find("Level/MoviePlayer/UI_MoviePlayer(Clone)") != null), "no theater button");
+			Run(() => Find("Level/MoviePlayer/UI_MoviePlayer(Clone)") != null, 600, "no theater button");
 			Tap("Level/MoviePlayer/UI_MoviePlayer(Clone)");
-			Assert.True(Until(() => UI_Window_Videos.instance != null && UI_Window_Videos.instance.tableVideos.transform.childCount == 2), "no video list");
+			Run(() => UI_Window_Videos.instance != null && UI_Window_Videos.instance.tableVideos.transform.childCount == 2, 600, "no video list");
 			UI_Btn_Video first = UI_Window_Videos.instance.tableVideos.GetComponentsInChildren<UI_Btn_Video>()[0];
 			Assert.Equal("Geckos", first.labelName.text);
 			var log = new System.IO.StringWriter();
 			System.IO.TextWriter console = System.Console.Out;
 			System.Console.SetOut(log);
-			try { UICamera.Tap(first.gameObject); Assert.True(Until(() => !MoviePlayer.playing && log.ToString().Contains("Movie Over")), "movie did not end"); }
+			try { UICamera.Tap(first.gameObject); Run(() => !MoviePlayer.playing && log.ToString().Contains("Movie Over"), 600, "movie did not end"); }
 			finally { System.Console.SetOut(console); }
 			Assert.Contains("PlayFullScreenMovie " + GlobalSettingsManager.GetCDNBaseURL() + "movies/geckos.mp4", log.ToString());
 			Assert.False(UI_Window_Videos.instance.groupLoading.activeSelf);
@@ -62,18 +50,18 @@ public class ExtrasTests : GameTest
 		LoginTests.ToLobby();
 		Tap("Level/FactsButton");
 		const string w = "Camera/Windows/UI_Window_Facts/";
-		Assert.True(Until(() => Find(w + "labelTitle") != null && Find(w + "labelTitle").GetComponent<UILabel>().text == "Rhododendron"), "no facts");
+		Run(() => Find(w + "labelTitle") != null && Find(w + "labelTitle").GetComponent<UILabel>().text == "Rhododendron", 600, "no facts");
 		UILabel text = Find(w + "labelFactDescription").GetComponent<UILabel>();
 		Assert.Equal("Rhododendrons grow in mountains.", text.text);
 		Tap(w + "btnRight");
 		Assert.Equal("Some are poisonous.", text.text);
 		Assert.False(Find(w + "btnRight").GetComponent<UIButton>().isEnabled);
-		Assert.True(Until(() => Find(w + "btnRight").GetComponent<UIButton>().isEnabled, 60), "arrows stay off");
+		Run(() => Find(w + "btnRight").GetComponent<UIButton>().isEnabled, 60, "arrows stay off");
 		Tap(w + "btnLeft");
 		Tap(w + "btnLeft");
 		Assert.Equal("Rhododendrons grow in mountains.", text.text);
 		Tap(w + "btnClose");
-		Assert.True(Until(() => Find(w) == null, 120), "facts stay open");
+		Run(() => Find(w) == null, 120, "facts stay open");
 	}
 
 	[Fact]
@@ -82,16 +70,16 @@ public class ExtrasTests : GameTest
 		LoginTests.ToLobby();
 		const string cam = "Camera/UI_Window_JamCam/", album = "Camera/UI_Window_PhotoAlbum/";
 		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnJamCam");
-		Assert.True(Until(() => Find(cam + "btnTakePic") != null), "no camera");
+		Run(() => Find(cam + "btnTakePic") != null, 600, "no camera");
 		Tap(cam + "btnTakePic");
-		Assert.True(Until(() => Find(cam + "windowPhotoConfirm/btnSave") != null, 60), "no photo");
+		Run(() => Find(cam + "windowPhotoConfirm/btnSave") != null, 60, "no photo");
 		Assert.NotNull(Find(cam + "windowPhotoConfirm/texturePhotoConfirm").GetComponent<UITexture>().mainTexture);
-		Assert.True(Until(() => Find("Window_Flash") == null, 60), "flash stays");
+		Run(() => Find("Window_Flash") == null, 60, "flash stays");
 		Tap(cam + "windowPhotoConfirm/btnSave");
-		Assert.True(Until(() => Find(cam + "windowSuccessfulSave/btnGotoAlbum") != null, 60), "not saved");
+		Run(() => Find(cam + "windowSuccessfulSave/btnGotoAlbum") != null, 60, "not saved");
 		Tap(cam + "windowSuccessfulSave/btnGotoAlbum");
 		string photo = album + "groupPhotos/scroll/albumGrid/UI_PhotoAlbum_Page(Clone)/Photo_0";
-		Assert.True(Until(() => Find(photo) != null, 60), "album not open");
+		Run(() => Find(photo) != null, 60, "album not open");
 		Assert.Equal(1, UI_Window_PhotoAlbum.activePhotos);
 		Assert.Null(Find(album + "groupPhotos/scroll/albumGrid/UI_PhotoAlbum_Page(Clone)/Photo_1").GetComponent<UI_Btn_PhotoAlbum_Item>().texturePhoto.mainTexture);
 		Tap(photo);
@@ -110,23 +98,16 @@ public class ExtrasTests : GameTest
 		const string map = "Camera/Windows/UI_Window_TreasureHuntMap/";
 		Assert.Single(UI_HUD.instance.GetTreasureHuntsAvailableToday());
 		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnTreasureHunts");
-		Assert.True(Until(() => Find(map + "UI_Window_TreasureHuntTutorial/btnOK") != null), "no map");
+		Run(() => Find(map + "UI_Window_TreasureHuntTutorial/btnOK") != null, 600, "no map");
 		Tap(map + "UI_Window_TreasureHuntTutorial/btnOK");
-		Assert.True(Until(() => UserInfo.Me.GetUserVarBit("20515", 1), 60), "tutorial not marked seen");
+		Run(() => UserInfo.Me.GetUserVarBit("20515", 1), 60, "tutorial not marked seen");
 		string pin = map + "pivot/createTreasureHuntButtonLocations/UI_Btn_TreasureHunt_Create(Clone) CrystalSands";
 		Tap(pin);
-		Assert.True(Until(() => Find(map + "UI_Window_TreasureHunt_Start/groupButtonCanGo/btnStart") != null, 60), "no start window");
+		Run(() => Find(map + "UI_Window_TreasureHunt_Start/groupButtonCanGo/btnStart") != null, 60, "no start window");
 		bool started = false;
 		MessageDispatcher.AddListener("Nework.js", m => started = true);
 		Tap(map + "UI_Window_TreasureHunt_Start/groupButtonCanGo/btnStart");
-		Assert.True(Until(() => started && Find(map) == null, 120), "hunt not started");
-	}
-	static void Play(params string[] lines)
-	{
-		var script = new InputScript(lines);
-		while (!script.Step()) EngineLoop.Step();
-		EngineLoop.Step();
-		Assert.False(script.failed);
+		Run(() => started && Find(map) == null, 120, "hunt not started");
 	}
 
 	static string TapAt(Component c)
@@ -139,21 +120,21 @@ public class ExtrasTests : GameTest
 	public void ReadTheFoxEBookAndPlayItsGamesToTheirPrizes()
 	{
 		LoginTests.ToLobby();
-		Assert.True(Until(() => Find("Level/EBookSplash/ebookSelection") != null), "no e-book stand");
+		Run(() => Find("Level/EBookSplash/ebookSelection") != null, 600, "no e-book stand");
 		Tap("Level/EBookSplash/ebookSelection");
-		Assert.True(Until(() => Find("Camera/Windows/UI_Window_EBook/scroll/grid/Fox") != null), "no e-book list");
+		Run(() => Find("Camera/Windows/UI_Window_EBook/scroll/grid/Fox") != null, 600, "no e-book list");
 		Tap("Camera/Windows/UI_Window_EBook/scroll/grid/Fox");
-		Assert.True(Until(() => EBookGAF.instance != null && EBookGAF.instance.GetComponent<Touchable>() != null, 900), "book not open");
+		Run(() => EBookGAF.instance != null && EBookGAF.instance.GetComponent<Touchable>() != null, 900, "book not open");
 		EBookGAF book = EBookGAF.instance;
 		Assert.Equal("The Arctic Fox", Find("EBook/Book/Leaf0/Front/Title").GetComponent<UILabel>().text);
 		const string next = "dragworld 650 -600 0 300 -600 0";
-		Play("tapworld 300 -800 -1", "wait 2", "tapworld 550 -900 -1", "wait 2", next, "wait 30");
+		PlayAndStep("tapworld 300 -800 -1", "wait 2", "tapworld 550 -900 -1", "wait 2", next, "wait 30");
 		Assert.True(book.GetBadgeBit(0) && book.GetStickerBit(0) && !book.GetFoundBit(25));
 		EBookQuizGame quiz = EBookQuizGame.instance;
 		Assert.Equal("What color is an arctic fox in winter?", quiz.quiz[0].labelQuestion.text);
 		UILabel right = quiz.quiz[0].labelAnswers[quiz.quiz[0].correctAnswer];
 		Assert.Equal("White", right.text);
-		Play(TapAt(right), "wait 2", "tapworld -100 -600 -1", "wait 2", "tapworld -525 -925 -1", "wait 2");
+		PlayAndStep(TapAt(right), "wait 2", "tapworld -100 -600 -1", "wait 2", "tapworld -525 -925 -1", "wait 2");
 		Assert.True(book.GetFoundBit(28), "no quiz prize");
 		Assert.Null(Find("EBook/Book/Leaf0/Back/Quiz/Prize"));
 		EBookMatch[] cards = Find("EBook/Book/Leaf1/Front/Match").GetComponentsInChildren<EBookMatch>();
@@ -161,56 +142,41 @@ public class ExtrasTests : GameTest
 		EngineLoop.RunFrames(15);
 		foreach (EBookMatch a in cards)
 			foreach (EBookMatch b in cards)
-				if (a != b && a.idx == b.idx && !a.isMatched) Play(TapAt(a), "wait 20", TapAt(b), "wait 20");
+				if (a != b && a.idx == b.idx && !a.isMatched) PlayAndStep(TapAt(a), "wait 20", TapAt(b), "wait 20");
 		Assert.True(book.GetFoundBit(27), "match not completed");
-		Play(next, "wait 30", "tapworld 300 -800 -1", "wait 2", "tapworld 550 -900 -1", "wait 5");
+		PlayAndStep(next, "wait 30", "tapworld 300 -800 -1", "wait 2", "tapworld 550 -900 -1", "wait 5");
 		Assert.True(book.GetFoundBit(25) && book.GetFoundBit(26), "badges or stickers not completed");
 		Assert.True(Find("EBook/Book/Leaf1/Back/Sticker1") != null && Find("EBook/Book/Leaf2/Front/StickerBtn1") == null);
-		Assert.True(Until(() => WindowManager.GetWindow("UI_Popup_Gift") != null, 120), "no gift shown");
+		Run(() => WindowManager.GetWindow("UI_Popup_Gift") != null, 120, "no gift shown");
 		Tap("EBook/UI/btnClose");
-		Assert.True(Until(() => LevelManager.instance.currentLevelDef.defID == "1446" && LevelManager.instance.levelLoaded, 900), "not back in the world");
+		Run(() => LevelManager.instance.currentLevelDef.defID == "1446" && LevelManager.instance.levelLoaded, 900, "not back in the world");
 	}
 
 	/// <summary>The hunt game runs on the game-server stand-in (the fake server drops minigame messages); it answers in real time.</summary>
 	[Fact]
 	public void FindTheHuntsChestsAndClaimTheirGems()
 	{
-		var api = new WebApiStandIn.WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		var gs = new GameServerStandIn.GameServer(0, ChartsDir) { HuntRandom = new System.Random(7) };
-		gs.Link(api); gs.Start();
-		System.Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		System.Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		var gs = StartStandIns(out var api);
+		gs.HuntRandom = new System.Random(7);
 		try
 		{
 			StartToMain();
-			const string L = "UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
-			System.Action<string> tap = p => { GameObject go = null; Net(() => (go = Find(p)) != null, "nothing at " + p); UICamera.Tap(go); EngineLoop.RunFrames(2); };
-			tap("UI_Window_Account_Login/groupFirstPlay/btnLogIn");
-			tap(L + "UserNameInput"); Play("type alice");
-			tap(L + "PasswordInput"); Play("type secret", "wait 2");
-			tap(L + "btnLogIn");
-			Net(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+			LogInThroughTheWindow();
 			string world = LevelManager.instance.currentLevelID;
 			int gems = UserInfo.Me.Gems;
 			TreasureHuntHandler.StartTreasureHunt("92310", UserInfo.Me.User.CurrentAvInfo.id);
 			const string ui = "TreasureHunts/UI/";
-			Net(() => Find(ui + "labelKeys") != null && Find(ui + "labelKeys").GetComponent<UILabel>().text == "4", "no hunt");
-			tap(ui + "popupInstructions/btnClose");
+			Until(() => Find(ui + "labelKeys") != null && Find(ui + "labelKeys").GetComponent<UILabel>().text == "4", "no hunt");
+			Tap(ui + "popupInstructions/btnClose");
 			for (int i = 0; i < 9 && Find(ui + "labelKeys").GetComponent<UILabel>().text != "0"; i++)
-				Play(string.Format("tapworld {0} 0 {1}", i % 3, -(i / 3)), "wait 40");
+				PlayAndStep(string.Format("tapworld {0} 0 {1}", i % 3, -(i / 3)), "wait 40");
 			int gifts = 0;
-			Net(() => { if (Find("UI_Popup_Gift/visible/ok/btnOK") is GameObject ok) { gifts++; UICamera.Tap(ok); } return Find(ui + "popupCongratulations/btnClose") != null; }, "no congratulations");
+			Until(() => { if (Find("UI_Popup_Gift/visible/ok/btnOK") is GameObject ok) { gifts++; UICamera.Tap(ok); } return Find(ui + "popupCongratulations/btnClose") != null; }, "no congratulations");
 			Assert.True(gifts > 0 && UserInfo.Me.Gems > gems + 4 * 5, "no gems from the chests");
 			Assert.Contains("92310", UserInfo.Me.treasureHuntDefIdsCompletedToday);
-			tap(ui + "popupCongratulations/btnClose");
-			Net(() => LevelManager.instance.currentLevelID == world && LevelManager.instance.levelLoaded, "not back in the world");
+			Tap(ui + "popupCongratulations/btnClose");
+			Until(() => LevelManager.instance.currentLevelID == world && LevelManager.instance.levelLoaded, "not back in the world");
 		}
 		finally { gs.Stop(); api.Stop(); }
-	}
-
-	static void Net(System.Func<bool> done, string what)
-	{
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		for (; !done(); System.Threading.Thread.Sleep(1)) { Assert.True(sw.ElapsedMilliseconds < 10000, what); EngineLoop.Step(); }
 	}
 }

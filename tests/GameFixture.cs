@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using FENSANOR.NGUI;
+using GameServerStandIn;
 using UnityEngine;
+using WebApiStandIn;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +43,90 @@ public abstract class GameTest : IDisposable
 	}
 
 	public void Dispose() { EngineLoop.Reset(); }
+
+	internal static GameObject Find(string path) { return InputScript.Find(path); }
+
+	/// <summary>Runs frames until done while the stand-ins and file loads answer in real time; false after ms.</summary>
+	internal static bool Net(Func<bool> done, int ms = 10000)
+	{
+		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
+		{
+			if (sw.ElapsedMilliseconds > ms) return false;
+			EngineLoop.Step();
+		}
+		return true;
+	}
+
+	internal static void Until(Func<bool> done, string what) => Assert.True(Net(done), what);
+
+	/// <summary>Runs at most the given frames until done (no real-time wait).</summary>
+	internal static void Run(Func<bool> until, int frames, string what) => Assert.True(EngineLoop.RunUntil(until, frames), what);
+
+	/// <summary>Waits for the object at path, taps it and runs two frames.</summary>
+	internal static void Tap(string path)
+	{
+		GameObject go = null;
+		Until(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
+		UICamera.Tap(go);
+		EngineLoop.RunFrames(2);
+	}
+
+	/// <summary>One frame, then a tap on what is at path now (nothing more is run after it).</summary>
+	internal static void Press(string path) { EngineLoop.Step(); GameObject go = InputScript.Find(path); Assert.True(go != null, "nothing at " + path); UICamera.Tap(go); }
+	internal static void Type(string path, string text) { Press(path); UICamera.selectedObject.GetComponent<UIInput>().Insert(text); }
+
+	internal static T Window<T>(string id) where T : UIWindow
+	{
+		Run(() => WindowManager.GetWindow(id) is UIWindow w && w.IsOpen, 1500, id + " did not open");
+		return (T)WindowManager.GetWindow(id);
+	}
+
+	/// <summary>Runs input-script lines (the Player's verbs) to their end.</summary>
+	internal static void Play(params string[] lines)
+	{
+		var script = new InputScript(lines);
+		while (!script.Step()) EngineLoop.Step();
+		Assert.False(script.failed);
+	}
+
+	/// <summary>Play, then one frame more.</summary>
+	internal static void PlayAndStep(params string[] lines) { Play(lines); EngineLoop.Step(); }
+
+	/// <summary>Starts the sign-in and game-server stand-ins with the account alice:secret and points the game at them.</summary>
+	internal static GameServer StartStandIns(out WebApiServer api)
+	{
+		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
+		GameServer gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
+		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		return gs;
+	}
+
+	const string LoginForm = "Camera/Windows/UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
+
+	/// <summary>After StartToMain, alice logs in through the login window on the stand-ins; frames run while they answer in real
+	/// time until inWorld (by default: her avatar in a loaded level).</summary>
+	internal static void LogInThroughTheWindow(Func<bool> inWorld = null)
+	{
+		Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnLogIn");
+		Tap(LoginForm + "UserNameInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
+		Tap(LoginForm + "PasswordInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
+		EngineLoop.RunFrames(2);
+		Tap(LoginForm + "btnLogIn");
+		Until(inWorld ?? (() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded), "not in the world");
+	}
+
+	/// <summary>Starts the stand-ins, connects bob and logs alice in to the world through the login window.</summary>
+	internal static GameServer LogIn(out WebApiServer api, out SocialTests.Peer bob)
+	{
+		GameServer gs = StartStandIns(out api);
+		bob = new SocialTests.Peer(gs.Port, "bob");
+		StartToMain();
+		LogInThroughTheWindow(() => LevelBase.instance != null && LevelBase.instance.loaded && UI_HUD.instance != null);
+		return gs;
+	}
 }
 
 /// <summary>The game's and the UI toolkit's static fields as a new process has them, put back before each test.</summary>

@@ -14,16 +14,16 @@ public class ItemViewerUiTests : GameTest, IDisposable
 	[Fact]
 	public void ACollectedDayOfTheCalendarOpensTheItemViewer()
 	{
-		gs = ReportUiTests.LogIn(out api, out _);
+		gs = LogIn(out api, out _);
 		DailyGiftDef dec1 = DailyGiftChartData.GetDefWithDefID("27652");
 		UserInfo.Me.SetUserVar(dec1.userVarDefId, dec1.userVarBit);
-		ReportUiTests.Until(() => UserInfo.Me.HasRedeemedDailyGift(dec1), "gift not marked collected");
-		ReportUiTests.Tap("UI_HUD/groupOnOff/btnDailyGifts");
+		Until(() => UserInfo.Me.HasRedeemedDailyGift(dec1), "gift not marked collected");
+		Tap("UI_HUD/groupOnOff/btnDailyGifts");
 		UI_Btn_DailyGift day = null;
-		ReportUiTests.Until(() => (day = InputScript.Find("UI_Window_DailyGifts/Grid")?.GetComponentsInChildren<UI_Btn_DailyGift>().FirstOrDefault(b => b.state == UI_Btn_DailyGift.State.COLLECTED)) != null, "no collected day");
+		Until(() => (day = InputScript.Find("UI_Window_DailyGifts/Grid")?.GetComponentsInChildren<UI_Btn_DailyGift>().FirstOrDefault(b => b.state == UI_Btn_DailyGift.State.COLLECTED)) != null, "no collected day");
 		UICamera.Tap(day.gameObject);
 		UI_Popup_ItemViewer viewer = null;
-		ReportUiTests.Until(() => (viewer = WindowManager.GetWindow("UI_Popup_ItemViewer") as UI_Popup_ItemViewer) != null && viewer.IsOpen, "no item viewer");
+		Until(() => (viewer = WindowManager.GetWindow("UI_Popup_ItemViewer") as UI_Popup_ItemViewer) != null && viewer.IsOpen, "no item viewer");
 		Assert.Equal(dec1.gems + " " + LocalizationChartData.GetString("20462"), viewer.labelName.text);
 		Assert.False(viewer.spinScript.enabled);
 		Assert.Single(viewer.spawnedItemParent.GetComponentsInChildren<Transform>(), t => t.parent == viewer.spawnedItemParent);

@@ -10,15 +10,12 @@ public class JagUiTests : GameTest, IDisposable
 	WebApiServer api;
 	GameServer gs;
 
-	static void Until(Func<bool> done, string what) => ReportUiTests.Until(done, what);
-	static void Tap(string path) => ReportUiTests.Tap(path);
-
 	const string Inbox = "UI_Window_Mail/", Compose = "UI_Window_Mail_Compose/";
 
 	[Fact]
 	public void ReadAJagReplyWithAChosenStampAndDeleteIt()
 	{
-		gs = ReportUiTests.LogIn(out api, out var bob);
+		gs = LogIn(out api, out var bob);
 		bob.Xt("ba", "alice");
 		Until(() => bob.Got("ba"), "no buddy request");
 		BuddyXtHandler.RequestBuddyAddConfirm("bob", true);

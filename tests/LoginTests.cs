@@ -6,16 +6,6 @@ public class LoginTests : GameTest
 {
 	const string Login = "Camera/Windows/UI_Window_Account_Login/";
 
-	static GameObject Find(string path) { return InputScript.Find(path); }
-
-	static void Tap(string path)
-	{
-		GameObject go = Find(path);
-		Assert.True(go != null, "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
 	/// <summary>Starts the game and opens the login window's name and password form (first play, then "log in").</summary>
 	static void OpenLoginForm()
 	{

@@ -12,46 +12,15 @@ public class PvpTests : GameTest, IDisposable
 	WebApiServer api;
 	GameServer gs;
 	SocialTests.Peer bob;
-	const string Login = "Camera/Windows/UI_Window_Account_Login/";
 	string def = "19000";
-
-	static void Tap(string path)
-	{
-		GameObject go = null;
-		Assert.True(Net(() => (go = InputScript.Find(path)) != null), "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
-	static bool Net(Func<bool> done, int ms = 10000)
-	{
-		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
-		{
-			if (sw.ElapsedMilliseconds > ms) return false;
-			EngineLoop.Step();
-		}
-		return true;
-	}
-
-	static void Until(Func<bool> done, string what) => Assert.True(Net(done), what);
 
 	/// <summary>Alice logs in through the login window into the world; bob is online.</summary>
 	void LogIn()
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		gs = StartStandIns(out api);
 		bob = new SocialTests.Peer(gs.Port, "bob");
 		StartToMain();
-		Tap(Login + "groupFirstPlay/btnLogIn");
-		Tap(Login + "groupNotLoading/groupLoggedOut/InputGroup/UserNameInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
-		Tap(Login + "groupNotLoading/groupLoggedOut/InputGroup/PasswordInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
-		EngineLoop.RunFrames(2);
-		Tap(Login + "groupNotLoading/groupLoggedOut/InputGroup/btnLogIn");
-		Until(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+		LogInThroughTheWindow();
 	}
 
 	int Count(string type) => bob.got.Count(m => m[0] == "mm" && m[2] == type);

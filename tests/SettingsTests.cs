@@ -6,18 +6,9 @@ using Xunit;
 /// <summary>The settings window opened from the HUD, and the popups the game raises, answered by taps.</summary>
 public class SettingsTests : GameTest
 {
-	static void Run(Func<bool> until, int frames, string what) => Assert.True(EngineLoop.RunUntil(until, frames), what);
-	static void Tap(string path) { EngineLoop.Step(); GameObject go = InputScript.Find(path); Assert.True(go != null, "nothing at " + path); UICamera.Tap(go); }
-
-	static T Window<T>(string id) where T : UIWindow
-	{
-		Run(() => WindowManager.GetWindow(id) is UIWindow w && w.IsOpen, 600, id + " did not open");
-		return (T)WindowManager.GetWindow(id);
-	}
-
 	static UI_Settings OpenSettings()
 	{
-		Tap("UI_HUD/groupOnOff/btnSettings");
+		Press("UI_HUD/groupOnOff/btnSettings");
 		return Window<UI_Settings>("UI_Window_Settings");
 	}
 
@@ -28,12 +19,12 @@ public class SettingsTests : GameTest
 		UI_Settings s = OpenSettings();
 		s.sliderMusic.value = 0.3f;	// what a drag does
 		s.sliderFX.value = 0f;
-		Tap("UI_Window_Settings/btnBuddyRequestsOff");
-		Tap("UI_Window_Settings/btnBadgeUsername");
+		Press("UI_Window_Settings/btnBuddyRequestsOff");
+		Press("UI_Window_Settings/btnBadgeUsername");
 		Assert.True(s.groupSliderFXZero.activeSelf && !s.groupSliderMusicZero.activeSelf);
 		Assert.True(s.groupBuddyRequestsOff.activeSelf);
 		Assert.True(UserInfo.Me.AllowBuddyRequests && !UserInfo.Me.BadgeIsUserName);	// staged only
-		Tap("UI_Window_Settings/btnClose");
+		Press("UI_Window_Settings/btnClose");
 		Run(() => !UserInfo.Me.AllowBuddyRequests && UserInfo.Me.BadgeIsUserName, 300, "settings not sent");
 		Assert.True(UserInfo.Me.AllowGameInvites && !UserInfo.Me.UserNameChatBubble);
 		Run(() => !s, 300, "settings window not closed");
@@ -42,7 +33,7 @@ public class SettingsTests : GameTest
 		Statics.Restore();
 		StartToMain();
 		Run(() => InputScript.Find("UI_Window_Account_Login/groupNotLoading/btnSkip") != null, 1200, "no login window");
-		Tap("UI_Window_Account_Login/groupNotLoading/btnSkip");
+		Press("UI_Window_Account_Login/groupNotLoading/btnSkip");
 		Run(() => UI_HUD.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, 2400, "lobby not joined");
 		s = OpenSettings();
 		Assert.Equal((0.3f, 0f), (s.sliderMusic.value, s.sliderFX.value));
@@ -58,10 +49,10 @@ public class SettingsTests : GameTest
 		WindowManager.QueuePopupOK("Done", "", b => ok = b);
 		Window<UIPopup>("UI_Popup_YesNo");
 		Assert.Null(InputScript.Find("UI_Popup_OK"));
-		Tap("UI_Popup_YesNo/btn_no");
+		Press("UI_Popup_YesNo/btn_no");
 		Assert.Equal(("btn_no", null), (yesNo, ok));
 		Assert.Equal("Done", Window<UIPopup>("UI_Popup_OK").Message);
-		Tap("UI_Popup_OK/btn_ok");
+		Press("UI_Popup_OK/btn_ok");
 		Assert.Equal("btn_ok", ok);
 		Run(() => WindowManager.CurrentPopup == null, 120, "popup queue not emptied");
 	}
@@ -74,10 +65,10 @@ public class SettingsTests : GameTest
 		NetworkManager.instance.OnStrMessageReceived(new[] { "bac", "-1", "bob", "1", "0" });	// bob accepted
 		Assert.True(BuddyManager.instance.IsBuddy("bob"));
 		Window<UIPopup>("UI_Popup_OK");
-		Tap("UI_Popup_OK/btn_ok");
+		Press("UI_Popup_OK/btn_ok");
 		UIPopup p = Window<UIPopup>("UI_Popup_BuddyRequestAccepted");
 		Assert.Equal(string.Format(LocalizationChartData.GetString("2547"), "bob"), p.Message);
-		Tap("UI_Popup_BuddyRequestAccepted/btnSkip");
+		Press("UI_Popup_BuddyRequestAccepted/btnSkip");
 		Run(() => WindowManager.CurrentPopup == null, 120, "popup not closed");
 	}
 
@@ -91,7 +82,7 @@ public class SettingsTests : GameTest
 			foreach (string b in new[] { "UI_Window_Account_Login/groupFirstPlay/btnLogIn", "UI_Window_Account_Login/groupNotLoading/btnSkip", "botRight_grp/btnSkip" })
 			{
 				Run(() => InputScript.Find(b) != null, 2400, "nothing at " + b);
-				Tap(b);
+				Press(b);
 			}
 			UI_Popup_WhatNext w = Window<UI_Popup_WhatNext>("UI_Popup_WhatNext");
 			Run(() => UserInfo.Me.GetUserVar("27872") == 0 && UserInfo.Me.GetUserVarBit("20515", 6), 60, "what-next flags not spent");	// shown once only
@@ -115,7 +106,7 @@ public class SettingsTests : GameTest
 			Assert.Equal(string.Format(LocalizationChartData.GetString("2531"), "bob"), p.Message);
 			Assert.False(p.textureIcon.gameObject.activeSelf);	// the formatted text is not the bare string, so no icon
 			if (i == 0) Run(() => !p.IsOpen, 200, "envelope did not close itself");
-			else { Tap("UI_Popup_SendAnim/btnSkip"); Run(() => WindowManager.CurrentPopup == null, 60, "skip did not close it"); }
+			else { Press("UI_Popup_SendAnim/btnSkip"); Run(() => WindowManager.CurrentPopup == null, 60, "skip did not close it"); }
 		}
 	}
 
@@ -129,12 +120,12 @@ public class SettingsTests : GameTest
 			map + "pivot/createTreasureHuntButtonLocations/UI_Btn_TreasureHunt_Create(Clone) CrystalSands", map + "UI_Window_TreasureHunt_Start/groupButtonCantGo/btnCantGo" })
 		{
 			Run(() => InputScript.Find(b) != null, 600, "nothing at " + b);
-			Tap(b);
+			Press(b);
 		}
 		UI_Popup_RequiredAvatar p = Window<UI_Popup_RequiredAvatar>("UI_Popup_RequiredAvatar");
 		Assert.Equal("Only a Wolf can go on this hunt!", p.message.text);
 		Assert.Equal(4, p.gridAnimals.transform.childCount);	// one head a hunt animal
-		Tap("UI_Popup_RequiredAvatar/btnCancel");
+		Press("UI_Popup_RequiredAvatar/btnCancel");
 		Run(() => !p.IsOpen && p.gridAnimals.transform.childCount == 1, 120, "popup not closed and cleared");
 	}
 }

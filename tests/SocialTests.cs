@@ -44,30 +44,15 @@ public class SocialTests : GameTest, IDisposable
 
 	Peer LogIn(string other)
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir);
-		gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		gs = StartStandIns(out api);
 		Peer peer = new Peer(gs.Port, other);
 		StartToMain();
 		NetworkManager.Login("alice", "secret");
-		Assert.True(Until(() => NetworkManager.IsLoggedIn && UserInfo.Me.User != null), "not logged in");
+		Until(() => NetworkManager.IsLoggedIn && UserInfo.Me.User != null, "not logged in");
 		return peer;
 	}
 
-	/// <summary>Runs frames until done; the stand-ins answer over sockets in real time.</summary>
-	static bool Until(Func<bool> done, int ms = 5000)
-	{
-		for (System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew(); !done(); Thread.Sleep(1))
-		{
-			if (sw.ElapsedMilliseconds > ms) return false;
-			EngineLoop.Step();
-		}
-		return true;
-	}
-
-	static void Run(Func<bool> done) => Assert.True(Until(done));
+	static void Run(Func<bool> done) => Assert.True(Net(done));
 
 	static object Await(string message, string key, Action send)
 	{
@@ -113,7 +98,7 @@ public class SocialTests : GameTest, IDisposable
 		gs.MaxBuddies = 0;
 		Assert.Equal(BuddyAddFlag.FAILED_FULL, Await("Network.OnBuddyAdd", "buddyRequestFlag", () => BuddyXtHandler.RequestBuddyAdd("bob")));
 		Assert.Equal(BuddyAddFlag.SEND_FAILED, Await("Network.OnBuddyAdd", "buddyRequestFlag", () => BuddyXtHandler.RequestBuddyAdd("nobody")));
-		Until(() => false, 300);
+		Net(() => false, 300);
 		Assert.False(bob.Got("bar"));
 		Assert.Empty(BuddyManager.instance.Buddies);
 	}
@@ -146,7 +131,7 @@ public class SocialTests : GameTest, IDisposable
 		JagXtHandler.ResetMessagedPlayers();
 		for (int i = 0; i < 5; i++) JagXtHandler.RequestSendJag("bob", "c", "s", JagInfo.JagMessageType.SAFE, "m" + i, JagInfo.JagType.STANDARD);
 		Assert.Equal(false, Await("Network.es", "success", () => JagXtHandler.RequestSendJag("bob", "c", "s", JagInfo.JagMessageType.SAFE, "m5", JagInfo.JagType.STANDARD)));
-		Until(() => false, 300);
+		Net(() => false, 300);
 		Assert.Equal(5, Array.FindAll(bob.got.ToArray(), m => m[0] == "ep").Length);
 	}
 

@@ -13,40 +13,10 @@ public class StoreTests : GameTest, IDisposable
 	/// <summary>Real-server login of alice on the stand-ins, into the world; frames run while they answer in real time.</summary>
 	void RealLogin()
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
+		gs = StartStandIns(out api);
 		StartToMain();
-		Net(() => LevelBase.instance != null && LevelBase.instance.loaded, "login level not loaded");	// its Login_Init reloads every chart (~250 frames); a def added before that is dropped
-		const string L = "UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
-		Tap("UI_Window_Account_Login/groupFirstPlay/btnLogIn");
-		Tap(L + "UserNameInput"); Play("type alice");
-		Tap(L + "PasswordInput"); Play("type secret", "wait 2");
-		Tap(L + "btnLogIn");
-		Net(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && !LevelManager.IsLoading, "not in the world");
-	}
-
-	/// <summary>Runs frames until done; the stand-ins and file loads answer in real time.</summary>
-	static void Net(Func<bool> done, string what)
-	{
-		var sw = System.Diagnostics.Stopwatch.StartNew();
-		for (; !done(); System.Threading.Thread.Sleep(1)) { Assert.True(sw.ElapsedMilliseconds < 10000, what); EngineLoop.Step(); }
-	}
-
-	static void Tap(string path)
-	{
-		GameObject go = null;
-		Net(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
-	static void Play(params string[] lines)
-	{
-		var script = new InputScript(lines);
-		while (!script.Step()) EngineLoop.Step();
-		Assert.False(script.failed);
+		Until(() => LevelBase.instance != null && LevelBase.instance.loaded, "login level not loaded");	// its Login_Init reloads every chart (~250 frames); a def added before that is dropped
+		LogInThroughTheWindow(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && !LevelManager.IsLoading);
 	}
 
 	static bool Open(string inWindow) => WindowManager.GetWindow(inWindow) is UIWindow w && w.IsOpen;
@@ -63,16 +33,16 @@ public class StoreTests : GameTest, IDisposable
 		gone.dateAdd = now.AddDays(-9); gone.dateRemove = now.AddDays(-1);
 		soon.dateAdd = now.AddDays(1); soon.dateRemove = now.AddDays(9);
 		LevelManager.instance.TeleportToLevel("1445", true, true);
-		Net(() => LevelManager.instance.currentLevelID == "1445" && LevelBase.instance != null && LevelBase.instance.loaded && Avatar_Local.instance != null, "not in the store");
+		Until(() => LevelManager.instance.currentLevelID == "1445" && LevelBase.instance != null && LevelBase.instance.loaded && Avatar_Local.instance != null, "not in the store");
 		int gems = UserInfo.Me.Gems;
 		Play("tapworld 0 0 4.5");
 		Tap("Level/ShopCounter/Button");
-		Net(() => InputScript.Find("UI_Window_Shop/Scroll/Grid/Tall Hat") != null, "no shop list");
+		Until(() => InputScript.Find("UI_Window_Shop/Scroll/Grid/Tall Hat") != null, "no shop list");
 		Assert.Equal(new[] { "Tall Hat=200", "Crown=5" }, Array.ConvertAll(UI_Shop.instance.gridShop.GetComponentsInChildren<UI_InventoryItem>(), i => i.labelItemName.text + "=" + i.labelItemPrice.text));
 		Tap("UI_Window_Shop/Scroll/Grid/Tall Hat");
-		Net(() => UI_Popup_StoreItem.instance != null && UI_Popup_StoreItem.instance.buttonBuy.isEnabled, "item did not open");
+		Until(() => UI_Popup_StoreItem.instance != null && UI_Popup_StoreItem.instance.buttonBuy.isEnabled, "item did not open");
 		UICamera.Tap(UI_Popup_StoreItem.instance.buttonBuy.gameObject);
-		Net(() => UserInfo.Me.User.avatarAccessories.Exists(i => i.def.defID == "1581"), "hat not in inventory");
+		Until(() => UserInfo.Me.User.avatarAccessories.Exists(i => i.def.defID == "1581"), "hat not in inventory");
 		Assert.Equal(gems - 200, UserInfo.Me.Gems);
 	}
 
@@ -92,10 +62,10 @@ public class StoreTests : GameTest, IDisposable
 		int gems = UserInfo.Me.Gems;
 		Tap("UI_HUD/groupOnOff/btnDailyGifts");
 		Tap("UI_Window_DailyGifts/Grid/Today!");
-		Net(() => Open("UI_Popup_Gift"), "no gift popup");
+		Until(() => Open("UI_Popup_Gift"), "no gift popup");
 		Play("wait 75"); // the opened gift's 2 s animation, after which the calendar listens for the popup's close
 		Tap("UI_Popup_Gift/visible/ok/btnOK");
-		Net(() => UserInfo.Me.Gems == gems + today.gems && UserInfo.Me.gifts.Count == 0 && !Open("UI_Window_DailyGifts"), "no gems or calendar still open");
+		Until(() => UserInfo.Me.Gems == gems + today.gems && UserInfo.Me.gifts.Count == 0 && !Open("UI_Window_DailyGifts"), "no gems or calendar still open");
 		Assert.True(UserInfo.Me.HasRedeemedDailyGift(today));
 		Tap("UI_HUD/groupOnOff/btnDailyGifts");
 		Tap("UI_Window_DailyGifts/Grid/Today!");

@@ -13,46 +13,14 @@ public class TradeTests : GameTest, IDisposable
 	GameServer gs;
 	SocialTests.Peer bob;
 
-	static bool Net(Func<bool> done, int ms = 10000)
-	{
-		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
-		{
-			if (sw.ElapsedMilliseconds > ms) return false;
-			EngineLoop.Step();
-		}
-		return true;
-	}
-
-	static void Until(Func<bool> done, string what) => Assert.True(Net(done), what);
-
-	static void Tap(string path)
-	{
-		GameObject go = null;
-		Until(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
-		UICamera.Tap(go);
-		EngineLoop.RunFrames(2);
-	}
-
-	const string Login = "Camera/Windows/UI_Window_Account_Login/groupNotLoading/groupLoggedOut/InputGroup/";
-
 	/// <summary>Alice logs in through the login window into the world, once each player has the given items; bob is online.</summary>
 	void LogIn(Action give)
 	{
-		api = new WebApiServer(0); api.AddAccount("alice", "secret"); api.Start();
-		gs = new GameServer(0, ChartsDir); gs.Link(api); gs.Start();
+		gs = StartStandIns(out api);
 		give();
-		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");
-		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", gs.Port.ToString());
 		bob = new SocialTests.Peer(gs.Port, "bob");
 		StartToMain();
-		Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnLogIn");
-		Tap(Login + "UserNameInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("alice");
-		Tap(Login + "PasswordInput");
-		UICamera.selectedObject.GetComponent<UIInput>().Insert("secret");
-		EngineLoop.RunFrames(2);
-		Tap(Login + "btnLogIn");
-		Until(() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded, "not in the world");
+		LogInThroughTheWindow();
 	}
 
 	/// <summary>What bob's card does when his listed item is tapped: the trade window in request mode, asking for that item.</summary>

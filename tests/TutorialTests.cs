@@ -10,13 +10,6 @@ public class TutorialTests : GameTest, IDisposable
 
 	public new void Dispose() { base.Dispose(); Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", null); }
 
-	static void Tap(string path)
-	{
-		Assert.True(EngineLoop.RunUntil(() => InputScript.Find(path) != null, 1500), "nothing to tap at " + path);
-		UICamera.Tap(InputScript.Find(path));
-		EngineLoop.RunFrames(2);
-	}
-
 	static void ToTutorial()
 	{
 		Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", "1");
@@ -36,13 +29,6 @@ public class TutorialTests : GameTest, IDisposable
 		Assert.True(EngineLoop.RunUntil(() => LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446", 2400), "world not joined");
 		// Skipping marks the hub visited (19813) and "just finished" (27872), which the HUD spends on the what-next popup once the world is shown.
 		Assert.Equal((1, 1), (UserInfo.Me.GetUserVar("19813"), UserInfo.Me.GetUserVar("27872")));
-	}
-
-	static void Play(string[] lines)
-	{
-		var script = new InputScript(lines);
-		while (!script.Step()) EngineLoop.Step();
-		Assert.False(script.failed);
 	}
 
 	[Fact]

@@ -32,21 +32,13 @@ public class WorldTests : GameTest
 		return AvatarManager.GetByUserName("Visitor");
 	}
 
-	static void Play(params string[] lines)
-	{
-		var script = new InputScript(lines);
-		while (!script.Step()) EngineLoop.Step();
-		EngineLoop.Step();
-		Assert.False(script.failed);
-	}
-
 	[Fact]
 	public void TapOnTheGroundWalksThereAndStops()
 	{
 		LoginTests.ToLobby();
 		Actor_Mover_World mover = Avatar_Local.instance.Mover;
 		Transform me = Avatar_Local.instance.transform;
-		Play("tapworld 4 0 3");
+		PlayAndStep("tapworld 4 0 3");
 		Assert.True(mover.HasNavigationQueue());
 		Assert.True(EngineLoop.RunUntil(() => !mover.HasNavigationQueue(), 40), "still walking");
 		Vector3 at = me.position;
@@ -61,7 +53,7 @@ public class WorldTests : GameTest
 	public void MapOpensFromHudAndHeldBuildingTravelsThere()
 	{
 		LoginTests.ToLobby();
-		Play("wait 2", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300",
+		PlayAndStep("wait 2", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300",
 			"tap " + Map + "Jamaa/JAMAA - NONE - LAND", "wait 3", "tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE");
 		Assert.True(EngineLoop.RunUntil(() => LevelManager.instance.currentLevelID == "1445" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not in the store");
 		Assert.Null(UI_Window_Map3D.instance);
@@ -71,9 +63,9 @@ public class WorldTests : GameTest
 	public void SecretAvatarEntersTheSecretAreaByItsButtonAndLeaves()
 	{
 		LoginTests.ToLobby();
-		Play("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300", "tap Level/Gates/SecretGate/Button/btn");
+		PlayAndStep("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300", "tap Level/Gates/SecretGate/Button/btn");
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "Jamaa_Secret_Hideout" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not in the secret area");
-		Play("until Level/Gates/ExitGate/Button/btn 300", "tap Level/Gates/ExitGate/Button/btn");
+		PlayAndStep("until Level/Gates/ExitGate/Button/btn 300", "tap Level/Gates/ExitGate/Button/btn");
 		Assert.True(EngineLoop.RunUntil(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not back in the lobby");
 	}
 
@@ -82,10 +74,10 @@ public class WorldTests : GameTest
 	{
 		LoginTests.ToLobby();
 		GameObject light = InputScript.Find("Level/Lamp/Light");
-		Play("tapworld -6 0.5 4");
+		PlayAndStep("tapworld -6 0.5 4");
 		Assert.False(light.activeSelf);
 		Assert.False(Avatar_Local.instance.Mover.HasNavigationQueue());
-		Play("wait 10", "tapworld -6 0.5 4");
+		PlayAndStep("wait 10", "tapworld -6 0.5 4");
 		Assert.True(light.activeSelf);
 	}
 
@@ -94,13 +86,13 @@ public class WorldTests : GameTest
 	{
 		LoginTests.ToLobby();
 		Actor_Mover_World mover = Avatar_Local.instance.Mover;
-		Play("tapworld 0 40 100");
+		PlayAndStep("tapworld 0 40 100");
 		Assert.False(mover.HasNavigationQueue());
-		Play("tapworld 40 0 10");
+		PlayAndStep("tapworld 40 0 10");
 		Assert.True(mover.HasNavigationQueue());
 		mover.NavigateStop();
 		Avatar_Local.instance.ExitToPos(null);
-		Play("tapworld 4 0 3");
+		PlayAndStep("tapworld 4 0 3");
 		Assert.False(mover.HasNavigationQueue());
 	}
 
@@ -108,14 +100,14 @@ public class WorldTests : GameTest
 	public void SecretButtonRefusesOtherAvatarsWithAPopupAndMapBuildingsWaitForTheirLand()
 	{
 		LoginTests.ToLobby();
-		Play("wait 2", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300", "wait 3",
+		PlayAndStep("wait 2", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300", "wait 3",
 			"tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE", "wait 30");
 		Assert.NotNull(UI_Window_Map3D.instance);
 		Assert.Equal("1446", LevelManager.instance.currentLevelID);
-		Play("tap " + Map + "btnClose", "wait 2");
+		PlayAndStep("tap " + Map + "btnClose", "wait 2");
 		Assert.Null(UI_Window_Map3D.instance);
 		Avatar_Local.instance.info.defID = "2035";
-		Play("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300", "tap Level/Gates/SecretGate/Button/btn", "until UI_Popup_OK 300");
+		PlayAndStep("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300", "tap Level/Gates/SecretGate/Button/btn", "until UI_Popup_OK 300");
 		EngineLoop.RunFrames(30);
 		Assert.Equal("1446", LevelManager.instance.currentLevelID);
 		Assert.Equal(ActorMoverState.MoveInWorld, Avatar_Local.instance.Mover.State);
@@ -123,7 +115,7 @@ public class WorldTests : GameTest
 
 	static void WalkTo(string x_y_z)
 	{
-		Play("tapworld " + x_y_z);
+		PlayAndStep("tapworld " + x_y_z);
 		Assert.True(EngineLoop.RunUntil(() => !Avatar_Local.instance.Mover.HasNavigationQueue(), 100), "still walking");
 	}
 
@@ -132,7 +124,7 @@ public class WorldTests : GameTest
 	{
 		LoginTests.ToLobby();
 		AvatarBase me = Avatar_Local.instance;
-		Play("tapworld -8 0 10");
+		PlayAndStep("tapworld -8 0 10");
 		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.Slide, 60), "no ride");
 		Assert.True(EngineLoop.RunUntil(() => me.transform.parent.name == "attach", 30));
 		Assert.True(EngineLoop.RunUntil(() => me.Mover.State == ActorMoverState.MoveInWorld, 300), "still riding");
@@ -149,7 +141,7 @@ public class WorldTests : GameTest
 		LoginTests.ToLobby();
 		Transform me = Avatar_Local.instance.transform;
 		WalkTo("-3 0 18");
-		Play("until Level/Gate/Button 30", "tap Level/Gate/Button", "wait 2");
+		PlayAndStep("until Level/Gate/Button 30", "tap Level/Gate/Button", "wait 2");
 		Assert.False(Avatar_Local.instance.Mover.enabled);
 		Assert.Equal("attach", me.parent.name);
 		Assert.True(EngineLoop.RunUntil(() => Avatar_Local.instance.Mover.enabled, 120), "action did not end");
@@ -165,9 +157,9 @@ public class WorldTests : GameTest
 		GameObject fountain = spot.Find("Fountain").gameObject, sparkle = spot.Find("Sparkle").gameObject;
 		WalkTo("-3 0 12");
 		Assert.False(fountain.activeSelf || sparkle.activeSelf);
-		Play("tap Camera/Non-Windows/UI_HUD/groupOnOff/btnActions", "until Window_Actions/parentChatNotOpen/Grid/Dance 300", "tap Window_Actions/parentChatNotOpen/Grid/Dance", "wait 10");
+		PlayAndStep("tap Camera/Non-Windows/UI_HUD/groupOnOff/btnActions", "until Window_Actions/parentChatNotOpen/Grid/Dance 300", "tap Window_Actions/parentChatNotOpen/Grid/Dance", "wait 10");
 		Assert.True(fountain.activeSelf && sparkle.activeSelf);
-		Play("tapworld 0 0 4");
+		PlayAndStep("tapworld 0 0 4");
 		Assert.True(EngineLoop.RunUntil(() => !fountain.activeSelf && !sparkle.activeSelf, 120), "effects still on");
 	}
 
@@ -190,9 +182,9 @@ public class WorldTests : GameTest
 	{
 		LoginTests.ToLobby();
 		Material m = GameObject.Find("Level/Pillar").GetComponent<Renderer>().material;
-		Play("tapworld -10 0 20");
+		PlayAndStep("tapworld -10 0 20");
 		Assert.True(EngineLoop.RunUntil(() => m.shader?.name == "Fade" && m.color.a < 0.5f, 120), "not faded");
-		Play("tapworld -4 0 24");
+		PlayAndStep("tapworld -4 0 24");
 		Assert.True(EngineLoop.RunUntil(() => m.shader == null, 120), "not back");
 	}
 
@@ -207,7 +199,7 @@ public class WorldTests : GameTest
 		EngineLoop.Step();
 		Assert.True(b.transform.position.y > p.y);
 		p = b.transform.position;
-		Play(System.FormattableString.Invariant($"tapworld {p.x} {p.y} {p.z}"));
+		PlayAndStep(System.FormattableString.Invariant($"tapworld {p.x} {p.y} {p.z}"));
 		Assert.False(b);
 		Assert.Equal(5, Object.FindObjectsOfType<BalloonMover>().Length);
 		Assert.NotNull(GameObject.Find("BalloonBurst(Clone)"));

@@ -54,6 +54,7 @@ namespace GameServerStandIn
 					Xt(s, "jc", "1", F(0));
 					return true;
 				case "mj":
+					if (F(0) != HuntGame) return false;
 					string[] level = F(0) == HuntGame && games.TryGetValue(F(0), out string lr) ? levels.Find(l => l[0] == lr) : null;
 					if (level == null || !hunts.ContainsKey(s)) { Xt(s, "mj", "pf"); return F(0) == HuntGame; }
 					Xt(s, "mj", "0");

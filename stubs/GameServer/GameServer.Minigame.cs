@@ -1,7 +1,8 @@
 // Plain stand-in (part of GameServer): two-player mini-game match-making and relay, not the games' rules. "mp" invites reach the
 // named player and replies or cancels the inviter; an accept or a join of a hosted game ("mcp") starts a match: both get "ms"
 // (game def, then id, name, avatar id of player 0 = inviter/host and player 1) and join one room of the game's level. "mm" goes
-// to the other player as sent (less the def id); "rjp" from a match tells the other "ml" and rejoins the room held before.
+// to the other player as sent (less the def id); "rjp" from a match tells the other "ml" and rejoins the room held before. "mj" joins a
+// one-player game's level in a room of its own.
 using System;
 using System.Collections.Generic;
 
@@ -48,8 +49,15 @@ namespace GameServerStandIn
 					if ((o = Online(F(2))) != null && o != s) StartMatch(F(0), o, s);
 					break;
 				case "mm":
-					if (Trivia(s, d) || BestDressed(s, d) || Scooped(s, d) || !opponents.TryGetValue(s, out o)) break;
+					if (Trivia(s, d) || BestDressed(s, d) || Scooped(s, d) || Bowling(s, d) || Claw(s, a, d) || !opponents.TryGetValue(s, out o)) break;
 					if (d.Length > 0) Xt(o, "mm", d[1..]);
+					break;
+				case "mj":		// a one-player game: def, "0", "0"; "mj" "0" and a room of its own on the game's level, else "pf"
+					string[] level = games.TryGetValue(F(0), out string lr) ? levels.Find(l => l[0] == lr) : null;
+					if (level == null) { Xt(s, "mj", "pf"); break; }
+					Xt(s, "mj", "0");
+					if (s.room != null && !opponents.ContainsKey(s)) before[s] = s.room.name;
+					JoinLevel(s, level[1].Replace('/', '.') + "|s" + s.id, false);
 					break;
 				case "ms":		// a loaded game asks for its players
 					BestDressedStart(s);
@@ -81,6 +89,7 @@ namespace GameServerStandIn
 			if (def == TriviaDef) NewTrivia(room, p0, p1);
 			NewBestDressed(def, room, p0, p1);
 			NewScooped(def, room, p0, p1);
+			NewBowling(def, room, p0, p1);
 		}
 	}
 }

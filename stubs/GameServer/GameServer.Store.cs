@@ -1,5 +1,7 @@
-// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices, and
-// the daily gift ("gd": the DailyGift row dated today UTC, gems only) given as a gift push and taken with "gr"; not the game's server logic.
+// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices,
+// the daily gift ("gd": the DailyGift row dated today UTC, gems only) given as a gift push and taken with "gr", and mini-game gem
+// rewards ("mg": a serial sent at login and after each reward; the amount read back from the reward goes to the wallet); not the
+// game's server logic.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,7 +16,8 @@ namespace GameServerStandIn
 		readonly Dictionary<int, int> giftGems = new Dictionary<int, int>();
 		/// <summary>DailyGift chart rows (DefID, Date "month/day", UserVar, UserVarBit, Gems); tests may add one.</summary>
 		public readonly List<Dictionary<string, string>> DailyGifts = new List<Dictionary<string, string>>();
-		int nextGift;
+		readonly Dictionary<Session, int> gemSerials = new Dictionary<Session, int>();
+		int nextGift, nextSerial;
 
 		void LoadStore(string dataDir)
 		{
@@ -24,6 +27,9 @@ namespace GameServerStandIn
 		}
 
 		int[] Wallet(Account a) { int[] w; if (!wallets.TryGetValue(a, out w)) wallets[a] = w = new[] { 100000, 10000 }; return w; }
+
+		/// <summary>The serial the client's next mini-game gem reward is encoded with.</summary>
+		void GemSerial(Session s) { gemSerials[s] = ++nextSerial; Xt(s, "mg", nextSerial.ToString()); }
 
 		bool Store(Session s, Account a, string cmd, string[] d)
 		{
@@ -59,6 +65,13 @@ namespace GameServerStandIn
 					giftGems.Remove(id);
 					if (F(1) == "1") { w[0] += gems; Xt(s, "cu", "0", w[0].ToString()); }
 					Xt(s, "gr", id.ToString());
+					break;
+				case "mg":		// gem reward: three numbers from amount, user id and the serial; the amount read back goes to the wallet, then a new serial
+					int serial, s1, s3;
+					if (!gemSerials.TryGetValue(s, out serial) || !int.TryParse(F(0), out s1) || !int.TryParse(F(2), out s3)) break;
+					gems = (s1 - (s.id + 99) * 3 - (serial + 49) * 5) / 7 - 29;
+					if (gems > 0 && s3 == (serial + s.id + gems) * 3 + gems * 3) { w[0] += gems; Xt(s, "cu", "0", w[0].ToString()); }
+					GemSerial(s);
 					break;
 				default:
 					return false;

@@ -66,6 +66,7 @@ namespace GameServerStandIn
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "PvpTrivia.csv"))) triviaChart.Add(new[] { r["Question"], r["Answer"], r["Wrong1"], r["Wrong2"] });
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "BestDressed.csv"))) bdChart.Add(new[] { r["Theme"], r["AiName"] });
 			LoadStore(dataDir);
+			LoadClaw(dataDir);
 			LoadHunts(dataDir);
 		}
 
@@ -160,7 +161,7 @@ namespace GameServerStandIn
 				s.name = string.IsNullOrEmpty(name) ? "account" + s.id : name;
 				reply["ok"] = true; reply["id"] = s.id; reply["name"] = s.name;
 				Send(s, reply);
-				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); SendGoods(s); }
+				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); SendGoods(s); GemSerial(s); }
 				return;
 			}
 			if (s.name == null)

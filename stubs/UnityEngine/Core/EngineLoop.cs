@@ -74,6 +74,7 @@ namespace UnityEngine
 				Time.inFixedTimeStep = true;
 				ForEach(b => b.m_fixed);
 				Contacts.Step();
+				Contacts2D.Step();
 				Coroutines.Run(Coroutines.Fixed);
 				Time.inFixedTimeStep = false;
 				Input.SendMouseDown();

@@ -1,6 +1,8 @@
 // Engine stand-in: contact messages (3D). Once per fixed step, live colliders whose world bounds overlap, one of them on a Rigidbody
 // or CharacterController, get OnTriggerEnter/Stay/Exit (either is a trigger; the other Collider) or OnCollisionEnter/Stay/Exit
-// (neither is; one body not kinematic). Sent to the collider's object and its rigidbody's. No forces are applied.
+// (neither is; one body not kinematic). Sent to the collider's object and its rigidbody's. A body with detectCollisions off touches
+// nothing. Bodies move by their velocity slowed by their drag, with no gravity; two non-kinematic bodies in contact exchange momentum
+// (see Bounce); a body left at rest falls asleep.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -11,9 +13,9 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (no gravity, no forces between bodies)
+			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (no gravity)
 				if (!go.m_destroyed && go.activeInHierarchy)
-					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed && !r.isKinematic && r.velocity != Vector3.zero) r.transform.position += r.velocity * Time.fixedDeltaTime;
+					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed) Move(r, Time.fixedDeltaTime);
 			var live = new List<Item>();
 			bool anyBody = false;
 			foreach (var go in GameObject.s_all.ToArray())
@@ -22,6 +24,7 @@ namespace UnityEngine
 						if (comp is Collider c && c.enabled && !c.m_destroyed)
 						{
 							var it = new Item { c = c, rb = c.attachedRigidbody, b = c.bounds };
+							if (it.rb != null && !it.rb.detectCollisions) continue;
 							it.body = it.rb != null ? it.rb.detectCollisions : c is CharacterController cc && cc.detectCollisions;
 							anyBody |= it.body; live.Add(it);
 						}
@@ -40,6 +43,40 @@ namespace UnityEngine
 			var old = s_touching; s_touching = now;
 			foreach (var p in now) Send(p.Key.Item1, p.Key.Item2, p.Value, old.ContainsKey(p.Key) ? "Stay" : "Enter");
 			foreach (var p in old) if (!now.ContainsKey(p.Key) && p.Key.Item1 && p.Key.Item2 && p.Key.Item1.Live && p.Key.Item2.Live) Send(p.Key.Item1, p.Key.Item2, p.Value, "Exit");
+			foreach (var p in now) if (!p.Value && p.Key.Item1 && p.Key.Item2) Bounce(p.Key.Item1, p.Key.Item2);
+		}
+
+		// Engine stand-in part: a non-kinematic body moves by its velocity, which its drag slows (as the engine's drag does); a body whose
+		// kinetic energy (per mass) stays under its sleep threshold for 0.4 s with no force added falls asleep (velocities zero) until woken.
+		static void Move(Rigidbody r, float dt)
+		{
+			if (!r.isKinematic)
+			{
+				if (r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
+				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
+				r.angularVelocity *= Mathf.Clamp01(1f - r.angularDrag * dt);
+			}
+			if (r.IsSleeping() || 0.5f * (r.velocity.sqrMagnitude + r.angularVelocity.sqrMagnitude) >= r.sleepThreshold) r.m_still = 0f;
+			else if ((r.m_still += dt) >= 0.4f) r.Sleep();
+		}
+
+		// Engine stand-in part, not a rigid-body solver: two non-kinematic bodies in contact that approach each other along the line
+		// between their bounds' centres exchange momentum along it as an elastic collision of their masses; the struck one (the slower)
+		// tips over toward its new horizontal motion if it stood upright, as a knocked body falls over.
+		static void Bounce(Collider ca, Collider cb)
+		{
+			Rigidbody a = ca.attachedRigidbody, b = cb.attachedRigidbody;
+			if (a == null || b == null || a == b || a.isKinematic || b.isKinematic) return;
+			Vector3 n = (cb.bounds.center - ca.bounds.center).normalized;
+			float approach = Vector3.Dot(a.velocity - b.velocity, n), ma = Mathf.Max(a.mass, 1e-4f), mb = Mathf.Max(b.mass, 1e-4f);
+			if (approach <= 0f || n == Vector3.zero) return;
+			Rigidbody struck = a.velocity.sqrMagnitude < b.velocity.sqrMagnitude ? a : b;
+			float j = 2f * approach / (1f / ma + 1f / mb);
+			a.velocity -= n * (j / ma); a.WakeUp();
+			b.velocity += n * (j / mb); b.WakeUp();
+			Vector3 d = struck.velocity; d.y = 0f;
+			if (d.sqrMagnitude > 1e-6f && struck.transform.up.y > 0.5f)
+				struck.transform.rotation = Quaternion.FromToRotation(struck.transform.up, d.normalized) * struck.transform.rotation;
 		}
 
 		static void Send(Collider a, Collider b, bool trigger, string phase)

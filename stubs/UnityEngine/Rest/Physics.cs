@@ -1,4 +1,4 @@
-// Engine stand-in: physics. No simulation; queries test rays/points against the world bounds of active, enabled colliders.
+// Engine stand-in: physics. No rigid-body solver (Contacts.cs moves bodies and sends contacts); queries test rays/points against the world bounds of active, enabled colliders.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -128,11 +128,11 @@ namespace UnityEngine
 			}
 		}
 		public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) { velocity += Delta(force, mode, mass); _sleeping = false; } }
+		public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) { velocity += Delta(force, mode, mass); WakeUp(); } }
 		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
 		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
 		public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
-		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) { angularVelocity += Delta(torque, mode, mass); _sleeping = false; } }
+		public void AddTorque(Vector3 torque, ForceMode mode) { if (!isKinematic) { angularVelocity += Delta(torque, mode, mass); WakeUp(); } }
 		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
 		public void AddExplosionForce(float force, Vector3 position, float radius, float upwards = 0f, ForceMode mode = ForceMode.Force)
@@ -142,7 +142,8 @@ namespace UnityEngine
 			AddForce(d.normalized * force, mode);
 		}
 		public void Sleep() { _sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() => _sleeping = false;
+		public void WakeUp() { _sleeping = false; m_still = 0f; }
+		internal float m_still; // seconds at rest (see Contacts.Move): a body left at rest that long falls asleep
 		public bool IsSleeping() => _sleeping;
 		public bool SweepTest(Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity) { hit = default; return false; }
 	}

@@ -1,4 +1,5 @@
-// Engine stand-in: 2D physics. No simulation; queries test points and casts against the XY bounds of active, enabled 2D colliders.
+// Engine stand-in: 2D physics. Queries test points and casts against the XY bounds of active, enabled 2D colliders; bodies move and
+// contacts are sent in Contacts2D.cs.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -35,7 +36,7 @@ namespace UnityEngine
 	public class CircleCollider2D : Collider2D
 	{
 		public float radius { get; set; } = 0.5f;
-		protected override Vector2[] LocalPoints() { var e = new Vector2(radius, radius); return new[] { offset - e, offset + e }; }
+		protected override Vector2[] LocalPoints() { var e = new Vector2(radius, radius); return new[] { offset - e, offset + e, offset + new Vector2(e.x, -e.y), offset + new Vector2(-e.x, e.y) }; }
 	}
 	public class EdgeCollider2D : Collider2D
 	{
@@ -43,7 +44,7 @@ namespace UnityEngine
 		public Vector2[] points { get => (Vector2[])_points.Clone(); set => _points = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
 		public int pointCount => _points.Length;
 		public float edgeRadius { get; set; }
-		protected override Vector2[] LocalPoints() { var r = new Vector2[_points.Length]; for (int i = 0; i < r.Length; i++) r[i] = _points[i] + offset; return r; }
+		protected override Vector2[] LocalPoints() { var r = new Vector2[_points.Length * 2]; var e = new Vector2(edgeRadius, edgeRadius); for (int i = 0; i < _points.Length; i++) { r[2 * i] = _points[i] + offset - e; r[2 * i + 1] = _points[i] + offset + e; } return r; }
 	}
 	public class PolygonCollider2D : Collider2D
 	{

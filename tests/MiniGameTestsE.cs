@@ -1,0 +1,70 @@
+using UnityEngine;
+using Xunit;
+using static MiniGameTests;
+
+public class MiniGameTestsE : GameTest
+{
+	// A quick press and release on the playfield, as a finger tap.
+	static void TapScreen(Vector3 inAt)
+	{
+		Input.SetMouse(inAt, true, true);
+		EngineLoop.Step();
+		Input.SetMouse(inAt, false, false, true);
+		EngineLoop.Step();
+		Input.SetMouse(inAt);
+	}
+
+	[Fact]
+	public void PillBugsOneShotDownTheColumnClearsTheBluePegsAndPaysScorePlusBonusForBugsLeft()
+	{
+		PillBugsGameManager game = LoadGame<PillBugsGameManager>("1460");
+		Assert.True(EngineLoop.RunUntil(() => game.UI_DifficultySelect.gameObject.activeInHierarchy, 600), "difficulty select not shown");
+		Random.InitState(1); // after loading, whose frame count follows the file reads
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Shown("btnEasy"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(game.UI_LevelSelect.levels[0].gameObject);
+		// The first level shows the instructions until they are tapped, then "ready" and "go".
+		UICamera.Tap(Shown("Instructions"));
+		Assert.True(EngineLoop.RunUntil(() => game.playLevel, 300), "level did not start");
+		Assert.Equal(3, game.pillBugs);
+		// Six pegs stand in one column under the shooter: two blue, two multi, two purple. One shot straight down hits them all.
+		TapScreen(new Vector3(100, 100, 0));
+		Assert.Equal(2, game.pillBugs);
+		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
+		GameObject result = Shown("MultiLevel");
+		Assert.Equal(MiniGameBase.EWinCondition.SUCCESS, game.winCondition);
+		Assert.Equal(6, game.pegsHit);
+		Assert.Equal(100 + 200 + 2 * 20 + 2 * 50, game.score); // blue pegs 1x and 2x, purple, multi
+		Assert.Equal("640", Text(result, "Score")); // plus 100 for each of the two bugs left
+		Assert.Equal("32", Text(result, "Gems"));
+		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.PillBugs.GetHighScore(0) == 640, 300), "high score not saved");
+	}
+
+	[Fact]
+	public void LongShotLaunchFliesRollsToAStopOnTheGroundAndPaysGemsForTheDistance()
+	{
+		LongShotGameManager game = LoadGame<LongShotGameManager>("29502");
+		Random.InitState(1); // after loading, whose frame count follows the file reads
+		// The fade, "ready", the armadillo climbing into the bucket, then the launcher spins.
+		Assert.True(EngineLoop.RunUntil(() => game.touchControls.activeInHierarchy, 600), "launcher not started");
+		EngineLoop.RunFrames(20);
+		UICamera.Press(game.touchControls, new Vector2(512, 384));
+		UICamera.Release();
+		Assert.True(game.gameStart);
+		Assert.True(EngineLoop.RunUntil(() => game.player.rbody.velocity.y < 0f, 60), "not thrown");
+		// It lands, bounces, knocks over a rock that slows it and rolls until it stands on the ground, which ends the run.
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SingleRoundFunFact") != null, 1800), "run did not end");
+		GameObject fact = Shown("SingleRoundFunFact");
+		Assert.Equal(0f, game.player.rbody.velocity.x);
+		Assert.Contains(Object.FindObjectsOfType<LongShotObject>(), o => o.isObstacle && o.endState.activeSelf);
+		int distance = (int)game.distance;
+		Assert.True(distance > 20, "distance " + distance);
+		Assert.Equal(Mathf.CeilToInt(game.player.transform.position.x), distance);
+		UICamera.Tap(fact.transform.Find("btnGreen").gameObject);
+		GameObject result = Shown("SingleRound");
+		Assert.Equal(distance.ToString(), Text(result, "Score"));
+		Assert.Equal((Mathf.CeilToInt(distance * 0.1f) + game.gemCount).ToString(), Text(result, "Gems"));
+		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.LongShot.GetHighScore() == distance, 300), "high score not saved");
+	}
+}
