@@ -37,6 +37,15 @@ public class ClawGemsTests : GameTest, IDisposable
 			Tap("Claw3D/UI/Menu/btnYes");
 			Until(() => claw.groupButtonFX.activeSelf, "round did not start");
 			Assert.Equal(gems - 25 * plays, UserInfo.Me.Gems);
+			if (plays == 1)
+			{	// a finger pushes the on-screen stick right: the crane follows and the stick model tilts
+				UICamera.Press(Find("Claw3D/UI/Joystick"), new Vector2(100, 100));
+				UICamera.Drag(new Vector2(200, 100));
+				EngineLoop.RunFrames(10);
+				Assert.True(claw.crane.localPosition.x > 0.1f, "the crane did not move");
+				Assert.NotEqual(Vector3.zero, claw.joystick.eulerAngles);
+				UICamera.Release();
+			}
 			Tap("Claw3D/UI/Drop");
 			Until(() => claw.resultsObj.activeSelf, "claw did not come back up");
 			if (claw.resultsLabelLose.activeSelf) { Until(() => claw.menuPopUp.activeSelf, "no retry menu"); Assert.Null(claw.prize); }
@@ -52,6 +61,22 @@ public class ClawGemsTests : GameTest, IDisposable
 		DenAccessoryInfo won = UserInfo.Me.User.denAccessories[dens];
 		Assert.Equal(claw.prizeName, LocalizationChartData.GetString(((DenAccessoryDef)won.def).localizedNameID));
 		Assert.Equal(gems - 25 * plays, UserInfo.Me.Gems);
+	}
+
+	[Fact]
+	public void Claw3DExitButtonAndItsLeaveAnswerTakeThePlayerBackToTheWorld()
+	{
+		RealLogin();
+		SharedUtils.LoadMiniGame("2931");
+		Until(() => MiniGameBase.instance is Claw3DGameManager && LevelBase.instance != null && LevelBase.instance.loaded, "claw did not load");
+		Claw3DGameManager claw = (Claw3DGameManager)MiniGameBase.instance;
+		Until(() => claw.menuPopUp.activeSelf, "no menu");
+		Tap("Claw3D/UI/Menu/btnYes");
+		Until(() => claw.exitButton.activeSelf, "no exit button in the round");
+		Tap("Claw3D/UI/btnExit");
+		Tap("Claw3D/UI/Popups/AlertChoice/btnGreen");
+		Until(() => MiniGameBase.instance == null && LevelBase.instance != null && LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446" && !LevelManager.IsLoading, "not back in the world");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
