@@ -4,14 +4,13 @@ using static MiniGameTests;
 
 public class MiniGameTestsE : GameTest
 {
-	// A quick press and release on the playfield, as a finger tap.
+	// A finger's quick tap on the playfield; the game reads it as mouse button 0, as a phone simulates it.
 	static void TapScreen(Vector3 inAt)
 	{
-		Input.SetMouse(inAt, true, true);
+		Input.SetTouches(new Touch { position = inAt, phase = TouchPhase.Began });
 		EngineLoop.Step();
-		Input.SetMouse(inAt, false, false, true);
+		Input.SetTouches();
 		EngineLoop.Step();
-		Input.SetMouse(inAt);
 	}
 
 	[Fact]

@@ -62,6 +62,7 @@ namespace UnityEngine
 			try
 			{
 				Time.Advance();
+				Input.NextFrame();
 				s_behaviours.RemoveAll(b => b.m_destroyed);
 				GameObject.s_all.RemoveAll(g => g.m_destroyed);
 				for (int pass = 0; pass < 8; pass++)

@@ -47,9 +47,9 @@ namespace UnityEngine
 		public static Touch[] touches => (Touch[])_touches.Clone();
 		public static Touch GetTouch(int index) => index >= 0 && index < _touches.Length ? _touches[index] : default;
 
-		public static bool GetMouseButton(int button) => button >= 0 && button < 3 && _held[button];
-		public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && _down[button];
-		public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && _up[button];
+		public static bool GetMouseButton(int button) => button >= 0 && button < 3 && (_held[button] || button == 0 && s_touchHeld);
+		public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && (_down[button] || button == 0 && s_touchDown);
+		public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && (_up[button] || button == 0 && s_touchUp);
 		public static bool GetKey(KeyCode key) => _keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => _keysDown.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => _keysUp.Contains(key);
@@ -74,20 +74,30 @@ namespace UnityEngine
 			if (up) _keysUp.Add(key); else _keysUp.Remove(key);
 		}
 		public static void SetAxis(string name, float value) => _axes[name] = value;
-		// OnMouseDown: a press (mouse button 0, or a new first touch while touches simulate the mouse) goes to the collider the main camera sees there.
+		// Once a frame: while touches simulate the mouse, the first touch is mouse button 0 (down the frame a new touch
+		// begins, up the frame it goes or a new one replaces it) and the mouse position follows it.
 		static Touch[] s_seen;
+		static bool s_touchHeld, s_touchDown, s_touchUp;
+		internal static void NextFrame()
+		{
+			bool held = simulateMouseWithTouches && _touches.Length > 0 && _touches[0].phase != TouchPhase.Ended && _touches[0].phase != TouchPhase.Canceled;
+			s_touchDown = held && _touches != s_seen && _touches[0].phase == TouchPhase.Began;
+			s_touchUp = s_touchHeld && (!held || s_touchDown);
+			s_touchHeld = held;
+			s_seen = _touches;
+			if (held) mousePosition = _touches[0].position;
+		}
+		// OnMouseDown: a press of mouse button 0 (a touch's too) goes to the collider the main camera sees there.
 		internal static void SendMouseDown()
 		{
-			bool touch = simulateMouseWithTouches && _touches != s_seen && _touches.Length > 0 && _touches[0].phase == TouchPhase.Began;
-			s_seen = _touches;
 			Camera cam = Camera.main;
-			if (!(_down[0] || touch) || cam == null) return;
-			if (Physics.Raycast(cam.ScreenPointToRay(touch ? (Vector3)_touches[0].position : mousePosition), out RaycastHit hit, cam.farClipPlane, cam.cullingMask & ~4))
+			if (!GetMouseButtonDown(0) || cam == null) return;
+			if (Physics.Raycast(cam.ScreenPointToRay(mousePosition), out RaycastHit hit, cam.farClipPlane, cam.cullingMask & ~4))
 				Messages.Send(hit.collider.gameObject, "OnMouseDown", null, false);
 		}
 		public static void Clear()
 		{
-			_touches = new Touch[0];
+			_touches = new Touch[0]; s_seen = null; s_touchHeld = s_touchDown = s_touchUp = false;
 			for (int i = 0; i < 3; i++) _held[i] = _down[i] = _up[i] = false;
 			_keys.Clear(); _keysDown.Clear(); _keysUp.Clear(); _axes.Clear();
 			mousePosition = default; mouseScrollDelta = default; acceleration = default; inputString = "";
