@@ -36,6 +36,8 @@ public class MiniGameTestsC : GameTest
 		// cup 1 colour 1 of 2 -> 3, white cocoa 2, marshmallow 1, cinnamon dust on marshmallow 3*2+1 = 7; six bits each
 		Assert.Equal("3578", UserInfo.Me.PendingPersistentEmoteDefId);
 		Assert.Equal(3 | 2 << 6 | 1 << 12 | 7 << 18, UserInfo.Me.PendingPersistentEmoteData);
+		string plays = ChartDataObject<MiniGameDef, MiniGameChartData>.GetDefWithDefID("2933").gameCountVar;
+		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.Shared.GetPlayCount(plays) == 1, 300), "play not counted");
 	}
 
 	// The next falling fruit of the flavour asked for (or of another one); the test drops it into the cup at once.
