@@ -55,8 +55,8 @@ namespace GameServerStandIn
 					return true;
 				case "mj":
 					if (F(0) != HuntGame) return false;
-					string[] level = F(0) == HuntGame && games.TryGetValue(F(0), out string lr) ? levels.Find(l => l[0] == lr) : null;
-					if (level == null || !hunts.ContainsKey(s)) { Xt(s, "mj", "pf"); return F(0) == HuntGame; }
+					string[] level = GameLevel(F(0));
+					if (level == null || !hunts.ContainsKey(s)) { Xt(s, "mj", "pf"); return true; }
 					Xt(s, "mj", "0");
 					if (s.room != null) before[s] = s.room.name;
 					JoinLevel(s, level[1].Replace('/', '.') + "|h" + s.id, false);

@@ -53,7 +53,7 @@ namespace GameServerStandIn
 					if (d.Length > 0) Xt(o, "mm", d[1..]);
 					break;
 				case "mj":		// a one-player game: def, "0", "0"; "mj" "0" and a room of its own on the game's level, else "pf"
-					string[] level = games.TryGetValue(F(0), out string lr) ? levels.Find(l => l[0] == lr) : null;
+					string[] level = GameLevel(F(0));
 					if (level == null) { Xt(s, "mj", "pf"); break; }
 					Xt(s, "mj", "0");
 					if (s.room != null && !opponents.ContainsKey(s)) before[s] = s.room.name;
@@ -73,9 +73,12 @@ namespace GameServerStandIn
 			return true;
 		}
 
+		/// <summary>The Level chart row (DefID, path) of a mini game's level, or null.</summary>
+		string[] GameLevel(string def) => games.TryGetValue(def, out string lr) ? levels.Find(l => l[0] == lr) : null;
+
 		void StartMatch(string def, Session p0, Session p1)
 		{
-			string[] level = games.TryGetValue(def, out string lr) ? levels.Find(l => l[0] == lr) : null;
+			string[] level = GameLevel(def);
 			if (level == null) { Xt(p0, "mp", def, "1"); Xt(p1, "mp", def, "1"); return; }
 			string room = level[1].Replace('/', '.') + "|m" + ++nextMatch;
 			foreach (Session p in new[] { p0, p1 })
