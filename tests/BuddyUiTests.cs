@@ -14,10 +14,7 @@ public class BuddyUiTests : GameTest, IDisposable
 	public void OpenTheBuddyListFromTheHudTapABuddyAndRemoveHimOnHisCard()
 	{
 		gs = LogIn(out api, out var bob);
-		BuddyXtHandler.RequestBuddyAdd("bob");
-		Until(() => bob.Got("bar"), "bob was not asked");
-		bob.Xt("bac", "alice", "1");
-		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");
+		BuddyUp(bob);
 
 		Tap("UI_HUD/groupOnOff/btnBuddyList");
 		string row = "UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true);

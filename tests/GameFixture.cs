@@ -118,6 +118,15 @@ public abstract class GameTest : IDisposable
 		Until(inWorld ?? (() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded), "not in the world");
 	}
 
+	/// <summary>Alice asks bob to be her buddy and he accepts.</summary>
+	internal static void BuddyUp(SocialTests.Peer bob)
+	{
+		BuddyXtHandler.RequestBuddyAdd("bob");
+		Until(() => bob.Got("bar"), "bob was not asked");
+		bob.Xt("bac", "alice", "1");
+		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");
+	}
+
 	/// <summary>Starts the stand-ins, connects bob and logs alice in to the world through the login window.</summary>
 	internal static GameServer LogIn(out WebApiServer api, out SocialTests.Peer bob)
 	{

@@ -17,10 +17,7 @@ public class ReportUiTests : GameTest, IDisposable
 	public void ReportABuddyFromHisCardWithAPickedReason()
 	{
 		gs = LogIn(out api, out var bob);
-		BuddyXtHandler.RequestBuddyAdd("bob");
-		Until(() => bob.Got("bar"), "bob was not asked");
-		bob.Xt("bac", "alice", "1");
-		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");
+		BuddyUp(bob);
 
 		Tap("UI_HUD/groupOnOff/btnBuddyList");
 		Tap("UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true));
