@@ -31,14 +31,13 @@ public class ExtrasTests : GameTest
 			Run(() => Find("Level/MoviePlayer/UI_MoviePlayer(Clone)") != null, 600, "no theater button");
 			Tap("Level/MoviePlayer/UI_MoviePlayer(Clone)");
 			Run(() => UI_Window_Videos.instance != null && UI_Window_Videos.instance.tableVideos.transform.childCount == 2, 600, "no video list");
-			UI_Btn_Video first = UI_Window_Videos.instance.tableVideos.GetComponentsInChildren<UI_Btn_Video>()[0];
-			Assert.Equal("Geckos", first.labelName.text);
+			Assert.Equal("Shark Teeth", UI_Window_Videos.instance.tableVideos.GetComponentsInChildren<UI_Btn_Video>()[1].labelName.text);
 			var log = new System.IO.StringWriter();
 			System.IO.TextWriter console = System.Console.Out;
 			System.Console.SetOut(log);
-			try { UICamera.Tap(first.gameObject); Run(() => !MoviePlayer.playing && log.ToString().Contains("Movie Over"), 600, "movie did not end"); }
+			try { Play("tap Camera/Windows/UI_Window_Videos/scroll/table/UI_Btn_Video(Clone)[1]"); Run(() => !MoviePlayer.playing && log.ToString().Contains("Movie Over"), 600, "movie did not end"); }
 			finally { System.Console.SetOut(console); }
-			Assert.Contains("PlayFullScreenMovie " + GlobalSettingsManager.GetCDNBaseURL() + "movies/geckos.mp4", log.ToString());
+			Assert.Contains("PlayFullScreenMovie " + GlobalSettingsManager.GetCDNBaseURL() + "movies/sharkteeth.mp4", log.ToString());
 			Assert.False(UI_Window_Videos.instance.groupLoading.activeSelf);
 		}
 		finally { System.Environment.SetEnvironmentVariable("WEB_API_URL", old); api.Stop(); }

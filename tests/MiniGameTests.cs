@@ -25,22 +25,21 @@ public class MiniGameTests : GameTest
 
 	internal static string Text(GameObject inParent, string inPath) { return inParent.transform.Find(inPath).GetComponent<UILabel>().text; }
 
-	static FingerDodgeGameManager FingerDodgeHeld()
+	static FingerDodgeGameManager FingerDodgeShown()
 	{
 		FingerDodgeGameManager game = LoadGame<FingerDodgeGameManager>("17319");
 		Assert.True(EngineLoop.RunUntil(() => game.touchControls.activeInHierarchy, 200), "start menu not shown");
 		EngineLoop.RunFrames(5);
-		UICamera.Press(game.touchControls, new Vector2(512, 384));
-		UICamera.Drag(new Vector2(512, 500));
 		return game;
 	}
 
 	[Fact]
 	public void FingerDodgeClimbsWhileHeldAndPaysGemsForDistanceAndGoalsWhenLifted()
 	{
-		FingerDodgeGameManager game = FingerDodgeHeld();
+		FingerDodgeGameManager game = FingerDodgeShown();
+		Play("press FingerDodge/UI/TouchControls", "move 0 116");
 		Assert.True(EngineLoop.RunUntil(() => game.Player.transform.position.y > 12f, 100), "player did not climb");
-		UICamera.Release();
+		Play("release");
 		int distance = int.Parse(game.distanceLabel.text);
 		Assert.Equal("10", game.gemCountLabel.text);
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
@@ -51,7 +50,8 @@ public class MiniGameTests : GameTest
 	[Fact]
 	public void FingerDodgeForgivesOneEarlyLiftThenFails()
 	{
-		FingerDodgeGameManager game = FingerDodgeHeld();
+		FingerDodgeGameManager game = FingerDodgeShown();
+		UICamera.Press(game.touchControls, new Vector2(512, 384));
 		UICamera.Release();
 		Assert.False(game.GameStart);
 		Assert.True(game.fingerDownPopUpText.activeSelf);

@@ -5,11 +5,12 @@ using Xunit;
 
 public class MiniGameTestsA : GameTest
 {
-	// Presses at each tile on the game camera's screen in turn, then lifts, as a finger dragged along the board.
-	static void Swipe(Camera inCam, IList<BoardTile> inTiles)
+	// A finger dragged along the tiles, one a frame (the input script's dragworld through their centres), then lifted.
+	static void Swipe(IList<BoardTile> inTiles)
 	{
-		foreach (BoardTile t in inTiles) { Input.SetMouse(inCam.WorldToScreenPoint(t.Center), true); EngineLoop.Step(); }
-		Input.SetMouse(Input.mousePosition);
+		string line = "dragworld";
+		foreach (BoardTile t in inTiles) line += System.FormattableString.Invariant($" {t.Center.x} {t.Center.y} {t.Center.z}");
+		Play(line);
 		EngineLoop.Step();
 	}
 
@@ -42,13 +43,12 @@ public class MiniGameTestsA : GameTest
 		Random.InitState(3); // after loading, whose frame count follows the file reads
 		UICamera.Tap(game.uiManager.difficultySelectScreen.transform.Find("btnRandom").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => game.gameBoard.State == GameBoardState.Ready, 300), "board did not settle");
-		Camera cam = game.gameCamera;
 		List<BoardTile> chain = FindChain(game.gameBoard, 3);
 		Assert.NotNull(chain);
-		Swipe(cam, chain.GetRange(0, 2));
+		Swipe(chain.GetRange(0, 2));
 		Assert.Equal(GameBoardState.Ready, game.gameBoard.State);
 		Assert.Empty(game.chainer.chain);
-		Swipe(cam, chain);
+		Swipe(chain);
 		Assert.Equal(GameBoardState.ConsumingChain, game.gameBoard.State);
 		// The avatar's attack clip event lands the blow once the tiles have reached it.
 		Assert.True(EngineLoop.RunUntil(() => !chain[0].gameObject.activeSelf, 300), "tiles not collected");

@@ -84,26 +84,19 @@ public class MiniGameTestsC : GameTest
 	}
 
 	[Fact]
-	public void PhantomBlastTiltsTheStageToItsLimitCountsGemPickupsAndCompletesAtTheFinish()
+	public void PhantomBlastTiltsTheStageToItsLimitRollsTheBallOverTheGemPickupAndCompletesAtTheFinish()
 	{
 		PhantomBlastGameManager game = MiniGameTests.LoadGame<PhantomBlastGameManager>("21552");
 		Assert.True(EngineLoop.RunUntil(() => game.gameStart, 300), "stage not started");
-		Transform ball = game.playerBall.transform, stage = game.levelManager.currentLevel.transform;
-		Assert.Equal(game.levelManager.levelStart.position, ball.position);
-		Input.SetAxis("Vertical", 1);
-		EngineLoop.RunFrames(15);
-		Assert.Equal(5f, Quaternion.Angle(stage.rotation, Quaternion.identity), 0.4f);
-		EngineLoop.RunFrames(60);
-		Assert.True(Quaternion.Angle(stage.rotation, Quaternion.Euler(10, 0, 10)) < 0.1f);
-		Input.SetAxis("Vertical", 0);
-		// No rigid-body simulation in the stand-in: the ball is put where rolling would take it.
-		ball.position = stage.Find("World/Gem").position;
-		EngineLoop.RunFrames(3);
+		Transform stage = game.levelManager.currentLevel.transform;
+		// Both axes tilt the far edge down (the code turns the axes 45 degrees); the ball rolls down to the gem, then the finish.
+		PlayAndStep("axis Horizontal 1", "axis Vertical 1", "wait 60");
+		Assert.True(Quaternion.Angle(stage.rotation, Quaternion.Euler(20, 0, 0)) < 0.1f);
+		Assert.True(EngineLoop.RunUntil(() => game.gemCount == 5, 120), "gem not picked up");
 		Assert.Equal("5", game.uiManager.gemCountLabel.text);
 		Assert.False(stage.Find("World/Gem/Mesh").gameObject.activeSelf);
-		ball.position = stage.Find("World/Finish").position;
-		EngineLoop.RunFrames(2);
-		Assert.True(game.levelCompleted && !game.gameStart && game.uiManager.levelCompleteText.activeSelf);
+		Assert.True(EngineLoop.RunUntil(() => game.levelCompleted, 120), "finish not reached");
+		Assert.True(!game.gameStart && game.uiManager.levelCompleteText.activeSelf);
 		Assert.True(EngineLoop.RunUntil(() => game.gameStart, 300), "next stage not started");
 		Assert.Equal(2, game.currentLevelIndex);
 		Assert.Equal(0, game.gemCount);

@@ -25,11 +25,9 @@ public class MiniGameTestsD : GameTest
 		FallingPhantomsGameManager game = LoadGame<FallingPhantomsGameManager>("41116");
 		Random.InitState(1); // after loading, whose frame count follows the file reads
 		FallingPhantom p = FirstPhantom();
-		// Presses the playfield where the first phantom will come down, so the avatar walks under it.
+		// A tap on the playfield where the first phantom will come down walks the avatar under it.
 		Vector3 v = p.fpRigidbody.velocity, at = p.transform.position;
-		Input.SetMouse(game.gameCamera.WorldToScreenPoint(new Vector3(at.x + v.x * (at.y - 1f) / -v.y, 2f, 1.95f)), true);
-		EngineLoop.Step();
-		Input.SetMouse(Input.mousePosition);
+		Play(System.FormattableString.Invariant($"tapworld {at.x + v.x * (at.y - 1f) / -v.y} 2 1.95"));
 		Assert.True(EngineLoop.RunUntil(() => !game.Player.activeSelf, 200), "player not hit");
 		Assert.Equal("8th", game.uiManager.personalResultsRank.text);
 		Assert.Equal("5", game.uiManager.personalResultsReward.text);

@@ -19,4 +19,15 @@ public class MiniGameTestsRunner : GameTest
 		Assert.Equal(distance.ToString(), MiniGameTests.Text(result, "Score"));
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.PhantomRunner.GetHighScore() == distance, 300), "high score not saved");
 	}
+
+	[Fact]
+	public void PhantomRunnerWallTappedBreaksAndTheRunnerPassesItUnhurt()
+	{
+		PhantomRunGameManager game = MiniGameTests.LoadGame<PhantomRunGameManager>("1474");
+		Assert.True(EngineLoop.RunUntil(() => game.uiManager.startScreen.activeSelf, 600), "start screen not shown");
+		Play("tap PhantomRun/UI/Start/btnStart", "wait 20", "tapworld 10 1 0");
+		Assert.Single(Object.FindObjectsOfType<Minigames.PhantomRunner.PhantomWall>(), w => w.wallBroken);
+		Assert.True(EngineLoop.RunUntil(() => game.GetPlayerDistance() > 15, 300), "runner stopped");
+		Assert.Equal(3, game.player.health);
+	}
 }

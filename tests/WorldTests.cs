@@ -169,8 +169,8 @@ public class WorldTests : GameTest
 		LoginTests.ToLobby();
 		Transform balls = GameObject.Find("InteractiveParent").transform;
 		Assert.Equal(6, balls.childCount);
-		string oldest = balls.GetChild(0).name;
-		Assert.True(EngineLoop.RunUntil(() => balls.GetChild(0).name != oldest, 61));
+		Play("until \"InteractiveParent/Interactive 6\" 61");
+		Assert.Equal("Interactive 1", balls.GetChild(0).name);
 		Assert.Equal(6, balls.childCount);
 		Rigidbody newest = balls.GetChild(5).GetComponent<Rigidbody>();
 		Assert.True(EngineLoop.RunUntil(() => newest.velocity.y < 0, 5), "not falling");

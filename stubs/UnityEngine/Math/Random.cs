@@ -1,4 +1,4 @@
-// Engine stand-in: seedable Random (xorshift128, deterministic).
+// Engine stand-in: seedable Random (xorshift128); unseeded it starts from the clock, so runs differ as the engine's do.
 using System;
 namespace UnityEngine
 {
@@ -6,7 +6,7 @@ namespace UnityEngine
 	{
 		static uint s0, s1, s2, s3;
 		static int s_seed;
-		static Random() { seed = 0; }
+		static Random() { seed = Environment.TickCount; }
 		public static int seed
 		{
 			get => s_seed;

@@ -1,8 +1,8 @@
 // Engine stand-in: contact messages (3D). Once per fixed step, live colliders whose world bounds overlap, one of them on a Rigidbody
 // or CharacterController, get OnTriggerEnter/Stay/Exit (either is a trigger; the other Collider) or OnCollisionEnter/Stay/Exit
 // (neither is; one body not kinematic). Sent to the collider's object and its rigidbody's. A body with detectCollisions off touches
-// nothing. Bodies move by their velocity slowed by their drag, with no gravity; two non-kinematic bodies in contact exchange momentum
-// (see Bounce); a body left at rest falls asleep.
+// nothing. Bodies move by their velocity slowed by their drag, with no gravity but over a tilted solid box, which they fall onto and
+// roll down (see Roll); two non-kinematic bodies in contact exchange momentum (see Bounce); a body left at rest falls asleep.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -52,12 +52,40 @@ namespace UnityEngine
 		{
 			if (!r.isKinematic)
 			{
+				if (r.useGravity) Roll(r, dt);
 				if (r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
 				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
 				r.angularVelocity *= Mathf.Clamp01(1f - r.angularDrag * dt);
 			}
 			if (r.IsSleeping() || 0.5f * (r.velocity.sqrMagnitude + r.angularVelocity.sqrMagnitude) >= r.sleepThreshold) r.m_still = 0f;
 			else if ((r.m_still += dt) >= 0.4f) r.Sleep();
+		}
+
+		// Engine stand-in part: a body under gravity over a tilted solid box (its up not straight up) falls onto its top face and rests
+		// there, so it rolls down the slope; elsewhere bodies keep the stand-in's no-gravity motion (no resting on level colliders).
+		static void Roll(Rigidbody r, float dt)
+		{
+			Collider own = r.GetComponent<Collider>();
+			if (own == null || !own.enabled) return;
+			Vector3 p = own.bounds.center;
+			float radius = own.bounds.extents.y;
+			foreach (var c in Object.FindObjectsOfType<BoxCollider>())
+			{
+				Vector3 n = c.transform.up;
+				if (!c.Live || c.isTrigger || c.attachedRigidbody == r || n.y > 0.9999f || n.y <= 0f) continue;
+				Vector3 lp = c.transform.InverseTransformPoint(p) - c.center;
+				float h = Vector3.Dot(p - c.transform.TransformPoint(c.center + Vector3.up * (c.size.y * 0.5f)), n);
+				if (Mathf.Abs(lp.x) > c.size.x * 0.5f || Mathf.Abs(lp.z) > c.size.z * 0.5f || h < -radius) continue;
+				r.velocity += Physics.gravity * dt;
+				if (h < radius)
+				{
+					r.transform.position += n * (radius - h);
+					float into = Vector3.Dot(r.velocity, n);
+					if (into < 0f) r.velocity -= n * into;
+				}
+				r.WakeUp();
+				return;
+			}
 		}
 
 		// Engine stand-in part, not a rigid-body solver: two non-kinematic bodies in contact that approach each other along the line
