@@ -118,10 +118,24 @@ public abstract class GameTest : IDisposable
 		Until(inWorld ?? (() => Avatar_Local.instance != null && LevelBase.instance != null && LevelBase.instance.loaded), "not in the world");
 	}
 
-	/// <summary>Alice asks bob to be her buddy and he accepts.</summary>
+	/// <summary>Bob joins alice's level; she taps his name bar twice (a finger on the world, as the Player's tapworld): his card opens.</summary>
+	internal static void OpenCard(SocialTests.Peer bob)
+	{
+		bob.Xt("rj", "Jamaa.World");
+		AvatarBase av = null;
+		Until(() => (av = AvatarManager.GetByUserName("bob"))?.actor?.finishedBuilding == true && av.actorUI != null, "bob not shown");
+		EngineLoop.RunFrames(5);
+		Vector3 p = av.actorUI.nameBarCollider.transform.position;
+		string tap = FormattableString.Invariant($"tapworld {p.x} {p.y} {p.z}");
+		Play(tap, "wait 10", tap);
+		Until(() => UI_BuddyCard.instance?.UserInfo?.GetUserName(false) == "bob" && UI_BuddyCard.instance.IsOpen, "no card for bob");
+	}
+
+	/// <summary>Alice asks bob to be her buddy from his card and he accepts.</summary>
 	internal static void BuddyUp(SocialTests.Peer bob)
 	{
-		BuddyXtHandler.RequestBuddyAdd("bob");
+		OpenCard(bob);
+		Tap("UI_Window_BuddyCard/groupOnOff/btnAddRemove");
 		Until(() => bob.Got("bar"), "bob was not asked");
 		bob.Xt("bac", "alice", "1");
 		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");

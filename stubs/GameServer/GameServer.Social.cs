@@ -1,5 +1,5 @@
 // Plain stand-in (part of GameServer): the social xt requests (avatar get by name, buddies, block list, jags, party list,
-// party join, player reports) answered in the shapes the handlers read, from kept state; not the game's server logic.
+// party join, player reports: kept in Reports and printed) answered in the shapes the handlers read, from kept state; not the game's server logic.
 using System;
 using System.Collections.Generic;
 
@@ -103,6 +103,7 @@ namespace GameServerStandIn
 					break;
 				case "fr":		// report: user name, rule
 					Reports.Add(new[] { a.name, F(0), F(1) });
+					Console.WriteLine("Report: " + a.name + " reported " + F(0) + ", rule " + F(1));
 					break;
 			}
 		}
