@@ -131,14 +131,14 @@ public abstract class GameTest : IDisposable
 		Until(() => UI_BuddyCard.instance?.UserInfo?.GetUserName(false) == "bob" && UI_BuddyCard.instance.IsOpen, "no card for bob");
 	}
 
-	/// <summary>Alice asks bob to be her buddy from his card and he accepts.</summary>
+	/// <summary>Alice asks bob to be her buddy from his card and he accepts; the popups that tell it have closed.</summary>
 	internal static void BuddyUp(SocialTests.Peer bob)
 	{
 		OpenCard(bob);
 		Tap("UI_Window_BuddyCard/groupOnOff/btnAddRemove");
 		Until(() => bob.Got("bar"), "bob was not asked");
 		bob.Xt("bac", "alice", "1");
-		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");
+		Until(() => BuddyManager.instance.IsBuddy("bob") && WindowManager.GetWindow("UI_Popup_BuddyRequestAccepted") != null && WindowManager.CurrentPopup == null, "bob is no buddy");
 	}
 
 	/// <summary>Starts the stand-ins, connects bob and logs alice in to the world through the login window.</summary>

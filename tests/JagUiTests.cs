@@ -4,7 +4,7 @@ using UnityEngine;
 using WebApiStandIn;
 using Xunit;
 
-/// <summary>Jags through the inbox and compose windows, against the game-server stand-in; bob is a plain socket client.</summary>
+/// <summary>Jags through the buddy card, the inbox and compose windows, against the game-server stand-in; bob is a plain socket client.</summary>
 public class JagUiTests : GameTest, IDisposable
 {
 	WebApiServer api;
@@ -16,10 +16,7 @@ public class JagUiTests : GameTest, IDisposable
 	public void ReadAJagReplyWithAChosenStampAndDeleteIt()
 	{
 		gs = LogIn(out api, out var bob);
-		bob.Xt("ba", "alice");
-		Until(() => bob.Got("ba"), "no buddy request");
-		BuddyXtHandler.RequestBuddyAddConfirm("bob", true);
-		Until(() => BuddyManager.instance.IsBuddy("bob"), "bob is no buddy");
+		BuddyUp(bob);
 		bob.Xt("es", "alice", "40901", "40902", "2", "Hello jammer", "0", "-1");
 		Until(() => JagManager.instance.JagList.Count == 1, "no jag");
 
@@ -39,6 +36,19 @@ public class JagUiTests : GameTest, IDisposable
 		Tap(Inbox + "groupTrashButton/btnTrash");
 		Until(() => JagManager.instance.JagList.Count == 0 && InputScript.Find(Inbox + "groupInboxEmpty") != null, "jag not deleted");
 		Assert.Null(UI_Inbox.selectedInboxItem);
+	}
+
+	[Fact]
+	public void SendAJagFromABuddysCard()
+	{
+		gs = LogIn(out api, out var bob);
+		BuddyUp(bob);
+		Tap("UI_Window_BuddyCard/groupOnOff/btnJag");
+		Until(() => WindowManager.GetWindow("UI_Window_Mail_Compose") is UI_Window_Mail_Compose c && c.JagStamps?.Count == 2, "no compose window");
+		Tap(Compose + "messageInput");
+		UICamera.selectedObject.GetComponent<UIInput>().Insert("Hello jammer");
+		Tap(Compose + "btnSend");
+		Until(() => Array.Exists(bob.got.ToArray(), m => m[0] == "ep" && m[3] == "alice" && m[4] == "40901" && m[7] == "Hello jammer"), "bob got no jag");
 	}
 
 	public new void Dispose()

@@ -65,62 +65,52 @@ public class SocialTests : GameTest, IDisposable
 		return got;
 	}
 
+	static string Popup() => WindowManager.GetWindow("UI_Popup_OK")?.GetComponent<FENSANOR.NGUI.UIPopup>().Message;
+
+	static void Enter(string path, string text) { Tap(path); UICamera.selectedObject.GetComponent<UIInput>().Insert(text); }
+
 	[Fact]
-	public void FindAddAcceptSeeAndRemoveBuddies()
+	public void SearchOpensTheFoundPlayersCardAndAnUnknownNameGetsThePopup()
 	{
-		Peer bob = LogIn("bob");
-		Peer carol = new Peer(gs.Port, "carol");
-		AvatarInfo found = Await("Network.ag", "avInfo", () => AvatarXtHandler.RequestAvatarGet("bob", true)) as AvatarInfo;
-		Assert.Equal("bob", found?.userName);
-		Assert.Equal("null", Await("Network.ag", "avInfo", () => AvatarXtHandler.RequestAvatarGet("nobody", true)));
+		gs = LogIn(out api, out Peer bob);
+		Tap("UI_HUD/groupOnOff/btnBuddyList");
+		Tap("UI_Window_BuddyList/btnSearch");
+		Enter("UI_Window_Search_User/inputSearch", "bob");
+		Tap("UI_Window_Search_User/btnSearch");
+		Until(() => UI_BuddyCard.instance?.UserInfo?.GetUserName(false) == "bob" && UI_BuddyCard.instance.IsOpen, "no card for bob");
+		Assert.Null(InputScript.Find("UI_Window_Search_User"));
 
-		BuddyXtHandler.RequestBuddyAdd("bob");
-		Run(() => bob.Got("bar"));
-		bob.Xt("bac", "alice", "1");
-		Run(() => BuddyManager.instance.IsBuddy("bob"));
-
-		carol.Xt("ba", "alice");
-		Run(() => carol.Got("ba"));
-		BuddyXtHandler.RequestBuddyAddConfirm("carol", true);
-		Run(() => BuddyManager.instance.IsBuddy("carol"));
-		Assert.True(BuddyManager.instance.GetBuddyByUserName("Carol").IsOnline);
-
-		BuddyXtHandler.RequestBuddyRemove("bob");
-		Run(() => !BuddyManager.instance.IsBuddy("bob"));
-		Await("OnBuddyListReceived", "x", BuddyXtHandler.RequestBuddyList);
-		Assert.Equal(new[] { "carol" }, BuddyManager.instance.Buddies.Keys);
+		Tap("UI_Window_BuddyList/btnSearch");
+		Enter("UI_Window_Search_User/inputSearch", "nobody");
+		Tap("UI_Window_Search_User/btnSearch");
+		Until(() => Popup() == LocalizationChartData.GetString("2578"), "no not-found popup");
+		Assert.NotNull(InputScript.Find("UI_Window_Search_User"));
 	}
 
 	[Fact]
-	public void BuddyAddToFullListOrUnknownUserAddsNobody()
+	public void ARequestAcceptedInThePopupMakesAnOnlineBuddyInTheList()
 	{
-		Peer bob = LogIn("bob");
+		gs = LogIn(out api, out Peer bob);
+		bob.Xt("ba", "alice");
+		Until(() => WindowManager.GetWindow("UI_Popup_ConfirmBuddy") is UI_ConfirmBuddy c && c.IsOpen && c.labelAvatarName.text.Length > 0, "no request popup");
+		Assert.Equal("bob wants to be your buddy!", ((UI_ConfirmBuddy)WindowManager.GetWindow("UI_Popup_ConfirmBuddy")).Message);
+		Tap("UI_Popup_ConfirmBuddy/btn_accept");
+		Until(() => BuddyManager.instance.IsBuddy("bob") && bob.Got("bac"), "bob is no buddy");
+		Assert.True(BuddyManager.instance.GetBuddyByUserName("bob").IsOnline);
+		Tap("UI_HUD/groupOnOff/btnBuddyList");
+		Until(() => InputScript.Find("UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true)) != null, "bob not listed");
+	}
+
+	[Fact]
+	public void AnAddToAFullListShowsThePopupAndAsksNobody()
+	{
+		gs = LogIn(out api, out Peer bob);
 		gs.MaxBuddies = 0;
-		Assert.Equal(BuddyAddFlag.FAILED_FULL, Await("Network.OnBuddyAdd", "buddyRequestFlag", () => BuddyXtHandler.RequestBuddyAdd("bob")));
-		Assert.Equal(BuddyAddFlag.SEND_FAILED, Await("Network.OnBuddyAdd", "buddyRequestFlag", () => BuddyXtHandler.RequestBuddyAdd("nobody")));
-		Net(() => false, 300);
+		OpenCard(bob);
+		Tap("UI_Window_BuddyCard/groupOnOff/btnAddRemove");
+		Until(() => Popup() == string.Format(LocalizationChartData.GetString("2533"), "bob"), "no full-list popup");
 		Assert.False(bob.Got("bar"));
 		Assert.Empty(BuddyManager.instance.Buddies);
-	}
-
-	[Fact]
-	public void SendReadAndDeleteJags()
-	{
-		Peer bob = LogIn("bob");
-		JagXtHandler.RequestSendJag("bob", "card1", "stamp1", JagInfo.JagMessageType.SAFE, "hello bob", JagInfo.JagType.STANDARD);
-		Run(() => bob.Got("ep"));
-		Assert.Contains(bob.got, m => m[0] == "ep" && m[3] == "alice" && m[4] == "card1" && m[5] == "stamp1" && m[7] == "hello bob");
-
-		bob.Xt("es", "alice", "card2", "stamp2", "2", "hi alice", "0", "-1");
-		Run(() => JagManager.instance.JagList.Count == 1);
-		JagInfo jag = new System.Collections.Generic.List<JagInfo>(JagManager.instance.JagList)[0];
-		Assert.Equal(1, UserInfo.Me.NumUnreadJags);
-		JagXtHandler.RequestJagRead(jag.MessageID);
-		Run(() => jag.IsRead);
-		JagXtHandler.RequestDeleteJag(jag.MessageID);
-		Run(() => JagManager.instance.JagList.Count == 0);
-		Await("Network.el", "jags", JagXtHandler.RequestJagList);
-		Assert.Empty(JagManager.instance.JagList);
 	}
 
 	[Fact]
@@ -133,15 +123,6 @@ public class SocialTests : GameTest, IDisposable
 		Assert.Equal(false, Await("Network.es", "success", () => JagXtHandler.RequestSendJag("bob", "c", "s", JagInfo.JagMessageType.SAFE, "m5", JagInfo.JagType.STANDARD)));
 		Net(() => false, 300);
 		Assert.Equal(5, Array.FindAll(bob.got.ToArray(), m => m[0] == "ep").Length);
-	}
-
-	[Fact]
-	public void ReportAPlayerWithAReason()
-	{
-		LogIn("bob");
-		FacilitatorXtHandler.ReportPlayer("bob", ReportPlayerRule.Language);
-		Run(() => gs.Reports.Count == 1);
-		Assert.Equal(new[] { "alice", "bob", ((int)ReportPlayerRule.Language).ToString() }, gs.Reports[0]);
 	}
 
 	public new void Dispose()

@@ -23,28 +23,26 @@ public class TradeTests : GameTest, IDisposable
 		LogInThroughTheWindow();
 	}
 
-	/// <summary>What bob's card does when his listed item is tapped: the trade window in request mode, asking for that item.</summary>
-	static void AskFor(string user)
+	/// <summary>Alice taps bob's avatar for his card, opens his trade list there and taps his item: the trade window asks for it.</summary>
+	void AskFor()
 	{
-		AvatarXtHandler.RequestAvatarGet(user, false);
-		UserInfo other = null;
-		Until(() => (other = UserInfo.GetByUserName(user)) != null, "no " + user);
-		TradeXtHandler.RequestTradeList(user);
-		Until(() => other.tradeItems != null && other.tradeItems.Count > 0, "no trade list");
-		SYBEVAN.instance.StartCoroutine(WindowManager.OpenBundledWindow("UI_Window_Trade", w =>
-		{
-			((UI_Window_Trade)w).SetMode(UI_Window_Trade.Mode.Request);
-			UI_Window_Trade_Request.Open(other, other.tradeItems[0]);
-		}));
+		OpenCard(bob);
+		Tap("UI_Window_BuddyCard/groupOnOff/btnTrade");
+		GameObject grid = null;
+		Until(() => (grid = Find("UI_Window_BuddyCard/groupOnOff/tradeList/scroll/grid"))?.transform.childCount > 0, "no trade list");
+		UICamera.Tap(grid.transform.GetChild(0).gameObject);
 	}
 
 	static string[] Clothes() => UserInfo.Me.User.avatarAccessories.Select(i => i.def.defID).ToArray();
 
 	[Fact]
-	public void AskForBobsListedItemOfferMineAndSeeThemSwapWhenHeAccepts()
+	public void AskFromHisCardForTheHatBobBoughtOfferMineAndSeeThemSwapWhenHeAccepts()
 	{
-		LogIn(() => { gs.GiveItem("alice", 0, "1576"); gs.GiveItem("bob", 0, "1581", true); });
-		AskFor("bob");
+		LogIn(() => gs.GiveItem("alice", 0, "1576"));
+		bob.Xt("ib", "1", "1581", "0");		// bob buys the Tall Hat in the shop and lists it
+		bob.Xt("ts", "0", "1", "0", "1");
+		Until(() => bob.Got("ib"), "bob bought nothing");
+		AskFor();
 		Tap("UI_Window_Trade/groupAccessories/scroll/grid/Wings");
 		Tap("UI_Window_Trade/listOffer/btnTrade");
 		Until(() => bob.Got("ti"), "bob got no request");
@@ -65,7 +63,7 @@ public class TradeTests : GameTest, IDisposable
 	public void AnEmptyOfferIsNotSentAndARefusedOrDeclinedTradeMovesNothing()
 	{
 		LogIn(() => { gs.GiveItem("alice", 0, "1576"); gs.GiveItem("bob", 0, "1581", true); });
-		AskFor("bob");
+		AskFor();
 		Tap("UI_Window_Trade/listOffer/btnTrade");
 		Until(() => Popup() == LocalizationChartData.GetString("17639"), "no popup for an empty offer");
 		Tap("UI_Popup_OK/btn_ok");
