@@ -1,5 +1,4 @@
-// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet at the AvatarAccessory chart's prices into the
-// account's one inventory (GameServer.Trade.cs, so bought items are tradable),
+// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices,
 // the daily gift ("gd": the DailyGift row dated today UTC, gems only) given as a gift push and taken with "gr", and mini-game gem
 // rewards ("mg": a serial sent at login and after each reward; the amount read back from the reward goes to the wallet); not the
 // game's server logic.
