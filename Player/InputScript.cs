@@ -5,7 +5,7 @@ using UnityEngine;
 
 // A player's input, one action a line: "wait <frames>", "until <object path> [max frames]",
 // "tap <object path>", "tapworld <x> <y> <z>" (a finger tapping that world point as the main camera sees it, over no widget),
-// "dragworld <x1> <y1> <z1> <x2> <y2> <z2>" (a finger pressed on the first world point, moved to the second for 4 frames, lifted),
+// "dragworld <x1> <y1> <z1> <x2> <y2> <z2>" (a finger pressed on the first world point, held a frame, moved to the second for 4 frames, lifted),
 // "type <text>" (into the selected input; "\n" submits), "#" comments.
 // An object path is "Root/Child/..." from a scene root, or a single name found anywhere.
 public class InputScript
@@ -80,10 +80,11 @@ public class InputScript
 						_dragFrames = 1;
 						return false;
 					}
-					if (_dragFrames++ <= 4)
+					if (_dragFrames++ <= 5)
 					{
-						UICamera.Drag(_dragTo);
-						Input.SetTouches(new Touch { position = _dragTo, deltaPosition = _dragTo - _finger.Value, phase = TouchPhase.Moved });
+						Vector2 at = _dragFrames == 2 ? _finger.Value : _dragTo;	// held in place for a frame, then moved
+						UICamera.Drag(at);
+						Input.SetTouches(new Touch { position = at, deltaPosition = at - _finger.Value, phase = TouchPhase.Moved });
 						return false;
 					}
 					UICamera.Release();

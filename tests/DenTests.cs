@@ -127,33 +127,56 @@ public class DenTests : GameTest, IDisposable
 		Assert.Null(Entry("Rug"));
 	}
 
+	/// <summary>Alice's first visit to her den on the stand-ins (bob online): the tutorial's button opens the customize window.</summary>
+	SocialTests.Peer CustomizeOnTheGameServer()
+	{
+		const string Tutorial = "Camera/Windows/UI_Window_DenTutorial/btnDenCustomize";
+		gs = LogIn(out api, out SocialTests.Peer bob);
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
+		Until(() => InputScript.Find(Tutorial) != null && LevelBase.instance?.loaded == true && Avatar_Local.instance?.Mover.State == ActorMoverState.MoveInWorld, "no den tutorial");
+		Tap(Tutorial);
+		Until(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen && Entry("Lamp") != null, "customize window did not open with the den items");
+		return bob;
+	}
+
 	/// <summary>The tutorial needs a real login (game-server stand-in): the fake server never shows it.</summary>
 	[Fact]
 	public void FirstVisitToTheDenShowsTheTutorialOnceItsButtonOpensCustomize()
 	{
-		const string Tutorial = "Camera/Windows/UI_Window_DenTutorial/btnDenCustomize";
-		gs = StartStandIns(out api);
-		StartToMain();
-		LogInThroughTheWindow(() => InputScript.Find("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen") != null && LevelBase.instance != null && LevelBase.instance.loaded);
-		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
-		Until(() => InputScript.Find(Tutorial) != null && LevelBase.instance.loaded && Avatar_Local.instance?.Mover.State == ActorMoverState.MoveInWorld, "no den tutorial");
-		Tap(Tutorial);
-		Until(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen, "customize window did not open");
+		CustomizeOnTheGameServer();
 		Until(() => UserInfo.Me.GetUserVarBit("20515", 0), "tutorial flag not kept"); // so it shows no more
 	}
 
 	[Fact]
-	public void LockAndUnlockTheDen()
+	public void LockAndUnlockTheDenFromTheCustomizeWindow()
 	{
-		GoToMyDen();
-		bool? status = null;
-		MessageDispatcher.AddListener("Network.dpg", m => status = (bool)((DictionaryMessage)m)["status"]);
-		DenXtHandler.RequestDenLockSet(true, true);
-		DenXtHandler.RequestDenLockGet(UserInfo.Me.UserName);
-		Assert.True(EngineLoop.RunUntil(() => status == true, 300), "den not locked");
-		DenXtHandler.RequestDenLockSet(false, false);
-		DenXtHandler.RequestDenLockGet(UserInfo.Me.UserName);
-		Assert.True(EngineLoop.RunUntil(() => status == false, 300), "den not unlocked");
+		SocialTests.Peer bob = CustomizeOnTheGameServer();
+		string Lock(string inGroup, string inWindow)
+		{
+			Tap(Customize + "groupAll/groupOnOff/groupTopMenu/" + inGroup + "/btnDenLock");
+			Tap(inWindow);
+			bob.got.Clear();
+			bob.Xt("dpg", "alice");
+			string[] m = null;
+			Until(() => (m = bob.got.ToArray().FirstOrDefault(g => g[0] == "dpg")) != null, "no den lock answer");
+			return m[3];
+		}
+		Assert.Equal("1", Lock("groupDenUnlocked", "UI_Window_LockDen/btnLockDen"));
+		Until(() => UI_DenCustomize.instance.groupDenLocked.activeSelf && !UI_DenCustomize.instance.groupDenUnlocked.activeSelf, "not shown locked");
+		Assert.Equal("0", Lock("groupDenLocked", "UI_Window_UnlockDen/btnUnlockDen"));
+	}
+
+	[Fact]
+	public void DraggingAPlacedItemMovesItToWhereTheFingerGoes()
+	{
+		OpenCustomize();
+		DenItem lamp = Place(Entry("Lamp"));
+		EngineLoop.RunFrames(30);	// the camera settles on the customize view
+		Vector3 p = lamp.transform.position;
+		Play(FormattableString.Invariant($"dragworld {p.x} {p.y + 0.5f} {p.z} 2 0 1"));
+		EngineLoop.RunFrames(3);	// the finger's lift reaches the den item a frame later
+		Assert.True(Vector3.Distance(new Vector3(2, 0, 1), lamp.transform.position) < 0.3f, p + " to " + lamp.transform.position);
+		Assert.True(lamp.gameObject.activeSelf && UI_DenCustomize.instance.m_groupItemEdit.activeSelf);
 	}
 
 	static T Open<T>(string inName) where T : FENSANOR.NGUI.UIWindow
@@ -187,16 +210,16 @@ public class DenTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void SwitchToAnotherOwnedDen()
+	public void SwitchToTheAquariumDenFromTheCustomizeWindow()
 	{
-		GoToMyDen();
-		UserInfo.Me.IsGuest = false;
-		UI_Window_DenSelection win = Open<UI_Window_DenSelection>("UI_Window_DenSelection");
-		UI_Btn_DenSelectItem[] dens = win.grid.GetComponentsInChildren<UI_Btn_DenSelectItem>();
+		CustomizeOnTheGameServer();
+		Tap(Customize + "groupAll/groupOnOff/groupTopMenu/groupSwitchDenButton/btnChangeDen");
+		Until(() => InputScript.Find("UI_Window_DenSelection/Scroll/Grid/Aquarium Den") != null, "no den list");
+		UI_Btn_DenSelectItem[] dens = Window<UI_Window_DenSelection>("UI_Window_DenSelection").grid.GetComponentsInChildren<UI_Btn_DenSelectItem>();
 		Assert.Equal(new[] { "Small Den", "Aquarium Den" }, dens.Select(d => d.name));
-		UICamera.Tap(dens[0].gameObject);
-		UICamera.Tap(dens[1].gameObject);
-		Arrive("1439");
+		UICamera.Tap(dens[0].gameObject); // the active den: nothing happens
+		Tap("UI_Window_DenSelection/Scroll/Grid/Aquarium Den");
+		Until(() => LevelManager.instance.currentLevelDef?.defID == "1439" && LevelManager.instance.levelLoaded && !LevelManager.IsLoading && LevelBase.instance.loaded, "not in the aquarium den");
 		Assert.Equal(1, UserInfo.Me.ActiveDenRoomInvId);
 		Assert.NotNull(DenAquariumManager.instance);
 	}

@@ -21,12 +21,11 @@ public class ParentChallengeTests : GameTest
 	public void BuyingGemsAsksAParentSumAndOnlyTheRightAnswerGoesToBilling()
 	{
 		LoginTests.ToLobby();
-		Unibiller.TestAddItem(new PurchasableItem("gems", "ajpw.gems.test", 4.99m, "USD", "$4.99"));
 		UICamera.Tap(InputScript.Find("UI_HUD/groupOnOff/btnIAP"));
 		Assert.True(EngineLoop.RunUntil(() => UI_Window_IAP.instance != null && InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_Pack") != null, 300), "no gem offers");
 		UICamera.Tap(InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_Pack"));
 		UI_Window_IAP_Details details = UI_Window_IAP.instance.windowIAPDetails;
-		Assert.True(EngineLoop.RunUntil(() => details.IsOpen && details.labelPrice.text.EndsWith("$4.99"), 300), "no offer details");
+		Assert.True(EngineLoop.RunUntil(() => details.IsOpen, 300), "no offer details");	// its product from the billing stand-in's catalogue, the IAP chart
 		int billed = 0;
 		MessageDispatcher.AddListener("OnIAP", m => billed++);
 		UICamera.Tap(details.transform.Find("btnBuy").gameObject);

@@ -50,17 +50,10 @@ public class StoreTests : GameTest, IDisposable
 	public void DailyGiftOpenedFromTheHudGivesTodaysGemsOnce()
 	{
 		RealLogin();
-		DateTime now = DateTime.UtcNow;
-		DailyGiftDef today = DailyGiftChartData.GetDailyGiftForToday();
-		if (today == null)
-		{
-			today = new DailyGiftDef { defID = "27659", defName = "DailyGift_Today", month = now.Month, day = now.Day, userVarDefId = "27660", userVarBit = 0, gems = 500, avatarAccessoryDefId = "-1", denAccessoryDefId = "-1" };
-			DailyGiftChartData.instance.AddDef(today);
-			ListChartData.GetDefWithDefID("27651").refs.Add("27659");
-			gs.DailyGifts.Add(new System.Collections.Generic.Dictionary<string, string> { ["DefID"] = "27659", ["Date"] = now.Month + "/" + now.Day, ["UserVar"] = "27660", ["UserVarBit"] = "0", ["Gems"] = "500" });
-		}
+		DailyGiftDef today = DailyGiftChartData.GetDailyGiftForToday();	// the chart has a gift for every day
 		int gems = UserInfo.Me.Gems;
 		Tap("UI_HUD/groupOnOff/btnDailyGifts");
+		WaitForToday();
 		Tap("UI_Window_DailyGifts/Grid/Today!");
 		Until(() => Open("UI_Popup_Gift"), "no gift popup");
 		Play("wait 75"); // the opened gift's 2 s animation, after which the calendar listens for the popup's close
@@ -68,11 +61,15 @@ public class StoreTests : GameTest, IDisposable
 		Until(() => UserInfo.Me.Gems == gems + today.gems && UserInfo.Me.gifts.Count == 0 && !Open("UI_Window_DailyGifts"), "no gems or calendar still open");
 		Assert.True(UserInfo.Me.HasRedeemedDailyGift(today));
 		Tap("UI_HUD/groupOnOff/btnDailyGifts");
+		WaitForToday();
 		Tap("UI_Window_DailyGifts/Grid/Today!");
 		Play("wait 90");
 		Assert.False(Open("UI_Popup_Gift"));
 		Assert.Equal(gems + today.gems, UserInfo.Me.Gems);
 	}
+
+	/// <summary>The calendar lays out a gift a frame, a day of the year each (about 11 s on this machine for all).</summary>
+	static void WaitForToday() => Assert.True(Net(() => InputScript.Find("UI_Window_DailyGifts/Grid/Today!") != null, 40000), "no gift for today");
 
 	internal static void Login()
 	{

@@ -26,7 +26,10 @@ namespace GameServerStandIn
 			DailyGifts.AddRange(Csv(Path.Combine(dataDir, "DailyGift.csv")));
 		}
 
-		int[] Wallet(Account a) { int[] w; if (!wallets.TryGetValue(a, out w)) wallets[a] = w = new[] { 100000, 10000 }; return w; }
+		/// <summary>Starting gem balance by user name (else 100,000).</summary>
+		public readonly Dictionary<string, int> StartGems = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+
+		int[] Wallet(Account a) { int[] w; if (!wallets.TryGetValue(a, out w)) wallets[a] = w = new[] { StartGems.TryGetValue(a.name, out int g) ? g : 100000, 10000 }; return w; }
 
 		/// <summary>The serial the client's next mini-game gem reward is encoded with.</summary>
 		void GemSerial(Session s) { gemSerials[s] = ++nextSerial; Xt(s, "mg", nextSerial.ToString()); }

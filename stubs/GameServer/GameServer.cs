@@ -2,7 +2,7 @@
 // Any name logs in (password "wrong" is refused) and gets the login JSON; the xt requests of the login, account and room
 // paths are answered in the shapes the handlers read, from the request and kept state (accounts, avatar look, user vars,
 // positions); chat and movement reach the others in the room. Level/avatar def ids come from the Data charts.
-// Usage: GameServer [port [webApiPort [name:password[:email] ...]]]; port also env GAME_SERVER_PORT, else 9339 (0: free
+// Usage: GameServer [port [webApiPort [name:password[:email[:days[:gems]]]] ...]]] (gems: the starting balance); port also env GAME_SERVER_PORT, else 9339 (0: free
 // port). With webApiPort the web API stand-in runs in this process, linked (see Link). Charts: env GAME_DATA_DIR.
 using System;
 using System.Collections.Generic;
@@ -68,6 +68,7 @@ namespace GameServerStandIn
 			LoadStore(dataDir);
 			LoadClaw(dataDir);
 			LoadHunts(dataDir);
+			LoadDens(dataDir);
 		}
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -194,10 +195,10 @@ namespace GameServerStandIn
 			JsonObject p = new JsonObject
 			{
 				["chatType"] = 2, ["chatTypeNonDegraded"] = 2, ["userNameStatus"] = a.guest ? 0 : 2, ["hasOnlineBuddies"] = false, ["dbUserId"] = a.dbId,
-				["newspaperTimestamp"] = 1415054044, ["isMyDenPrivate"] = false, ["accountTypeChanged"] = false, ["activePetInvId"] = 0,
+				["newspaperTimestamp"] = 1415054044, ["isMyDenPrivate"] = denLocked.Contains(a), ["accountTypeChanged"] = false, ["activePetInvId"] = 0,
 				["activeDenRoomId"] = 0, ["dailyGiftIndex"] = 337, ["ticketCount"] = 0, ["userId"] = s.id, ["userName"] = a.name,
 				["jamaaTime"] = (long)(DateTime.UtcNow - new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds, ["avName"] = a.avName,
-				["sgChatTypeNonDegraded"] = 2, ["numDaysLeftOnSubscription"] = 0, ["interactions"] = 1023, ["activeDenRoomInvId"] = 0, ["numUnreadJags"] = 0,
+				["sgChatTypeNonDegraded"] = 2, ["numDaysLeftOnSubscription"] = 0, ["interactions"] = 1023, ["activeDenRoomInvId"] = ActiveDen(a), ["numUnreadJags"] = 0,
 				["diamondCount"] = Wallet(a)[1], ["isGuide"] = false, ["orbCount"] = 0, ["recyclePercentage"] = 0.3, ["gemCount"] = Wallet(a)[0], ["avId"] = AvatarId,
 				["numLogins"] = 1, ["isModerator"] = false, ["lastBroadcastMessage"] = "", ["sessionId"] = s.id, ["accountType"] = 1,
 				["pendingFlags"] = a.guest ? 0 : 2, ["maxDenItems"] = 100, ["maxDenRooms"] = 24, ["maxGifts"] = 999, ["maxTradeItems"] = 12,
@@ -294,7 +295,7 @@ namespace GameServerStandIn
 					else Xt(s, "uc", uc);
 					break;
 				default:
-					if (a != null && !Hunts(s, a, cmd, d) && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
+					if (a != null && !Hunts(s, a, cmd, d) && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Den(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
 					break;
 			}
 		}
@@ -317,11 +318,11 @@ namespace GameServerStandIn
 			return room;
 		}
 
-		/// <summary>Room join of the game ("rj"/"dj"): level def from the room name (a den joins the first den level).</summary>
+		/// <summary>Room join of the game ("rj"/"dj"): level def from the room name (a den joins its owner's active den).</summary>
 		void JoinLevel(Session s, string roomName, bool den)
 		{
 			string defName = roomName.Split('#', '|', '@')[0].Replace('.', '/');
-			string[] level = levels.Find(l => den ? l[2] == "30" : string.Equals(l[1], defName, StringComparison.OrdinalIgnoreCase));
+			string[] level = levels.Find(l => den ? l[0] == DenLevel(roomName) : string.Equals(l[1], defName, StringComparison.OrdinalIgnoreCase));
 			string[] parts = roomName.Split('#');
 			int shard = 1;
 			if (!den && parts.Length > 1 && (!int.TryParse(parts[1], out shard) || shard < 0)) shard = 1;
@@ -365,7 +366,7 @@ namespace GameServerStandIn
 			if (!int.TryParse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "9339", out port)
 				|| args.Length > 1 && !int.TryParse(args[1], out apiPort))
 			{
-				Console.Error.WriteLine("usage: GameServer [port [webApiPort [name:password[:email[:days]] ...]]]");
+				Console.Error.WriteLine("usage: GameServer [port [webApiPort [name:password[:email[:days[:gems]]]] ...]]]");
 				return 1;
 			}
 			GameServer server = new GameServer(port);
@@ -376,8 +377,9 @@ namespace GameServerStandIn
 				WebApiStandIn.WebApiServer api = new WebApiStandIn.WebApiServer(apiPort, Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1");
 				for (int i = 2; i < args.Length; i++)
 				{
-					string[] f = args[i].Split(':', 4);
-					if (f.Length >= 2) api.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null, f.Length > 3 ? int.Parse(f[3]) : null);
+					string[] f = args[i].Split(':', 5);
+					if (f.Length >= 2) api.AddAccount(f[0], f[1], f.Length > 2 ? f[2] : null, f.Length > 3 && f[3].Length > 0 ? int.Parse(f[3]) : null);
+					if (f.Length > 4) server.StartGems[f[0]] = int.Parse(f[4]);
 				}
 				server.Link(api);
 				api.Start();

@@ -1,7 +1,9 @@
 // Billing stand-in for Unibill: no store is reached and every purchase answers unpaid (onPurchaseFailed).
-// Only a test's own call to Unibiller.TestCompletePurchase makes a purchase succeed.
+// Its catalogue is the app's shipped product list, the product ids of the IAP chart (CONTENT_BASE_URL's Dev/charts/IAP.csv),
+// read on Initialise; no store gives prices. Only a test's own call to Unibiller.TestCompletePurchase makes a purchase succeed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Unibill;
 
 public class PurchasableItem
@@ -31,7 +33,20 @@ public static class Unibiller
 	public static bool Initialised { get; private set; }
 	public static PurchasableItem[] AllPurchasableItems => items.ToArray();
 
-	public static void Initialise() { Initialised = true; }
+	public static void Initialise()
+	{
+		Initialised = true;
+		string url = Environment.GetEnvironmentVariable("CONTENT_BASE_URL");
+		if (string.IsNullOrEmpty(url) || !Uri.TryCreate(new Uri(url.TrimEnd('/') + "/"), "Dev/charts/IAP.csv", out Uri csv) || !csv.IsFile || !File.Exists(csv.LocalPath)) return;
+		string[] lines = File.ReadAllLines(csv.LocalPath), head = lines[0].Split(',');
+		int name = Array.IndexOf(head, "DefName"), apple = Array.IndexOf(head, "AppleProductId"), google = Array.IndexOf(head, "GooglePlayProductId");
+		for (int i = 1; i < lines.Length; i++)
+		{
+			string[] f = lines[i].Split(',');
+			foreach (int c in new[] { apple, google })
+				if (c >= 0 && c < f.Length && f[c].Length > 0 && !items.Exists(p => p.LocalId == f[c])) items.Add(new PurchasableItem(f[name], f[c], 0m, "", ""));
+		}
+	}
 	public static void clearTransactions() { }
 	public static void restoreTransactions() { onTransactionsRestored?.Invoke(false); }
 
@@ -42,7 +57,7 @@ public static class Unibiller
 	}
 
 	/// <summary>Test-only: puts an item in the store's catalogue.</summary>
-	public static void TestAddItem(PurchasableItem item) { items.Add(item); }
+	public static void TestAddItem(PurchasableItem item) { items.RemoveAll(p => p.LocalId == item.LocalId); items.Add(item); }
 
 	/// <summary>Test-only: completes a purchase as if the store had charged for it.</summary>
 	public static void TestCompletePurchase(PurchasableItem item, string receipt) { onPurchaseCompleteEvent?.Invoke(new PurchaseEvent(item, receipt)); }
