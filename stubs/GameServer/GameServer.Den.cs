@@ -1,7 +1,8 @@
 // Plain stand-in (part of GameServer): dens. Each account owns every den of the Den chart (inventory ids 0.., 0 active at
-// login) and starts with one of each den item of the DenAccessory chart; the den room list ("drl"), den item list ("dil"),
-// den item buy ("dib") and recycle ("dir") against the wallet at the chart's prices, the den change ("dc"), the den lock
-// ("dps" set, "dpg" get). Not the game's server logic.
+// login) and, at its first den item list ("dil", answered with the account's items in Trade), one of each den item of the
+// DenAccessory chart; the den room list ("drl"), den item buy ("dib") and recycle ("dir") against the wallet at the chart's
+// prices, the den change ("dc"), the den lock ("dps" set, "dpg" get). Not the game's server logic.
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -11,7 +12,7 @@ namespace GameServerStandIn
 	{
 		readonly List<string[]> denRooms = new List<string[]>();		// Den chart: DefID, LevelRef
 		readonly Dictionary<string, string[]> denItems = new Dictionary<string, string[]>();	// DefID -> currency type, cost, colours
-		readonly Dictionary<Account, SortedDictionary<int, string>> denOwned = new Dictionary<Account, SortedDictionary<int, string>>();	// inventory id -> DefID
+		readonly HashSet<Account> denStocked = new HashSet<Account>();
 		readonly Dictionary<Account, int> activeDen = new Dictionary<Account, int>();
 		readonly HashSet<Account> denLocked = new HashSet<Account>();
 
@@ -22,15 +23,13 @@ namespace GameServerStandIn
 				denItems[r["DefID"]] = new[] { r["StoreCurrencyType"], r["StoreCost"], r["ColorList"] };
 		}
 
-		SortedDictionary<int, string> DenOwned(Account a)
+		/// <summary>Gives a den item (type 1) in the chart's first colours; returns its inventory id.</summary>
+		int GiveDenItem(Account a, string defId)
 		{
-			SortedDictionary<int, string> d;
-			if (!denOwned.TryGetValue(a, out d))
-			{
-				denOwned[a] = d = new SortedDictionary<int, string>();
-				foreach (string def in denItems.Keys) d[d.Count + 1] = def;
-			}
-			return d;
+			int inv = GiveItem(a.name, 1, defId);
+			string[] c = (denItems[defId][2] + "|||").Split('|');
+			Array.Copy(c, 0, GoodsOf(a.name).items.Find(i => i[0] == "1" && i[1] == inv.ToString()), 3, 4);
+			return inv;
 		}
 
 		/// <summary>The level of the active den of the den room's owner ("den" + user name); the first den for an unknown owner.</summary>
@@ -47,7 +46,6 @@ namespace GameServerStandIn
 		{
 			string F(int i) => i < d.Length ? d[i] : "";
 			List<string> r = new List<string>();
-			SortedDictionary<int, string> owned = DenOwned(a);
 			int[] w = Wallet(a);
 			int inv, cur = 0, cost = 0;
 			switch (cmd)
@@ -57,28 +55,22 @@ namespace GameServerStandIn
 					for (int i = 0; i < denRooms.Count; i++) r.AddRange(new[] { i.ToString(), denRooms[i][0] });
 					Xt(s, "drl", r.ToArray());
 					break;
-				case "dil":		// den items: count, then inventory id, DefID, a spare field and four colours
-					r.Add(owned.Count.ToString());
-					foreach (KeyValuePair<int, string> o in owned)
-					{
-						r.AddRange(new[] { o.Key.ToString(), o.Value, "0" });
-						r.AddRange((denItems[o.Value][2] + "|||").Split('|', 5)[..4]);
-					}
-					Xt(s, "dil", r.ToArray());
-					break;
+				case "dil":		// the list itself is Trade's
+					if (denStocked.Add(a)) foreach (string def in denItems.Keys) GiveDenItem(a, def);
+					return false;
 				case "dib":		// buy: store def, item def, colour index; reply: balance, currency type, new inventory id
 					string[] item;
 					if (!denItems.TryGetValue(F(1), out item) || !int.TryParse(item[0], out cur) || cur > 1 || !int.TryParse(item[1], out cost) || w[cur] < cost) { Xt(s, "dib", "0"); break; }
 					w[cur] -= cost;
-					inv = owned.Count == 0 ? 1 : new List<int>(owned.Keys)[owned.Count - 1] + 1;
-					owned[inv] = F(1);
-					Xt(s, "dib", "1", w[cur].ToString(), cur.ToString(), inv.ToString());
+					Xt(s, "dib", "1", w[cur].ToString(), cur.ToString(), GiveDenItem(a, F(1)).ToString());
 					break;
 				case "dir":		// recycle: inventory id; half the gem price back (sapphires: the price)
-					if (!int.TryParse(F(0), out inv) || !owned.ContainsKey(inv)) { Xt(s, "dir", "0"); break; }
-					item = denItems[owned[inv]];
+					Goods g = GoodsOf(a.name);
+					string[] it = g.items.Find(i => i[0] == "1" && i[1] == F(0));
+					if (it == null || !denItems.TryGetValue(it[2], out item)) { Xt(s, "dir", "0"); break; }
 					int.TryParse(item[0], out cur); int.TryParse(item[1], out cost);
-					owned.Remove(inv);
+					g.items.Remove(it);
+					g.trade.RemoveAll(t => t[0] == "1" && t[1] == F(0));
 					w[0] += cur == 1 ? cost : cost / 2;
 					Xt(s, "dir", "1", w[0].ToString());
 					break;
