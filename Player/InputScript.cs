@@ -5,7 +5,7 @@ using UnityEngine;
 
 // A player's input, one action a line: "wait <frames>", "until <object path> [max frames]",
 // "tap <object path>", "tapworld <x> <y> <z>" (a finger tapping that world point as the main camera sees it, over no widget),
-// "dragworld <x1> <y1> <z1> <x2> <y2> <z2> [...]" (a finger pressed on the first world point, moved through the others one a frame,
+// "dragworld <x1> <y1> <z1> <x2> <y2> <z2> [...]" (a finger pressed on the first world point, held a frame, moved through the others one a frame,
 // held 3 frames more on the last, lifted), "press <object path>" (a finger put on that widget and kept there while frames pass),
 // "move <dx> <dy>" (the held finger moved that many screen pixels in one frame), "release" (the finger lifted),
 // "axis <name> <value>" (an input axis such as Horizontal or Vertical held at that value until set again),
@@ -83,9 +83,9 @@ public class InputScript
 						_dragFrames = 1;
 						return false;
 					}
-					if (_dragFrames < _drag.Count + 3)
+					if (_dragFrames < _drag.Count + 4)
 					{
-						MoveTo(_drag[Math.Min(_dragFrames++, _drag.Count - 1)]);
+						MoveTo(_drag[Math.Min(_dragFrames++ - 1, _drag.Count - 1)]);	// held in place for a frame, then moved
 						return false;
 					}
 					Lift();
