@@ -1,5 +1,6 @@
 // Plain stand-in of the game's SmartFox server on loopback (wire format: SfsWire); not the game's server logic.
-// Any name logs in (password "wrong" is refused) and gets the login JSON; the xt requests of the login, account and room
+// A login is checked against the account of its name (the game auth token the linked web API last gave it, or its password); a
+// name no one holds gets a new account. It gets the login JSON; the xt requests of the login, account and room
 // paths are answered in the shapes the handlers read, from the request and kept state (accounts, avatar look, user vars,
 // positions); chat and movement reach the others in the room. Level/avatar def ids come from the Data charts.
 // Usage: GameServer [port [webApiPort [name:password[:email] ...]]]; port also env GAME_SERVER_PORT, else 9339 (0: free
@@ -9,6 +10,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -45,6 +47,8 @@ namespace GameServerStandIn
 
 		/// <summary>True when the name belongs to an account elsewhere (e.g. the web API).</summary>
 		public Func<string, bool> NameTaken;
+		/// <summary>Checks a login against the accounts held elsewhere (the web API): true or false, null when none has that name.</summary>
+		public Func<string, string, bool?> CheckLogin;
 		/// <summary>Called for each account made here: name, SHA-256 hex of the password (null for a guest), e-mail, token.</summary>
 		public Action<string, string, string, string> Registered;
 
@@ -73,7 +77,7 @@ namespace GameServerStandIn
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
 		/// <summary>Shares accounts with the web API stand-in running in this process.</summary>
-		public void Link(WebApiStandIn.WebApiServer api) { NameTaken = api.HasAccount; Registered = api.AddRegistered; }
+		public void Link(WebApiStandIn.WebApiServer api) { NameTaken = api.HasAccount; Registered = api.AddRegistered; CheckLogin = api.CheckLogin; }
 
 		static IEnumerable<Dictionary<string, string>> Csv(string path)
 		{
@@ -146,6 +150,14 @@ namespace GameServerStandIn
 			return accounts[name] = a;
 		}
 
+		bool PassOk(string name, string pass)
+		{
+			Account a;
+			bool? ok = CheckLogin?.Invoke(name, pass);
+			if (ok == null && accounts.TryGetValue(name, out a) && a.hash != null) ok = pass != null && (pass == a.token || Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(pass))).ToLowerInvariant() == a.hash);
+			return ok ?? true;
+		}
+
 		bool Taken(string name) => accounts.ContainsKey(name) || (NameTaken?.Invoke(name) ?? false);
 
 		void Handle(Session s, JsonObject m)
@@ -156,7 +168,8 @@ namespace GameServerStandIn
 				JsonObject reply = SfsWire.Msg("login");
 				string name = (string)m["name"];
 				bool accountZone = (string)m["zone"] == "fensanorAccountZone";
-				if ((string)m["pass"] == "wrong" || (!accountZone && string.IsNullOrEmpty(name))) { reply["ok"] = false; reply["error"] = "Login refused"; Send(s, reply); return; }
+				string refused = accountZone ? null : string.IsNullOrEmpty(name) ? "Login refused" : PassOk(name, (string)m["pass"]) ? null : "Wrong password or game auth token";
+				if (refused != null) { reply["ok"] = false; reply["error"] = refused; Send(s, reply); return; }
 				if (s.name == null) s.id = ++nextUserId;
 				s.name = string.IsNullOrEmpty(name) ? "account" + s.id : name;
 				reply["ok"] = true; reply["id"] = s.id; reply["name"] = s.name;
@@ -219,6 +232,7 @@ namespace GameServerStandIn
 					for (int g = accounts.Count + 1; Taken(guest = "Guest" + g); g++) { }
 					a = NewAccount(guest, true, F(2));
 					a.avName = F(3) + "|" + F(4) + "|" + F(5);
+					a.vars["19813"] = "0";	// a new player has not visited the hub
 					Registered?.Invoke(a.name, null, null, a.token);
 					Xt(s, "lcg", "1", "0", a.name, a.token);
 					break;
@@ -270,6 +284,9 @@ namespace GameServerStandIn
 					if (bitVars.Contains(F(0))) { int.TryParse(a != null && a.vars.TryGetValue(F(0), out string zo) ? zo : "0", out int zi); int zb = 1 << int.Parse(F(1)); zv = (F(2) == "0" ? zi & ~zb : zi | zb).ToString(); }
 					if (a != null) a.vars[F(0)] = zv;
 					Xt(s, "zs", F(0), zv);
+					break;
+				case "rf":		// first five minutes: the tutorial while the hub is not visited
+					Xt(s, "rf", a != null && a.vars.TryGetValue("19813", out string hub) && hub == "0" ? "1" : "0");
 					break;
 				case "rj":
 				case "dj":
@@ -330,7 +347,7 @@ namespace GameServerStandIn
 			Room room = Join(s, roomName);
 			if (room == null) { Xt(s, "rj", "0", "This room is currently full"); return; }
 			Xt(s, "rj", "1", "0", roomName, level[0], room.id.ToString(), room.users.Count.ToString(), room.max.ToString(), "0", "0", "0",
-				level[2] == "10" ? "1" : "0", "0", "0", level[3], "", AvatarId.ToString(), "0", "0", shard.ToString());
+				level[2] == "10" ? "1" : "0", "0", "0", den && roomName.StartsWith("den") ? roomName.Substring(3) + "'s Den" : roomName, level[3], AvatarId.ToString(), "0", "0", shard.ToString());
 			foreach (Session o in room.users)
 				if (o != s && o.acct != null) Xt(s, "ac", Create(o));
 			if (s.acct != null) ToOthers(s, "ac", Create(s));

@@ -18,7 +18,7 @@ namespace WebApiStandIn
 {
 	public sealed class WebApiServer
 	{
-		sealed class Account { public string name, password, email, token, hash; public int? days; }
+		sealed class Account { public string name, password, email, token, hash, game; public int? days; }
 
 		readonly TcpListener listener;
 		readonly object gate = new object();
@@ -121,7 +121,7 @@ namespace WebApiStandIn
 			a.token = a.token ?? Guid.NewGuid().ToString("N");
 			JsonObject o = new JsonObject
 			{
-				["game_auth_token"] = Guid.NewGuid().ToString("N"), ["web_auth_token"] = a.token,
+				["game_auth_token"] = a.game = Guid.NewGuid().ToString("N"), ["web_auth_token"] = a.token,
 				["game_server"] = GameServer(), ["user"] = new JsonObject { ["email"] = a.email },
 			};
 			if (a.days != null) o["expiry_in_days"] = a.days;
@@ -140,7 +140,7 @@ namespace WebApiStandIn
 			{
 				case "login" when method == "POST":
 					if (!accounts.TryGetValue(form.TryGetValue("screen_name", out v) ? v : "", out a)) { status = 403; return "Invalid username"; }
-					if (!form.TryGetValue("password", out v) || (a.hash != null ? Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(v))).ToLowerInvariant() != a.hash : v != a.password)) { status = 404; return "Invalid password"; }
+					if (!form.TryGetValue("password", out v) || !PasswordIs(a, v)) { status = 404; return "Invalid password"; }
 					return Session(a).ToJsonString();
 				case "game_auth_token" when method == "GET" && p.Length == 3:
 					if (!accounts.TryGetValue(p[1], out a)) accounts[p[1]] = a = new Account { name = p[1], token = p[2] };
@@ -169,6 +169,15 @@ namespace WebApiStandIn
 			}
 			status = 404;
 			return "Not found";
+		}
+
+		static bool PasswordIs(Account a, string v) => v != null && (a.hash != null ? Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(v))).ToLowerInvariant() == a.hash : v == a.password);
+
+		/// <summary>The game server's login check: true for the last game auth token handed to the account or its password; null for a
+		/// name it holds no account of.</summary>
+		public bool? CheckLogin(string name, string pass)
+		{
+			lock (gate) return accounts.TryGetValue(name ?? "", out Account a) ? pass != null && pass == a.game || PasswordIs(a, pass) : null;
 		}
 
 		static string Sha1(string s) => Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
