@@ -69,6 +69,22 @@ public class AccountTests : GameTest, IDisposable
 		ToFirstRoom();
 		Assert.True(NetworkManager.IsLoggedIn);
 		Assert.Equal("alice", UserInfo.Me.UserName);
+		Until(() => UI_HUD.instance?.labelCurrentLevel.text == LocalizationChartData.GetString("30002"), "the HUD does not name the room");
+	}
+
+	[Fact]
+	public void TheGameServerTakesTheWebApisTokenOrThePasswordAndRefusesAWrongOne()
+	{
+		Servers();
+		_api.AddAccount("bob", "x");
+		ToLogin();
+		LogIn("alice", "secret");	// the game logs in to the game server with the game auth token the web API gave
+		ToFirstRoom();
+		var eve = new SocialTests.Peer(_gs.Port, "alice");	// "x": neither alice's password nor her token
+		var bob = new SocialTests.Peer(_gs.Port, "bob");	// bob's password
+		Until(() => bob.Got("mg"), "bob not logged in");
+		System.Threading.Thread.Sleep(200);
+		Assert.False(eve.Got("mg"));
 	}
 
 	[Theory]
@@ -134,6 +150,11 @@ public class AccountTests : GameTest, IDisposable
 		Run(() => NetworkManager.GetSavedUserName() == "alice1", 300, "account not registered");
 		ToFirstRoom();
 		Assert.Equal("alice1", UserInfo.Me.UserName);
+		Tap("UI_Window_Account_Register_Reward/btn_ok");
+		Press("UI_HUD/groupOnOff/btnSettings");
+		Window<UI_Settings>("UI_Window_Settings");
+		Assert.Null(InputScript.Find("UI_Window_Settings/groupCreateAccount/btnCreateAccount"));
+		Assert.NotNull(InputScript.Find("UI_Window_Settings/groupManageAccount/btnManageAccount"));
 	}
 
 	[Fact]
