@@ -67,17 +67,17 @@ public class UI_Window_Account_Login : UIWindow
 	// Properties
 	public string UserName
 	{
-		// Reads whichever of the two input pairs is active in the hierarchy, so the
-		// custom-keyboard fields win when shown.
+		// Reads whichever of the two input pairs is switched on (KeyboardSwitcher), so the
+		// custom-keyboard fields win when shown, also while the wait screen hides the form.
 		get 
 		{ 
-			if (UserNameInputAJ.gameObject.activeInHierarchy)
+			if (UserNameInputAJ.gameObject.activeSelf)
 				return UserNameInputAJ.value;
 			return UserNameInput.value; 
 		}
 		set 
 		{
-			if (UserNameInputAJ.gameObject.activeInHierarchy)
+			if (UserNameInputAJ.gameObject.activeSelf)
 				UserNameInputAJ.value = value;
 			else
 				UserNameInput.value = value; 
@@ -87,13 +87,13 @@ public class UI_Window_Account_Login : UIWindow
 	{
 		get 
 		{ 
-			if (PasswordInputAJ.gameObject.activeInHierarchy)
+			if (PasswordInputAJ.gameObject.activeSelf)
 				return PasswordInputAJ.value;
 			return PasswordInput.value;
 		}
 		set 
 		{
-			if (PasswordInputAJ.gameObject.activeInHierarchy)
+			if (PasswordInputAJ.gameObject.activeSelf)
 				PasswordInputAJ.value = value;
 			else
 				PasswordInput.value = value;
