@@ -158,6 +158,26 @@ public class AccountTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void ANewPlayerStartsAsAGuestInTheTutorialAndTheSettingsOfferTheGuestToCreateTheAccount()
+	{
+		Servers();
+		StartToMain();
+		Window<UI_Window_Account_Login>("UI_Window_Account_Login");
+		Press("groupFirstPlay/btnStartNew");
+		EngineLoop.RunFrames(300);	// the animals are built
+		Tap("UI_Window_AvatarCreate/group2DUI/groupCreateAccount/btnNext");
+		Tap("UI_Window_CreateAName/groupButtonCreate/btnOK");
+		Until(() => LevelBase.instance?.loaded == true && LevelManager.instance.currentLevelID == "18713", "the guest is not in the tutorial");
+		Assert.True(UserInfo.Me.IsGuest);
+		Tap("botRight_grp/btnSkip");
+		Until(() => LevelBase.instance?.loaded == true && LevelManager.instance.currentLevelID == "1446" && Avatar_Local.instance != null, "world not joined");
+		Tap("UI_HUD/groupOnOff/btnSettings");
+		Assert.Null(InputScript.Find("UI_Window_Settings/groupManageAccount/btnManageAccount"));
+		Tap("UI_Window_Settings/groupCreateAccount/btnCreateAccount");
+		Window<UI_Window_Account_Register>("UI_Window_Account_Register");
+	}
+
+	[Fact]
 	public void LogOutFromTheHudGoesBackToLoginAndLogsInAgain()
 	{
 		LoginTests.ToLobby();

@@ -38,9 +38,6 @@ public class SettingsTests : GameTest
 		s = OpenSettings();
 		Assert.Equal((0.3f, 0f), (s.sliderMusic.value, s.sliderFX.value));
 		Assert.Equal((0.3f, 0f), (AudioManager.instance.MusicVolume, AudioManager.instance.SoundVolume));
-		Assert.Null(InputScript.Find("UI_Window_Settings/groupManageAccount/btnManageAccount"));	// the fake server's user is a guest
-		Press("UI_Window_Settings/groupCreateAccount/btnCreateAccount");
-		Window<UI_Window_Account_Register>("UI_Window_Account_Register");
 	}
 
 	[Fact]
