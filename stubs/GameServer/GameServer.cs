@@ -1,6 +1,6 @@
 // Plain stand-in of the game's SmartFox server on loopback (wire format: SfsWire); not the game's server logic.
-// A login is checked against the account of its name (the game auth token the linked web API last gave it, or its password); a
-// name no one holds gets a new account. It gets the login JSON; the xt requests of the login, account and room
+// A login is checked against the linked web API's account of its name (the game auth token it last gave, or the password); a
+// name it holds none of gets a new account here. It gets the login JSON; the xt requests of the login, account and room
 // paths are answered in the shapes the handlers read, from the request and kept state (accounts, avatar look, user vars,
 // positions); chat and movement reach the others in the room. Level/avatar def ids come from the Data charts.
 // Usage: GameServer [port [webApiPort [name:password[:email] ...]]]; port also env GAME_SERVER_PORT, else 9339 (0: free
@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -47,7 +46,7 @@ namespace GameServerStandIn
 
 		/// <summary>True when the name belongs to an account elsewhere (e.g. the web API).</summary>
 		public Func<string, bool> NameTaken;
-		/// <summary>Checks a login against the accounts held elsewhere (the web API): true or false, null when none has that name.</summary>
+		/// <summary>Checks a login against the accounts held elsewhere (the web API): true or false, null when it holds none of that name.</summary>
 		public Func<string, string, bool?> CheckLogin;
 		/// <summary>Called for each account made here: name, SHA-256 hex of the password (null for a guest), e-mail, token.</summary>
 		public Action<string, string, string, string> Registered;
@@ -150,14 +149,6 @@ namespace GameServerStandIn
 			return accounts[name] = a;
 		}
 
-		bool PassOk(string name, string pass)
-		{
-			Account a;
-			bool? ok = CheckLogin?.Invoke(name, pass);
-			if (ok == null && accounts.TryGetValue(name, out a) && a.hash != null) ok = pass != null && (pass == a.token || Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(pass))).ToLowerInvariant() == a.hash);
-			return ok ?? true;
-		}
-
 		bool Taken(string name) => accounts.ContainsKey(name) || (NameTaken?.Invoke(name) ?? false);
 
 		void Handle(Session s, JsonObject m)
@@ -168,7 +159,7 @@ namespace GameServerStandIn
 				JsonObject reply = SfsWire.Msg("login");
 				string name = (string)m["name"];
 				bool accountZone = (string)m["zone"] == "fensanorAccountZone";
-				string refused = accountZone ? null : string.IsNullOrEmpty(name) ? "Login refused" : PassOk(name, (string)m["pass"]) ? null : "Wrong password or game auth token";
+				string refused = accountZone ? null : string.IsNullOrEmpty(name) ? "Login refused" : CheckLogin?.Invoke(name, (string)m["pass"]) != false ? null : "Wrong password or game auth token";
 				if (refused != null) { reply["ok"] = false; reply["error"] = refused; Send(s, reply); return; }
 				if (s.name == null) s.id = ++nextUserId;
 				s.name = string.IsNullOrEmpty(name) ? "account" + s.id : name;
