@@ -2784,7 +2784,7 @@ public class Actor : ManagedBehaviour {
 		Material[] originalMaterials = inRenderer.materials;
 		Material[] newMaterials = new Material[originalMaterials.Length - 1];
 		// foundIndex starts past the end, so every slot before the match copies straight across.
-		// The match and everything after it shift down one slot, which drops the matched material.
+		// The match is skipped and everything after it shifts down one slot.
 		int foundIndex = newMaterials.Length;
 		
 		for(int i = 0; i < originalMaterials.Length; i++)
@@ -2796,7 +2796,7 @@ public class Actor : ManagedBehaviour {
 		
 			if(i < foundIndex) {
 				newMaterials[i] = originalMaterials[i];
-			} else {
+			} else if(i > foundIndex) {
 				newMaterials[i - 1] = originalMaterials[i];
 			}
 		}

@@ -610,7 +610,7 @@ public class FakeServerManager : SingletonManagerBase<FakeServerManager>
 			HandleJoinRoom(inMsg.data);
 			break;
 		case "rjp":	// Back to the room held before: the level the client came from
-			HandleJoinRoom(new string[] { LevelChartData.GetDefWithDefID(LevelManager.instance.previousLevelID).defName.Replace('/', '.') });
+			HandleJoinRoom(new string[] { LevelManager.instance.previousLevelDef.defName.Replace('/', '.') });
 			break;
 		case "rf":	// First five minutes: a player who has not visited the hub goes to the tutorial
 			NetworkManager.instance.OnStrMessageReceived(new string[] { "rf", "-1", "1" });

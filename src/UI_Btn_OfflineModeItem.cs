@@ -54,7 +54,7 @@ public class UI_Btn_OfflineModeItem : ManagedBehaviour {
 
 			MiniGameDef mDef = _def as MiniGameDef;
 			LevelDef levelDef = ChartDataObject<LevelDef, LevelChartData>.GetDefWithDefID(mDef.levelRef);
-			SingletonManagerBase<LevelManager>.instance.TeleportToLevel(levelDef.defName, false, true);
+			SingletonManagerBase<LevelManager>.instance.TeleportToLevel(levelDef.defID, false, true);
 			break;
 		default:break;
 		}

@@ -68,4 +68,29 @@ public class MiniGameTestsB : GameTest
 		Assert.Equal((tiles * 2).ToString(), Text(Shown("SimplePVP"), "Gems"));
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.Overflow.GetGemCount() == tiles * 2 && MiniGameUserData.Overflow.GetLevelCount() == 1, 100), "best not saved");
 	}
+
+	[Fact]
+	public void OverflowFromTheGamesListEndsAtItsResultAndItsRedButtonLeavesForTheLobby()
+	{
+		LoginTests.ToLobby();
+		Tap("UI_HUD/groupOnOff/btnGames");
+		Tap("UI_Window_Games/Scroll/Grid/Overflow");
+		Run(() => MiniGameBase.instance is OverflowGameManager, 1500, "Overflow did not start");
+		PlayAndStep("wait 30", "tap Overflow/UI/Difficulty/btnEasy", "wait 60", "tap Overflow/UI/InGame/btnWater", "until SingleRoundFunFact/btnGreen 600",
+			"tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
+		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
+	}
+
+	// The offline list, opened from the login window, names each game and enters it by its level; leaving goes back.
+	[Fact]
+	public void TheOfflineListOpensOverflowByNameAndLeavingItGoesBackToTheLogin()
+	{
+		StartToMain();
+		const string w = "Camera/Windows/UI_Window_Account_Login/";
+		PlayAndStep("until " + w + "groupFirstPlay/btnLogIn 1200", "tap " + w + "groupFirstPlay/btnLogIn", "wait 5", "tap " + w + "groupNotLoading/btnOfflineMode",
+			"until Camera/Windows/UI_Window_OfflineMode/Scroll/Grid/Match-3 600", "tap Camera/Windows/UI_Window_OfflineMode/Scroll/Grid/Overflow");
+		Run(() => MiniGameBase.instance is OverflowGameManager, 1500, "Overflow did not start");
+		PlayAndStep("wait 30", "tap Overflow/UI/btnClose");
+		Run(() => LevelManager.instance.currentLevelID == "1470" && LevelBase.instance?.loaded == true, 1800, "login not back");
+	}
 }

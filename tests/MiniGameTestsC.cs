@@ -12,7 +12,7 @@ public class MiniGameTestsC : GameTest
 		UICamera.Tap(InputScript.Find("UI_HUD/groupOnOff/btnGames"));
 		UI_Btn_MiniGame btn = null;
 		Assert.True(EngineLoop.RunUntil(() => (btn = InputScript.Find("UI_Window_Games/Scroll/Grid/HotCocoaMachine")?.GetComponent<UI_Btn_MiniGame>()) != null && btn.button.isEnabled, 300), "games list not shown");
-		Assert.Equal(11, btn.transform.parent.childCount);
+		Assert.Equal(12, btn.transform.parent.childCount);
 		UICamera.Tap(btn.gameObject);
 		Assert.True(EngineLoop.RunUntil(() => MiniGameBase.instance is HCMGameManager, 1000), "cocoa machine did not start");
 		HCMGameManager game = HCMGameManager.Instance;

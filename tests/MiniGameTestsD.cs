@@ -53,4 +53,23 @@ public class MiniGameTestsD : GameTest
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.FallingPhantoms.GetWinCount() == 1 && MiniGameUserData.FallingPhantoms.GetWinStreak() == 1
 			&& MiniGameUserData.FallingPhantoms.GetSurviveCount() == 1, 300), "win not saved");
 	}
+
+	[Fact]
+	public void FallingPhantomsReplaysAndLeavesForTheLobby()
+	{
+		LoginTests.ToLobby();
+		Tap("UI_HUD/groupOnOff/btnGames");
+		Tap("UI_Window_Games/Scroll/Grid/FallingPhantoms");
+		Run(() => MiniGameBase.instance is FallingPhantomsGameManager, 1500, "not started");
+		var game = (FallingPhantomsGameManager)MiniGameBase.instance;
+		game.totalGameTime = 1f;
+		FirstPhantom();
+		UICamera.Tap(Results().transform.Find("btnGreen").gameObject); // green replays
+		game.totalGameTime = 60f;
+		EngineLoop.RunFrames(2);
+		Assert.Null(Find("FallingPhantoms/UI/btnClose")); // the new round hides it until its countdown
+		FirstPhantom();
+		PlayAndStep("tap FallingPhantoms/UI/btnClose", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
+		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
+	}
 }
