@@ -45,6 +45,23 @@ public class ExtrasTests : GameTest
 	}
 
 	[Fact]
+	public void AVideoWithTheWebApiDownEndsInTheSplashsNoInternetMessage()
+	{
+		System.Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:9/");
+		try
+		{
+			LoginTests.ToLobby();
+			Tap("Level/MoviePlayer/UI_MoviePlayer(Clone)");
+			Run(() => UI_Window_Videos.instance != null && UI_Window_Videos.instance.tableVideos.transform.childCount == 2, 600, "no video list");
+			UICamera.Tap(UI_Window_Videos.instance.tableVideos.GetComponentsInChildren<UI_Btn_Video>()[0].gameObject);
+			Until(() => UI_Splash.instance != null && UI_Splash.instance.groupError.activeSelf, "no splash message");
+			Assert.Equal("No internet connection.", UI_Splash.instance.labelErrorMessage.text);
+			Assert.False(MoviePlayer.playing);
+		}
+		finally { System.Environment.SetEnvironmentVariable("WEB_API_URL", null); }
+	}
+
+	[Fact]
 	public void BrowseTheFactsOfAWorldFactsButton()
 	{
 		LoginTests.ToLobby();
