@@ -37,7 +37,7 @@ public class MiniGameTestsE : GameTest
 		Assert.Equal(100 + 200 + 2 * 20 + 2 * 50, game.score); // blue pegs 1x and 2x, purple, multi
 		Assert.Equal("640", Text(result, "Score")); // plus 100 for each of the two bugs left
 		Assert.Equal("32", Text(result, "Gems"));
-		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.PillBugs.GetHighScore(0) == 640, 300), "high score not saved");
+		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.PillBugs.GetHighScore(0) == 640 && MiniGameUserData.PillBugs.GetBugsHitCount() == 6, 300), "counts not saved");
 	}
 
 	[Fact]
