@@ -47,7 +47,8 @@ public class ExtrasTests : GameTest
 	[Fact]
 	public void AVideoWithTheWebApiDownEndsInTheSplashsNoInternetMessage()
 	{
-		System.Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:9/");
+		string old = System.Environment.GetEnvironmentVariable("WEB_API_URL");
+		System.Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:9/"); // nothing listens there
 		try
 		{
 			LoginTests.ToLobby();
@@ -58,7 +59,7 @@ public class ExtrasTests : GameTest
 			Assert.Equal("No internet connection.", UI_Splash.instance.labelErrorMessage.text);
 			Assert.False(MoviePlayer.playing);
 		}
-		finally { System.Environment.SetEnvironmentVariable("WEB_API_URL", null); }
+		finally { System.Environment.SetEnvironmentVariable("WEB_API_URL", old); }
 	}
 
 	[Fact]
