@@ -823,6 +823,9 @@ public class UI_Window_AvatarCreate : FENSANOR.NGUI.UIWindow {
                 if (!UI_Window_Loading.instance.IsOpening && !UI_Window_Loading.instance.IsOpen) {
                     LevelManager.FadeToLoadScreen(OnLoadScreen);
                 }
+                else {
+                    OnLoadScreen();
+                }
             }
         }
     }
@@ -1238,8 +1241,8 @@ public class UI_Window_AvatarCreate : FENSANOR.NGUI.UIWindow {
         base.OnClose();
 
         // OpenWindow is used to get the name window so it can be closed along with this one.
-        UI_Window_CreateAName nameWindow = WindowManager.GetWindow("UI_Window_CreateAName") as UI_Window_CreateAName;
-        if (nameWindow != null) nameWindow.Close(true, false);
+        UI_Window_CreateAName nameWindow = WindowManager.OpenWindow("UI_Window_CreateAName") as UI_Window_CreateAName;
+        nameWindow.Close(true, false);
 
         instance = null;
         camera3D.enabled = false;
