@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The avatar customiser window (UI_Window_AvatarCustomize): colour, eye and pattern tabs that change
-/// the local avatar's look on the viewer avatar; closing sends the look to the server. Buddy mode only
+/// the local avatar's look on the viewer avatar (the colour wheels offer the colour chart); closing sends the look to the server. Buddy mode only
 /// shows the avatar; best dressed mode is closed by the best dressed game.
 /// </summary>
 public class UI_AvatarCustomizer : UIWindow
@@ -51,6 +51,8 @@ public class UI_AvatarCustomizer : UIWindow
 	public GameObject m_patternsTab;
 	public UIColorWheel m_colorWheel_Color1;
 	public UIColorWheel m_colorWheel_Color2;
+	public UIColorWheel m_colorWheel_Eyes;
+	public UIColorWheel m_colorWheel_Pattern;
 
 	bool _lookChanged;
 
@@ -73,6 +75,10 @@ public class UI_AvatarCustomizer : UIWindow
 		if (UI_AvatarViewer.instance != null) UI_AvatarViewer.instance.Refresh(UserInfo.Me.User.CurrentAvInfo, false, UI_AvatarViewer.ThemeSelection.customizer);
 		UI_HUD.instance.Loading(false);
 		UpdateModeSettings();
+		SetupColorWheel(m_colorWheel_Color1, (info, id) => info.colorBody1DefID = id);
+		SetupColorWheel(m_colorWheel_Color2, (info, id) => info.colorBody2DefID = id);
+		SetupColorWheel(m_colorWheel_Eyes, (info, id) => info.colorEyeDefID = id);
+		SetupColorWheel(m_colorWheel_Pattern, (info, id) => info.colorPatternDefID = id);
 		ShowMenu(desiredMenu == EAvatarCustomizeMenus.NAMEBADGE ? EAvatarCustomizeMenus.COLORS : desiredMenu);
 	}
 
@@ -122,6 +128,20 @@ public class UI_AvatarCustomizer : UIWindow
 		if (def == null) { Dbg.LogError("No pattern def with bundle " + inBundleID); return; }
 		SetLook(info => info.patternDefID = def.defID);
 		if (ViewerAvatar != null) ViewerAvatar.UpdatePatternFromInfo();
+	}
+
+	/// <summary>The wheel offers the colour chart; a colour picked goes into its field of the avatar info.</summary>
+	void SetupColorWheel(UIColorWheel inWheel, System.Action<AvatarInfo, string> inSet)
+	{
+		if (inWheel == null) return;
+		List<ColorDef> colors = ChartDataObject<ColorDef, ColorChartData>.instance.defList;
+		inWheel.Setup(colors.ConvertAll(c => c.defName), colors.ConvertAll(c => c.primaryColor));
+		inWheel.onColorSelected = color =>
+		{
+			string id = colors[inWheel.selectedIndex].defID;
+			SetLook(info => inSet(info, id));
+			if (ViewerAvatar != null) ViewerAvatar.UpdateColorsFromInfo();
+		};
 	}
 
 	void SetLook(System.Action<AvatarInfo> inChange)

@@ -12,7 +12,6 @@ namespace GameServerStandIn
 	{
 		readonly Dictionary<string, string[]> clothes = new Dictionary<string, string[]>();	// DefID -> currency type, cost, colours
 		readonly Dictionary<Account, int[]> wallets = new Dictionary<Account, int[]>();		// gems, sapphires
-		readonly Dictionary<Account, List<string>> owned = new Dictionary<Account, List<string>>();	// avatar item DefIDs by inventory id - 1
 		readonly Dictionary<int, int> giftGems = new Dictionary<int, int>();
 		/// <summary>DailyGift chart rows (DefID, Date "month/day", UserVar, UserVarBit, Gems); tests may add one.</summary>
 		public readonly List<Dictionary<string, string>> DailyGifts = new List<Dictionary<string, string>>();
@@ -42,9 +41,7 @@ namespace GameServerStandIn
 					int cur = 0, cost = 0;
 					if (!clothes.TryGetValue(F(1), out item) || !int.TryParse(item[0], out cur) || cur > 1 || !int.TryParse(item[1], out cost) || w[cur] < cost) { Xt(s, "ib", "0"); break; }
 					w[cur] -= cost;
-					if (!owned.ContainsKey(a)) owned[a] = new List<string>();
-					owned[a].Add(F(1));
-					Xt(s, "ib", "1", w[cur].ToString(), cur.ToString(), owned[a].Count.ToString());
+					Xt(s, "ib", "1", w[cur].ToString(), cur.ToString(), GiveItem(a.name, 0, F(1)).ToString());
 					break;
 				case "gd":		// daily gift: pushed as a currency gift ("gp"), the row's bit set in its user var, then "gd" 1 and the gift id
 					string today = DateTime.UtcNow.Month + "/" + DateTime.UtcNow.Day;

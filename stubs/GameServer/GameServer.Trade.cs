@@ -41,7 +41,7 @@ namespace GameServerStandIn
 		{
 			Goods g = GoodsOf(s.acct.name);
 			List<string> ii = new List<string>();
-			foreach (string[] i in g.items) if (i[0] == "0") ii.AddRange(new[] { i[2], i[1], i[3], i[4], i[5], i[6], "0", "0" });
+			foreach (string[] i in g.items) if (i[0] == "0") ii.AddRange(new[] { i[2], i[1], i[3], i[4], i[5], i[6], Flags(s.acct.name, i[1]).ToString(), "0" });
 			ii.Insert(0, (ii.Count / 8).ToString());
 			Xt(s, "ii", ii.ToArray());
 			Xt(s, "tl", TradeList(s.acct.name));

@@ -25,6 +25,7 @@ namespace GameServerStandIn
 			public int dbId;
 			public string[] look;	// avatar def, body1, body2, pattern colour, eye colour, pattern, eye, eyelashes
 			public string avName = "15188|15229|15377";
+			public int avId = AvatarId, avInv;
 			public readonly Dictionary<string, string> vars = new Dictionary<string, string> { ["19813"] = "1" };
 		}
 		sealed class Session { public int id; public string name; public Account acct; public Room room; public StreamWriter writer; public TcpClient tcp; public string[] pos = { "0", "0", "0", "0" }; }
@@ -198,7 +199,7 @@ namespace GameServerStandIn
 				["activeDenRoomId"] = 0, ["dailyGiftIndex"] = 337, ["ticketCount"] = 0, ["userId"] = s.id, ["userName"] = a.name,
 				["jamaaTime"] = (long)(DateTime.UtcNow - new DateTime(2015, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds, ["avName"] = a.avName,
 				["sgChatTypeNonDegraded"] = 2, ["numDaysLeftOnSubscription"] = 0, ["interactions"] = 1023, ["activeDenRoomInvId"] = 0, ["numUnreadJags"] = 0,
-				["diamondCount"] = Wallet(a)[1], ["isGuide"] = false, ["orbCount"] = 0, ["recyclePercentage"] = 0.3, ["gemCount"] = Wallet(a)[0], ["avId"] = AvatarId,
+				["diamondCount"] = Wallet(a)[1], ["isGuide"] = false, ["orbCount"] = 0, ["recyclePercentage"] = 0.3, ["gemCount"] = Wallet(a)[0], ["avId"] = a.avId,
 				["numLogins"] = 1, ["isModerator"] = false, ["lastBroadcastMessage"] = "", ["sessionId"] = s.id, ["accountType"] = 1,
 				["pendingFlags"] = a.guest ? 0 : 2, ["maxDenItems"] = 100, ["maxDenRooms"] = 24, ["maxGifts"] = 999, ["maxTradeItems"] = 12,
 				["maxClothingItems"] = 100, ["maxAvatars"] = 25, ["iapDefIds"] = "", ["unlockedAvatars"] = string.Join("|", avatars.Keys), ["unlockedDenRooms"] = "1847",
@@ -245,20 +246,18 @@ namespace GameServerStandIn
 					{
 						al.Add(F(i));
 						if (F(i) == s.name) al.Add("0");
-						if (accounts.TryGetValue(F(i), out o)) al.AddRange(new[] { "1", AvatarId.ToString(), "0", o.avName }); else al.Add("0");
+						if (accounts.TryGetValue(F(i), out o)) al.AddRange(AvList(o)); else al.Add("0");
 					}
 					Xt(s, "al", al.ToArray());
 					break;
 				case "ad":		// avatar data: user name, avatar id, list type
 					if (!accounts.TryGetValue(F(0), out o)) break;
-					List<string> ad = new List<string> { o.name, "0", "0", Status(o), AvatarId.ToString() };
-					ad.AddRange(o.look);
-					ad.AddRange(new[] { o.avName, "0", "0" });
-					Xt(s, "ad", ad.ToArray());
+					Xt(s, "ad", AvData(o, F(1)));
 					break;
 				case "ap":		// paint: body1, body2, pattern colour, eye colour, pattern, eye, eyelashes
 					if (a != null) for (int i = 0; i < 7; i++) a.look[i + 1] = F(i);
 					Xt(s, "ap", "1");
+					if (a != null) ToOthers(s, "ad", AvData(a, a.avId.ToString()));
 					break;
 				case "zg":
 					List<string> zg = new List<string> { (a?.vars.Count ?? 0).ToString() };
@@ -294,7 +293,7 @@ namespace GameServerStandIn
 					else Xt(s, "uc", uc);
 					break;
 				default:
-					if (a != null && !Hunts(s, a, cmd, d) && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
+					if (a != null && !Avatar(s, a, cmd, d) && !Hunts(s, a, cmd, d) && !Minigame(s, a, cmd, d) && !Store(s, a, cmd, d) && !Trade(s, a, cmd, d)) Social(s, a, cmd, F);
 					break;
 			}
 		}
@@ -330,17 +329,17 @@ namespace GameServerStandIn
 			Room room = Join(s, roomName);
 			if (room == null) { Xt(s, "rj", "0", "This room is currently full"); return; }
 			Xt(s, "rj", "1", "0", roomName, level[0], room.id.ToString(), room.users.Count.ToString(), room.max.ToString(), "0", "0", "0",
-				level[2] == "10" ? "1" : "0", "0", "0", level[3], "", AvatarId.ToString(), "0", "0", shard.ToString());
+				level[2] == "10" ? "1" : "0", "0", "0", level[3], "", (s.acct?.avId ?? AvatarId).ToString(), "0", "0", shard.ToString());
 			foreach (Session o in room.users)
-				if (o != s && o.acct != null) Xt(s, "ac", Create(o));
-			if (s.acct != null) ToOthers(s, "ac", Create(s));
+				if (o != s && o.acct != null) { Xt(s, "ilu", Ilu(o)); Xt(s, "ac", Create(o)); }
+			if (s.acct != null) { ToOthers(s, "ilu", Ilu(s)); ToOthers(s, "ac", Create(s)); }
 		}
 
 		static string[] Create(Session u)
 		{
 			List<string> f = new List<string> { u.id.ToString() };
 			f.AddRange(u.pos);
-			f.AddRange(new[] { "", u.acct.name, AvatarId.ToString(), u.acct.avName });
+			f.AddRange(new[] { "", u.acct.name, u.acct.avId.ToString(), u.acct.avName });
 			f.AddRange(u.acct.look);
 			f.AddRange(new[] { "0", Status(u.acct), "0" });
 			return f.ToArray();
