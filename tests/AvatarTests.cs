@@ -8,36 +8,6 @@ using Xunit;
 
 public class AvatarTests : GameTest
 {
-	// A fresh start (the fixture keeps this static from the last test), then the login window's offline "skip".
-	static void LogIn()
-	{
-		LevelManager.startScene = "Main";
-		StartToMain();
-		if (string.IsNullOrEmpty(GlobalSettingsManager.instance.startAvatarID)) GlobalSettingsManager.instance.startAvatarID = "2034";
-		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Window_Account_Login") != null && WindowManager.GetWindow("UI_Window_Account_Login").IsOpen, 1500), "no login window");
-		((UI_Window_Account_Login)WindowManager.GetWindow("UI_Window_Account_Login")).BtnClicked_Skip();
-		Assert.True(EngineLoop.RunUntil(() => NetworkManager.IsLoggedIn && UserInfo.Me.User.CurrentAvInfo != null, 600), "not logged in");
-	}
-
-
-	static bool? AddAvatar(string defID, string n1, string n2, string n3)
-	{
-		bool? success = null;
-		MessageDispatcher.AddListener("Network.aa", m => success = (bool)((DictionaryMessage)m)["success"]);
-		AvatarXtHandler.RequestAvatarAdd(defID, n1, n2, n3);
-		EngineLoop.RunUntil(() => success != null, 300);
-		return success;
-	}
-
-	[Fact]
-	public void IncompleteNameIsRefused()
-	{
-		LogIn();
-		int count = UserInfo.Me.User.Avatars.Count;
-		Assert.False(AddAvatar("2035", "30501", "-1", "30505"));
-		Assert.Equal(count, UserInfo.Me.User.Avatars.Count);
-	}
-
 	[Fact]
 	public void ReversedLanguagesSwapTheSecondAndThirdBarrels()
 	{
@@ -50,21 +20,134 @@ public class AvatarTests : GameTest
 		Assert.Equal(new List<string> { "30501", "30502" }, AvatarNameUtils.GetNameDefListForBarrel(1));
 	}
 
+	const string W = "UI_Window_AvatarCustomize/", C = W + "groupAvatarClothing/window_avatar_accessories/";
+
 	[Fact]
-	public void ClothingPutOnAndTakenOffThroughTheServer()
+	public void ANewPlayerCreatesAndNamesAnAnimalAndReachesTheWorld()
 	{
-		LogIn();
-		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.avatarAccessories != null && UserInfo.Me.User.avatarAccessories.Count > 0, 300));
-		AvatarInfo av = UserInfo.Me.User.CurrentAvInfo;
-		AvatarAccessoryInfo item = UserInfo.Me.User.avatarAccessories[0];
-		int changes = 0;
-		MessageDispatcher.AddListener("Network.ilc", m => changes++);
-		ClothingXtHandler.RequestUseItems(new List<int> { item.invIndex }, new List<int>());
-		Assert.True(EngineLoop.RunUntil(() => changes == 1, 300));
-		Assert.True(item.IsEquipped(av.invIndex, av.currEnviroType));
-		ClothingXtHandler.RequestUseItems(new List<int>(), new List<int> { item.invIndex });
-		Assert.True(EngineLoop.RunUntil(() => changes == 2, 300));
-		Assert.False(item.IsEquipped(av.invIndex, av.currEnviroType));
+		var gs = StartStandIns(out var api);
+		try
+		{
+			StartToMain();
+			Tap("Camera/Windows/UI_Window_Account_Login/groupFirstPlay/btnStartNew");
+			Until(() => UI_Window_AvatarCreate.instance?._buttons.Any(b => b.spawnedAvatar?.actor.finishedBuilding == true) == true, "no animals");
+			EngineLoop.RunFrames(10);
+			Tap("UI_Window_AvatarCreate/group2DUI/groupCreateAccount/btnNext");
+			Until(() => Window<UI_Window_CreateAName>("UI_Window_CreateAName").nameGenerator.nameSelector03.LocalizedID != "-1", "no name");
+			string name = UI_Window_CreateAName.instance.generatedName;
+			Tap("UI_Window_CreateAName/groupButtonCreate/btnOK");
+			Until(() => LevelBase.instance?.loaded == true && LevelManager.instance.currentLevelID == "1446" && UI_HUD.instance != null && Avatar_Local.instance != null, "not in the world");
+			Assert.True(UserInfo.Me.IsGuest);
+			Assert.Equal(name, Avatar_Local.instance.info.avName);
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	/// <summary>The switch window's add button, the panda, buy, then the name window's OK: at once (no name part picked yet) or once the barrels stand.</summary>
+	static void BuyAPanda(bool atOnce)
+	{
+		const string Panda = "UI_Window_AvatarCreate/group2DUI/Scroll/Grid/Panda", Ok = "UI_Window_CreateAName/groupButtonPurchase/btnBuy";
+		Tap("UI_HUD/groupOnOff/groupAvatarSwitching/btnSwitchAvatar");
+		Tap("UI_Window_AvatarSwitch/Scroll/Grid/00AA_Add");
+		Until(() => Find(Panda)?.GetComponent<Collider>().enabled == true, "no panda");
+		Tap(Panda);
+		EngineLoop.RunFrames(30);
+		Until(() => UI_Window_AvatarCreate.instance.buttonBuy.isEnabled, "panda not shown");
+		Press("UI_Window_AvatarCreate/group2DUI/groupPurchase/btnBuy");
+		if (!atOnce) Until(() => UI_Window_CreateAName.instance?.IsOpen == true && UI_Window_CreateAName.instance.nameGenerator.nameSelector03.LocalizedID != "-1", "no name");
+		UICamera.Tap(Find(Ok));
+	}
+
+	[Fact]
+	public void AFullAccountAddsANamedAnimalAfterAnIncompleteNameIsRefused()
+	{
+		var gs = LogIn(out var api, out var bob);
+		try
+		{
+			bob.Xt("rj", "Jamaa.World");
+			int count = UserInfo.Me.User.Avatars.Count;
+			BuyAPanda(true);
+			Until(() => WindowManager.GetWindow("UI_Popup_OK")?.IsOpen == true, "not refused");
+			Assert.Equal(LocalizationChartData.GetString("17638"), WindowManager.GetWindow("UI_Popup_OK").GetComponent<FENSANOR.NGUI.UIPopup>().Message);
+			Assert.Equal(count, UserInfo.Me.User.Avatars.Count);
+			Tap("UI_Popup_OK/btn_ok");
+			EngineLoop.RunFrames(30);
+			Tap("UI_Popup_OK/btn_ok");
+
+			BuyAPanda(false);
+			string name = UI_Window_CreateAName.instance.generatedName;
+			Until(() => Avatar_Local.instance?.info.defID == "2035" && bob.got.ToArray().Any(m => m[0] == "as" && m[5] == "2035"), "not switched to the panda");
+			Assert.Equal(count + 1, UserInfo.Me.User.Avatars.Count);
+			Assert.Equal(name, UserInfo.Me.User.CurrentAvInfo.avName);
+
+			// The switch window switches back to the first animal.
+			AvatarInfo other = UserInfo.Me.User.Avatars.Find(a => a != UserInfo.Me.User.CurrentAvInfo);
+			Tap("UI_HUD/groupOnOff/groupAvatarSwitching/btnSwitchAvatar");
+			Until(() => UnityEngine.Object.FindObjectsOfType<UI_Btn_AvatarSelect>().Any(b => b.avatarInfo == other && !b.isLoading), "no button for the other avatar");
+			UICamera.Tap(UnityEngine.Object.FindObjectsOfType<UI_Btn_AvatarSelect>().First(b => b.avatarInfo == other).gameObject);
+			Until(() => UserInfo.Me.User.CurrentAvInfo == other && Avatar_Local.instance?.info == other, "not switched back");
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	/// <summary>Taps the item of the sort tab in the open customiser's clothing list; waits until the viewer avatar wears it or not.</summary>
+	static void Toggle(string sort, string item, int invIndex, bool on)
+	{
+		Tap(C + "sortList/Grid/" + sort);
+		Tap(C + "Scroll/Table/" + item);
+		Until(() => UI_AvatarViewer.instance.spawnedPlayer.GetAllAttachedAccessoryInfos().Any(i => i.invIndex == invIndex) == on, item + " not toggled");
+	}
+
+	/// <summary>Def ids of the items alice wears, as the last "ilu" to bob lists them.</summary>
+	static string[] WornAsBobSees(SocialTests.Peer bob)
+	{
+		string[] m = bob.got.ToArray().LastOrDefault(x => x[0] == "ilu" && x[4] == "alice");
+		return m == null ? new string[0] : Enumerable.Range(0, int.Parse(m[5])).Select(i => m[6 + 6 * i]).OrderBy(d => d).ToArray();
+	}
+
+	[Fact]
+	public void TwoItemsPutOnFromTheClothingListAreSeenByTheOtherPlayerAndOneTakenOff()
+	{
+		var gs = StartStandIns(out var api);
+		int hat = gs.GiveItem("alice", 0, "1581"), wings = gs.GiveItem("alice", 0, "1576");
+		var bob = new SocialTests.Peer(gs.Port, "bob");
+		try
+		{
+			StartToMain();
+			LogInThroughTheWindow(() => LevelBase.instance?.loaded == true && UI_HUD.instance != null);
+			bob.Xt("rj", "Jamaa.World");
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Toggle("Back", "Wings", wings, true);
+			Toggle("Head", "Tall Hat", hat, true);
+			Tap(W + "btnClose");
+			Until(() => WornAsBobSees(bob).SequenceEqual(new[] { "1576", "1581" }), "bob does not see both");
+
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Toggle("Head", "Tall Hat", hat, false);
+			Tap(W + "btnClose");
+			Until(() => WornAsBobSees(bob).SequenceEqual(new[] { "1576" }), "bob still sees the hat");
+			AvatarInfo av = UserInfo.Me.User.CurrentAvInfo;
+			Assert.False(UserInfo.Me.User.GetAvatarAccessoryByInvIndex(hat).IsEquipped(av.invIndex, av.currEnviroType));
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	[Fact]
+	public void ABodyColourPickedOnTheWheelIsSeenByTheOtherPlayer()
+	{
+		var gs = LogIn(out var api, out var bob);
+		try
+		{
+			bob.Xt("rj", "Jamaa.World");
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Until(() => UI_AvatarViewer.instance?.finishedSpawning == true, "no viewer avatar");
+			Tap(W + "groupEditing/groupColors/wheel1");
+			Tap(W + "groupEditing/groupColors/wheel1/items/Red");
+			Assert.Equal("18508", UserInfo.Me.User.CurrentAvInfo.colorBody1DefID);
+			Tap(W + "btnClose");
+			Until(() => bob.got.ToArray().Any(m => m[0] == "ad" && m[2] == "alice" && m[8] == "18508"), "bob does not see the colour");
+		}
+		finally { gs.Stop(); api.Stop(); }
 	}
 
 	[Fact]
@@ -95,15 +178,9 @@ public class AvatarTests : GameTest
 	}
 
 	[Fact]
-	public void SwitchToTheOtherAvatarAndAddOnlyWhileTheAccountHasRoom()
+	public void AddingIsRefusedWhenTheAccountIsFullAndSendsAGuestToTheUpsell()
 	{
 		LoginTests.ToLobby();
-		Assert.True(AddAvatar("2035", "30501", "30503", "30505"));
-		AvatarInfo other = UserInfo.Me.User.Avatars.Find(a => a != UserInfo.Me.User.CurrentAvInfo);
-		Tap("UI_HUD/groupOnOff/groupAvatarSwitching/btnSwitchAvatar");
-		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectsOfType<UI_Btn_AvatarSelect>().Any(b => b.avatarInfo == other && !b.isLoading), 600), "no button for the other avatar");
-		UICamera.Tap(UnityEngine.Object.FindObjectsOfType<UI_Btn_AvatarSelect>().First(b => b.avatarInfo == other).gameObject);
-		Assert.True(EngineLoop.RunUntil(() => UserInfo.Me.User.CurrentAvInfo == other && Avatar_Local.instance?.info == other && WindowManager.GetWindow("UI_Window_AvatarSwitch") == null, 900), "not switched");
 
 		// A full account (as many animals as it may hold) gets the "inventory full" popup instead of the name window.
 		UserInfo.Me.MaxAvatars = UserInfo.Me.User.Avatars.Count;
@@ -131,7 +208,6 @@ public class AvatarTests : GameTest
 	public void RecolourThePatternAndChooseANameBar()
 	{
 		LoginTests.ToLobby();
-		const string W = "UI_Window_AvatarCustomize/";
 		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
 		Tap(W + "groupEditing/tabPatterns");
 		EngineLoop.RunFrames(10);
@@ -157,15 +233,16 @@ public class AvatarTests : GameTest
 		AvatarAccessoryInfo item = UserInfo.Me.User.avatarAccessories.Find(a => a.def.defName == "Head_StovepipeHat");
 		int changes = 0;
 		MessageDispatcher.AddListener("Network.ilc", m => changes++);
-		ClothingXtHandler.RequestUseItems(new List<int> { item.invIndex }, new List<int>());
-		Assert.True(EngineLoop.RunUntil(() => changes == 1, 300));
-		const string W = "UI_Window_AvatarCustomize/", C = W + "groupAvatarClothing/window_avatar_accessories/";
 		Func<bool> viewerWears = () => UI_AvatarViewer.instance.finishedSpawning && UI_AvatarViewer.instance.spawnedPlayer.GetAllAttachedAccessoryInfos().Contains(item);
 		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
-		Assert.True(EngineLoop.RunUntil(viewerWears, 600), "not worn in the customiser");
+		Toggle("Head", "Tall Hat", item.invIndex, true);
 		Tap(C + "topMenu/btnOutfits");
 		Tap(C + "groupOutfits/Scroll/Table/UI_Btn_Outfit(Clone)");
 		Assert.Equal(item.invIndex.ToString(), (string)LocalSaveManager.GetString("savedOutfit.000", ""));
+		Tap(W + "btnClose");
+		Assert.True(EngineLoop.RunUntil(() => changes == 1, 300), "clothes not sent");
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Assert.True(EngineLoop.RunUntil(viewerWears, 600), "not worn in the customiser");
 
 		// Change clothes (take everything off), close: the server takes the item off.
 		Tap(C + "topMenu/btnClearAll");
