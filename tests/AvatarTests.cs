@@ -144,8 +144,12 @@ public class AvatarTests : GameTest
 			Tap(W + "groupEditing/groupColors/wheel1");
 			Tap(W + "groupEditing/groupColors/wheel1/items/Red");
 			Assert.Equal("18508", UserInfo.Me.User.CurrentAvInfo.colorBody1DefID);
+			Color red = ColorChartData.GetDefWithDefID("18508").primaryColor;
+			Func<Component, bool> shows = actor => actor.GetComponentsInChildren<Renderer>(true).First(r => r.name == "Body").sharedMaterial.GetColor("_RedColor") == red;
+			Assert.True(shows(UI_AvatarViewer.instance.spawnedPlayer));
+			Assert.False(shows(Avatar_Local.instance.actor));
 			Tap(W + "btnClose");
-			Until(() => bob.got.ToArray().Any(m => m[0] == "ad" && m[2] == "alice" && m[8] == "18508"), "bob does not see the colour");
+			Until(() => bob.got.ToArray().Any(m => m[0] == "ad" && m[2] == "alice" && m[8] == "18508") && shows(Avatar_Local.instance.actor), "the colour is not seen");
 		}
 		finally { gs.Stop(); api.Stop(); }
 	}

@@ -1,6 +1,6 @@
 // Plain stand-in (part of GameServer): an account's further animals ("ab" add with its three name parts, its "ad" sent first; "as" switch, listed by
 // "al" and answered by "ad") and clothing worn ("iu": the wearer gets "iu" and "ilc", the others in the room the worn list "ilu",
-// kept as each item's equipped flags for the next login's "ii"); a look painted ("ap") reaches the others as "ad". Not the game's
+// kept as each item's equipped flags for the next login's "ii"); a look painted ("ap") reaches the room as "ad". Not the game's
 // server logic.
 using System.Collections.Generic;
 

@@ -257,7 +257,7 @@ namespace GameServerStandIn
 				case "ap":		// paint: body1, body2, pattern colour, eye colour, pattern, eye, eyelashes
 					if (a != null) for (int i = 0; i < 7; i++) a.look[i + 1] = F(i);
 					Xt(s, "ap", "1");
-					if (a != null) ToOthers(s, "ad", AvData(a, a.avId.ToString()));
+					if (a != null && s.room != null) foreach (Session u in s.room.users) Xt(u, "ad", AvData(a, a.avId.ToString()));
 					break;
 				case "zg":
 					List<string> zg = new List<string> { (a?.vars.Count ?? 0).ToString() };
