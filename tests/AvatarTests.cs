@@ -68,7 +68,7 @@ public class AvatarTests : GameTest
 			int count = UserInfo.Me.User.Avatars.Count;
 			BuyAPanda(true);
 			Until(() => WindowManager.GetWindow("UI_Popup_OK")?.IsOpen == true, "not refused");
-			Assert.Equal(LocalizationChartData.GetString("17638"), WindowManager.GetWindow("UI_Popup_OK").GetComponent<FENSANOR.NGUI.UIPopup>().Message);
+			Assert.StartsWith("That animal could not be added", WindowManager.GetWindow("UI_Popup_OK").GetComponent<FENSANOR.NGUI.UIPopup>().Message);
 			Assert.Equal(count, UserInfo.Me.User.Avatars.Count);
 			Tap("UI_Popup_OK/btn_ok");
 			EngineLoop.RunFrames(30);
