@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The avatar customiser window (UI_Window_AvatarCustomize): colour, eye and pattern tabs that change
-/// the local avatar's look on the viewer avatar (the colour wheels offer the colour chart); closing sends the look to the server. Buddy mode only
-/// shows the avatar; best dressed mode is closed by the best dressed game.
+/// the local avatar's look on the viewer avatar (the colour wheels offer the colour chart); closing sends
+/// the look to the server. Buddy mode only shows the avatar; best dressed mode is closed by the best dressed game.
 /// </summary>
 public class UI_AvatarCustomizer : UIWindow
 {
