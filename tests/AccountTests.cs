@@ -166,11 +166,14 @@ public class AccountTests : GameTest, IDisposable
 		Press("groupFirstPlay/btnStartNew");
 		EngineLoop.RunFrames(300);	// the animals are built
 		Tap("UI_Window_AvatarCreate/group2DUI/groupCreateAccount/btnNext");
+		Until(() => Window<UI_Window_CreateAName>("UI_Window_CreateAName").nameGenerator.nameSelector03.LocalizedID != "-1", "no name");
+		string name = UI_Window_CreateAName.instance.generatedName;
 		Tap("UI_Window_CreateAName/groupButtonCreate/btnOK");
 		Until(() => LevelBase.instance?.loaded == true && LevelManager.instance.currentLevelID == "18713", "the guest is not in the tutorial");
 		Assert.True(UserInfo.Me.IsGuest);
 		Tap("botRight_grp/btnSkip");
 		Until(() => LevelBase.instance?.loaded == true && LevelManager.instance.currentLevelID == "1446" && Avatar_Local.instance != null, "world not joined");
+		Assert.Equal(name, Avatar_Local.instance.info.avName);
 		Tap("UI_HUD/groupOnOff/btnSettings");
 		Assert.Null(InputScript.Find("UI_Window_Settings/groupManageAccount/btnManageAccount"));
 		Tap("UI_Window_Settings/groupCreateAccount/btnCreateAccount");
