@@ -128,10 +128,11 @@ public class ChatTests : GameTest, IDisposable
 		EngineLoop.RunFrames(2);
 		Assert.Equal(on, list[0].groupGoNowButton.activeSelf);
 		Assert.False(list[1].groupGoNowButton.activeSelf);
+		PartyDef tapped = PartyManager.instance.parties[0].partyDef;	// the list moves on at each slot's 25th minute
 		Tap("UI_Window_Parties/Grid/" + (on ? "0" : "1"));
 		if (!on) { Run(() => InputScript.Find("CameraPopups/Popups/UI_Popup_OK/btn_ok") != null, 300, "no popup"); return; }
 		Until(() => LevelManager.instance.currentLevelID == "40400" && LevelBase.instance != null && LevelBase.instance.loaded, "party not joined");
-		Assert.Same(PartyManager.instance.parties[0].partyDef, LevelManager.instance.currentPartyDef);
+		Assert.Same(tapped, LevelManager.instance.currentPartyDef);
 	}
 
 	public new void Dispose()
