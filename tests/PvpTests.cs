@@ -5,8 +5,8 @@ using UnityEngine;
 using WebApiStandIn;
 using Xunit;
 
-/// <summary>Two-player mini games on the game-server stand-in (a match-maker and relay). Bob is a plain socket client that plays
-/// the other side: his moves and the game's turn results go out in the game's own "mm" shapes.</summary>
+/// <summary>Two-player mini games on the game-server stand-in, which plays the server's part. Bob is a plain socket client that plays
+/// the other player: his moves go out in the game's own "mm" shapes.</summary>
 public class PvpTests : GameTest, IDisposable
 {
 	WebApiServer api;
@@ -25,11 +25,24 @@ public class PvpTests : GameTest, IDisposable
 
 	int Count(string type) => bob.got.Count(m => m[0] == "mm" && m[2] == type);
 
-	/// <summary>Bob's side of one message, once alice has sent the n-th message of the type it answers.</summary>
-	void Answer(string type, int n, params string[] reply)
+	/// <summary>One Four Gem move, by alice (a tap on the board in the column) or bob (his "mark"), played to both clients' "markdone".</summary>
+	void Move(FourGemGameManager game, bool alice, int column)
 	{
-		Until(() => Count(type) >= n, "alice sent no " + type);
-		bob.Xt("mm", new[] { def }.Concat(reply).ToArray());
+		int n = Count("mark") + 1;
+		if (alice) { Until(() => game._turnTimer > 0, "not alice's turn"); Play("tapworld " + (column - 2.5).ToString(System.Globalization.CultureInfo.InvariantCulture) + " 1 0"); }
+		else bob.Xt("mm", def, "mark", column.ToString());
+		Until(() => Count("mark") == n, "no mark " + n);
+		bob.Xt("mm", def, "markdone");
+		Until(() => Count("markdone") == n, "no markdone " + n);
+	}
+
+	/// <summary>Both send "init" and the server gives both players, the first named.</summary>
+	void InitBoth(string first)
+	{
+		bob.Xt("mm", def, "init");
+		Until(() => Count("init") == 1, "server sent no init");
+		string[] ms = bob.got.First(m => m[0] == "ms");
+		Assert.Equal(new[] { "init", ms[3], first, "1", ms[6], first == "bob" ? "alice" : "bob", "1" }, bob.got.First(m => m[0] == "mm" && m[2] == "init").Skip(2));
 	}
 
 	[Fact]
@@ -44,24 +57,16 @@ public class PvpTests : GameTest, IDisposable
 		FourGemGameManager game = (FourGemGameManager)MiniGameBase.instance;
 		string[] ms = bob.got.First(m => m[0] == "ms");
 		Assert.Equal(new[] { "19000", UserInfo.Me.User.sfsUserId.ToString(), "alice", "1", ms[6], "bob", "1" }, ms.Skip(2));
-		Answer("init", 1, "init", ms[3], "alice", "1", ms[6], "bob", "1");
+		InitBoth("alice");
 		Tap("FourGem/UI/groupHowToPlay/btnClose");
-		Answer("ready", 1, "round", "0");
+		bob.Xt("mm", def, "ready");
+		Until(() => Count("round") == 1, "no round");
 		for (int turn = 0; turn < 4; turn++)
 		{
-			Until(() => game.uiManager.groupPlayer1Turn.activeSelf, "not alice's turn");
-			game.HandleTouchDown(new Vector3(3, 0, 0));
-			game.HandleTouchUp();
-			if (turn < 3)
-			{
-				Answer("mark", turn + 1, "mark", "0", "0", "0", "0", "1");
-				Answer("markdone", 2 * turn + 1, "markdone");
-				bob.Xt("mm", "19000", "mark", "1", "1", "0", "0", "0");
-				Answer("markdone", 2 * turn + 2, "markdone");
-			}
+			Move(game, true, 0);
+			if (turn < 3) Move(game, false, 1);
 		}
-		Answer("mark", 4, "mark", "0", "0", "1", "0", "0", "0", "0", "1", "0", "2", "0", "3");
-		Answer("markdone", 7, "markdone");
+		Assert.Equal(new[] { "mark", "0", "0", "1", "0", "0", "0", "0", "1", "0", "2", "0", "3" }, bob.got.Last(m => m[0] == "mm" && m[2] == "mark").Skip(2));
 		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
 		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<FourGemEndGamePopUp>().labelRoundResult.text);
 		Tap("FourGem/UI/EndGame/btnClose");
@@ -76,15 +81,32 @@ public class PvpTests : GameTest, IDisposable
 		Tap("UI_Popup_GameInvite/btnAccept");
 		Until(() => MiniGameBase.instance is FourGemGameManager && bob.Got("ms"), "game did not start");
 		FourGemGameManager game = (FourGemGameManager)MiniGameBase.instance;
-		string[] ms = bob.got.First(m => m[0] == "ms");
-		Assert.Equal(new[] { "bob", "alice" }, new[] { ms[4], ms[7] });
-		Answer("init", 1, "init", ms[3], "bob", "1", ms[6], "alice", "1");
-		Answer("init", 1, "round", "0");
-		bob.Xt("mm", "19000", "mark", "0", "2", "0", "1", "0");
-		Answer("markdone", 1, "markdone");
+		InitBoth("bob");
+		bob.Xt("mm", def, "ready");
+		Until(() => Count("round") == 1, "no round");	// alice's ready: the instructions close by themselves after 5 s
+		string columns = "000000111111222222433333344444555555666666";	// no four in a line
+		for (int i = 0; i < columns.Length; i++) Move(game, i % 2 == 1, columns[i] - '0');
+		Assert.Equal(new[] { "0", "1", "2" }, bob.got.Last(m => m[0] == "mm" && m[2] == "mark").Skip(5));
 		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
 		Assert.Equal("Draw!", game.uiManager.groupEndGamePopup.GetComponent<FourGemEndGamePopUp>().labelRoundResult.text);
 		Assert.False(WindowManager.GetWindow("UI_Popup_GameInvite")?.IsOpen ?? false);
+	}
+
+	[Fact]
+	public void AliceInvitesBobFromHisCardAndHeAccepts()
+	{
+		LogIn();
+		BuddyUp(bob);
+		Tap("UI_HUD/groupOnOff/btnBuddyList");
+		Tap("UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true));
+		Until(() => UI_BuddyCard.instance != null && UI_BuddyCard.instance.IsOnMyServer, "no card for bob on this server");
+		Tap("UI_Window_BuddyCard/groupOnOff/btnGames");
+		UI_GameItem item = null;
+		Until(() => (item = UnityEngine.Object.FindObjectsOfType<UI_GameItem>().FirstOrDefault(i => i.labelGameName.text == "Matching Cube")) != null, "no game list");
+		UICamera.Tap(item.gameObject);
+		Until(() => bob.got.Any(m => m[0] == "mp" && m[2] == "19001" && m[4] == "alice"), "bob not invited");
+		bob.Xt("mp", "19001", "0");
+		Until(() => MiniGameBase.instance is MatchingCubeGameManager && bob.Got("ms"), "game did not start");
 	}
 
 	[Fact]
@@ -111,13 +133,6 @@ public class PvpTests : GameTest, IDisposable
 		Tap("UI_Popup_GameInvite/btnAccept");
 		Until(() => MiniGameBase.instance is T && bob.Got("ms"), "game did not start");
 		return (T)MiniGameBase.instance;
-	}
-
-	/// <summary>Bob, as the relay-only server leaves it to the players, answers alice's "init" with both players.</summary>
-	void InitBoth()
-	{
-		string[] ms = bob.got.First(m => m[0] == "ms");
-		Answer("init", 1, "init", ms[3], "bob", "1", ms[6], "alice", "1");
 	}
 
 	[Fact]
@@ -152,10 +167,10 @@ public class PvpTests : GameTest, IDisposable
 	public void MatchingCubeAliceFindsMorePairsAndWins()
 	{
 		MatchingCubeGameManager game = AcceptInvite<MatchingCubeGameManager>("19001");
-		InitBoth();
+		InitBoth("bob");
 		Until(() => game.uiManager.labelPlayer2.text == "bob", "no names");
 		if (game.uiManager.groupHowToPlayPopup.activeSelf) Tap("MatchingCube/UI/HowToPlay/btnClose");	// else closed by itself after 5 s
-		Answer("ready", 1, "round", "7");
+		bob.Xt("mm", def, "ready");
 		Until(() => game.input.enabled, "no countdown end");
 		ILookup<int, MatchingCubeCube> pairs = game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>().ToLookup(c => c._textureID);
 		Assert.Equal(32, pairs.Count);

@@ -31,7 +31,7 @@ namespace GameServerStandIn
 			BdMatch b = BdOf(s);
 			if (b == null) return;
 			List<string> f = new List<string> { "2" };
-			for (int i = 0; i < 2; i++) f.AddRange(new[] { i.ToString(), b.p[i].id.ToString(), b.p[i].acct.dbId.ToString(), b.p[i].acct.name, AvatarId.ToString() });
+			for (int i = 0; i < 2; i++) f.AddRange(new[] { i.ToString(), b.p[i].id.ToString(), b.p[i].acct.dbId.ToString(), b.p[i].acct.name, b.p[i].acct.look[0] });
 			Xt(s, "ms", f.ToArray());
 		}
 

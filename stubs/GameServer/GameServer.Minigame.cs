@@ -49,7 +49,7 @@ namespace GameServerStandIn
 					if ((o = Online(F(2))) != null && o != s) StartMatch(F(0), o, s);
 					break;
 				case "mm":
-					if (Trivia(s, d) || BestDressed(s, d) || Scooped(s, d) || Bowling(s, d) || Claw(s, a, d) || !opponents.TryGetValue(s, out o)) break;
+					if (Trivia(s, d) || FourGem(s, d) || MatchingCube(s, d) || BestDressed(s, d) || Scooped(s, d) || Bowling(s, d) || Claw(s, a, d) || !opponents.TryGetValue(s, out o)) break;
 					if (d.Length > 0) Xt(o, "mm", d[1..]);
 					break;
 				case "mj":		// a one-player game: def, "0", "0"; "mj" "0" and a room of its own on the game's level, else "pf"
@@ -93,6 +93,8 @@ namespace GameServerStandIn
 			NewBestDressed(def, room, p0, p1);
 			NewScooped(def, room, p0, p1);
 			NewBowling(def, room, p0, p1);
+			NewFourGem(def, room, p0, p1);
+			NewMatchingCube(def, room, p0, p1);
 		}
 	}
 }

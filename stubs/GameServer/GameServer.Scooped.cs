@@ -14,7 +14,7 @@ namespace GameServerStandIn
 
 		void NewScooped(string def, string room, Session p0, Session p1)
 		{
-			if (def == ScoopedDef) scooped[room] = new ScMatch { p = new[] { p0, p1 }, seed = rnd.Next() };
+			if (def == ScoopedDef) scooped[room] = new ScMatch { p = new[] { p0, p1 }, seed = MatchSeed() };
 		}
 
 		ScMatch ScOf(Session s) => s.room != null && scooped.TryGetValue(s.room.name, out ScMatch m) ? m : null;

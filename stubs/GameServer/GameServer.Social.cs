@@ -1,4 +1,4 @@
-// Plain stand-in (part of GameServer): the social xt requests (avatar get by name, buddies, block list, jags, party list,
+// Plain stand-in (part of GameServer): the social xt requests (avatar get by name, buddies and their rooms, block list, jags, party list,
 // party join, player reports) answered in the shapes the handlers read, from kept state; not the game's server logic.
 using System;
 using System.Collections.Generic;
@@ -32,6 +32,10 @@ namespace GameServerStandIn
 					List<string> ag = new List<string> { o.name, on != null ? "1" : "0", "1", "0", Status(o), AvatarId.ToString(), o.avName };
 					ag.AddRange(o.look); ag.Add("0");
 					Xt(s, "ag", ag.ToArray());
+					break;
+				case "br":		// buddy room: user name; answers his room ("Unknown" when offline), its level's name and name id, game room, language
+					string[] lv = on?.room == null ? null : levels.Find(l => string.Equals(l[1], on.room.name.Split('#', '|', '@')[0].Replace('.', '/'), StringComparison.OrdinalIgnoreCase));
+					Xt(s, "br", on?.room?.name ?? "Unknown", lv?[1] ?? "", lv?[3] ?? "0", lv?[2] == "10" ? "1" : "0", "0");
 					break;
 				case "bl":
 					List<string> up = new List<string> { "0" }, down = new List<string>();
