@@ -231,13 +231,13 @@ public class PvpTests : GameTest, IDisposable
 		Assert.Equal(new[] { 1, 2, 4, 5, 7 }, cones.Select(c => c.Count));
 		EngineLoop.RunFrames(50);
 		foreach (var t in cones[0]) bob.Xt("mm", def, "sc_click", ((int)t).ToString());
-		Until(() => game.player1.completeCones == 1 && game.uiManager.player2Hud.playerNameWinning.gameObject.activeSelf, "bob's cone not shown");
+		Until(() => game.player2.completeCones == 1 && game.uiManager.player2Hud.playerNameWinning.gameObject.activeSelf, "bob's cone not shown");
 		TapItem(game, (int)cones[0][0] == 0 ? 1 : 0);
 		Until(() => game.uiManager.player1Hud.negativeExclamation.activeSelf, "wrong item taken");
 		for (int c = 0; c < 5; c++)
 		{
 			foreach (var t in cones[c]) TapItem(game, (int)t);
-			Until(() => game.player2.completeCones == c + 1, "cone " + c + " not done");
+			Until(() => game.player1.completeCones == c + 1, "cone " + c + " not done");
 		}
 		Until(() => Count("sc_click") == 19 && game.uiManager.results.activeSelf, "no result");
 		Assert.Equal(new[] { "sc_done", UserInfo.Me.User.sfsUserId.ToString() }, bob.got.Last(m => m[0] == "mm").Skip(2));

@@ -1,7 +1,7 @@
 // Plain stand-in (part of GameServer): two-player mini-game match-making and relay, not the games' rules. "mp" invites reach the
 // named player and replies or cancels the inviter; an accept or a join of a hosted game ("mcp") starts a match: both get "ms"
 // (game def, then id, name, avatar id of player 0 = inviter/host and player 1) and join one room of the game's level. "mm" goes
-// to the other player as sent (less the def id); "rjp" from a match tells the other "ml" and rejoins the room held before. "mj" joins a
+// to the other player as sent (less the def id); a host's game goes with his avatar to those who come in later ("ac"); "rjp" from a match tells the other "ml" and rejoins the room held before. "mj" joins a
 // one-player game's level in a room of its own.
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,12 @@ namespace GameServerStandIn
 		readonly Dictionary<Session, string[]> invites = new Dictionary<Session, string[]>();	// inviter -> game def, invited name
 		readonly Dictionary<Session, Session> opponents = new Dictionary<Session, Session>();
 		readonly Dictionary<Session, string> before = new Dictionary<Session, string>();
+		readonly Dictionary<Session, string> hosted = new Dictionary<Session, string>();	// host -> game def, told to those who come in later
+		const string HostPvpChat = "12";
 		int nextMatch;
+
+		/// <summary>A host's "uc" of type HostPVP: the game def he hosts, or "0" when he stops.</summary>
+		void Host(Session s, string def) { if (def == "0") hosted.Remove(s); else hosted[s] = def; }
 
 		bool Minigame(Session s, Account a, string cmd, string[] d)
 		{
@@ -84,6 +89,7 @@ namespace GameServerStandIn
 			foreach (Session p in new[] { p0, p1 })
 			{
 				invites.Remove(p);
+				if (hosted.Remove(p) && p.room != null) foreach (Session u in p.room.users) Xt(u, "uc", p.id.ToString(), "0", HostPvpChat, "0");	// hosting ends
 				if (p.room != null && !opponents.ContainsKey(p)) before[p] = p.room.name;
 				Xt(p, "ms", def, p0.id.ToString(), p0.acct.name, AvatarId.ToString(), p1.id.ToString(), p1.acct.name, AvatarId.ToString());
 				JoinLevel(p, room, false);

@@ -1,6 +1,6 @@
 // Plain stand-in (part of GameServer): the server's side of PvP Scooped as the client reads it. A loaded player asks "ms" and gets
-// the def, both ids, then avatar id and name of player 0 and 1, and the match's cone seed; both "ready" start the race ("start");
-// "sc_click" goes on by the plain relay; "sc_done" goes to the other player with the sender's id.
+// the def, his own id and the other's, then avatar id and name of each in that order, and the match's cone seed; both "ready"
+// start the race ("start"); "sc_click" goes on by the plain relay; "sc_done" goes to the other player with the sender's id.
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +22,9 @@ namespace GameServerStandIn
 		void ScoopedStart(Session s)
 		{
 			ScMatch m = ScOf(s);
-			if (m != null) Xt(s, "ms", ScoopedDef, m.p[0].id.ToString(), m.p[1].id.ToString(), AvatarId.ToString(), m.p[0].acct.name, AvatarId.ToString(), m.p[1].acct.name, m.seed.ToString());
+			if (m == null) return;
+			Session[] q = s == m.p[0] ? m.p : new[] { m.p[1], m.p[0] };	// the asking player first: his seat is the near one
+			Xt(s, "ms", ScoopedDef, q[0].id.ToString(), q[1].id.ToString(), AvatarId.ToString(), q[0].acct.name, AvatarId.ToString(), q[1].acct.name, m.seed.ToString());
 		}
 
 		bool Scooped(Session s, string[] d)

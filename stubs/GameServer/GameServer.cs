@@ -289,6 +289,7 @@ namespace GameServerStandIn
 				case "uc":		// chat: "text%type", room id, to user id
 					int cut = F(0).LastIndexOf('%');
 					string[] uc = { s.id.ToString(), cut < 0 ? F(0) : F(0).Substring(0, cut), cut < 0 ? "0" : F(0).Substring(cut + 1), "0" };
+					if (uc[2] == HostPvpChat) Host(s, uc[1]);
 					if (to >= 0) { foreach (Session u in sessions) if (u.id == to && u != s) Xt(u, "uc", uc); Xt(s, "uc", uc); }
 					else if (s.room != null) foreach (Session u in s.room.users) Xt(u, "uc", uc);
 					else Xt(s, "uc", uc);
@@ -336,13 +337,14 @@ namespace GameServerStandIn
 			if (s.acct != null) ToOthers(s, "ac", Create(s));
 		}
 
-		static string[] Create(Session u)
+		string[] Create(Session u)
 		{
 			List<string> f = new List<string> { u.id.ToString() };
 			f.AddRange(u.pos);
 			f.AddRange(new[] { "", u.acct.name, AvatarId.ToString(), u.acct.avName });
 			f.AddRange(u.acct.look);
-			f.AddRange(new[] { "0", Status(u.acct), "0" });
+			f.AddRange(new[] { "0", Status(u.acct), hosted.ContainsKey(u) ? "1024" : "0" });	// optional bit 10: the game he hosts
+			if (hosted.TryGetValue(u, out string def)) f.Add(def);
 			return f.ToArray();
 		}
 
