@@ -1,8 +1,9 @@
 // Plain stand-in (part of GameServer): two-player mini-game match-making and relay, not the games' rules. "mp" invites reach the
 // named player and replies or cancels the inviter; an accept or a join of a hosted game ("mcp") starts a match: both get "ms"
 // (game def, then id, name, avatar id of player 0 = inviter/host and player 1) and join one room of the game's level. "mm" goes
-// to the other player as sent (less the def id); a host's game goes with his avatar to those who come in later ("ac"); "rjp" from a match tells the other "ml" and rejoins the room held before. "mj" joins a
-// one-player game's level in a room of its own.
+// to the other player as sent (less the def id); "rjp" from a match tells the other "ml" and rejoins the room held before. "mj"
+// joins a one-player game's level in a room of its own. A host's game (his HostPVP chat) goes with his avatar to those who come
+// in later ("ac"); his hosting ends for all when his match starts.
 using System;
 using System.Collections.Generic;
 
