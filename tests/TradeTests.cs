@@ -88,15 +88,17 @@ public class TradeTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void MyTradeListStopsAtTwelveItemsAndTheServerKeepsItForOthers()
+	public void MyTradeListFromTheCustomiserStopsAtTwelveItemsAndTheServerKeepsItForOthers()
 	{
 		LogIn(() => { for (int i = 0; i < 13; i++) gs.GiveItem("alice", 0, "1576"); });
-		SYBEVAN.instance.StartCoroutine(WindowManager.OpenBundledWindow("UI_Window_Trade", w => ((UI_Window_Trade)w).SetMode(UI_Window_Trade.Mode.Edit)));
-		for (int i = 0; i < 13; i++) Tap("UI_Window_Trade/groupAccessories/scroll/grid/Wings");
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Tap("UI_Window_AvatarCustomize/btnTradeList");
+		const string L = "UI_Window_AvatarCustomize/UI_Window_Trade_List/";
+		for (int i = 0; i < 13; i++) Tap(L + "groupAccessories/scroll/grid/Wings");
 		Until(() => Popup() == "Your trade list is full.", "no popup at the limit");
-		Assert.Equal(12, InputScript.Find("UI_Window_Trade/listMine/scroll/grid").transform.childCount);
+		Assert.Equal(12, InputScript.Find(L + "listMine/scroll/grid").transform.childCount);
 		Tap("UI_Popup_OK/btn_ok");
-		Tap("UI_Window_Trade/btnClose");
+		Tap(L + "btnClose");
 		Assert.Equal(12, UserInfo.Me.User.tradeItems.Count);
 		bob.Xt("tl", "alice");
 		Until(() => bob.got.Count(m => m[0] == "tl") == 2, "bob got no list");
