@@ -166,6 +166,23 @@ public class DenTests : GameTest, IDisposable
 		Assert.Equal("0", Lock("groupDenLocked", "UI_Window_UnlockDen/btnUnlockDen"));
 	}
 
+	/// <summary>The stand-in keeps the den state the window sends on closing and sends it back when alice comes into her den again.</summary>
+	[Fact]
+	public void APlacedLampIsInTheSameSpotAfterLeavingTheDenAndComingBack()
+	{
+		CustomizeOnTheGameServer();
+		Vector3 p = Place(Entry("Lamp")).transform.position;
+		Tap(Customize + "groupAll/groupOnOff/groupTopMenu/btnClose");
+		const string Map = "Camera/Windows/UI_Window_Map3D/";
+		PlayAndStep("wait 30", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300",
+			"tap " + Map + "Jamaa/JAMAA - NONE - LAND", "wait 3", "tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE");
+		Until(() => LevelManager.instance.currentLevelID == "1445" && LevelBase.instance?.loaded == true, "not in the store");
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
+		DenItem lamp = null;
+		Until(() => (lamp = DenItemManager.instance.denItems.FirstOrDefault(d => d != null && d.denAccessoryInfo.def.defID == "32002")) != null, "the lamp is not back");
+		Assert.True(Vector3.Distance(p, lamp.transform.position) < 0.02f, p + " to " + lamp.transform.position);
+	}
+
 	[Fact]
 	public void DraggingAPlacedItemMovesItToWhereTheFingerGoes()
 	{

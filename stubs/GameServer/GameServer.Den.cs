@@ -1,7 +1,8 @@
 // Plain stand-in (part of GameServer): dens. Each account owns every den of the Den chart (inventory ids 0.., 0 active at
 // login) and, at its first den item list ("dil", answered with the account's items in Trade), one of each den item of the
 // DenAccessory chart; the den room list ("drl"), den item buy ("dib") and recycle ("dir") against the wallet at the chart's
-// prices, the den change ("dc"), the den lock ("dps" set, "dpg" get). Not the game's server logic.
+// prices, the den change ("dc"), the den lock ("dps" set, "dpg" get); the placed items ("ds") kept per den and sent back on
+// joining the den and on a den change. Not the game's server logic.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,27 @@ namespace GameServerStandIn
 		readonly HashSet<Account> denStocked = new HashSet<Account>();
 		readonly Dictionary<Account, int> activeDen = new Dictionary<Account, int>();
 		readonly HashSet<Account> denLocked = new HashSet<Account>();
+		readonly Dictionary<(Account, int), Dictionary<string, string[]>> denPlaced = new Dictionary<(Account, int), Dictionary<string, string[]>>();	// inventory id -> x, y, z, rotation
+
+		Dictionary<string, string[]> Placed(Account a, int den)
+		{
+			Dictionary<string, string[]> p;
+			if (!denPlaced.TryGetValue((a, den), out p)) denPlaced[(a, den)] = p = new Dictionary<string, string[]>();
+			return p;
+		}
+
+		/// <summary>The placed items of the owner's active den ("ds"): count, then inventory id, in use, DefID, x, y, z, rotation, 4 colours, one unread.</summary>
+		void SendDenState(Session s, Account owner)
+		{
+			List<string> r = new List<string>();
+			foreach (KeyValuePair<string, string[]> p in Placed(owner, ActiveDen(owner)))
+			{
+				string[] it = GoodsOf(owner.name).items.Find(i => i[0] == "1" && i[1] == p.Key);
+				if (it != null) { r.AddRange(new[] { p.Key, "1", it[2] }); r.AddRange(p.Value); r.AddRange(new[] { it[3], it[4], it[5], it[6], "0" }); }
+			}
+			r.Insert(0, (r.Count / 12).ToString());
+			Xt(s, "ds", r.ToArray());
+		}
 
 		void LoadDens(string dataDir)
 		{
@@ -74,10 +96,16 @@ namespace GameServerStandIn
 					w[0] += cur == 1 ? cost : cost / 2;
 					Xt(s, "dir", "1", w[0].ToString());
 					break;
-				case "dc":		// den change: inventory id of an owned den; reply: its DefID and the id
+				case "dc":		// den change: inventory id of an owned den; reply: its DefID and the id, then its placed items
 					if (!int.TryParse(F(0), out inv) || inv < 0 || inv >= denRooms.Count) break;
 					activeDen[a] = inv;
 					Xt(s, "dc", denRooms[inv][0], inv.ToString());
+					SendDenState(s, a);
+					break;
+				case "ds":		// placed items of the active den: count, then each "0", inventory id, in use (1: x, y, z, rotation, "off")
+					Dictionary<string, string[]> placed = Placed(a, ActiveDen(a));
+					for (int i = 1, n = 0; n < (int.TryParse(F(0), out int count) ? count : 0) && i + 2 < d.Length; n++, i += F(i + 2) == "1" ? 8 : 3)
+						if (F(i + 2) == "1") placed[F(i + 1)] = new[] { F(i + 3), F(i + 4), F(i + 5), F(i + 6) }; else placed.Remove(F(i + 1));
 					break;
 				case "dps":		// den lock: locked, kick non-buddies
 					if (F(0) == "1") denLocked.Add(a); else denLocked.Remove(a);

@@ -343,6 +343,7 @@ namespace GameServerStandIn
 			foreach (Session o in room.users)
 				if (o != s && o.acct != null) { Xt(s, "ilu", Ilu(o)); Xt(s, "ac", Create(o)); }
 			if (s.acct != null) { ToOthers(s, "ilu", Ilu(s)); ToOthers(s, "ac", Create(s)); }
+			if (den && roomName.StartsWith("den") && accounts.TryGetValue(roomName.Substring(3), out Account o2)) SendDenState(s, o2);
 		}
 
 		string[] Create(Session u)
