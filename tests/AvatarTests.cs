@@ -69,9 +69,11 @@ public class AvatarTests : GameTest
 		finally { gs.Stop(); api.Stop(); }
 	}
 
-	/// <summary>Taps the item of the sort tab in the open customiser's clothing list; waits until the viewer avatar wears it or not.</summary>
+	/// <summary>Once the viewer avatar stands (before, an item does not know it is worn), taps the item of the sort tab in the open
+	/// customiser's clothing list; waits until the viewer avatar wears it or not.</summary>
 	static void Toggle(string sort, string item, int invIndex, bool on)
 	{
+		Until(() => UI_AvatarViewer.instance?.finishedSpawning == true, "no viewer avatar");
 		Tap(C + "sortList/Grid/" + sort);
 		Tap(C + "Scroll/Table/" + item);
 		Until(() => UI_AvatarViewer.instance.spawnedPlayer.GetAllAttachedAccessoryInfos().Any(i => i.invIndex == invIndex) == on, item + " not toggled");

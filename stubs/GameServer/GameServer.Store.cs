@@ -1,4 +1,4 @@
-// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices,
+// Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices and colours,
 // the daily gift ("gd": the DailyGift row dated today UTC, gems only) given as a gift push and taken with "gr", and mini-game gem
 // rewards ("mg": a serial sent at login and after each reward; the amount read back from the reward goes to the wallet); not the
 // game's server logic.
@@ -10,7 +10,7 @@ namespace GameServerStandIn
 {
 	public sealed partial class GameServer
 	{
-		readonly Dictionary<string, string[]> clothes = new Dictionary<string, string[]>();	// DefID -> currency type, cost, colours
+		readonly Dictionary<string, string[]> clothes = new Dictionary<string, string[]>();	// DefID -> currency type, cost, ColorList (options by ',', 4 colour def ids by '|')
 		readonly Dictionary<Account, int[]> wallets = new Dictionary<Account, int[]>();		// gems, sapphires
 		readonly Dictionary<int, int> giftGems = new Dictionary<int, int>();
 		/// <summary>DailyGift chart rows (DefID, Date "month/day", UserVar, UserVarBit, Gems); tests may add one.</summary>
@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		void LoadStore(string dataDir)
 		{
 			foreach (Dictionary<string, string> r in Csv(Path.Combine(dataDir, "AvatarAccessory.csv")))
-				clothes[r["DefID"]] = new[] { r["StoreCurrencyType"], r["StoreCost"] };
+				clothes[r["DefID"]] = new[] { r["StoreCurrencyType"], r["StoreCost"], r["ColorList"] };
 			DailyGifts.AddRange(Csv(Path.Combine(dataDir, "DailyGift.csv")));
 		}
 
@@ -44,7 +44,7 @@ namespace GameServerStandIn
 					int cur = 0, cost = 0;
 					if (!clothes.TryGetValue(F(1), out item) || !int.TryParse(item[0], out cur) || cur > 1 || !int.TryParse(item[1], out cost) || w[cur] < cost) { Xt(s, "ib", "0"); break; }
 					w[cur] -= cost;
-					Xt(s, "ib", "1", w[cur].ToString(), cur.ToString(), GiveItem(a.name, 0, F(1)).ToString());
+					Xt(s, "ib", "1", w[cur].ToString(), cur.ToString(), GiveItem(a.name, 0, F(1), false, F(2)).ToString());
 					break;
 				case "gd":		// daily gift: pushed as a currency gift ("gp"), the row's bit set in its user var, then "gd" 1 and the gift id
 					string today = DateTime.UtcNow.Month + "/" + DateTime.UtcNow.Day;
