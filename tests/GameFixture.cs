@@ -59,6 +59,14 @@ public abstract class GameTest : IDisposable
 
 	internal static void Until(Func<bool> done, string what) => Assert.True(Net(done), what);
 
+	/// <summary>The HUD's games list, then the game's button once its icon has loaded (the button is off until then).</summary>
+	internal static void OpenGame(string name)
+	{
+		Tap("UI_HUD/groupOnOff/btnGames");
+		Run(() => Find("UI_Window_Games/Scroll/Grid/" + name)?.GetComponent<UI_Btn_MiniGame>().button.isEnabled == true, 300, "icon not loaded");
+		Tap("UI_Window_Games/Scroll/Grid/" + name);
+	}
+
 	/// <summary>Runs at most the given frames until done (no real-time wait).</summary>
 	internal static void Run(Func<bool> until, int frames, string what) => Assert.True(EngineLoop.RunUntil(until, frames), what);
 

@@ -73,9 +73,7 @@ public class MiniGameTestsB : GameTest
 	public void OverflowFromTheGamesListEndsAtItsResultAndItsRedButtonLeavesForTheLobby()
 	{
 		LoginTests.ToLobby();
-		Tap("UI_HUD/groupOnOff/btnGames");
-		Run(() => Find("UI_Window_Games/Scroll/Grid/Overflow")?.GetComponent<UI_Btn_MiniGame>().button.isEnabled == true, 300, "icon not loaded");
-		Tap("UI_Window_Games/Scroll/Grid/Overflow");
+		OpenGame("Overflow");
 		Run(() => MiniGameBase.instance is OverflowGameManager, 1500, "Overflow did not start");
 		PlayAndStep("wait 30", "tap Overflow/UI/Difficulty/btnEasy", "wait 60", "tap Overflow/UI/InGame/btnWater", "until SingleRoundFunFact/btnGreen 600",
 			"tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");

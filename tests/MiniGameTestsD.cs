@@ -56,9 +56,7 @@ public class MiniGameTestsD : GameTest
 	public void FallingPhantomsReplaysAndLeavesForTheLobby()
 	{
 		LoginTests.ToLobby();
-		Tap("UI_HUD/groupOnOff/btnGames");
-		Run(() => Find("UI_Window_Games/Scroll/Grid/FallingPhantoms")?.GetComponent<UI_Btn_MiniGame>().button.isEnabled == true, 300, "icon not loaded");
-		Tap("UI_Window_Games/Scroll/Grid/FallingPhantoms");
+		OpenGame("FallingPhantoms");
 		Run(() => MiniGameBase.instance is FallingPhantomsGameManager, 1500, "not started");
 		var game = (FallingPhantomsGameManager)MiniGameBase.instance;
 		game.totalGameTime = 1f;

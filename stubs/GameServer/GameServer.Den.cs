@@ -3,7 +3,6 @@
 // DenAccessory chart; the den room list ("drl"), den item buy ("dib") and recycle ("dir") against the wallet at the chart's
 // prices, the den change ("dc"), the den lock ("dps" set, "dpg" get); the placed items ("ds") kept per den and sent back on
 // joining the den and on a den change. Not the game's server logic.
-using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -45,15 +44,6 @@ namespace GameServerStandIn
 				denItems[r["DefID"]] = new[] { r["StoreCurrencyType"], r["StoreCost"], r["ColorList"] };
 		}
 
-		/// <summary>Gives a den item (type 1) in the chart's first colours; returns its inventory id.</summary>
-		int GiveDenItem(Account a, string defId)
-		{
-			int inv = GiveItem(a.name, 1, defId);
-			string[] c = (denItems[defId][2] + "|||").Split('|');
-			Array.Copy(c, 0, GoodsOf(a.name).items.Find(i => i[0] == "1" && i[1] == inv.ToString()), 3, 4);
-			return inv;
-		}
-
 		/// <summary>The level of the active den of the den room's owner ("den" + user name); the first den for an unknown owner.</summary>
 		string DenLevel(string roomName)
 		{
@@ -78,13 +68,13 @@ namespace GameServerStandIn
 					Xt(s, "drl", r.ToArray());
 					break;
 				case "dil":		// the list itself is Trade's
-					if (denStocked.Add(a)) foreach (string def in denItems.Keys) GiveDenItem(a, def);
+					if (denStocked.Add(a)) foreach (string def in denItems.Keys) GiveItem(a.name, 1, def);
 					return false;
 				case "dib":		// buy: store def, item def, colour index; reply: balance, currency type, new inventory id
 					string[] item;
 					if (!denItems.TryGetValue(F(1), out item) || !int.TryParse(item[0], out cur) || cur > 1 || !int.TryParse(item[1], out cost) || w[cur] < cost) { Xt(s, "dib", "0"); break; }
 					w[cur] -= cost;
-					Xt(s, "dib", "1", w[cur].ToString(), cur.ToString(), GiveDenItem(a, F(1)).ToString());
+					Xt(s, "dib", "1", w[cur].ToString(), cur.ToString(), GiveItem(a.name, 1, F(1)).ToString());
 					break;
 				case "dir":		// recycle: inventory id; half the gem price back (sapphires: the price)
 					Goods g = GoodsOf(a.name);

@@ -18,7 +18,7 @@ namespace GameServerStandIn
 
 		Goods GoodsOf(string name) { Goods g; if (!goods.TryGetValue(name, out g)) goods[name] = g = new Goods(); return g; }
 
-		/// <summary>Gives an item (type 0 clothing, 1 den) to the named account; returns its inventory index. Clothing carries the
+		/// <summary>Gives an item (type 0 clothing, 1 den) to the named account; returns its inventory index. It carries the
 		/// colour def ids of its chart ColorList option colorIndex.</summary>
 		public int GiveItem(string name, int type, string defId, bool listed = false, string colorIndex = "0")
 		{
@@ -26,7 +26,7 @@ namespace GameServerStandIn
 			{
 				Goods g = GoodsOf(name);
 				string[] it = { type.ToString(), (++g.next).ToString(), defId, "0", "0", "0", "0" }, row, c;
-				if (type == 0 && clothes.TryGetValue(defId, out row) && int.TryParse(colorIndex, out int ci) && ci >= 0 && ci < (c = row[2].Split(',')).Length)
+				if ((type == 0 ? clothes : denItems).TryGetValue(defId, out row) && int.TryParse(colorIndex, out int ci) && ci >= 0 && ci < (c = row[2].Split(',')).Length)
 				{ c = c[ci].Split('|'); Array.Copy(c, 0, it, 3, Math.Min(4, c.Length)); }
 				g.items.Add(it);
 				if (listed) g.trade.Add(new[] { it[0], it[1] });
