@@ -41,6 +41,15 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
+	public void TheMusicSliderFollowsTheFinger()
+	{
+		LoginTests.ToLobby();
+		OpenSettings();
+		PlayAndStep("press UI_Window_Settings/sliderMusic", "move -100 0", "release");	// its middle, then a quarter of its 400 pixels left
+		Assert.Equal(0.25f, AudioManager.instance.MusicVolume);
+	}
+
+	[Fact]
 	public void QueuedPopupsOpenInTurnAndTellTheirCallbackTheButton()
 	{
 		LoginTests.ToLobby();

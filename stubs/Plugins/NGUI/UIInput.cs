@@ -1,4 +1,4 @@
-// NGUI replacement: UIInput (with Insert as the stand-in's typing entry), UIToggle, UIProgressBar, UISlider, UIScrollBar. They keep values and fire their events.
+// NGUI replacement: UIInput (with Insert as the stand-in's typing entry), UIToggle, UIProgressBar, UISlider (set by a finger's press and drag), UIScrollBar. They keep values and fire their events.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -216,7 +216,20 @@ public class UIProgressBar : MonoBehaviour
 	}
 }
 
-public class UISlider : UIProgressBar { }
+// A finger pressed or dragged on the slider puts its value where the touch is along the foreground, left to right.
+public class UISlider : UIProgressBar
+{
+	void OnPress(bool pressed) { if (pressed) SetFromTouch(); }
+	void OnDrag(Vector2 delta) { SetFromTouch(); }
+	void SetFromTouch()
+	{
+		Camera cam = UICamera.currentCamera;
+		if (mFG == null || cam == null) return;
+		Vector3[] c = mFG.worldCorners;
+		float left = cam.WorldToScreenPoint(c[0]).x, right = cam.WorldToScreenPoint(c[2]).x;
+		if (right != left) value = (UICamera.lastTouchPosition.x - left) / (right - left);
+	}
+}
 
 public class UIScrollBar : UIProgressBar
 {
