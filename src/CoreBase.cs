@@ -72,14 +72,19 @@ public abstract class CoreBase<T> : MonoBehaviour where T : CoreBase<T>
 		return _managers.ToArray();
 	}
 
-	public void DeinitManagers()
+	/// <summary>
+	/// inUnsetInstances false (a reset): the instances are kept, so the level's objects that run until the end of the
+	/// frame still find them; the managers go with the core then (equal to null, as destroyed objects are), and the next
+	/// core sets its own.
+	/// </summary>
+	public void DeinitManagers(bool inUnsetInstances = true)
 	{
 		loaded = false;
 		for (int i = _managers.Count - 1; i >= 0; i--)
 		{
 			if (_managers[i] == null) continue;
 			_managers[i].Deinit();
-			_managers[i].UnsetInstanceInternal();
+			if (inUnsetInstances) _managers[i].UnsetInstanceInternal();
 		}
 	}
 
@@ -89,7 +94,7 @@ public abstract class CoreBase<T> : MonoBehaviour where T : CoreBase<T>
 	public void Reset()
 	{
 		Dbg.Log(typeof(T).Name + ": reset");
-		DeinitManagers();
+		DeinitManagers(false);
 		Destroy(gameObject);
 		Application.LoadLevel(SplashSceneName);
 	}

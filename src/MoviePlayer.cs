@@ -112,7 +112,7 @@ public class MoviePlayer : ManagedBehaviour
         {
             UI_Window_Videos.instance.ExternalLoading(false);            
             
-            // A failed check has reset the core to the splash's no-internet message: no chart or window is left for a popup.
+            WindowManager.QueuePopupOK(LocalizationChartData.GetString("18156"));
             MoviePlayer.playing = false;
             yield break;
         }

@@ -54,6 +54,7 @@ public class ExtrasTests : GameTest
 			Tap("Level/MoviePlayer/UI_MoviePlayer(Clone)");
 			Run(() => UI_Window_Videos.instance != null && UI_Window_Videos.instance.tableVideos.transform.childCount == 2, 600, "no video list");
 			UICamera.Tap(UI_Window_Videos.instance.tableVideos.GetComponentsInChildren<UI_Btn_Video>()[0].gameObject);
+			Until(() => WindowManager.CurrentPopup is FENSANOR.NGUI.UIPopup p && p.Message == "The server is under maintenance.", "no popup");	// MoviePlayer's, in the frame of the reset
 			Until(() => UI_Splash.instance != null && UI_Splash.instance.groupError.activeSelf, "no splash message");
 			Assert.Equal("No internet connection.", UI_Splash.instance.labelErrorMessage.text);
 			Assert.False(MoviePlayer.playing);
