@@ -6,7 +6,6 @@ using System.Collections.Generic;
 public class AchievementManager : SingletonManagerBase<AchievementManager>
 {
 	Dictionary<string, int> _progress = new Dictionary<string, int>();
-	Dictionary<string, Achievement> _achievements = new Dictionary<string, Achievement>();
 	List<Achievement> _toShow = new List<Achievement>();
 
 	public override System.Collections.IEnumerator Init()
@@ -27,12 +26,8 @@ public class AchievementManager : SingletonManagerBase<AchievementManager>
 
 	public Achievement UpdateAchievement(string inDefID, int inProgress)
 	{
-		Achievement achievement;
-		if (!_achievements.TryGetValue(inDefID, out achievement))
-		{
-			achievement = new Achievement(inDefID);
-			_achievements.Add(inDefID, achievement);
-		}
+		// A new object each step: the queued notifications keep their own counts (the progress is kept in _progress).
+		Achievement achievement = new Achievement(inDefID);
 		achievement.UpdateAchievement(inProgress);
 		Log("Achievement " + inDefID + ": " + achievement.status + " " + achievement.progress + "/" + achievement.progressTarget);
 		_toShow.Add(achievement);

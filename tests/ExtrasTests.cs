@@ -19,6 +19,15 @@ public class ExtrasTests : GameTest
 	}
 
 	[Fact]
+	public void StepsMadeBeforeTheNotificationShowsEachShowTheirOwnCount()
+	{
+		LoginTests.ToLobby();
+		const string grid = "Camera/Non-Windows/UI_Popup_Achievement_Notification/grid/";
+		for (int i = 0; i < 3; i++) Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnTestAchievements");
+		foreach (string step in new[] { "1 of 10", "2 of 10", "3 of 10" }) Run(() => Find(grid + step) != null, 900, step + " not shown");
+	}
+
+	[Fact]
 	public void PickAndPlayAVideoFromTheTheater()
 	{
 		var api = new WebApiStandIn.WebApiServer(0);

@@ -83,4 +83,13 @@ public class RuleTestsCharts : GameTest
 			ColorChartData.instance = oldColors;
 		}
 	}
+
+	[Fact]
+	public void TheRefusalPopupsFindTheirTexts()
+	{
+		StartToMain();
+		// secret area refused, album full, adding yourself, a report with no reason
+		foreach (string id in new[] { "19921", "19922", "17947", "17948", "2579", "17931" })
+			Assert.NotEqual("-1", LocalizationChartData.GetString(id));
+	}
 }
