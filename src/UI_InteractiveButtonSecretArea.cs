@@ -114,7 +114,7 @@ public class UI_InteractiveButtonSecretArea:UI_InteractiveButton
 			string title = LocalizationChartData.GetString("19921");
 			string formattedTitle = string.Format(title, avatarName);
 
-			WindowManager.QueuePopupOK(formattedTitle, formattedContent);
+			WindowManager.QueuePopupOK(formattedContent, formattedTitle);
 		}
 	}
 }
