@@ -18,6 +18,7 @@ public class OverflowUIActions : MiniGameUIActions {
     public override void ButtonGreen(MiniGamePopupType inType) {
         switch (inType) {
             case MiniGamePopupType.ResultSingleRound:
+            case MiniGamePopupType.ResultSimplePVP:
                 _ui.BtnClicked_NextLevel();
                 break;
             case MiniGamePopupType.AlertChoice:
@@ -38,6 +39,7 @@ public class OverflowUIActions : MiniGameUIActions {
     public override void ButtonRed(MiniGamePopupType inType) {
         switch (inType) {
             case MiniGamePopupType.ResultSingleRound:
+            case MiniGamePopupType.ResultSimplePVP:
                 _ui.BtnClicked_Close();
                 break;
             case MiniGamePopupType.AlertChoiceX:

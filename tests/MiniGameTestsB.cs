@@ -55,7 +55,7 @@ public class MiniGameTestsB : GameTest
 	}
 
 	[Fact]
-	public void OverflowPaysGemsPerTileTheWaterCrossesOnTheWayToTheGoal()
+	public void OverflowPaysGemsPerTileTheWaterCrossesOnTheWayToTheGoalAndItsResultGoesOnToTheNextLevel()
 	{
 		OverflowGameManager game = LoadGame<OverflowGameManager>("41111");
 		Random.InitState(7);
@@ -65,18 +65,21 @@ public class MiniGameTestsB : GameTest
 		int tiles = game.grid.CreateWaterPath().Count - 1;
 		UICamera.Tap(game.uiManager.waterStartButton.gameObject);
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
-		Assert.Equal((tiles * 2).ToString(), Text(Shown("SimplePVP"), "Gems"));
+		Assert.Equal((tiles * 2).ToString(), Text(Shown("SingleRound"), "Gems"));
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.Overflow.GetGemCount() == tiles * 2 && MiniGameUserData.Overflow.GetLevelCount() == 1, 100), "best not saved");
+		UICamera.Tap(Shown("SingleRound").transform.Find("btnGreen").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => game.currentLevel == 2 && game.uiManager.waterStartButton.isEnabled && game.uiManager.closeButton.activeSelf, 100), "next level not built");
 	}
 
 	[Fact]
-	public void OverflowFromTheGamesListEndsAtItsResultAndItsRedButtonLeavesForTheLobby()
+	public void OverflowFromTheGamesListRetriesAMissAndItsRedButtonLeavesForTheLobby()
 	{
 		LoginTests.ToLobby();
 		OpenGame("Overflow");
 		Run(() => MiniGameBase.instance is OverflowGameManager, 1500, "Overflow did not start");
 		PlayAndStep("wait 30", "tap Overflow/UI/Difficulty/btnEasy", "wait 60", "tap Overflow/UI/InGame/btnWater", "until SingleRoundFunFact/btnGreen 600",
-			"tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
+			"tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnGreen 300", "tap AlertChoice/btnGreen", "wait 60", "tap Overflow/UI/InGame/btnWater",
+			"until SingleRoundFunFact/btnGreen 600", "tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
 		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
 	}
 
