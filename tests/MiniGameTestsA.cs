@@ -56,4 +56,23 @@ public class MiniGameTestsA : GameTest
 		Assert.Equal("50", MiniGameTests.Text(result, "Gems"));
 		Assert.Equal("50", game.uiManager.gemText.text);
 	}
+
+	[Fact]
+	public void Match3ChainOfFiveLandsItsSuperAttackAndTheGameGoesOnToItsResult()
+	{
+		Match3GameManager game = MiniGameTests.LoadGame<Match3GameManager>("26398");
+		Assert.True(EngineLoop.RunUntil(() => game.uiManager.difficultySelectScreen.activeSelf, 600), "level select not shown");
+		Random.InitState(3); // after loading, whose frame count follows the file reads
+		UICamera.Tap(game.uiManager.difficultySelectScreen.transform.Find("btnRandom").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => game.gameBoard.State == GameBoardState.Ready, 300), "board did not settle");
+		List<BoardTile> chain = FindChain(game.gameBoard, 5);
+		Assert.NotNull(chain);
+		Assert.Equal(PlayerAttackType.Super, game.attackManager.GetPlayerAttackTypeFromComboLevel(chain.Count));
+		Swipe(chain);
+		// The avatar's Super Attack clip event sets off the burst, then the blow lands.
+		Assert.True(EngineLoop.RunUntil(() => game.attackManager.superAttackBurst.activeSelf, 300), "super attack not set off");
+		Assert.True(EngineLoop.RunUntil(() => !chain[0].gameObject.activeSelf, 300), "tiles not collected");
+		GameObject result = MiniGameTests.Shown("SimplePVP");
+		Assert.Equal("75", MiniGameTests.Text(result, "Gems"));
+	}
 }
