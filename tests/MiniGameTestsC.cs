@@ -101,4 +101,21 @@ public class MiniGameTestsC : GameTest
 		Assert.Equal(2, game.currentLevelIndex);
 		Assert.Equal(0, game.gemCount);
 	}
+
+	[Fact]
+	public void PhantomBlastBallRolledOffTheStageFallsToTheEdgeRespawnsAndTheStageIsPlayedOn()
+	{
+		PhantomBlastGameManager game = MiniGameTests.LoadGame<PhantomBlastGameManager>("21552");
+		Assert.True(EngineLoop.RunUntil(() => game.gameStart, 300), "stage not started");
+		// Both axes held back tilt the near edge down: the ball rolls off it and falls to the edge trigger below, which respawns it.
+		PlayAndStep("axis Horizontal -1", "axis Vertical -1");
+		Assert.True(EngineLoop.RunUntil(() => game.playerBall.isRespawning, 300), "ball did not reach the edge");
+		Assert.False(game.gameStart);
+		PlayAndStep("axis Horizontal 0", "axis Vertical 0");
+		Assert.True(EngineLoop.RunUntil(() => game.gameStart && game.playerBall.isMoving, 300), "ball not respawned");
+		// Played on: tilted forward, the ball rolls over the gem to the finish.
+		PlayAndStep("axis Horizontal 1", "axis Vertical 1");
+		Assert.True(EngineLoop.RunUntil(() => game.levelCompleted, 600), "finish not reached");
+		Assert.Equal(5, game.gemCount);
+	}
 }

@@ -2,7 +2,8 @@
 // or CharacterController, get OnTriggerEnter/Stay/Exit (either is a trigger; the other Collider) or OnCollisionEnter/Stay/Exit
 // (neither is; one body not kinematic). Sent to the collider's object and its rigidbody's. A body with detectCollisions off touches
 // nothing. Bodies move by their velocity slowed by their drag, with no gravity but over a tilted solid box, which they fall onto and
-// roll down (see Roll); two non-kinematic bodies in contact exchange momentum (see Bounce); a body left at rest falls asleep.
+// roll down, and with nothing solid under them, where they fall (see Roll); two non-kinematic bodies in contact exchange momentum
+// (see Bounce); a body left at rest falls asleep.
 using System.Collections.Generic;
 namespace UnityEngine
 {
@@ -62,7 +63,8 @@ namespace UnityEngine
 		}
 
 		// Engine stand-in part: a body under gravity over a tilted solid box (its up not straight up) falls onto its top face and rests
-		// there, so it rolls down the slope; elsewhere bodies keep the stand-in's no-gravity motion (no resting on level colliders).
+		// there, so it rolls down the slope; with nothing solid under it, it falls; elsewhere (over other colliders) bodies keep the
+		// stand-in's no-gravity motion (no resting on level colliders).
 		static void Roll(Rigidbody r, float dt)
 		{
 			Collider own = r.GetComponent<Collider>();
@@ -86,6 +88,15 @@ namespace UnityEngine
 				r.WakeUp();
 				return;
 			}
+			// Nothing solid under it (no solid collider but its own spans its x and z below its centre): it falls.
+			foreach (var c in Object.FindObjectsOfType<Collider>())
+			{
+				Bounds b = c.bounds;
+				if (c.Live && !c.isTrigger && c.attachedRigidbody != r && b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
+					&& !Physics.GetIgnoreLayerCollision(own.gameObject.layer, c.gameObject.layer) && !Physics.GetIgnoreCollision(own, c)) return;
+			}
+			r.velocity += Physics.gravity * dt;
+			r.WakeUp();
 		}
 
 		// Engine stand-in part, not a rigid-body solver: two non-kinematic bodies in contact that approach each other along the line

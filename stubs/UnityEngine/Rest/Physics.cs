@@ -101,7 +101,9 @@ namespace UnityEngine
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
+		bool _kinematic;
+		// A body made kinematic stops: a kinematic body has no velocity of its own, so it starts from rest when it is dynamic again.
+		public bool isKinematic { get => _kinematic; set { if (value && !_kinematic) { velocity = Vector3.zero; angularVelocity = Vector3.zero; } _kinematic = value; } }
 		public bool freezeRotation { get; set; }
 		public bool detectCollisions { get; set; } = true;
 		public float maxAngularVelocity { get; set; } = 7f;
