@@ -71,6 +71,8 @@ namespace UnityEngine
 		public AnimationCullingType cullingType { get; set; }
 		public Bounds localBounds { get; set; }
 		public AnimationClip clip { get => _clip; set { _clip = value; if (value != null && this[value.name] == null) AddClip(value, value.name); } }
+		// A view's "animations": the component's list of clips (the engine's Animations), each a state of its name.
+		AnimationClip[] animations { set { foreach (var c in value ?? new AnimationClip[0]) AddClip(c, c?.name); } }
 		public AnimationState this[string name] { get { foreach (var s in _states) if (s.name == name) return s; return null; } }
 		public IEnumerator GetEnumerator() => _states.ToArray().GetEnumerator();
 		public int GetClipCount() => _states.Count;
