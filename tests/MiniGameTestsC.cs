@@ -66,7 +66,7 @@ public class MiniGameTestsC : GameTest
 	{
 		SMGameManager game = MiniGameTests.LoadGame<SMGameManager>("21683");
 		Assert.True(EngineLoop.RunUntil(() => game.uiManager.popup_pickAFlavor.activeSelf, 300), "flavours not offered");
-		Random.InitState(7); // after loading, whose frame count follows the file reads: the fruits that fall on their own then come the same way each run
+		Random.InitState(6); // after loading, whose frame count follows the file reads: the fruits that fall on their own then come the same way each run
 		UICamera.Tap(game.uiManager.popup_pickAFlavor.transform.Find("btnGrape").gameObject);
 		Assert.True(game.fruitHighlight.transform.Find("SM_Grape_Highlight").gameObject.activeSelf);
 		Catch(game, Fruit(false));

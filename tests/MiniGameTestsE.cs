@@ -44,7 +44,7 @@ public class MiniGameTestsE : GameTest
 	public void LongShotLaunchFliesRollsToAStopOnTheGroundAndPaysGemsForTheDistance()
 	{
 		LongShotGameManager game = LoadGame<LongShotGameManager>("29502");
-		Random.InitState(1); // after loading, whose frame count follows the file reads
+		Random.InitState(7); // after loading, whose frame count follows the file reads
 		// The fade, "ready", the armadillo climbing into the bucket, then the launcher spins.
 		Assert.True(EngineLoop.RunUntil(() => game.touchControls.activeInHierarchy, 600), "launcher not started");
 		EngineLoop.RunFrames(20);
