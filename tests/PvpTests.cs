@@ -50,6 +50,7 @@ public class PvpTests : GameTest, IDisposable
 	{
 		LogIn();
 		WindowManager.OpenWindow("UI_Window_PVPGames");
+		Until(() => Find("UI_Window_PVPGames/Scroll/Grid/PvpFourGem")?.GetComponent<UIButton>().isEnabled == true, "icon not loaded"); // the button is off until then
 		Tap("UI_Window_PVPGames/Scroll/Grid/PvpFourGem");
 		Until(() => bob.got.Any(m => m[0] == "uc" && m[3] == ((int)ChatType.HostPVP).ToString()) || Avatar_Local.instance.info.hostPvpDef != null, "not hosting");
 		bob.Xt("mcp", "19000", "0", "alice");
