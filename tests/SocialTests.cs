@@ -88,6 +88,18 @@ public class SocialTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void SearchOpensTheCardOfAnAccountThatHasNotPlayedYet()
+	{
+		gs = LogIn(out api, out Peer bob);
+		api.AddAccount("carol", "secret");
+		Tap("UI_HUD/groupOnOff/btnBuddyList");
+		Tap("UI_Window_BuddyList/btnSearch");
+		Enter("UI_Window_Search_User/inputSearch", "Carol");
+		Tap("UI_Window_Search_User/btnSearch");
+		Until(() => UI_BuddyCard.instance?.UserInfo?.GetUserName(false) == "carol" && UI_BuddyCard.instance.IsOpen, "no card for carol");
+	}
+
+	[Fact]
 	public void ARequestAcceptedInThePopupMakesAnOnlineBuddyInTheList()
 	{
 		gs = LogIn(out api, out Peer bob);

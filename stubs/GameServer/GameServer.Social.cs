@@ -18,7 +18,8 @@ namespace GameServerStandIn
 
 		Pals Of(string name) { Pals x; if (!social.TryGetValue(name, out x)) social[name] = x = new Pals(); return x; }
 		Session Online(string name) => sessions.Find(u => u.acct != null && string.Equals(u.acct.name, name, StringComparison.OrdinalIgnoreCase));
-		Account Find(string name) { Account o; return accounts.TryGetValue(name ?? "", out o) ? o : null; }
+		/// <summary>A known account, or one the linked web API holds that has not logged in to the game yet (made here on first look-up).</summary>
+		Account Find(string name) { Account o; return accounts.TryGetValue(name ?? "", out o) ? o : NameTaken?.Invoke(name ?? "") == true ? NewAccount(name, false) : null; }
 
 		void Social(Session s, Account a, string cmd, Func<int, string> F)
 		{
