@@ -166,6 +166,16 @@ public class DenTests : GameTest, IDisposable
 		Assert.Equal("0", Lock("groupDenLocked", "UI_Window_UnlockDen/btnUnlockDen"));
 	}
 
+	[Fact]
+	public void TheCustomizeWindowReopenedInTheSameDenListsTheDenItems()
+	{
+		CustomizeOnTheGameServer();
+		Tap(Customize + "groupAll/groupOnOff/groupTopMenu/btnClose");
+		Until(() => !UI_DenCustomize.instance.IsOpen, "window did not close");
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDenCustomize");
+		Until(() => UI_DenCustomize.instance.IsOpen && Entry("Lamp")?.gameObject.activeInHierarchy == true, "the reopened window lists no den items");
+	}
+
 	/// <summary>The stand-in keeps the den state the window sends on closing and sends it back when alice comes into her den again.</summary>
 	[Fact]
 	public void APlacedLampIsInTheSameSpotAfterLeavingTheDenAndComingBack()
