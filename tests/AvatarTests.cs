@@ -158,6 +158,9 @@ public class AvatarTests : GameTest
 			// Bob's own action, relayed by the server, plays on his avatar here.
 			bob.Xt("uc", "1859%3");
 			Until(() => AvatarManager.GetByUserName("bob").CurrentActionDef?.defID == "1859", "bob's action not shown");
+			// A mini game's emote (the cocoa a player's client sends back in the world) is held by his avatar here.
+			bob.Xt("uc", "3578%2");
+			Until(() => AvatarManager.GetByUserName("bob").actor.PersistentEmoteNode.Find("HotCocoa(Clone)") != null, "bob's cup not held");
 		}
 		finally { gs.Stop(); api.Stop(); }
 	}
