@@ -35,14 +35,21 @@ public class MiniGameTestsA : GameTest
 		return null;
 	}
 
-	[Fact]
-	public void Match3ChainOfThreeKillsThePhantomAndPaysItsGems()
+	/// <summary>Match-3 from its level select's random button, the deal seeded, until the board settles.</summary>
+	static Match3GameManager StartSeeded()
 	{
 		Match3GameManager game = MiniGameTests.LoadGame<Match3GameManager>("26398");
 		Assert.True(EngineLoop.RunUntil(() => game.uiManager.difficultySelectScreen.activeSelf, 600), "level select not shown");
 		Random.InitState(3); // after loading, whose frame count follows the file reads
 		UICamera.Tap(game.uiManager.difficultySelectScreen.transform.Find("btnRandom").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => game.gameBoard.State == GameBoardState.Ready, 300), "board did not settle");
+		return game;
+	}
+
+	[Fact]
+	public void Match3ChainOfThreeKillsThePhantomAndPaysItsGems()
+	{
+		Match3GameManager game = StartSeeded();
 		List<BoardTile> chain = FindChain(game.gameBoard, 3);
 		Assert.NotNull(chain);
 		Swipe(chain.GetRange(0, 2));
@@ -60,11 +67,7 @@ public class MiniGameTestsA : GameTest
 	[Fact]
 	public void Match3ChainOfFiveLandsItsSuperAttackAndTheGameGoesOnToItsResult()
 	{
-		Match3GameManager game = MiniGameTests.LoadGame<Match3GameManager>("26398");
-		Assert.True(EngineLoop.RunUntil(() => game.uiManager.difficultySelectScreen.activeSelf, 600), "level select not shown");
-		Random.InitState(3); // after loading, whose frame count follows the file reads
-		UICamera.Tap(game.uiManager.difficultySelectScreen.transform.Find("btnRandom").gameObject);
-		Assert.True(EngineLoop.RunUntil(() => game.gameBoard.State == GameBoardState.Ready, 300), "board did not settle");
+		Match3GameManager game = StartSeeded();
 		List<BoardTile> chain = FindChain(game.gameBoard, 5);
 		Assert.NotNull(chain);
 		Assert.Equal(PlayerAttackType.Super, game.attackManager.GetPlayerAttackTypeFromComboLevel(chain.Count));
