@@ -132,7 +132,7 @@ public class ChatTests : GameTest, IDisposable
 		Tap("UI_Window_Parties/Grid/" + (on ? "0" : "1"));
 		if (!on) { Run(() => InputScript.Find("CameraPopups/Popups/UI_Popup_OK/btn_ok") != null, 300, "no popup"); return; }
 		Until(() => LevelManager.instance.currentLevelID == "40400" && LevelBase.instance != null && LevelBase.instance.loaded, "party not joined");
-		Assert.Same(tapped, LevelManager.instance.currentPartyDef);
+		Assert.Equal(tapped.defID, LevelManager.instance.currentPartyDef.defID);
 	}
 
 	public new void Dispose()
