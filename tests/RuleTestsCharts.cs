@@ -85,11 +85,13 @@ public class RuleTestsCharts : GameTest
 	}
 
 	[Fact]
-	public void TheRefusalPopupsFindTheirTexts()
+	public void ThePopupsAndGameLabelsFindTheirTexts()
 	{
 		StartToMain();
-		// secret area refused, album full, adding yourself, a report with no reason
-		foreach (string id in new[] { "19921", "19922", "17947", "17948", "2579", "17931" })
+		// secret area refused, album full, adding yourself, a report with no reason; two-player games' turn, waiting,
+		// result and bowling labels, the after-game buddy question; the chat warning, buddy removal, jag sent
+		foreach (string id in new[] { "19921", "19922", "17947", "17948", "2579", "17931", "19806", "17573", "26994", "17647", "2554",
+			"19924", "18995", "28005", "28006", "28079", "2532", "17421", "17430", "2529", "19638", "2526" })
 			Assert.NotEqual("-1", LocalizationChartData.GetString(id));
 	}
 }
