@@ -18,9 +18,10 @@ namespace UnityEngine
 		internal static Bounds LocalBox(Transform t, Vector3 center, Vector3 size)
 		{
 			Vector3 e = size * 0.5f;
-			var b = new Bounds(t.TransformPoint(center), Vector3.zero);
+			Matrix4x4 m = t.localToWorldMatrix;
+			var b = new Bounds(m.MultiplyPoint3x4(center), Vector3.zero);
 			for (int i = 0; i < 8; i++)
-				b.Encapsulate(t.TransformPoint(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
+				b.Encapsulate(m.MultiplyPoint3x4(center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z)));
 			return b;
 		}
 	}
