@@ -69,8 +69,9 @@ namespace UnityEngine
 		{
 			Collider own = r.GetComponent<Collider>();
 			if (own == null || !own.enabled) return;
-			Vector3 p = own.bounds.center;
-			float radius = own.bounds.extents.y;
+			Bounds ob = own.bounds;
+			Vector3 p = ob.center;
+			float radius = ob.extents.y;
 			// One pass over the solid colliders: a tilted box under it takes it; else any collider but its own that spans its x and z
 			// below its centre holds it up, and with none it falls.
 			bool held = false;
@@ -95,8 +96,9 @@ namespace UnityEngine
 						return;
 					}
 				}
+				if (held) continue;	// the scan goes on only for a tilted box
 				Bounds b = c.bounds;
-				held |= b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
+				held = b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
 					&& !Physics.GetIgnoreLayerCollision(own.gameObject.layer, c.gameObject.layer) && !Physics.GetIgnoreCollision(own, c);
 			}
 			if (held) return;
