@@ -151,19 +151,24 @@ public class DenTests : GameTest, IDisposable
 	public void LockAndUnlockTheDenFromTheCustomizeWindow()
 	{
 		SocialTests.Peer bob = CustomizeOnTheGameServer();
-		string Lock(string inGroup, string inWindow)
+		// alice's lock request has no answer, and bob's question on his own connection may reach the stand-in first: he asks
+		// again (at most 20 times) until the answer is the one looked for.
+		string Lock(string inGroup, string inWindow, string inLooked)
 		{
 			Tap(Customize + "groupAll/groupOnOff/groupTopMenu/" + inGroup + "/btnDenLock");
 			Tap(inWindow);
-			bob.got.Clear();
-			bob.Xt("dpg", "alice");
 			string[] m = null;
-			Until(() => (m = bob.got.ToArray().FirstOrDefault(g => g[0] == "dpg")) != null, "no den lock answer");
+			for (int i = 0; i < 20 && m?[3] != inLooked; i++)
+			{
+				bob.got.Clear();
+				bob.Xt("dpg", "alice");
+				Until(() => (m = bob.got.ToArray().FirstOrDefault(g => g[0] == "dpg")) != null, "no den lock answer");
+			}
 			return m[3];
 		}
-		Assert.Equal("1", Lock("groupDenUnlocked", "UI_Window_LockDen/btnLockDen"));
+		Assert.Equal("1", Lock("groupDenUnlocked", "UI_Window_LockDen/btnLockDen", "1"));
 		Until(() => UI_DenCustomize.instance.groupDenLocked.activeSelf && !UI_DenCustomize.instance.groupDenUnlocked.activeSelf, "not shown locked");
-		Assert.Equal("0", Lock("groupDenLocked", "UI_Window_UnlockDen/btnUnlockDen"));
+		Assert.Equal("0", Lock("groupDenLocked", "UI_Window_UnlockDen/btnUnlockDen", "0"));
 	}
 
 	[Fact]
