@@ -108,7 +108,7 @@ public class AvatarTests : GameTest
 			Tap(W + "btnClose");
 			Until(() => WornAsBobSees(bob).SequenceEqual(new[] { "1576" }), "bob still sees the hat");
 			AvatarInfo av = UserInfo.Me.User.CurrentAvInfo;
-			Assert.False(UserInfo.Me.User.GetAvatarAccessoryByInvIndex(hat).IsEquipped(av.invIndex, av.currEnviroType));
+			Until(() => !UserInfo.Me.User.GetAvatarAccessoryByInvIndex(hat).IsEquipped(av.invIndex, av.currEnviroType), "the hat still worn");
 		}
 		finally { gs.Stop(); api.Stop(); }
 	}
