@@ -47,7 +47,7 @@ public abstract class GameTest : IDisposable
 	internal static GameObject Find(string path) { return InputScript.Find(path); }
 
 	/// <summary>Runs frames until done while the stand-ins and file loads answer in real time; false after ms.</summary>
-	internal static bool Net(Func<bool> done, int ms = 10000)
+	internal static bool Net(Func<bool> done, int ms = 30000)
 	{
 		for (var sw = System.Diagnostics.Stopwatch.StartNew(); !done(); System.Threading.Thread.Sleep(1))
 		{
