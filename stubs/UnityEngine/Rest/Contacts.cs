@@ -14,9 +14,10 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
+			Collider[] solids = null;	// the colliders under gravity's bodies, found once a step (moves add or remove none)
 			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (no gravity)
 				if (!go.m_destroyed && go.activeInHierarchy)
-					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed) Move(r, Time.fixedDeltaTime);
+					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed) Move(r, Time.fixedDeltaTime, ref solids);
 			var live = new List<Item>();
 			bool anyBody = false;
 			foreach (var go in GameObject.s_all.ToArray())
@@ -49,11 +50,11 @@ namespace UnityEngine
 
 		// Engine stand-in part: a non-kinematic body moves by its velocity, which its drag slows (as the engine's drag does); a body whose
 		// kinetic energy (per mass) stays under its sleep threshold for 0.4 s with no force added falls asleep (velocities zero) until woken.
-		static void Move(Rigidbody r, float dt)
+		static void Move(Rigidbody r, float dt, ref Collider[] solids)
 		{
 			if (!r.isKinematic)
 			{
-				if (r.useGravity) Roll(r, dt);
+				if (r.useGravity) Roll(r, dt, solids ??= Object.FindObjectsOfType<Collider>());
 				if (r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
 				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
 				r.angularVelocity *= Mathf.Clamp01(1f - r.angularDrag * dt);
@@ -65,7 +66,7 @@ namespace UnityEngine
 		// Engine stand-in part: a body under gravity over a tilted solid box (its up not straight up) falls onto its top face and rests
 		// there, so it rolls down the slope; with nothing solid under it, it falls; elsewhere (over other colliders) bodies keep the
 		// stand-in's no-gravity motion (no resting on level colliders).
-		static void Roll(Rigidbody r, float dt)
+		static void Roll(Rigidbody r, float dt, Collider[] solids)
 		{
 			Collider own = r.GetComponent<Collider>();
 			if (own == null || !own.enabled) return;
@@ -75,7 +76,7 @@ namespace UnityEngine
 			// One pass over the solid colliders: a tilted box under it takes it; else any collider but its own that spans its x and z
 			// below its centre holds it up, and with none it falls.
 			bool held = false;
-			foreach (var c in Object.FindObjectsOfType<Collider>())
+			foreach (var c in solids)
 			{
 				if (!c.Live || c.isTrigger || c.attachedRigidbody == r) continue;
 				Vector3 n = c.transform.up;
