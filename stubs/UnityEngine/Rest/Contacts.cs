@@ -79,8 +79,8 @@ namespace UnityEngine
 			foreach (var c in solids)
 			{
 				if (!c.Live || c.isTrigger || c.attachedRigidbody == r) continue;
-				Vector3 n = c.transform.up;
-				if (c is BoxCollider box && n.y <= 0.9999f && n.y > 0f)
+				Vector3 n;
+				if (c is BoxCollider box && (n = box.transform.up).y <= 0.9999f && n.y > 0f)
 				{
 					Vector3 lp = box.transform.InverseTransformPoint(p) - box.center;
 					float h = Vector3.Dot(p - box.transform.TransformPoint(box.center + Vector3.up * (box.size.y * 0.5f)), n);
