@@ -5,6 +5,7 @@
 // roll down, and with nothing solid under them, where they fall (see Roll); two non-kinematic bodies in contact exchange momentum
 // (see Bounce); a body left at rest falls asleep.
 using System.Collections.Generic;
+using System.Linq;
 namespace UnityEngine
 {
 	internal static class Contacts
@@ -70,39 +71,32 @@ namespace UnityEngine
 		{
 			Collider own = r.GetComponent<Collider>();
 			if (own == null || !own.enabled) return;
-			Bounds ob = own.bounds;
-			Vector3 p = ob.center;
-			float radius = ob.extents.y;
-			// One pass over the solid colliders: a tilted box under it takes it; else any collider but its own that spans its x and z
-			// below its centre holds it up, and with none it falls.
-			bool held = false;
+			Vector3 p = own.bounds.center;
+			float radius = own.bounds.extents.y;
+			foreach (var c in solids.OfType<BoxCollider>())
+			{
+				Vector3 n = c.transform.up;
+				if (!c.Live || c.isTrigger || c.attachedRigidbody == r || n.y > 0.9999f || n.y <= 0f) continue;
+				Vector3 lp = c.transform.InverseTransformPoint(p) - c.center;
+				float h = Vector3.Dot(p - c.transform.TransformPoint(c.center + Vector3.up * (c.size.y * 0.5f)), n);
+				if (Mathf.Abs(lp.x) > c.size.x * 0.5f || Mathf.Abs(lp.z) > c.size.z * 0.5f || h < -radius) continue;
+				r.velocity += Physics.gravity * dt;
+				if (h < radius)
+				{
+					r.transform.position += n * (radius - h);
+					float into = Vector3.Dot(r.velocity, n);
+					if (into < 0f) r.velocity -= n * into;
+				}
+				r.WakeUp();
+				return;
+			}
+			// Nothing solid under it (no solid collider but its own spans its x and z below its centre): it falls.
 			foreach (var c in solids)
 			{
-				if (!c.Live || c.isTrigger || c.attachedRigidbody == r) continue;
-				Vector3 n;
-				if (c is BoxCollider box && (n = box.transform.up).y <= 0.9999f && n.y > 0f)
-				{
-					Vector3 lp = box.transform.InverseTransformPoint(p) - box.center;
-					float h = Vector3.Dot(p - box.transform.TransformPoint(box.center + Vector3.up * (box.size.y * 0.5f)), n);
-					if (Mathf.Abs(lp.x) <= box.size.x * 0.5f && Mathf.Abs(lp.z) <= box.size.z * 0.5f && h >= -radius)
-					{
-						r.velocity += Physics.gravity * dt;
-						if (h < radius)
-						{
-							r.transform.position += n * (radius - h);
-							float into = Vector3.Dot(r.velocity, n);
-							if (into < 0f) r.velocity -= n * into;
-						}
-						r.WakeUp();
-						return;
-					}
-				}
-				if (held) continue;	// the scan goes on only for a tilted box
 				Bounds b = c.bounds;
-				held = b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
-					&& !Physics.GetIgnoreLayerCollision(own.gameObject.layer, c.gameObject.layer) && !Physics.GetIgnoreCollision(own, c);
+				if (c.Live && !c.isTrigger && c.attachedRigidbody != r && b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
+					&& !Physics.GetIgnoreLayerCollision(own.gameObject.layer, c.gameObject.layer) && !Physics.GetIgnoreCollision(own, c)) return;
 			}
-			if (held) return;
 			r.velocity += Physics.gravity * dt;
 			r.WakeUp();
 		}
