@@ -16,7 +16,7 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			Collider[] solids = null;	// the colliders under gravity's bodies, found once a step (moves add or remove none)
-			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (no gravity)
+			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (gravity only as Roll gives it)
 				if (!go.m_destroyed && go.activeInHierarchy)
 					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed) Move(r, Time.fixedDeltaTime, ref solids);
 			var live = new List<Item>();
