@@ -71,8 +71,9 @@ namespace UnityEngine
 		{
 			Collider own = r.GetComponent<Collider>();
 			if (own == null || !own.enabled) return;
-			Vector3 p = own.bounds.center;
-			float radius = own.bounds.extents.y;
+			Bounds ob = own.bounds;
+			Vector3 p = ob.center;
+			float radius = ob.extents.y;
 			foreach (var c in solids.OfType<BoxCollider>())
 			{
 				Vector3 n = c.transform.up;
