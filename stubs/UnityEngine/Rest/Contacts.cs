@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		internal static void Step()
 		{
-			Collider[] solids = null;	// the colliders under gravity's bodies, found once a step (moves add or remove none)
+			Collider[] solids = null;	// the live solid colliders under gravity's bodies, found once a step (moves change none)
 			foreach (var go in GameObject.s_all.ToArray()) // non-kinematic bodies move by their velocity (gravity only as Roll gives it)
 				if (!go.m_destroyed && go.activeInHierarchy)
 					foreach (var comp in go.m_components) if (comp is Rigidbody r && !r.m_destroyed) Move(r, Time.fixedDeltaTime, ref solids);
@@ -55,7 +55,7 @@ namespace UnityEngine
 		{
 			if (!r.isKinematic)
 			{
-				if (r.useGravity) Roll(r, dt, solids ??= Object.FindObjectsOfType<Collider>());
+				if (r.useGravity) Roll(r, dt, solids ??= Object.FindObjectsOfType<Collider>().Where(c => c.Live && !c.isTrigger).ToArray());
 				if (r.velocity != Vector3.zero) r.transform.position += r.velocity * dt;
 				r.velocity *= Mathf.Clamp01(1f - r.drag * dt);
 				r.angularVelocity *= Mathf.Clamp01(1f - r.angularDrag * dt);
@@ -77,7 +77,7 @@ namespace UnityEngine
 			foreach (var c in solids.OfType<BoxCollider>())
 			{
 				Vector3 n = c.transform.up;
-				if (!c.Live || c.isTrigger || c.attachedRigidbody == r || n.y > 0.9999f || n.y <= 0f) continue;
+				if (c.attachedRigidbody == r || n.y > 0.9999f || n.y <= 0f) continue;
 				Vector3 lp = c.transform.InverseTransformPoint(p) - c.center;
 				float h = Vector3.Dot(p - c.transform.TransformPoint(c.center + Vector3.up * (c.size.y * 0.5f)), n);
 				if (Mathf.Abs(lp.x) > c.size.x * 0.5f || Mathf.Abs(lp.z) > c.size.z * 0.5f || h < -radius) continue;
@@ -95,7 +95,7 @@ namespace UnityEngine
 			foreach (var c in solids)
 			{
 				Bounds b = c.bounds;
-				if (c.Live && !c.isTrigger && c.attachedRigidbody != r && b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
+				if (c.attachedRigidbody != r && b.min.y < p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z
 					&& !Physics.GetIgnoreLayerCollision(own.gameObject.layer, c.gameObject.layer) && !Physics.GetIgnoreCollision(own, c)) return;
 			}
 			r.velocity += Physics.gravity * dt;
