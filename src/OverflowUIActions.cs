@@ -39,7 +39,6 @@ public class OverflowUIActions : MiniGameUIActions {
     public override void ButtonRed(MiniGamePopupType inType) {
         switch (inType) {
             case MiniGamePopupType.ResultSingleRound:
-            case MiniGamePopupType.ResultSimplePVP:
                 _ui.BtnClicked_Close();
                 break;
             case MiniGamePopupType.AlertChoiceX:
@@ -55,5 +54,7 @@ public class OverflowUIActions : MiniGameUIActions {
     public override void ButtonX(MiniGamePopupType inType) {
         base.ButtonX(inType);
         _game.UnPause();
+        if (inType == MiniGamePopupType.ResultSimplePVP)
+            _ui.BtnClicked_Close();
     }
 }

@@ -65,9 +65,9 @@ public class MiniGameTestsB : GameTest
 		int tiles = game.grid.CreateWaterPath().Count - 1;
 		UICamera.Tap(game.uiManager.waterStartButton.gameObject);
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
-		Assert.Equal((tiles * 2).ToString(), Text(Shown("SingleRound"), "Gems"));
+		Assert.Equal((tiles * 2).ToString(), Text(Shown("SimplePVP"), "Gems"));
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.Overflow.GetGemCount() == tiles * 2 && MiniGameUserData.Overflow.GetLevelCount() == 1, 100), "best not saved");
-		UICamera.Tap(Shown("SingleRound").transform.Find("btnGreen").gameObject);
+		UICamera.Tap(Shown("SimplePVP").transform.Find("btnGreen").gameObject);
 		Assert.True(EngineLoop.RunUntil(() => game.currentLevel == 2 && game.uiManager.waterStartButton.isEnabled && game.uiManager.closeButton.activeSelf, 100), "next level not built");
 	}
 
