@@ -116,6 +116,9 @@ public class StoreTests : GameTest, IDisposable
 		OpenItem("1581").BtnClicked_Buy();
 		Assert.True(EngineLoop.RunUntil(() => WindowManager.GetWindow("UI_Popup_NeedGems") is UIPopup p && p.IsOpen, 300), "no need-gems popup");
 		Assert.Equal("You need 50 more Gems for Tall Hat. Get more?", ((UIPopup)WindowManager.GetWindow("UI_Popup_NeedGems")).Message);
+		UICamera.Tap(InputScript.Find("UI_Popup_NeedGems/btnBuyMore"));
+		Assert.True(EngineLoop.RunUntil(() => UI_Window_IAP.instance != null && InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_10K") != null, 300), "Buy more lists no gem pack");
+		Assert.Equal("10,000 Gems", InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_10K").GetComponent<UI_Btn_IAP>().labelName.text);
 		EngineLoop.RunUntil(() => false, 120);
 		UserInfo.Me.Sapphires = 4;
 		OpenItem("34101").BtnClicked_Buy();
