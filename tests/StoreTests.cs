@@ -168,6 +168,16 @@ public class StoreTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void GemOffersOnTheStandInsShowTheNotificationUntilItIsClosed()
+	{
+		RealLogin();
+		Tap("UI_HUD/groupOnOff/btnIAP");
+		Until(() => InputScript.Find("UI_Window_IAP/Scroll/Grid/Gems_Pack") != null && Open("UI_Popup_IAPNotification"), "no gem offers or no notification");
+		Tap("UI_Popup_IAPNotification/btnClose");
+		Until(() => UserInfo.Me.GetUserVarBit("20515", 5), "notification not marked seen");
+	}
+
+	[Fact]
 	public void BuyWithSapphiresAndTooFewSapphiresShowsTheirPopup()
 	{
 		Login();
