@@ -53,7 +53,9 @@ public class MiniGameTestsE : GameTest
 		Assert.True(game.gameStart);
 		Assert.True(EngineLoop.RunUntil(() => game.player.rbody.velocity.y < 0f, 60), "not thrown");
 		// It lands, bounces, knocks over a rock that slows it and rolls until it stands on the ground, which ends the run.
-		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SingleRoundFunFact") != null, 1800), "run did not end");
+		var rollLoops = new System.Collections.Generic.HashSet<RuntimeAudioObject>();	// the roll's loop sound, made once and kept to the end (a loop that ends at once is made again every frame)
+		Assert.True(EngineLoop.RunUntil(() => { if (game.player.rollLoop != null) rollLoops.Add(game.player.rollLoop); return GameObject.Find("SingleRoundFunFact") != null; }, 1800), "run did not end");
+		Assert.Single(rollLoops);
 		GameObject fact = Shown("SingleRoundFunFact");
 		Assert.Equal(0f, game.player.rbody.velocity.x);
 		Assert.Contains(Object.FindObjectsOfType<LongShotObject>(), o => o.isObstacle && o.endState.activeSelf);
