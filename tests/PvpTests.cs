@@ -140,6 +140,9 @@ public class PvpTests : GameTest, IDisposable
 	public void TriviaServerAsksFiveQuestionsAndAliceWinsFiveToFour()
 	{
 		PvpTriviaGameManager game = AcceptInvite<PvpTriviaGameManager>("21869");
+		int soundErrors = 0;	// a sound field the view leaves empty, or the music's bundle missing
+		Application.LogCallback onLog = (c, s, t) => { if (c.Contains("empty defID") || c.Contains("Can't find manifestdef")) soundErrors++; };
+		Application.logMessageReceived += onLog;
 		bob.Xt("mm", def, "init");
 		Until(() => Count("init") == 1, "server sent no init");
 		for (int i = 0; i < 3; i++) bob.Xt("mm", def, "ready");
@@ -158,6 +161,8 @@ public class PvpTests : GameTest, IDisposable
 		}
 		Assert.Equal(new[] { "answer", "1", "2", "1", "4", "1", "5" }, bob.got.Last(m => m[0] == "mm").Skip(2));
 		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
+		Application.logMessageReceived -= onLog;
+		Assert.Equal(0, soundErrors);
 		Assert.Equal(new[] { "5", "4" }, new[] { game.uiManager.labelPlayer1Score.text, game.uiManager.labelPlayer2Score.text });
 		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<PvpTriviaEndGamePopUp>().labelRoundResult.text);
 		Tap("Trivia/UI/EndGame/btnClose");
