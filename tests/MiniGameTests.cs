@@ -25,6 +25,13 @@ public class MiniGameTests : GameTest
 
 	internal static string Text(GameObject inParent, string inPath) { return inParent.transform.Find(inPath).GetComponent<UILabel>().text; }
 
+	// The close and retry question (the popup set's AlertChoice) asks and names its buttons.
+	internal static void AssertQuestion()
+	{
+		GameObject q = Shown("AlertChoice");
+		Assert.Equal("Do you want to try again or quit? Retry Quit", Text(q, "Message") + " " + Text(q, "btnGreen/Label") + " " + Text(q, "btnRed/Label"));
+	}
+
 	static FingerDodgeGameManager FingerDodgeShown()
 	{
 		FingerDodgeGameManager game = LoadGame<FingerDodgeGameManager>("17319");

@@ -78,7 +78,9 @@ public class MiniGameTestsB : GameTest
 		OpenGame("Overflow");
 		Run(() => MiniGameBase.instance is OverflowGameManager, 1500, "Overflow did not start");
 		PlayAndStep("wait 30", "tap Overflow/UI/Difficulty/btnEasy", "wait 60", "tap Overflow/UI/InGame/btnWater", "until SingleRoundFunFact/btnGreen 600",
-			"tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnGreen 300", "tap AlertChoice/btnGreen", "wait 60", "tap Overflow/UI/InGame/btnWater",
+			"tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnGreen 300");
+		AssertQuestion();
+		PlayAndStep("tap AlertChoice/btnGreen", "wait 60", "tap Overflow/UI/InGame/btnWater",
 			"until SingleRoundFunFact/btnGreen 600", "tap SingleRoundFunFact/btnGreen", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
 		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
 	}

@@ -66,7 +66,9 @@ public class MiniGameTestsD : GameTest
 		EngineLoop.RunFrames(2);
 		Assert.Null(Find("FallingPhantoms/UI/btnClose")); // the new round hides it until its countdown
 		FirstPhantom();
-		PlayAndStep("tap FallingPhantoms/UI/btnClose", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
+		Play("tap FallingPhantoms/UI/btnClose", "until AlertChoice/btnRed 300");
+		AssertQuestion();
+		PlayAndStep("tap AlertChoice/btnRed");
 		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
 	}
 }
