@@ -25,6 +25,14 @@ public class MiniGameTests : GameTest
 
 	internal static string Text(GameObject inParent, string inPath) { return inParent.transform.Find(inPath).GetComponent<UILabel>().text; }
 
+	// The fun fact popup shows one of its game's facts (FactRef of its MiniGame row).
+	internal static void AssertFunFact(GameObject inPopup)
+	{
+		string fact = Text(inPopup, "FunFact/Fact");
+		Assert.NotEqual("-1", fact);
+		Assert.Contains(fact, MiniGameChartData.GetDefWithDefID(MiniGameBase.instance.miniGameID).factsIDs.ConvertAll(id => LocalizationChartData.GetString(FactsChartData.GetDefWithDefID(id).fact)));
+	}
+
 	// The close and retry question (the popup set's AlertChoice) asks and names its buttons.
 	internal static void AssertQuestion()
 	{
@@ -49,6 +57,7 @@ public class MiniGameTests : GameTest
 		Play("release");
 		int distance = int.Parse(game.distanceLabel.text);
 		Assert.Equal("10", game.gemCountLabel.text);
+		AssertFunFact(Shown("SingleRoundFunFact"));
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
 		Assert.Equal((distance * 3 + 10).ToString(), Text(Shown("SingleRound"), "Gems"));
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.FingerDodge.GetHighScore() == distance, 300), "high score not saved");

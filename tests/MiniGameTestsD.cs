@@ -15,6 +15,7 @@ public class MiniGameTestsD : GameTest
 	static GameObject Results()
 	{
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SingleRoundFunFact") != null, 2400), "round did not end");
+		AssertFunFact(Shown("SingleRoundFunFact"));
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
 		return Shown("Results");
 	}

@@ -55,6 +55,7 @@ public class MiniGameTestsE : GameTest
 		// It lands, bounces, knocks over a rock that slows it and rolls until it stands on the ground, which ends the run.
 		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("SingleRoundFunFact") != null, 1800), "run did not end");
 		GameObject fact = Shown("SingleRoundFunFact");
+		AssertFunFact(fact);
 		Assert.Equal(0f, game.player.rbody.velocity.x);
 		Assert.Contains(Object.FindObjectsOfType<LongShotObject>(), o => o.isObstacle && o.endState.activeSelf);
 		int distance = (int)game.distance;
