@@ -57,6 +57,7 @@ public class MiniGameTestsE : GameTest
 		Assert.True(EngineLoop.RunUntil(() => { if (game.player.rollLoop != null) rollLoops.Add(game.player.rollLoop); return GameObject.Find("SingleRoundFunFact") != null; }, 1800), "run did not end");
 		Assert.Single(rollLoops);
 		GameObject fact = Shown("SingleRoundFunFact");
+		AssertFunFact(fact);
 		Assert.Equal(0f, game.player.rbody.velocity.x);
 		Assert.Contains(Object.FindObjectsOfType<LongShotObject>(), o => o.isObstacle && o.endState.activeSelf);
 		int distance = (int)game.distance;
