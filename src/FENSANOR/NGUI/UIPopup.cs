@@ -13,6 +13,8 @@ namespace FENSANOR.NGUI
 		[SerializeField] protected UILabel _message;
 		[SerializeField] protected UIButton[] _buttons;
 
+		string _ownTitle, _ownMessage;
+
 		public event Action<string> OnConfirmEvent;
 
 		public string Message { get { return _message != null ? _message.text : null; } set { if (_message != null) _message.text = value; } }
@@ -20,6 +22,8 @@ namespace FENSANOR.NGUI
 		public override void MAwake()
 		{
 			base.MAwake();
+			_ownTitle = _title != null ? _title.text : null;
+			_ownMessage = _message != null ? _message.text : null;
 			if (_buttons == null || _buttons.Length == 0)
 				_buttons = GetComponentsInChildren<UIButton>(true);
 			foreach (UIButton button in _buttons)
@@ -30,15 +34,17 @@ namespace FENSANOR.NGUI
 		}
 
 		/// <summary>
-		/// Null or empty texts keep what the popup shows; button texts go to the buttons in order.
+		/// A null or empty title or message shows the view's own text (kept at awake), not an earlier
+		/// caller's, since one popup window serves every caller; button texts go to the buttons in order,
+		/// and null or empty ones keep what the button shows.
 		/// </summary>
 		public void Open(string inTitle, string inMessage, params string[] inButtons)
 		{
-			if (_title != null && !string.IsNullOrEmpty(inTitle)) _title.text = inTitle;
-			if (_message != null && !string.IsNullOrEmpty(inMessage)) _message.text = inMessage;
+			if (_title != null) _title.text = !string.IsNullOrEmpty(inTitle) ? inTitle : _ownTitle;
+			if (_message != null) _message.text = !string.IsNullOrEmpty(inMessage) ? inMessage : _ownMessage;
 			for (int i = 0; inButtons != null && _buttons != null && i < inButtons.Length && i < _buttons.Length; ++i)
 			{
-				UILabel label = _buttons[i].GetComponentInChildren<UILabel>();
+				UILabel label = _buttons[i].GetComponentInChildren<UILabel>(true);
 				if (label != null && !string.IsNullOrEmpty(inButtons[i])) label.text = inButtons[i];
 			}
 			Open();
