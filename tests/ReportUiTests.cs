@@ -22,6 +22,33 @@ public class ReportUiTests : GameTest, IDisposable
 		Tap("UI_HUD/groupOnOff/btnBuddyList");
 		Tap("UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true));
 		Until(() => UI_BuddyCard.instance?.UserInfo?.GetUserName(false) == "bob", "no card for bob");
+		ReportFromTheCard();
+		Until(() => gs.Reports.Count == 1, "no report");
+		Assert.Equal(new[] { "alice", "bob", ((int)ReportPlayerRule.Language).ToString() }, gs.Reports[0]);
+		Until(() => Text("message") == "Thank you. Your report was sent.", "no report-sent popup");
+		EngineLoop.RunFrames(2);
+		Assert.Equal("OK", Text("btn_ok/Label"));
+		Tap("UI_Popup_OK/btn_ok");
+
+		// The parties' second listing is not on yet: the popup's title "Not Yet". The same popup then tells of bob reported
+		// again with no title (the caller gives none), and no second report is sent.
+		Tap("UI_HUD/groupOnOff/btnParties");
+		Tap("UI_Window_Parties/Grid/1");
+		Until(() => Text("title") == "Not Yet", "no Not Yet popup");
+		Tap("UI_Popup_OK/btn_ok");
+		Tap("UI_Window_Parties/btnClose");
+		OpenCard(bob);
+		ReportFromTheCard();
+		Until(() => Text("message") == "You have already reported this player.", "no already-reported popup");
+		Assert.Equal("", Text("title"));
+		Assert.Single(gs.Reports);
+	}
+
+	static string Text(string label) => InputScript.Find("UI_Popup_OK/" + label)?.GetComponent<UILabel>().text;
+
+	/// <summary>The open card's report button, a reason picked and the report button.</summary>
+	static void ReportFromTheCard()
+	{
 		Tap("UI_Window_BuddyCard/groupOnOff/btnReport");
 		Tap(Report + "btnSelectReason");
 		UI_Btn_ReportReason language = null;
@@ -29,8 +56,6 @@ public class ReportUiTests : GameTest, IDisposable
 		UICamera.Tap(language.gameObject);
 		EngineLoop.RunFrames(2);
 		Tap(Report + "groupBottomButtons/btnReport");
-		Until(() => gs.Reports.Count == 1, "no report");
-		Assert.Equal(new[] { "alice", "bob", ((int)ReportPlayerRule.Language).ToString() }, gs.Reports[0]);
 	}
 
 	public new void Dispose()
