@@ -14,6 +14,7 @@ namespace FENSANOR.NGUI
 		[SerializeField] protected UIButton[] _buttons;
 
 		string _ownTitle, _ownMessage;
+		string[] _ownButtons;
 
 		public event Action<string> OnConfirmEvent;
 
@@ -26,6 +27,12 @@ namespace FENSANOR.NGUI
 			_ownMessage = _message != null ? _message.text : null;
 			if (_buttons == null || _buttons.Length == 0)
 				_buttons = GetComponentsInChildren<UIButton>(true);
+			_ownButtons = new string[_buttons.Length];
+			for (int i = 0; i < _buttons.Length; ++i)
+			{
+				UILabel label = _buttons[i].GetComponentInChildren<UILabel>(true);
+				_ownButtons[i] = label != null ? label.text : null;
+			}
 			foreach (UIButton button in _buttons)
 			{
 				string buttonName = button.name;
@@ -36,16 +43,17 @@ namespace FENSANOR.NGUI
 		/// <summary>
 		/// A null or empty title or message shows the view's own text (kept at awake), not an earlier
 		/// caller's, since one popup window serves every caller; button texts go to the buttons in order,
-		/// and null or empty ones keep what the button shows.
+		/// and a null, empty or missing one likewise shows the button's own text.
 		/// </summary>
 		public void Open(string inTitle, string inMessage, params string[] inButtons)
 		{
 			if (_title != null) _title.text = !string.IsNullOrEmpty(inTitle) ? inTitle : _ownTitle;
 			if (_message != null) _message.text = !string.IsNullOrEmpty(inMessage) ? inMessage : _ownMessage;
-			for (int i = 0; inButtons != null && _buttons != null && i < inButtons.Length && i < _buttons.Length; ++i)
+			for (int i = 0; _buttons != null && i < _buttons.Length; ++i)
 			{
 				UILabel label = _buttons[i].GetComponentInChildren<UILabel>(true);
-				if (label != null && !string.IsNullOrEmpty(inButtons[i])) label.text = inButtons[i];
+				string text = inButtons != null && i < inButtons.Length ? inButtons[i] : null;
+				if (label != null) label.text = !string.IsNullOrEmpty(text) ? text : _ownButtons[i];
 			}
 			Open();
 		}
