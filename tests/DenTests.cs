@@ -40,10 +40,11 @@ public class DenTests : GameTest, IDisposable
 
 	const string Customize = "Camera/Windows/UI_Window_DenCustomize/";
 
-	static UI_DenCustomize OpenCustomize()
+	static UI_DenCustomize OpenCustomize(params string[] inWalk)
 	{
 		GoToMyDen();
 		EngineLoop.RunFrames(2);
+		Play(inWalk);	// a walk first, when one is given
 		UICamera.Tap(GameObject.Find("Camera/Non-Windows/UI_HUD/groupOnOff/btnDenCustomize"));
 		Assert.True(EngineLoop.RunUntil(() => UI_DenCustomize.instance != null && UI_DenCustomize.instance.IsOpen && Entry("Rug") != null, 300), "customize window did not open");
 		return UI_DenCustomize.instance;
@@ -201,10 +202,11 @@ public class DenTests : GameTest, IDisposable
 	[Fact]
 	public void DraggingAPlacedItemMovesItToWhereTheFingerGoes()
 	{
-		OpenCustomize();
-		DenItem lamp = Place(Entry("Lamp"));
+		OpenCustomize("tapworld 0.3 0 -3.5", "wait 200");	// a walk first: the customize view is 10 units behind the avatar
 		EngineLoop.RunFrames(30);	// the camera settles on the customize view
+		DenItem lamp = Place(Entry("Lamp"));
 		Vector3 p = lamp.transform.position;
+		Assert.Equal(0.05f, p.y, 2);	// on the floor's top, where the view's centre meets it
 		Play(FormattableString.Invariant($"dragworld {p.x} {p.y + 0.5f} {p.z} 2 0 1"));
 		EngineLoop.RunFrames(3);	// the finger's lift reaches the den item a frame later
 		Assert.True(Vector3.Distance(new Vector3(2, 0, 1), lamp.transform.position) < 0.3f, p + " to " + lamp.transform.position);
