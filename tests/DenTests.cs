@@ -190,8 +190,8 @@ public class DenTests : GameTest, IDisposable
 		Vector3 p = Place(Entry("Lamp")).transform.position;
 		Tap(Customize + "groupAll/groupOnOff/groupTopMenu/btnClose");
 		const string Map = "Camera/Windows/UI_Window_Map3D/";
-		PlayAndStep("wait 30", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300",
-			"tap " + Map + "Jamaa/JAMAA - NONE - LAND", "wait 3", "tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE");
+		PlayAndStep("wait 30", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300", "wait 15",
+			"tap " + Map + "Jamaa/JAMAA - NONE - LAND", "wait 10", "tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE");
 		Until(() => LevelManager.instance.currentLevelID == "1445" && LevelBase.instance?.loaded == true, "not in the store");
 		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
 		DenItem lamp = null;

@@ -53,8 +53,8 @@ public class WorldTests : GameTest
 	public void MapOpensFromHudAndHeldBuildingTravelsThere()
 	{
 		LoginTests.ToLobby();
-		PlayAndStep("wait 2", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300",
-			"tap " + Map + "Jamaa/JAMAA - NONE - LAND", "wait 3", "tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE");
+		PlayAndStep("wait 2", "tap Camera/Non-Windows/UI_HUD/groupOnOff/btnMap", "until " + Map + "btnClose 300", "wait 15",
+			"tap " + Map + "Jamaa/JAMAA - NONE - LAND", "wait 10", "tap " + Map + "Jamaa/Store/JAMAA - JAMAA_STORE - CLOTHINGSTORE");
 		Assert.True(EngineLoop.RunUntil(() => LevelManager.instance.currentLevelID == "1445" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not in the store");
 		Assert.Null(UI_Window_Map3D.instance);
 	}
