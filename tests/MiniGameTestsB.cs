@@ -64,6 +64,7 @@ public class MiniGameTestsB : GameTest
 		Assert.True(SolveOverflow(game.grid, 0), "no way through");
 		int tiles = game.grid.CreateWaterPath().Count - 1;
 		UICamera.Tap(game.uiManager.waterStartButton.gameObject);
+		AssertFunFact(Shown("SingleRoundFunFact"));
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
 		Assert.Equal((tiles * 2).ToString(), Text(Shown("SimplePVP"), "Gems"));
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.Overflow.GetGemCount() == tiles * 2 && MiniGameUserData.Overflow.GetLevelCount() == 1, 100), "best not saved");

@@ -30,6 +30,7 @@ public class MiniGameTestsE : GameTest
 		// Six pegs stand in one column under the shooter: two blue, two multi, two purple. One shot straight down hits them all.
 		TapScreen(new Vector3(100, 100, 0));
 		Assert.Equal(2, game.pillBugs);
+		AssertFunFact(Shown("SingleRoundFunFact"));
 		UICamera.Tap(Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
 		GameObject result = Shown("MultiLevel");
 		Assert.Equal(MiniGameBase.EWinCondition.SUCCESS, game.winCondition);

@@ -10,6 +10,7 @@ public class MiniGameTestsRunner : GameTest
 		Assert.True(EngineLoop.RunUntil(() => game.uiManager.startScreen.activeSelf, 600), "start screen not shown");
 		UICamera.Tap(game.uiManager.startScreen.transform.Find("btnStart").gameObject);
 		// Walls stand every 20 units from x 10 and a gem 5 units before each: three walls take the three lives.
+		MiniGameTests.AssertFunFact(MiniGameTests.Shown("SingleRoundFunFact"));
 		UICamera.Tap(MiniGameTests.Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
 		GameObject result = MiniGameTests.Shown("MultiLevel");
 		int distance = (int)game.GetPlayerDistance();
