@@ -402,18 +402,19 @@ public class PillBugsGameManager : MiniGameBase
             // Assumes SharedUtils.Randomize includes its upper bound, so the last slot can be
             // picked.
             int randIdx = SharedUtils.Randomize(0, _pegsFree.Count - 1);
+            // The slot is taken before the spawn effect's frame, so a spawn started meanwhile cannot pick it.
+            Transform slot = _pegsFree[randIdx];
+            _pegsFree.RemoveAt(randIdx);
 
-            yield return SharedUtils.Instance(prefabSpawnFX, _pegsFree[randIdx].position, _pegsFree[randIdx].rotation);
+            yield return SharedUtils.Instance(prefabSpawnFX, slot.position, slot.rotation);
 
             SharedUtils.PlaySound("17336");
 
             Peg peg = SharedUtils.Instance(pegFree) as Peg;
             
             peg.Setup(1);
-            peg.transform.parent = _pegsFree[randIdx];
+            peg.transform.parent = slot;
             peg.transform.localPosition = SharedUtils.Zero;
-
-            _pegsFree.RemoveAt(randIdx);
 
             SharedUtils.PlaySound("1881");
         }
