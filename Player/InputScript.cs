@@ -10,6 +10,7 @@ using UnityEngine;
 // "move <dx> <dy>" (the held finger moved that many screen pixels in one frame), "release" (the finger lifted),
 // "axis <name> <value>" (an input axis such as Horizontal or Vertical held at that value until set again),
 // "seed <n>" (the engine's Random fixed from here on, as a test fixes it: what is dealt after it comes the same each run),
+// "label <object path>" (logs the texts of the labels at and below that object, the empty ones left out),
 // "type <text>" (into the selected input; "\n" submits), "#" comments.
 // An object path is "Root/Child/..." from a scene root, or a single name found anywhere; "...Name[i]" is the i-th (from 0) active
 // object of that name among its siblings; a path with spaces may stand in double quotes (so "until" can tell it from its frames).
@@ -116,6 +117,11 @@ public class InputScript
 					break;
 				case "seed":
 					UnityEngine.Random.InitState(int.Parse(arg));
+					break;
+				case "label":
+					GameObject lgo = Find(arg);
+					if (lgo == null) { Debug.LogError("Input: no labels at " + arg); failed = true; return true; }
+					Debug.Log("Input: label " + arg + ": " + string.Join(" | ", Array.FindAll(Array.ConvertAll(lgo.GetComponentsInChildren<UILabel>(), l => l.text), t => !string.IsNullOrEmpty(t))));
 					break;
 				case "type":
 					UIInput input = UICamera.selectedObject != null ? UICamera.selectedObject.GetComponent<UIInput>() : null;
