@@ -33,10 +33,10 @@ public class MiniGameTests : GameTest
 		Assert.Contains(fact, MiniGameChartData.GetDefWithDefID(MiniGameBase.instance.miniGameID).factsIDs.ConvertAll(id => LocalizationChartData.GetString(FactsChartData.GetDefWithDefID(id).fact)));
 	}
 
-	// The close and retry question (the popup set's AlertChoice) asks and names its buttons.
-	internal static void AssertQuestion()
+	// The close and retry question (the popup set's AlertChoice, or AlertChoiceX whose X plays on) asks and names its buttons.
+	internal static void AssertQuestion(string inPopup = "AlertChoice")
 	{
-		GameObject q = Shown("AlertChoice");
+		GameObject q = Shown(inPopup);
 		Assert.Equal("Do you want to try again or quit? Retry Quit", Text(q, "Message") + " " + Text(q, "btnGreen/Label") + " " + Text(q, "btnRed/Label"));
 	}
 

@@ -67,9 +67,13 @@ public class MiniGameTestsD : GameTest
 		EngineLoop.RunFrames(2);
 		Assert.Null(Find("FallingPhantoms/UI/btnClose")); // the new round hides it until its countdown
 		FirstPhantom();
-		Play("tap FallingPhantoms/UI/btnClose", "until AlertChoice/btnRed 300");
-		AssertQuestion();
-		PlayAndStep("tap AlertChoice/btnRed");
+		Play("tap FallingPhantoms/UI/btnClose", "until AlertChoiceX/btnX 300");
+		AssertQuestion("AlertChoiceX");
+		Assert.True(game.IsPaused());
+		PlayAndStep("tap AlertChoiceX/btnX"); // X plays on where the round was
+		Assert.False(game.IsPaused());
+		Play("until FallingPhantoms/UI/btnClose 300", "tap FallingPhantoms/UI/btnClose", "until AlertChoiceX/btnRed 300");
+		PlayAndStep("tap AlertChoiceX/btnRed");
 		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
 	}
 }
