@@ -40,6 +40,28 @@ public class MiniGameTestsC : GameTest
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.Shared.GetPlayCount(plays) == 1, 300), "play not counted");
 	}
 
+	// A cup once started: the close button asks (AlertChoiceX), its X plays on to the cocoa, and red leaves for the lobby.
+	[Fact]
+	public void HotCocoaMachineClosePlaysOnWithXAndLeavesWithRed()
+	{
+		LoginTests.ToLobby();
+		OpenGame("HotCocoaMachine");
+		Run(() => MiniGameBase.instance is HCMGameManager, 1500, "cocoa machine did not start");
+		HCMGameManager game = HCMGameManager.Instance;
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Obj(game.cupSelector, "Tall"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSelectColor"));
+		Play("tap HCM/UI/btnClose", "until AlertChoiceX/btnX 300");
+		MiniGameTests.AssertQuestion("AlertChoiceX");
+		EngineLoop.RunFrames(200);
+		Assert.False(game.cocoaSelector.IsShowing); // paused at the cup
+		PlayAndStep("tap AlertChoiceX/btnX");
+		Assert.True(EngineLoop.RunUntil(() => game.cocoaSelector.IsShowing, 200), "cocoa not offered");
+		Play("tap HCM/UI/btnClose", "until AlertChoiceX/btnRed 300");
+		PlayAndStep("tap AlertChoiceX/btnRed");
+		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
+	}
+
 	// The next falling fruit of the flavour asked for (or of another one); the test drops it into the cup at once.
 	static GameObject Fruit(bool inGrape)
 	{
