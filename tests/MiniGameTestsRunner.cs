@@ -21,6 +21,27 @@ public class MiniGameTestsRunner : GameTest
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.PhantomRunner.GetHighScore() == distance, 300), "high score not saved");
 	}
 
+	// The close button's three-way question (AlertChoiceThreeX): X plays on where the run was, red leaves for the lobby.
+	[Fact]
+	public void PhantomRunnerClosePlaysOnWithXAndLeavesWithRed()
+	{
+		LoginTests.ToLobby();
+		OpenGame("PhantomRunner");
+		Run(() => MiniGameBase.instance is PhantomRunGameManager, 1500, "runner did not start");
+		PhantomRunGameManager game = (PhantomRunGameManager)MiniGameBase.instance;
+		Play("until PhantomRun/UI/Start/btnStart 600", "tap PhantomRun/UI/Start/btnStart", "wait 20", "tap PhantomRun/UI/Hud/btnClose", "until AlertChoiceThreeX/btnX 300");
+		GameObject q = MiniGameTests.Shown("AlertChoiceThreeX");
+		Assert.Equal("Do you want to try again, quit or keep playing? Retry Quit Play on", string.Join(" ", System.Array.ConvertAll(new[] { "Message", "btnGreen/Label", "btnRed/Label", "btnBlue/Label" }, l => MiniGameTests.Text(q, l))));
+		float at = game.GetPlayerDistance();
+		EngineLoop.RunFrames(30);
+		Assert.Equal(at, game.GetPlayerDistance());
+		PlayAndStep("tap AlertChoiceThreeX/btnX");
+		Assert.True(EngineLoop.RunUntil(() => game.GetPlayerDistance() > at + 1, 100), "run not resumed");
+		Play("tap PhantomRun/UI/Hud/btnClose", "until AlertChoiceThreeX/btnRed 300");
+		PlayAndStep("tap AlertChoiceThreeX/btnRed");
+		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
+	}
+
 	[Fact]
 	public void PhantomRunnerWallTappedBreaksAndTheRunnerPassesItUnhurt()
 	{
