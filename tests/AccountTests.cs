@@ -115,7 +115,7 @@ public class AccountTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void RegisterChecksNameAndPasswordThenSavesTheNewAccount()
+	public void RegisterChecksNameAndPasswordThenSavesTheNewAccountWithTheChosenBirthday()
 	{
 		Servers();
 		ToLogin();
@@ -124,6 +124,13 @@ public class AccountTests : GameTest, IDisposable
 		WindowManager.OpenWindow("UI_Window_Account_Register");	// what the settings' create-account button does
 		UI_Window_CreateUsername create = Window<UI_Window_Account_Register>("UI_Window_Account_Register").createUserName;
 		const string sec = "UI_Window_CreateUsername/groupUsernamePassword/";
+		const string pick = "UI_Window_CreateUsername/groupBirthdayGender/groupSelectBirthday/";
+		Press("groupBirthdayGender/btnSelectBirthday");
+		EngineLoop.RunFrames(5);	// the lists are built and centred on their first entries
+		foreach (string entry in new[] { "Month/Scroll/grid/UI_DropDownItem(Clone)[2]", "Day/Scroll/grid/UI_DropDownItem(Clone)[14]", "Age/Scroll/grid/UI_DropDownItem(Clone)[9]" })
+			Press(pick + entry);
+		Press(pick + "btnClose");
+		Assert.Equal("3 15", create.dataInput.labelSelectedBirthday.text);
 		Press("groupBirthdayGender/btnNext");
 		Assert.False(create.buttonCreateAccount.isEnabled);	// empty fields
 		Type(sec + "UserNameInput", "alice");
@@ -148,6 +155,8 @@ public class AccountTests : GameTest, IDisposable
 		Type("UI_Window_ParentEmail/ParentEmailConfirmInput", "mom@mail.example");
 		Press("UI_Window_ParentEmail/btnCreateAccount");
 		Run(() => NetworkManager.GetSavedUserName() == "alice1", 300, "account not registered");
+		DateTime today = DateTime.Today;
+		Assert.Equal("3/15/" + (today.Year - 10 - (today.Month * 100 + today.Day < 315 ? 1 : 0)), _gs.BirthdayOf("alice1"));	// age 10
 		ToFirstRoom();
 		Assert.Equal("alice1", UserInfo.Me.UserName);
 		Tap("UI_Window_Account_Register_Reward/btn_ok");

@@ -21,7 +21,7 @@ namespace GameServerStandIn
 	{
 		sealed class Account
 		{
-			public string name, hash, email, token;
+			public string name, hash, email, token, birthday;
 			public bool guest;
 			public int dbId;
 			public string[] look;	// avatar def, body1, body2, pattern colour, eye colour, pattern, eye, eyelashes
@@ -76,6 +76,9 @@ namespace GameServerStandIn
 		}
 
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+		/// <summary>The birthday the register sent (month/day/year), null for none.</summary>
+		public string BirthdayOf(string name) { lock (gate) return accounts.TryGetValue(name, out Account a) ? a.birthday : null; }
 
 		/// <summary>Shares accounts with the web API stand-in running in this process.</summary>
 		public void Link(WebApiStandIn.WebApiServer api) { NameTaken = api.HasAccount; Registered = api.AddRegistered; CheckLogin = api.CheckLogin; }
@@ -241,7 +244,8 @@ namespace GameServerStandIn
 					if (a == null) a = NewAccount(F(0), false);
 					accounts.Remove(a.name);
 					accounts[a.name = F(0)] = a;
-					a.hash = F(2); a.email = F(1); a.guest = false; a.token = Guid.NewGuid().ToString("N");
+					a.hash = F(2); a.email = F(1); a.birthday = F(3); a.guest = false; a.token = Guid.NewGuid().ToString("N");
+					Console.WriteLine("Register: " + a.name + ", born " + a.birthday);
 					Registered?.Invoke(a.name, a.hash, a.email, a.token);
 					Xt(s, "uar", "1", a.token);
 					try { s.tcp.Client.Shutdown(SocketShutdown.Send); } catch (Exception e) when (e is SocketException || e is ObjectDisposedException) { }
