@@ -120,7 +120,7 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
-	public void HuntStartWithoutAnAllowedAnimalShowsTheRequiredAvatarUntilCancelled()
+	public void HuntStartWithoutAnAllowedAnimalShowsTheRequiredAvatarWhoseStoreListsTheHuntsAnimals()
 	{
 		LoginTests.ToLobby();
 		UserInfo.Me.User.Avatars.RemoveAll(a => a.defID == "2034" || a.defID == "2035" || a.defID == "2");	// the hunt takes these
@@ -136,5 +136,11 @@ public class SettingsTests : GameTest
 		Assert.Equal(4, p.gridAnimals.transform.childCount);	// one head a hunt animal
 		Press("UI_Popup_RequiredAvatar/btnCancel");
 		Run(() => !p.IsOpen && p.gridAnimals.transform.childCount == 1, 120, "popup not closed and cleared");
+		Press(map + "UI_Window_TreasureHunt_Start/groupButtonCantGo/btnCantGo");
+		Window<UI_Popup_RequiredAvatar>("UI_Popup_RequiredAvatar");
+		Press("UI_Popup_RequiredAvatar/btnGotoStore");	// the animal store with the hunt's animals only
+		Run(() => UI_Window_AvatarCreate.instance?._buttons.Count > 0 && !p.IsOpen, 300, "no animal store");
+		Assert.Equal(UI_Window_AvatarCreate.SelectionMode.Mode.Purchase, UI_Window_AvatarCreate.instance.selectionMode.mode);
+		Assert.Equal(new[] { "2034", "2035", "2" }, UI_Window_AvatarCreate.instance._buttons.ConvertAll(b => b.avatarInfo.defID));
 	}
 }
