@@ -161,6 +161,11 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 		get { return SingletonManagerBase<NetworkManager>.instance == null ? false : SingletonManagerBase<NetworkManager>.instance._state != LoginState.None; }
 	}
 
+	public static string WebAPIURL
+	{
+		get { return SingletonManagerBase<NetworkManager>.instance._webAPIURL; }
+	}
+
 	private static string EndpointLoginUrl
 	{
 		get { return SingletonManagerBase<NetworkManager>.instance._webAPIURL + ENDPOINT_LOGIN; }

@@ -9,6 +9,11 @@ public class URLChartData : ChartDataObject<URLDef, URLChartData>
     {
         // Stays empty when no def matches the ID.
         string result = string.Empty;
+        // The feedback post goes to the web API that the WEB_API_URL setting names (NetworkManager), never to the chart's fixed address.
+        if (inDefID == URLDefDefines.FEEDBACK)
+        {
+            return NetworkManager.WebAPIURL + "feedback";
+        }
         URLDef defWithDefID = GetDefWithDefID(inDefID, true);
         if (defWithDefID != null)
         {

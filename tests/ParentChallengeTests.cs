@@ -6,7 +6,7 @@ public class ParentChallengeTests : GameTest
 {
 	const string W = "UI_Window_ParentChallenge";
 
-	static void Answer(int inSum)
+	internal static void Answer(int inSum)
 	{
 		GameObject field = InputScript.Find(W + "/InputChallenge");
 		field.GetComponent<UIInput>().value = "";	// the player clears the field

@@ -120,6 +120,35 @@ public class SettingsTests : GameTest
 	}
 
 	[Fact]
+	public void FeedbackFromTheSettingsRefusesAnEmptyMessageAndPostsAFilledOneToTheWebApi()
+	{
+		var api = new WebApiStandIn.WebApiServer(0);
+		api.Start();
+		string old = Environment.GetEnvironmentVariable("WEB_API_URL");
+		Environment.SetEnvironmentVariable("WEB_API_URL", "http://127.0.0.1:" + api.Port + "/");	// the feedback URL goes there too
+		try
+		{
+			LoginTests.ToLobby();
+			OpenSettings();
+			Press("UI_Window_Settings/btnFeedback");
+			UI_Window_Feedback f = Window<UI_Window_Feedback>("UI_Window_Feedback");
+			Window<UI_Window_ParentChallenge>("UI_Window_ParentChallenge");	// the window asks a parent first
+			int sum = 0;
+			foreach (string n in new[] { "1", "2", "3" }) sum += int.Parse(InputScript.Find("UI_Window_ParentChallenge/labelNum" + n).GetComponent<UILabel>().text);
+			ParentChallengeTests.Answer(sum);
+			Press("UI_Window_Feedback/btnSend");	// no message: the send button is off
+			EngineLoop.RunFrames(60);
+			Assert.True(f.IsOpen && api.Feedback.Count == 0, "an empty message went out");
+			Type("UI_Window_Feedback/inputMessage", "The slide is fun");
+			Press("UI_Window_Feedback/btnSend");
+			Until(() => api.Feedback.Count == 1, "no feedback posted");
+			Assert.Equal(new[] { UserInfo.Me.User.GetUserName(false), "1", "The slide is fun" }, api.Feedback[0]);	// a bug report (type 1)
+			Assert.Equal(LocalizationChartData.GetString("18978"), Window<UIPopup>("UI_Popup_SendAnim").Message);
+		}
+		finally { Environment.SetEnvironmentVariable("WEB_API_URL", old); api.Stop(); }
+	}
+
+	[Fact]
 	public void HuntStartWithoutAnAllowedAnimalShowsTheRequiredAvatarWhoseStoreListsTheHuntsAnimals()
 	{
 		LoginTests.ToLobby();

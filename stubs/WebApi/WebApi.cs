@@ -41,6 +41,9 @@ namespace WebApiStandIn
 		/// <summary>Activation e-mails sent on request (resend_activation_email).</summary>
 		public int activationMails;
 
+		/// <summary>Feedback posted from the game's feedback window: user name, type, message.</summary>
+		public readonly List<string[]> Feedback = new List<string[]>();
+
 		public bool HasAccount(string name) { lock (gate) return accounts.ContainsKey(name); }
 
 		/// <summary>An account made by the game server: password as its SHA-256 hex (null for a guest), token for token login.</summary>
@@ -163,6 +166,10 @@ namespace WebApiStandIn
 					if (p[3].IndexOf('@') <= 0) { status = 400; return "Invalid e-mail"; }
 					a.email = p[3];
 					return "Parent e-mail updated";
+				case "feedback" when method == "POST":
+					Feedback.Add(new[] { form.TryGetValue("userName", out v) ? v : "", form.TryGetValue("type", out v) ? v : "", form.TryGetValue("message", out v) ? v : "" });
+					Console.WriteLine("Feedback: from " + Feedback[^1][0] + ", type " + Feedback[^1][1] + ": " + Feedback[^1][2]);
+					return "Feedback received";
 				case "developer_login" when method == "POST":
 					if (!accounts.TryGetValue(form.TryGetValue("username", out v) ? v : "", out a) || !form.TryGetValue("password", out v) || v != Sha1(a.password)) { status = 401; return "Invalid developer login"; }
 					return Guid.NewGuid().ToString("N");
