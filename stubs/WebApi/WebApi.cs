@@ -1,4 +1,4 @@
-// Plain stand-in of the game's web API (sign-in service) on loopback, answering in the shapes src/NetworkManager.cs parses.
+// Plain stand-in of the game's web API (sign-in service, and the feedback post, kept and printed) on loopback, answering in the shapes src/NetworkManager.cs parses.
 // It is not the game's server logic. Accounts live in memory (from the arguments name:password[:email]); a token login
 // by a name it does not know (an account the game server made) keeps that name with that token. The game server stand-in
 // adds the accounts it makes through AddRegistered (password as SHA-256 hex) when both run in one process.
