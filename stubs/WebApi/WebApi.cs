@@ -1,4 +1,4 @@
-// Plain stand-in of the game's web API (sign-in service) on loopback, answering in the shapes src/NetworkManager.cs parses.
+// Plain stand-in of the game's web API (sign-in service, and the feedback post, kept and printed) on loopback, answering in the shapes src/NetworkManager.cs parses.
 // It is not the game's server logic. Accounts live in memory (from the arguments name:password[:email]); a token login
 // by a name it does not know (an account the game server made) keeps that name with that token. The game server stand-in
 // adds the accounts it makes through AddRegistered (password as SHA-256 hex) when both run in one process.
@@ -40,6 +40,9 @@ namespace WebApiStandIn
 
 		/// <summary>Activation e-mails sent on request (resend_activation_email).</summary>
 		public int activationMails;
+
+		/// <summary>Feedback posted from the game's feedback window: user name, type, message.</summary>
+		public readonly List<string[]> Feedback = new List<string[]>();
 
 		public bool HasAccount(string name) { lock (gate) return accounts.ContainsKey(name); }
 
@@ -163,6 +166,10 @@ namespace WebApiStandIn
 					if (p[3].IndexOf('@') <= 0) { status = 400; return "Invalid e-mail"; }
 					a.email = p[3];
 					return "Parent e-mail updated";
+				case "feedback" when method == "POST":
+					Feedback.Add(new[] { form.TryGetValue("userName", out v) ? v : "", form.TryGetValue("type", out v) ? v : "", form.TryGetValue("message", out v) ? v : "" });
+					Console.WriteLine("Feedback: from " + Feedback[^1][0] + ", type " + Feedback[^1][1] + ": " + Feedback[^1][2]);
+					return "Feedback received";
 				case "developer_login" when method == "POST":
 					if (!accounts.TryGetValue(form.TryGetValue("username", out v) ? v : "", out a) || !form.TryGetValue("password", out v) || v != Sha1(a.password)) { status = 401; return "Invalid developer login"; }
 					return Guid.NewGuid().ToString("N");
