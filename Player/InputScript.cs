@@ -10,7 +10,7 @@ using UnityEngine;
 // "move <dx> <dy>" (the held finger moved that many screen pixels in one frame), "release" (the finger lifted),
 // "axis <name> <value>" (an input axis such as Horizontal or Vertical held at that value until set again),
 // "seed <n>" (the engine's Random fixed from here on, as a test fixes it: what is dealt after it comes the same each run),
-// "type <text>" (into the selected input; "\n" submits), "#" comments.
+// "type <text>" (into the selected input; "\n" submits), "text <object path>" (logs that label's text; "-1", a missing text, fails), "#" comments.
 // An object path is "Root/Child/..." from a scene root, or a single name found anywhere; "...Name[i]" is the i-th (from 0) active
 // object of that name among its siblings; a path with spaces may stand in double quotes (so "until" can tell it from its frames).
 public class InputScript
@@ -121,6 +121,12 @@ public class InputScript
 					UIInput input = UICamera.selectedObject != null ? UICamera.selectedObject.GetComponent<UIInput>() : null;
 					if (input == null) { Debug.LogError("Input: no input selected for typing"); failed = true; return true; }
 					input.Insert(arg.Replace("\\n", "\n"));
+					break;
+				case "text":
+					GameObject lgo = Find(arg);
+					UILabel label = lgo != null ? lgo.GetComponent<UILabel>() : null;
+					if (label == null || label.text == "-1") { Debug.LogError("Input: no text at " + arg + (label != null ? ": -1" : "")); failed = true; return true; }
+					Debug.Log("Input: text " + arg + " = " + label.text);
 					break;
 				default:
 					if (!verb.StartsWith("#")) { Debug.LogError("Input: unknown action " + line); failed = true; return true; }
