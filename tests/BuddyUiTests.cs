@@ -11,7 +11,7 @@ public class BuddyUiTests : GameTest, IDisposable
 	GameServer gs;
 
 	[Fact]
-	public void OpenTheBuddyListFromTheHudTapABuddyAndRemoveHimOnHisCard()
+	public void OpenTheBuddyListFromTheHudTapABuddyBlockUnblockAndRemoveHimOnHisCard()
 	{
 		gs = LogIn(out api, out var bob);
 		BuddyUp(bob);
@@ -21,6 +21,15 @@ public class BuddyUiTests : GameTest, IDisposable
 		Tap(row);
 		Until(() => UI_BuddyCard.instance != null && UI_BuddyCard.instance.IsBuddy && InputScript.Find("UI_Window_BuddyCard/groupOnOff/btnAddRemove/delete") != null, "no card for bob");
 		Assert.Equal("bob", UI_BuddyCard.instance.UserInfo.GetUserName(false));
+		// The block button's question, yes blocks him; then the unblock question, yes unblocks him.
+		foreach (string verb in new[] { "Block", "Unblock" })
+		{
+			Tap("UI_Window_BuddyCard/groupOnOff/btnBlock");
+			Until(() => YesNo("message") == verb + " bob?", "no " + verb + " question");
+			Assert.Equal((verb + " Player", verb, "No"), (YesNo("title"), YesNo("btn_yes/Label"), YesNo("btn_no/Label")));
+			Tap("UI_Popup_YesNo/btn_yes");
+			Until(() => UI_BuddyCard.instance.IsBlocked == (verb == "Block"), "bob not " + verb + "ed");
+		}
 		Tap("UI_Window_BuddyCard/groupOnOff/btnAddRemove");
 		Tap("UI_Popup_YesNo/btn_yes");
 		Until(() => !BuddyManager.instance.IsBuddy("bob") && bob.Got("bd"), "bob was not removed");
@@ -28,6 +37,8 @@ public class BuddyUiTests : GameTest, IDisposable
 		Assert.Null(InputScript.Find(row));
 		Assert.NotNull(InputScript.Find("UI_Window_BuddyCard/groupOnOff/btnAddRemove/add"));
 	}
+
+	static string YesNo(string label) => Find("UI_Popup_YesNo/" + label)?.GetComponent<UILabel>().text;
 
 	public new void Dispose()
 	{
