@@ -129,8 +129,8 @@ public class InputScript
 					input.Insert(arg.Replace("\\n", "\n"));
 					break;
 				case "text":
-					GameObject lgo = Find(arg);
-					UILabel label = lgo != null ? lgo.GetComponent<UILabel>() : null;
+					GameObject tgo = Find(arg);
+					UILabel label = tgo != null ? tgo.GetComponent<UILabel>() : null;
 					if (label == null || label.text == "-1") { Debug.LogError("Input: no text at " + arg + (label != null ? ": -1" : "")); failed = true; return true; }
 					Debug.Log("Input: text " + arg + " = " + label.text);
 					break;
