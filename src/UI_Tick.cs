@@ -85,6 +85,8 @@ public class UI_Tick : ManagedBehaviour
 				m_current -= modVal;
 				break;
 			}
+			if(m_timer >= m_time)
+				m_current = m_direction == EDirection.COUNT_UP ? m_max : m_min;
 			m_current = Mathf.Clamp(m_current, m_min, m_max);
 
 			// While the timer runs, the end sound plays on every frame the value sits at m_max,

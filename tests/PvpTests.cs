@@ -148,6 +148,12 @@ public class PvpTests : GameTest, IDisposable
 		for (int i = 0; i < 3; i++) bob.Xt("mm", def, "ready");
 		Until(() => game.uiManager.labelPlayer1Score != null && game.uiManager.closeButton.gameObject.activeSelf, "no init at alice");
 		if (game.uiManager.groupHowToPlay.activeSelf) Tap("Trivia/UI/HowToPlay/btnClose");	// else closed by itself after 5 s
+		Tap("Trivia/UI/btnClose");
+		PvpTriviaUIManager ui = game.uiManager;
+		Assert.Equal(new[] { "Leave Game?", "Are you sure you want to leave the game?", "Yes", "No" },
+			new[] { ui.labelExitConfirmationHeader.text, ui.labelExitConfrimationBodyText.text, ui.labelButtonYes.text, ui.labelButtonNo.text });
+		Tap("Trivia/UI/ExitConfirmation/btnNo");
+		Assert.True(ui.closeButton.gameObject.activeSelf && !ui.groupExitConfirmation.activeSelf);
 		for (int q = 1; q <= 5; q++)
 		{
 			Until(() => Count("question") == q && game.uiManager.labelQuestionNumberFG.text == q + " / 5", "no question " + q);
@@ -180,14 +186,17 @@ public class PvpTests : GameTest, IDisposable
 		Until(() => game.input.enabled, "no countdown end");
 		ILookup<int, MatchingCubeCube> pairs = game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>().ToLookup(c => c._textureID);
 		Assert.Equal(32, pairs.Count);
-		for (int id = 0; id < 17; id++)
+		for (int id = 0; id < 27; id++)
 			foreach (MatchingCubeCube c in pairs[id]) game.handleCubeSelect(c.gameObject);
 		EngineLoop.RunFrames(2);
-		Until(() => Count("match") == 17 && Count("select") == 17, "alice's matches not sent");
-		for (int id = 17; id < 32; id++) bob.Xt("mm", def, "match", id.ToString());
+		Until(() => Count("match") == 27 && Count("select") == 27, "alice's matches not sent");
+		for (int id = 27; id < 32; id++) bob.Xt("mm", def, "match", id.ToString());
 		Until(() => game.uiManager.groupEndGamePopup.activeSelf, "no result");
-		Assert.Equal(new[] { "17", "15" }, new[] { game.uiManager.labelPlayer1Matches.text, game.uiManager.labelPlayer2Matches.text });
-		Assert.Equal("You won!", game.uiManager.groupEndGamePopup.GetComponent<MatchingCubeEndGamePopUp>().labelRoundResult.text);
+		Assert.Equal(new[] { "27", "5" }, new[] { game.uiManager.labelPlayer1Matches.text, game.uiManager.labelPlayer2Matches.text });
+		MatchingCubeEndGamePopUp end = game.uiManager.groupEndGamePopup.GetComponent<MatchingCubeEndGamePopUp>();
+		Assert.Equal("You won!", end.labelRoundResult.text);
+		EngineLoop.RunFrames(60);	// the counters run 1 s
+		Assert.Equal("27", end.labelNumMatches.text);
 		Assert.Empty(game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>());
 		Tap("MatchingCube/UI/EndGame/btnClose");
 		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
@@ -248,6 +257,7 @@ public class PvpTests : GameTest, IDisposable
 		Until(() => Count("sc_click") == 19 && game.uiManager.results.activeSelf, "no result");
 		Assert.Equal(new[] { "sc_done", UserInfo.Me.User.sfsUserId.ToString() }, bob.got.Last(m => m[0] == "mm").Skip(2));
 		Assert.Equal("You win!", game.uiManager.infoTextFront.text);
+		Until(() => game.uiManager.resultsGemTick.GetComponent<UILabel>().text == "25", "results gems not counted");
 		Assert.Equal(MiniGameBase.EWinCondition.SUCCESS, game.winCondition);
 		Tap("Scooped/UI/Results/btnClose");
 		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
