@@ -50,6 +50,13 @@ public class MiniGameTestsA : GameTest
 	public void Match3ChainOfThreeKillsThePhantomAndPaysItsGems()
 	{
 		Match3GameManager game = StartSeeded();
+		// The close asks; No plays on.
+		UICamera.Tap(game.uiManager.transform.Find("btnClose").gameObject);
+		GameObject quit = game.uiManager.confirmQuitScreen;
+		Assert.True(quit.activeSelf && game.IsPaused());
+		Assert.Equal("Are you sure you want to quit? Yes No", MiniGameTests.Text(quit, "Message") + " " + MiniGameTests.Text(quit, "btnYes/Label") + " " + MiniGameTests.Text(quit, "btnNo/Label"));
+		UICamera.Tap(quit.transform.Find("btnNo").gameObject);
+		Assert.False(quit.activeSelf || game.IsPaused());
 		List<BoardTile> chain = FindChain(game.gameBoard, 3);
 		Assert.NotNull(chain);
 		Swipe(chain.GetRange(0, 2));
@@ -62,6 +69,11 @@ public class MiniGameTestsA : GameTest
 		GameObject result = MiniGameTests.Shown("SimplePVP");
 		Assert.Equal("50", MiniGameTests.Text(result, "Gems"));
 		Assert.Equal("50", game.uiManager.gemText.text);
+		// The result's green goes back to the levels, whose close's Yes leaves for the lobby.
+		UICamera.Tap(result.transform.Find("btnGreen").gameObject);
+		UICamera.Tap(game.uiManager.transform.Find("btnClose").gameObject);
+		UICamera.Tap(quit.transform.Find("btnYes").gameObject);
+		Assert.True(EngineLoop.RunUntil(() => MiniGameBase.instance == null && LevelBase.instance?.loaded == true, 1800), "lobby not back: " + LevelManager.instance.currentLevelID);
 	}
 
 	[Fact]
