@@ -72,6 +72,24 @@ public class MiniGameTestsB : GameTest
 		Assert.True(EngineLoop.RunUntil(() => game.currentLevel == 2 && game.uiManager.waterStartButton.isEnabled && game.uiManager.closeButton.activeSelf, 100), "next level not built");
 	}
 
+	// Medium, Hard and Expert each start at their own first level (11, 21, 31) with their own puzzle and gems per tile; the close leaves.
+	[Fact]
+	public void OverflowMediumHardAndExpertEachBuildTheirOwnPuzzle()
+	{
+		OverflowGameManager game = LoadGame<OverflowGameManager>("41111");
+		string[] names = { "Medium", "Hard", "Expert" };
+		for (int d = 1; d <= 3; d++)
+		{
+			UICamera.Tap(Shown("btn" + names[d - 1]));
+			Assert.True(EngineLoop.RunUntil(() => game.uiManager.waterStartButton.isEnabled && game.grid.StartTile != null, 300), "level not built");
+			Assert.Equal(new[] { 5 + 2 * d, d / 2, d + 2 }, new[] { game.grid.solutionLength, game.grid.allowedLoopCount, game.difficulties[d].gemsAwardedPerTile });
+			Assert.InRange(game.grid.extraPathTileCount, d, d + 1);
+			PlayAndStep("tap Overflow/UI/btnClose", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
+			Run(() => MiniGameBase.instance == null && LevelBase.instance?.loaded == true, 1800, "lobby not back");
+			if (d < 3) { LevelManager.instance.TeleportToLevel("41111"); Run(() => (game = MiniGameBase.instance as OverflowGameManager) != null, 1000, "Overflow did not start again"); }
+		}
+	}
+
 	[Fact]
 	public void OverflowFromTheGamesListRetriesAMissAndItsRedButtonLeavesForTheLobby()
 	{
