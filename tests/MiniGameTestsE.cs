@@ -24,6 +24,7 @@ public class MiniGameTestsE : GameTest
 		EngineLoop.RunFrames(5);
 		UICamera.Tap(game.UI_LevelSelect.levels[0].gameObject);
 		// The first level shows the instructions until they are tapped, then "ready" and "go".
+		Assert.StartsWith("Hold and drag to aim", Shown("Instructions").GetComponent<UILabel>().text);
 		UICamera.Tap(Shown("Instructions"));
 		Assert.True(EngineLoop.RunUntil(() => game.playLevel, 300), "level did not start");
 		Assert.Equal(3, game.pillBugs);
