@@ -114,6 +114,9 @@ public class UI_DenCustomize : UIWindow {
 		Dbg.Log("OnOpen");
 		// Rebuilds visibility on every open so items bought or recycled while closed show
 		// correctly.
+		if(_initialized) {
+			SpawnSelections(SharedUtils.GetDenItems("2002"));
+		}
 		On_SortItems();
 
 		// Guests cannot switch dens; the grid is repositioned afterwards to close the gap the
@@ -175,21 +178,32 @@ public class UI_DenCustomize : UIWindow {
 		
 		// Spawns only into an empty table, so calling this again never duplicates entries.
 		if(cat.tableFurniture.transform.childCount == 0) { 
-			for(int i = 0; i < infos.Count; ++i) {
-				var denItem = SharedUtils.Instance(m_prefabDenItemUI) as UI_DenItem;
-				denItem.transform.parent = cat.tableFurniture.transform;
-				denItem.transform.localPosition = SharedUtils.Zero;
-				denItem.transform.localRotation = SharedUtils.Identity;
-				denItem.transform.localScale = denItemScale;
-				denItem.InitialSetup(infos[i], 0);
-				
-				// Entries start hidden; HideShowItems turns on the ones that match the current
-				// tag.
-				SharedUtils.SetActiveUI(denItem.gameObject, false);
-			}
+			SpawnSelections(infos);
+			_initialized = true;
 		}
 		
 		Dbg.Log("PreSpawnSelection");
+	}
+
+	// An entry for each den item that has none yet: once filled, the table stays while this window lives, so den items
+	// got since (e.g. bought in a den shop) are added on open.
+	private void SpawnSelections(List<DenAccessoryInfo> infos) {
+		var entries = cat.tableFurniture.GetComponentsInChildren<UI_DenItem>(true);
+		for(int i = 0; i < infos.Count; ++i) {
+			if(Array.Exists(entries, e => e.denAccessoryInfo.invIndex == infos[i].invIndex)) {
+				continue;
+			}
+			var denItem = SharedUtils.Instance(m_prefabDenItemUI) as UI_DenItem;
+			denItem.transform.parent = cat.tableFurniture.transform;
+			denItem.transform.localPosition = SharedUtils.Zero;
+			denItem.transform.localRotation = SharedUtils.Identity;
+			denItem.transform.localScale = denItemScale;
+			denItem.InitialSetup(infos[i], 0);
+			
+			// Entries start hidden; HideShowItems turns on the ones that match the current
+			// tag.
+			SharedUtils.SetActiveUI(denItem.gameObject, false);
+		}
 	}
 
     private void On_SortItems() {
