@@ -213,6 +213,35 @@ public class DenTests : GameTest, IDisposable
 		Assert.True(lamp.gameObject.activeSelf && UI_DenCustomize.instance.m_groupItemEdit.activeSelf);
 	}
 
+	/// <summary>The den selection's den-shop button to the den shop (3135); its counter sells a second Lamp, whose gems are
+	/// spent; the door out to the world; back in the den the customise window lists both Lamps.</summary>
+	[Fact]
+	public void ALampBoughtInTheDenShopFromTheDenSelectionShowsInTheCustomizeWindow()
+	{
+		CustomizeOnTheGameServer();
+		int gems = UserInfo.Me.Gems;
+		Tap(Customize + "groupAll/groupOnOff/groupTopMenu/groupSwitchDenButton/btnChangeDen");
+		Window<UI_Window_DenSelection>("UI_Window_DenSelection");
+		Tap("UI_Window_DenSelection/btnDenShop");
+		Until(() => LevelManager.instance.currentLevelID == "3135" && !LevelManager.IsLoading && LevelBase.instance?.loaded == true && Avatar_Local.instance != null, "not in the den shop");
+		EngineLoop.RunFrames(60);
+		Play("tapworld 0 0 4.5", "until Level/ShopCounter/Button 300", "tap Level/ShopCounter/Button");
+		Tap("UI_Window_Shop/Scroll/Grid/Lamp");
+		Until(() => UI_Popup_StoreItem.instance?.buttonBuy.isEnabled == true, "the lamp's popup did not load");
+		Tap("UI_Popup_StoreItem/btnBuy");
+		Until(() => UserInfo.Me.User.denAccessories.Count(a => a.def.defID == "32002") == 2, "the lamp was not bought");
+		Assert.Equal(gems - 150, UserInfo.Me.Gems);
+		Tap("UI_Popup_StoreItem/btnClose");
+		Tap("UI_Window_Shop/btnClose");
+		EngineLoop.RunFrames(30);
+		Play("tapworld -4 0 2");
+		Until(() => LevelManager.instance.currentLevelID == "1446" && !LevelManager.IsLoading && LevelBase.instance?.loaded == true, "not back in the world");
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDen");
+		Until(() => LevelManager.instance.currentLevelID == "1440" && !LevelManager.IsLoading && LevelBase.instance?.loaded == true, "not in the den");
+		Tap("Camera/Non-Windows/UI_HUD/groupOnOff/btnDenCustomize");
+		Until(() => UI_DenCustomize.instance.IsOpen && UI_DenCustomize.instance.cat.tableFurniture.GetComponentsInChildren<UI_DenItem>().Count(i => i.name == "Lamp" && i.gameObject.activeInHierarchy) == 2, "the customise window does not list both lamps");
+	}
+
 	static T Open<T>(string inName) where T : FENSANOR.NGUI.UIWindow
 	{
 		WindowManager.OpenWindow(inName);
