@@ -84,7 +84,7 @@ public class MiniGameTestsB : GameTest
 			Assert.True(EngineLoop.RunUntil(() => game.uiManager.waterStartButton.isEnabled && game.grid.StartTile != null, 300), "level not built");
 			Assert.Equal(new[] { 5 + 2 * d, d / 2, d + 2 }, new[] { game.grid.solutionLength, game.grid.allowedLoopCount, game.difficulties[d].gemsAwardedPerTile });
 			Assert.InRange(game.grid.extraPathTileCount, d, d + 1);
-			PlayAndStep("tap Overflow/UI/btnClose", "until AlertChoice/btnRed 300", "tap AlertChoice/btnRed");
+			PlayAndStep("tap Overflow/UI/btnClose", "until AlertChoiceX/btnRed 300", "tap AlertChoiceX/btnRed");
 			Run(() => MiniGameBase.instance == null && LevelBase.instance?.loaded == true, 1800, "lobby not back");
 			if (d < 3) { LevelManager.instance.TeleportToLevel("41111"); Run(() => (game = MiniGameBase.instance as OverflowGameManager) != null, 1000, "Overflow did not start again"); }
 		}
