@@ -1,4 +1,5 @@
 // Plain stand-in (part of GameServer): shop buys ("ib") against a kept wallet and inventory at the AvatarAccessory chart's prices and colours,
+// clothing recycled ("ir": the item leaves the inventory, its refund goes to the gems),
 // the daily gift ("gd": the DailyGift row dated today UTC, gems only) given as a gift push and taken with "gr", and mini-game gem
 // rewards ("mg": a serial sent at login and after each reward; the amount read back from the reward goes to the wallet); not the
 // game's server logic.
@@ -45,6 +46,16 @@ namespace GameServerStandIn
 					if (!clothes.TryGetValue(F(1), out item) || !int.TryParse(item[0], out cur) || cur > 1 || !int.TryParse(item[1], out cost) || w[cur] < cost) { Xt(s, "ib", "0"); break; }
 					w[cur] -= cost;
 					Xt(s, "ib", "1", w[cur].ToString(), cur.ToString(), GiveItem(a.name, 0, F(1), false, F(2)).ToString());
+					break;
+				case "ir":		// recycle: inventory index; half the gem price back (sapphires: the price), as the den's "dir"; reply: gem balance
+					Goods inv = GoodsOf(a.name);
+					string[] it = inv.items.Find(i => i[0] == "0" && i[1] == F(0));
+					if (it == null || !clothes.TryGetValue(it[2], out item)) { Xt(s, "ir", "0"); break; }
+					int.TryParse(item[0], out cur); int.TryParse(item[1], out cost);
+					inv.items.Remove(it);
+					inv.trade.RemoveAll(t => t[0] == "0" && t[1] == F(0));
+					w[0] += cur == 1 ? cost : cost / 2;
+					Xt(s, "ir", "1", w[0].ToString(), "0");
 					break;
 				case "gd":		// daily gift: pushed as a currency gift ("gp"), the row's bit set in its user var, then "gd" 1 and the gift id
 					string today = DateTime.UtcNow.Month + "/" + DateTime.UtcNow.Day;
