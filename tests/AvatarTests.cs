@@ -249,5 +249,66 @@ public class AvatarTests : GameTest
 		Tap(W + "btnClose");
 		Assert.True(EngineLoop.RunUntil(() => changes == 3, 300), "outfit not sent");
 		Assert.True(item.IsEquipped(av.invIndex, av.currEnviroType));
+
+		// Its delete button removes it: reopened, the list holds the add button only.
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Tap(C + "topMenu/btnOutfits");
+		Assert.True(EngineLoop.RunUntil(() => saved() != null, 600), "no saved outfit");
+		Tap("UI_Btn_Outfit(Clone)/groupSet/btnDelete");
+		Tap(W + "btnClose");
+		Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+		Tap(C + "topMenu/btnOutfits");
+		EngineLoop.RunFrames(30);
+		Assert.Null(saved());
+		Assert.Equal(0, (int)LocalSaveManager.GetInt("savedOutfitCount", -1));
+	}
+
+	[Fact]
+	public void AClothingItemRecycledFromTheClothingListForItsRefund()
+	{
+		var gs = StartStandIns(out var api);
+		int hat = gs.GiveItem("alice", 0, "1581");
+		try
+		{
+			StartToMain();
+			LogInThroughTheWindow(() => LevelBase.instance?.loaded == true && UI_HUD.instance != null);
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Tap(C + "topMenu/btnRecycle");
+			const string R = "UI_Window_RecycleItem/", Item = R + "Scroll/Grid/UI_Btn_RecycleItem(Clone)";
+			int gems = UserInfo.Me.Gems;
+			Tap(Item);
+			Until(() => Find(R + "confirm/btnNo")?.GetComponent<UIButton>().isEnabled == true, "no question");
+			Tap(R + "confirm/btnNo");
+			Assert.Null(Find(R + "confirm"));
+			Assert.Equal(gems, UserInfo.Me.Gems);
+			Tap(Item);
+			Until(() => Find(R + "confirm/btnYes")?.GetComponent<UIButton>().isEnabled == true, "no question");
+			Tap(R + "confirm/btnYes");
+			Until(() => UserInfo.Me.Gems == gems + 100, "no refund");
+			Assert.Null(UserInfo.Me.User.GetAvatarAccessoryByInvIndex(hat));
+			Assert.Empty(gs.ItemsOf("alice", 0));
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	[Fact]
+	public void AnEyeShapePickedInTheCustomiserIsSeenByTheOtherPlayer()
+	{
+		var gs = LogIn(out var api, out var bob);
+		try
+		{
+			bob.Xt("rj", "Jamaa.World");
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Until(() => UI_AvatarViewer.instance?.finishedSpawning == true, "no viewer avatar");
+			Tap(W + "groupEditing/tabEyes");
+			Tap(W + "groupEditing/groupEyes/btnEye01");
+			Assert.Equal("2956", UserInfo.Me.User.CurrentAvInfo.eyeDefID);
+			Func<Component, string> eyes = actor => actor.GetComponentsInChildren<Renderer>(true).First(r => r.name.Contains("Eyes")).sharedMaterial.GetTexture("_MainTex")?.name;
+			Until(() => eyes(UI_AvatarViewer.instance.spawnedPlayer) == "Eye00", "the viewer avatar's eyes not changed");
+			Assert.NotEqual("Eye00", eyes(Avatar_Local.instance.actor));
+			Tap(W + "btnClose");
+			Until(() => bob.got.ToArray().Any(m => m[0] == "ad" && m[2] == "alice" && m[13] == "2956") && eyes(Avatar_Local.instance.actor) == "Eye00", "the eyes are not seen");
+		}
+		finally { gs.Stop(); api.Stop(); }
 	}
 }
