@@ -278,6 +278,7 @@ public class AvatarTests : GameTest
 			int gems = UserInfo.Me.Gems;
 			Tap(Item);
 			Until(() => Find(R + "confirm/btnNo")?.GetComponent<UIButton>().isEnabled == true, "no question");
+			Assert.Equal("Recycle Tall Hat for 100 Gems?", Find(R + "confirm/label").GetComponent<UILabel>().text);
 			Tap(R + "confirm/btnNo");
 			Assert.Null(Find(R + "confirm"));
 			Assert.Equal(gems, UserInfo.Me.Gems);
