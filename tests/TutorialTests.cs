@@ -36,13 +36,16 @@ public class TutorialTests : GameTest, IDisposable
 	{
 		// The Player's script, played in three parts to look at the greeting and the reward on the way.
 		string[] lines = File.ReadAllLines(Path.Combine(RepoRoot, "Player", "Scripts", "tutorial.txt"));
-		int a = Array.IndexOf(lines, "tap UI_HUD/groupOnOff/btnCustomizeAvatar"), b = Array.IndexOf(lines, "tap UI_Popup_Gift/visible/ok/btnOK");
+		int a = Array.IndexOf(lines, "tap UI_HUD/groupOnOff/btnCustomizeAvatar"), c = Array.IndexOf(lines, "tap UI_Window_AvatarCustomize/btnClose"), b = Array.IndexOf(lines, "tap UI_Popup_Gift/visible/ok/btnOK");
 		Environment.SetEnvironmentVariable("FAKE_NEW_PLAYER", "1");
 		StartToMain();
 		Play(lines[..a]);
 		// Crossing the bridge fired its trigger's event (set in the level view), so the helpers greet.
 		Assert.Equal(LocalizationChartData.GetString("18734"), TutorialNPCManager.NPCs[0].actorUI.labelChatBubble.text);
-		Play(lines[a..b]);
+		Play(lines[a..c]);
+		// Peck's last tip stands in his bubble, not in his name bar.
+		Assert.Equal(LocalizationChartData.GetString("30717"), InputScript.Find("Tutorial/UI/CustomizationGUI/TextBubble/Label").GetComponent<UILabel>().text);
+		Play(lines[c..b]);
 		Assert.Equal("50 Gems", ((UI_Popup_Gift)WindowManager.GetWindow("UI_Popup_Gift")).labelItemName.text);
 		Play(lines[b..]);
 		Assert.True(LevelBase.instance.loaded && LevelManager.instance.currentLevelID == "1446");
