@@ -17,6 +17,7 @@ public class SettingsTests : GameTest
 	{
 		LoginTests.ToLobby();
 		UI_Settings s = OpenSettings();
+		Assert.False(s.groupSliderMusicZero.activeSelf || s.groupSliderFXZero.activeSelf);	// at full volume
 		s.sliderMusic.value = 0.3f;	// what a drag does
 		s.sliderFX.value = 0f;
 		Press("UI_Window_Settings/btnBuddyRequestsOff");
