@@ -63,7 +63,14 @@ public class WorldTests : GameTest
 	public void SecretAvatarEntersTheSecretAreaByItsButtonAndLeaves()
 	{
 		LoginTests.ToLobby();
-		PlayAndStep("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300", "tap Level/Gates/SecretGate/Button/btn");
+		PlayAndStep("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300");
+		// Walked 11 units away, the button's tween out shrinks it to nothing; back by the gate it grows again.
+		Transform btn = InputScript.Find("Level/Gates/SecretGate/Button/btn").transform;
+		PlayAndStep("tapworld 8 0 -5");
+		Assert.True(EngineLoop.RunUntil(() => btn.localScale == Vector3.zero && !Avatar_Local.instance.Mover.HasNavigationQueue(), 600), "the button stays shown");
+		PlayAndStep("tapworld 8 0 6");
+		Assert.True(EngineLoop.RunUntil(() => btn.localScale == Vector3.one, 600), "the button does not show again");
+		PlayAndStep("tap Level/Gates/SecretGate/Button/btn");
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "Jamaa_Secret_Hideout" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not in the secret area");
 		PlayAndStep("until Level/Gates/ExitGate/Button/btn 300", "tap Level/Gates/ExitGate/Button/btn");
 		Assert.True(EngineLoop.RunUntil(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not back in the lobby");
