@@ -72,6 +72,7 @@ public class WorldTests : GameTest
 		Assert.True(EngineLoop.RunUntil(() => btn.localScale == Vector3.one, 600), "the button does not show again");
 		PlayAndStep("tap Level/Gates/SecretGate/Button/btn");
 		Assert.True(EngineLoop.RunUntil(() => Application.loadedLevelName == "Jamaa_Secret_Hideout" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not in the secret area");
+		Assert.Equal("Secret Hideout", UI_HUD.instance.labelCurrentLevel.text);	// its own name (Level 27350), not the store's
 		PlayAndStep("until Level/Gates/ExitGate/Button/btn 300", "tap Level/Gates/ExitGate/Button/btn");
 		Assert.True(EngineLoop.RunUntil(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance != null && LevelBase.instance.loaded, 2400), "not back in the lobby");
 	}
