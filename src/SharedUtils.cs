@@ -365,7 +365,7 @@ public static class SharedUtils
 		if (inObject != null && def != null) inObject.transform.SetAllChildColors("_Color", def.primaryColor, false);
 	}
 
-	/// <summary>The item shader's three channels from ColorDef ids ("-1" or unknown ids are skipped).</summary>
+	/// <summary>The item shader's three channels from ColorDef ids ("-1", "0" as the currency models' callers pass, or unknown ids are skipped).</summary>
 	public static void ChangeColor(this GameObject inObject, string inColor1DefID, string inColor2DefID, string inColor3DefID, string inColor4DefID)
 	{
 		if (inObject == null) return;
@@ -409,7 +409,7 @@ public static class SharedUtils
 
 	private static ColorDef GetColorDef(string inColorDefID)
 	{
-		if (string.IsNullOrEmpty(inColorDefID) || inColorDefID == "-1") return null;
+		if (string.IsNullOrEmpty(inColorDefID) || inColorDefID == "-1" || inColorDefID == "0") return null;
 		return ChartDataObject<ColorDef, ColorChartData>.GetDefWithDefID(inColorDefID, true);
 	}
 

@@ -131,6 +131,9 @@ public class ExtrasTests : GameTest
 		string pin = map + "pivot/createTreasureHuntButtonLocations/UI_Btn_TreasureHunt_Create(Clone) CrystalSands";
 		Tap(pin);
 		Run(() => Find(map + "UI_Window_TreasureHunt_Start/groupButtonCanGo/btnStart") != null, 60, "no start window");
+		// Its prize's three chests fill the window, with the hunt's name (Prize 92320).
+		Run(() => Find(map + "UI_Window_TreasureHunt_Start/slot3/label").GetComponent<UILabel>().text == "100 Gems", 60, "no prizes shown");
+		Assert.Equal(LocalizationChartData.GetString("92311"), Find(map + "UI_Window_TreasureHunt_Start/labelHuntName").GetComponent<UILabel>().text);
 		bool started = false;
 		MessageDispatcher.AddListener("Nework.js", m => started = true);
 		Tap(map + "UI_Window_TreasureHunt_Start/groupButtonCanGo/btnStart");
