@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-// A player's input, one action a line: "wait <frames>", "until <object path> [max frames]" (a button, till it is enabled too),
+// A player's input, one action a line: "wait <frames>", "until <object path> [max frames]" (a button, till it is enabled too; anything till its scale is not zero),
 // "tap <object path>", "tapworld <x> <y> <z>" (a finger tapping that world point as the main camera sees it, over no widget),
 // "dragworld <x1> <y1> <z1> <x2> <y2> <z2> [...]" (a finger pressed on the first world point, held a frame, moved through the others one a frame,
 // held 3 frames more on the last, lifted), "press <object path>" (a finger put on that widget and kept there while frames pass),
@@ -42,7 +42,7 @@ public class InputScript
 					int cut = arg.StartsWith("\"") ? arg.IndexOf('"', 1) + 1 : arg.IndexOf(' ') < 0 ? arg.Length : arg.IndexOf(' ');
 					string upath = arg.Substring(0, cut), umax = arg.Substring(cut).Trim();
 					GameObject ugo = Find(upath);
-					if (ugo == null || ugo.GetComponent<UIButton>() is UIButton ubtn && !ubtn.isEnabled)	// shown, and a button takes a tap
+					if (ugo == null || ugo.GetComponent<UIButton>() is UIButton ubtn && !ubtn.isEnabled || ugo.transform.lossyScale.x == 0f || ugo.transform.lossyScale.y == 0f)	// shown, not scaled to nothing, and a button takes a tap
 					{
 						int max = umax.Length > 0 ? int.Parse(umax) : 600;
 						if (++_untilFrames <= max) return false;

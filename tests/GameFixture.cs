@@ -74,7 +74,7 @@ public abstract class GameTest : IDisposable
 	internal static void Tap(string path)
 	{
 		GameObject go = null;
-		Until(() => (go = InputScript.Find(path)) != null, "nothing to tap at " + path);
+		Until(() => (go = InputScript.Find(path)) != null && go.transform.lossyScale.x != 0f && go.transform.lossyScale.y != 0f, "nothing to tap at " + path);
 		UICamera.Tap(go);
 		EngineLoop.RunFrames(2);
 	}

@@ -64,10 +64,12 @@ public class WorldTests : GameTest
 	{
 		LoginTests.ToLobby();
 		PlayAndStep("tapworld 8 0 6", "until Level/Gates/SecretGate/Button/btn 300");
-		// Walked 11 units away, the button's tween out shrinks it to nothing; back by the gate it grows again.
+		// Walked 11 units away, the button's tween out shrinks it to nothing and a tap misses it; back by the gate it grows again.
 		Transform btn = InputScript.Find("Level/Gates/SecretGate/Button/btn").transform;
 		PlayAndStep("tapworld 8 0 -5");
 		Assert.True(EngineLoop.RunUntil(() => btn.localScale == Vector3.zero && !Avatar_Local.instance.Mover.HasNavigationQueue(), 600), "the button stays shown");
+		PlayAndStep("tap Level/Gates/SecretGate/Button/btn", "wait 60");	// no finger reaches a button shrunk to nothing
+		Assert.Equal("1446", LevelManager.instance.currentLevelID);
 		PlayAndStep("tapworld 8 0 6");
 		Assert.True(EngineLoop.RunUntil(() => btn.localScale == Vector3.one, 600), "the button does not show again");
 		PlayAndStep("tap Level/Gates/SecretGate/Button/btn");

@@ -218,6 +218,8 @@ public class UICamera : MonoBehaviour
 		if (go == null || !go.activeInHierarchy) { Debug.LogWarning("UICamera.Tap: " + (go == null ? "null" : go.name) + " is not active"); return; }
 		var col = go.GetComponent<Collider>();
 		if (col != null && !col.enabled) { Debug.LogWarning("UICamera.Tap: " + go.name + " has its collider disabled"); return; }
+		Vector3 ls = go.transform.lossyScale;
+		if (ls.x == 0f || ls.y == 0f) { Debug.LogWarning("UICamera.Tap: " + go.name + " is scaled to nothing"); return; }
 		current = FindCameraForLayer(go.layer) ?? (list.Count > 0 ? list[0] : null);
 		currentCamera = current != null ? current.cachedCamera : null;
 		currentScheme = ControlScheme.Touch;
