@@ -93,8 +93,8 @@ public class PvpTests : GameTest, IDisposable
 		Assert.False(WindowManager.GetWindow("UI_Popup_GameInvite")?.IsOpen ?? false);
 	}
 
-	[Fact]
-	public void AliceInvitesBobFromHisCardAndHeAccepts()
+	/// <summary>Alice invites her buddy bob to Matching Cube from his card's game list.</summary>
+	void InviteBobFromHisCard()
 	{
 		LogIn();
 		BuddyUp(bob);
@@ -106,8 +106,25 @@ public class PvpTests : GameTest, IDisposable
 		Until(() => (item = UnityEngine.Object.FindObjectsOfType<UI_GameItem>().FirstOrDefault(i => i.labelGameName.text == "Matching Cube")) != null, "no game list");
 		UICamera.Tap(item.gameObject);
 		Until(() => bob.got.Any(m => m[0] == "mp" && m[2] == "19001" && m[4] == "alice"), "bob not invited");
+	}
+
+	[Fact]
+	public void AliceInvitesBobFromHisCardAndHeAccepts()
+	{
+		InviteBobFromHisCard();
 		bob.Xt("mp", "19001", "0");
 		Until(() => MiniGameBase.instance is MatchingCubeGameManager && bob.Got("ms"), "game did not start");
+	}
+
+	[Fact]
+	public void BobDeclinesAlicesInviteAndHerWaitingWindowSaysSo()
+	{
+		InviteBobFromHisCard();
+		bob.Xt("mp", "19001", "1");
+		Until(() => WindowManager.GetWindow("UI_Popup_OK")?.IsOpen == true, "no popup");
+		Assert.StartsWith("This game invite can't go ahead", WindowManager.GetWindow("UI_Popup_OK").GetComponent<FENSANOR.NGUI.UIPopup>().Message);
+		Tap("UI_Popup_OK/btn_ok");
+		Until(() => !(WindowManager.GetWindow("UI_Window_WaitingForPlayer")?.IsOpen ?? false), "still waiting");
 	}
 
 	[Fact]
