@@ -62,6 +62,28 @@ public class MiniGameTestsC : GameTest
 		Run(() => LevelManager.instance.currentLevelID == "1446" && LevelBase.instance?.loaded == true, 1800, "lobby not back");
 	}
 
+	// The close question's green (Retry) at the cocoa stops that cup, puts the lever's light out and starts a new cup.
+	[Fact]
+	public void HotCocoaMachineRetryStartsANewCup()
+	{
+		LoginTests.ToLobby();
+		OpenGame("HotCocoaMachine");
+		Run(() => MiniGameBase.instance is HCMGameManager, 1500, "cocoa machine did not start");
+		HCMGameManager game = HCMGameManager.Instance;
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Obj(game.cupSelector, "Tall"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSelectColor"));
+		Run(() => game.cocoaSelector.IsShowing && game.machineLights.leverLights[0].activeSelf, 200, "cocoa not offered");
+		Play("tap HCM/UI/btnClose", "until AlertChoiceX/btnGreen 300");
+		PlayAndStep("tap AlertChoiceX/btnGreen");
+		Assert.False(game.cocoaSelector.IsShowing || game.machineLights.leverLights[0].activeSelf || game.selectedCup.gameObject.activeSelf);
+		EngineLoop.RunFrames(60);
+		UICamera.Tap(Obj(game.cupSelector, "Mug"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSelectColor"));
+		Assert.True(EngineLoop.RunUntil(() => game.cocoaSelector.IsShowing, 200), "no new cup");
+		Assert.Equal(0, game.selectedCup.cupType);
+	}
+
 	// The next falling fruit of the flavour asked for (or of another one); the test drops it into the cup at once.
 	static GameObject Fruit(bool inGrape)
 	{
