@@ -490,8 +490,11 @@ public class UI_Window_AvatarClothing : FENSANOR.NGUI.UIWindow
 
                 if ( infos.Count == 0 )
                 {
-                    // drop the empty outfit and check this index again
-                    LocalSaveManager.DeleteKey( key );
+                    // drop the empty outfit, move the later ones down one as DeleteOutfit does, and check this index again
+                    LocalSaveManager.SetInt( "savedOutfitCount", --saveCount );
+                    for ( int k = i; k < saveCount; k++ )
+                        LocalSaveManager.SetString( "savedOutfit." + k.ToString( "000" ), LocalSaveManager.GetString( "savedOutfit." + ( k + 1 ).ToString( "000" ) ) );
+                    LocalSaveManager.DeleteKey( "savedOutfit." + saveCount.ToString( "000" ) );
                     i--;
                     continue;
                 }
