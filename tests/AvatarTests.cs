@@ -293,6 +293,56 @@ public class AvatarTests : GameTest
 	}
 
 	[Fact]
+	public void AnOutfitLeftEmptyByARecycleIsDroppedAndTheLaterOneTakesItsPlace()
+	{
+		var gs = StartStandIns(out var api);
+		int hat = gs.GiveItem("alice", 0, "1581"), wings = gs.GiveItem("alice", 0, "1576");
+		const string Add = C + "groupOutfits/Scroll/Table/UI_Btn_Outfit(Clone)[0]";
+		Func<UI_Btn_Outfit> saved = () => UnityEngine.Object.FindObjectsOfType<UI_Btn_Outfit>().FirstOrDefault(b => b.mode == UI_Btn_Outfit.MODE.set && b.gameObject.activeInHierarchy);
+		try
+		{
+			StartToMain();
+			LogInThroughTheWindow(() => LevelBase.instance?.loaded == true && UI_HUD.instance != null);
+			// Outfit 0 the hat alone, Outfit 1 the Wings alone; a sort tab lists each owned item once.
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Toggle("Head", "Tall Hat", hat, true);
+			Assert.Equal(1, Find(C + "Scroll/Table").transform.childCount);
+			Tap(C + "topMenu/btnOutfits");
+			Tap(Add);
+			Toggle("Head", "Tall Hat", hat, false);
+			Toggle("Back", "Wings", wings, true);
+			Tap(C + "topMenu/btnOutfits");
+			Tap(Add);
+			Assert.Equal(2, (int)LocalSaveManager.GetInt("savedOutfitCount", 0));
+
+			// The hat recycled; the Wings taken off, so the outfit has something to put on.
+			Tap(C + "topMenu/btnRecycle");
+			Tap("UI_Window_RecycleItem/Scroll/Grid/UI_Btn_RecycleItem(Clone)");
+			Until(() => Find("UI_Window_RecycleItem/confirm/btnYes")?.GetComponent<UIButton>().isEnabled == true, "no question");
+			Tap("UI_Window_RecycleItem/confirm/btnYes");
+			Until(() => UserInfo.Me.User.GetAvatarAccessoryByInvIndex(hat) == null, "not recycled");
+			Tap("UI_Window_RecycleItem/btnClose");
+			Toggle("Back", "Wings", wings, false);
+
+			// Reopened, the hat's outfit is dropped and the Wings' one is Outfit 0: it is put on, then deleted.
+			Tap(C + "topMenu/btnOutfits");
+			Until(() => saved() != null, "no saved outfit");
+			Assert.Equal(1, (int)LocalSaveManager.GetInt("savedOutfitCount", 0));
+			Assert.Equal(wings.ToString(), (string)LocalSaveManager.GetString("savedOutfit.000", ""));
+			UICamera.Tap(saved().gameObject);
+			Until(() => UI_AvatarViewer.instance.spawnedPlayer.GetAllAttachedAccessoryInfos().Any(i => i.invIndex == wings), "outfit not put on");
+			Tap("UI_Btn_Outfit(Clone)/groupSet/btnDelete");
+			Tap(W + "btnClose");
+			Tap("UI_HUD/groupOnOff/btnCustomizeAvatar");
+			Tap(C + "topMenu/btnOutfits");
+			EngineLoop.RunFrames(30);
+			Assert.Null(saved());
+			Assert.Equal(0, (int)LocalSaveManager.GetInt("savedOutfitCount", -1));
+		}
+		finally { gs.Stop(); api.Stop(); }
+	}
+
+	[Fact]
 	public void AnEyeShapePickedInTheCustomiserIsSeenByTheOtherPlayer()
 	{
 		var gs = LogIn(out var api, out var bob);
