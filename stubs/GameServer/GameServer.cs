@@ -170,7 +170,7 @@ namespace GameServerStandIn
 				s.name = string.IsNullOrEmpty(name) ? "account" + s.id : name;
 				reply["ok"] = true; reply["id"] = s.id; reply["name"] = s.name;
 				Send(s, reply);
-				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); SendGoods(s); GemSerial(s); }
+				if (!accountZone) { Account a; s.acct = accounts.TryGetValue(name, out a) ? a : NewAccount(name, false); SendLogin(s); SendGoods(s); Social(s, s.acct, "bl", i => ""); GemSerial(s); }
 				return;
 			}
 			if (s.name == null)
