@@ -38,6 +38,25 @@ public class BuddyUiTests : GameTest, IDisposable
 		Assert.NotNull(InputScript.Find("UI_Window_BuddyCard/groupOnOff/btnAddRemove/add"));
 	}
 
+	[Fact]
+	public void BuddyAndBlockListsAreThereAfterLoggingOutAndInAgain()
+	{
+		gs = LogIn(out api, out var bob);
+		BuddyUp(bob);
+		Tap("UI_Window_BuddyCard/groupOnOff/btnBlock");
+		Tap("UI_Popup_YesNo/btn_yes");
+		Until(() => UI_BuddyCard.instance.IsBlocked, "bob not blocked");
+		Tap("UI_Window_BuddyCard/groupOnOff/btnClose");
+		Tap("UI_HUD/groupOnOff/btnLogOut");
+		Tap("UI_Popup_YesNo/btn_yes");
+		Until(() => WindowManager.GetWindow("UI_Window_Account_Login")?.IsOpen == true, "not back at the login window");
+		Tap("UI_Window_Account_Login/groupNotLoading/groupLoggedIn/groupLoggedInChild/groupSavedData/btnPlay");
+		Until(() => UI_HUD.instance != null && LevelBase.instance?.loaded == true, "not back in the world");
+		Tap("UI_HUD/groupOnOff/btnBuddyList");
+		Tap("UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true));
+		Until(() => UI_BuddyCard.instance?.IsOpen == true && UI_BuddyCard.instance.IsBuddy && UI_BuddyCard.instance.IsBlocked, "bob's card: no buddy, or not blocked");
+	}
+
 	static string YesNo(string label) => Find("UI_Popup_YesNo/" + label)?.GetComponent<UILabel>().text;
 
 	public new void Dispose()
