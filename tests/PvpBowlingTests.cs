@@ -59,7 +59,7 @@ public class PvpBowlingTests : GameTest, IDisposable
 		Assert.Equal(new[] { "9", "1", "9", "9", "1", "9", "9", "1", "9" }, Mm("score").Last(m => m[3] == "1").Skip(6));
 		Assert.Equal("1", Mm("gameover")[0][3]);
 		Until(() => game.uiManager.obj_endGamePopup.activeSelf, "no result");
-		Assert.Equal("You won!", game.uiManager.lbl_greatGame.text);
+		Assert.Equal(new[] { "You won!", "Done" }, new[] { game.uiManager.lbl_greatGame.text, game.uiManager.lbl_closeEndGamePopup.text });
 		Assert.Equal(new[] { "57", "0" }, new[] { game.uiManager.lbl_player1_round3_totalScore_active.text, game.uiManager.lbl_player2_round3_totalScore_active.text });
 		Tap("Bowling/UI/obj_endGamePopup/btn_closeEndGamePopup");
 		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");

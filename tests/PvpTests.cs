@@ -228,6 +228,8 @@ public class PvpTests : GameTest, IDisposable
 		Assert.Equal(new[] { "2", "1" }, new[] { game.uiManager.resultRows[1].labelRank.text, game.uiManager.resultRows[1].labelVotes.text });
 		Assert.False(game.uiManager.resultRows[5].group.activeSelf);
 		Tap(ui + "btnClose");
+		Assert.Equal(new[] { "Leave Game?", "Are you sure you want to leave the game?", "Yes", "No" },
+			new[] { "Header", "Body", "btnYes/Label", "btnNo/Label" }.Select(l => InputScript.Find(ui + "ExitConfirmation/" + l).GetComponent<UILabel>().text));
 		Tap(ui + "ExitConfirmation/btnYes");
 		Until(() => bob.Got("ml") && Avatar_Local.instance != null, "not back in the world");
 	}
