@@ -43,6 +43,8 @@ public class TutorialTests : GameTest, IDisposable
 		// Crossing the bridge fired its trigger's event (set in the level view), so the helpers greet.
 		Assert.Equal(LocalizationChartData.GetString("18734"), TutorialNPCManager.NPCs[0].actorUI.labelChatBubble.text);
 		Play(lines[a..c]);
+		// The customiser's Peck has his own name on his name bar (his Avatar row once named him by the tutorial level's text).
+		Assert.Equal("Peck", InputScript.Find("CustomizationPeck/UI_Actor(Clone)/Panel/groupNameBar/groupBarSelectionScale/labelNameBar").GetComponent<UILabel>().text);
 		// Peck's last tip stands in his bubble, not in his name bar.
 		Assert.Equal(LocalizationChartData.GetString("30717"), InputScript.Find("Tutorial/UI/CustomizationGUI/TextBubble/Label").GetComponent<UILabel>().text);
 		Play(lines[c..b]);
