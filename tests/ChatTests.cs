@@ -131,8 +131,10 @@ public class ChatTests : GameTest, IDisposable
 		PartyDef tapped = PartyManager.instance.parties[0].partyDef;	// the list moves on at each slot's 25th minute
 		Tap("UI_Window_Parties/Grid/" + (on ? "0" : "1"));
 		if (!on) { Run(() => InputScript.Find("CameraPopups/Popups/UI_Popup_OK/btn_ok") != null, 300, "no popup"); return; }
-		Until(() => LevelManager.instance.currentLevelID == "40400" && LevelBase.instance != null && LevelBase.instance.loaded, "party not joined");
+		Until(() => LevelManager.instance.currentLevelID == tapped.levelRef && LevelBase.instance != null && LevelBase.instance.loaded, "party not joined");
 		Assert.Equal(tapped.defID, LevelManager.instance.currentPartyDef.defID);
+		// Each party's room is its own level, which the HUD names as the party (Beach Bash's room read "Jamaa Jam")
+		Assert.Equal(LocalizationChartData.GetString(tapped.localizedName), UI_HUD.instance.labelCurrentLevel.text);
 	}
 
 	public new void Dispose()

@@ -96,6 +96,18 @@ public class RuleTestsCharts : GameTest
 	}
 
 	[Fact]
+	public void EachPartyJoinsALevelNamedAsTheParty()
+	{
+		StartToMain();
+		// the HUD names a party's room by its level's name (sent with the join); Beach Bash once shared Jamaa Jam's level 40400
+		foreach (string id in ListChartData.GetDefWithDefID("21664").refs)
+		{
+			PartyDef party = PartyChartData.GetDefWithDefID(id);
+			Assert.Equal(party.localizedName, LevelChartData.GetDefWithDefID(party.levelRef).localizedNameID);
+		}
+	}
+
+	[Fact]
 	public void EveryIdOfTheMissingTextsListThatTheCodeReadsAsATextFindsItsText()
 	{
 		StartToMain();
