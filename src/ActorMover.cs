@@ -309,9 +309,9 @@ public class ActorMover : MonoBehaviour
 
 	public void UpdateNetworkPath(Vector3 destinationPos)
 	{
-		// Reuses the existing array. If it already holds a longer path from MoveToWorldPath, only
-		// the first point is replaced and the rest remain.
-		if (_pendingPath == null)
+		// Reuses the existing array only when it holds a single point. A longer path from
+		// MoveToWorldPath is replaced by a new single-point array.
+		if (_pendingPath == null || _pendingPath.Length != 1)
 		{
 			_pendingPath = new Vector3[1];
 		}
@@ -324,7 +324,7 @@ public class ActorMover : MonoBehaviour
 
 	public void MoveToWorldPosition(Vector3 destinationPos)
 	{
-		if (_pendingPath == null)
+		if (_pendingPath == null || _pendingPath.Length != 1)
 		{
 			_pendingPath = new Vector3[1];
 		}
