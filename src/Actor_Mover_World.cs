@@ -831,8 +831,8 @@ public class Actor_Mover_World : ManagedBehaviour
 	}
 
 	/// <summary>
-	/// Takes each corner as a vector from the origin with z dropped, and sums how much the angle
-	/// between consecutive corners changes. It returns 0 for paths with fewer than three corners.
+	/// Takes the ground-plane heading of each path segment, with height dropped, and sums how much
+	/// the heading turns between consecutive segments. It returns 0 for paths with fewer than three corners.
 	/// </summary>
 	public float GetNavPathAngleVariation(NavMeshPath inPath)
 	{
@@ -841,15 +841,16 @@ public class Actor_Mover_World : ManagedBehaviour
 		for (int i = 0; i < inPath.corners.Length - 1; i++)
 		{
 			Vector3 from = inPath.corners[i];
-			from.z = 0f;
+			from.y = 0f;
 			Vector3 to = inPath.corners[i + 1];
-			to.z = 0f;
-			float num3 = Vector3.Angle(from, to);
+			to.y = 0f;
+			Vector3 segment = to - from;
+			float num3 = Mathf.Atan2(segment.x, segment.z) * Mathf.Rad2Deg;
 			if (i != 0)
 			{
-				num2 += Mathf.Abs(num3 - num);
+				num2 += Mathf.Abs(Mathf.DeltaAngle(num, num3));
 			}
-			num = Mathf.Abs(num3);
+			num = num3;
 		}
 		return num2;
 	}
