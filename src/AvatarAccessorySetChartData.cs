@@ -13,9 +13,13 @@ public class AvatarAccessorySetChartData : ChartDataObject<AvatarAccessorySetDef
 			AvatarAccessoryDef cAccDef = ChartDataObject<AvatarAccessoryDef, AvatarAccessoryChartData>.instance.defList[iAccDef];
 			if (cAccDef.belongsToSet != "-1")
 			{
-				// An accessory that names an unknown set gets a null cSetDef here, so the next
-				// line fails.
+				// An accessory that names an unknown set gets a null cSetDef here and is
+				// skipped.
 				AvatarAccessorySetDef cSetDef = ChartDataObject<AvatarAccessorySetDef, AvatarAccessorySetChartData>.GetDefWithDefID(cAccDef.belongsToSet);
+				if (cSetDef == null)
+				{
+					continue;
+				}
 				if (cSetDef.accessoryIDs == null)
 				{
 					cSetDef.accessoryIDs = new System.Collections.Generic.List<string>();
