@@ -757,7 +757,7 @@ public class AvatarBase : ManagedBehaviour
 
         // Replacing info with another id counts as a switch and plays the switch effect.
         if (info != null &&
-            info.id != inInfo.id)
+            (inInfo == null || info.id != inInfo.id))
         {
             isSwitching = true;
         }
