@@ -15,7 +15,7 @@ public static partial class AvatarManager
 
 	/// <summary>
 	/// One index record per user. The get*ForUserId methods return -1 when a user has no record,
-	/// while a new record's fields start at 0.
+	/// while a new record's fields start at 0, except specialEffectsIndex at -1.
 	/// </summary>
 	public static Dictionary<int, AvatarManager.DataItemsPositionIndex> DataSetIndicesByUserId = new Dictionary<int, AvatarManager.DataItemsPositionIndex>();
 
@@ -76,7 +76,7 @@ public static partial class AvatarManager
 	}
 
 	/// <summary>
-	/// Creates the record if it is absent. Only avatarDataIndex is set; every other index stays 0.
+	/// Creates the record if it is absent. Only avatarDataIndex is set; every other index keeps its default.
 	/// </summary>
 	public static void LoadAvatarDataSet(int userId, int currentDataSetIndex)
 	{
@@ -135,7 +135,7 @@ public static partial class AvatarManager
 			DataItemsPositionIndex tempIndex = DataSetIndicesByUserId[userId];
 			
 			// Effects switch only for non-default eyes and a changed index. A record created
-			// elsewhere holds 0 here, not -1, so effect 0 is deactivated on the first switch.
+			// elsewhere holds -1 here, so no effect is deactivated on the first switch.
 			if(theCurrentSet.info.hasNonDefaultEyes && theSetIndex != tempIndex.specialEffectsIndex)
 			{
 				if (tempIndex.specialEffectsIndex > -1)
@@ -323,7 +323,7 @@ public static partial class AvatarManager
 	}
 
 	/// <summary>
-	/// All indices start at 0. The getters signal a missing record with -1 instead.
+	/// All indices start at 0 except specialEffectsIndex, which starts at -1. The getters signal a missing record with -1 instead.
 	/// </summary>
 	public class DataItemsPositionIndex	{
 		public int avatarDataIndex = 0;
@@ -335,7 +335,7 @@ public static partial class AvatarManager
         
         public int visibleIndex = 0;
         
-        public int specialEffectsIndex = 0;
+        public int specialEffectsIndex = -1;
 		
 		/// <summary>
 		/// Gear and special-effects indices are left out of this text.
