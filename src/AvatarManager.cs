@@ -15,6 +15,7 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 	private Transform _localParent;
 	private Transform _avatarParent;
 	private int _creatingAvatarCount = 0;		//A count of how many avatars are currently in the process of being created. !!! Need to ensure this never gets stuck at some value greater than 0 or avatars will never be removed!!!
+	private int _creatingAvatarGeneration = 0;	//Bumped on Clear so creation routines started before it do not touch the reset count.
 
 	private Dictionary<int, AvatarBase> _avatarsBySfsUserId = new Dictionary<int, AvatarBase>();
 	private HashSet<int> _removeQueueByUserId = new HashSet<int>();
@@ -148,6 +149,7 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 	private IEnumerator OnAvatarCreateRoutine(AvatarInfo inInfo, Vector3 inPos, Quaternion inRot, string inActionDefID)
 	{
 		//Increment our count of how many people are being created.
+		int generation = _creatingAvatarGeneration;
 		_creatingAvatarCount += 1;
 		// Random delay of 0 to 2 seconds spreads out spawning when many create messages arrive
 		// together, e.g. on room join.
@@ -170,6 +172,10 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 		}));
 
 		//Decrement our count that is how many people currently being created.
+		if (generation != _creatingAvatarGeneration)
+		{
+			yield break;
+		}
 		_creatingAvatarCount -= 1;
 		// Removals that arrived while any avatar was still loading are applied only after the last
 		// pending creation finishes, so a remove that beats its own create still takes effect.
@@ -318,7 +324,7 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 				
 				// Users with sfsUserId -1 get an avatar but are never registered by id, so
 				// id-based updates and removal cannot reach them.
-				if (inAvInfo.userInfo != null && inAvInfo.userInfo.sfsUserId != -1)
+				if (newAvatar != null && inAvInfo.userInfo != null && inAvInfo.userInfo.sfsUserId != -1)
 				{
 					if (AvatarManager.instance.debugVerbose)
 					{
@@ -562,9 +568,10 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 
 	public static void Clear()
 	{
-		// Resetting to 0 also means any creation routine still running will decrement below 0, and
-		// the queue is then processed only when the count climbs back to exactly 0.
+		// Resetting to 0 also bumps the generation, so creation routines still running from before
+		// the reset skip their decrement and leave the count alone.
 		instance._creatingAvatarCount = 0;
+		instance._creatingAvatarGeneration += 1;
 
 		//Remove any existing avatars and clear avatar group.
 		foreach (AvatarBase avatar in instance._avatarsBySfsUserId.Values)
@@ -694,7 +701,7 @@ public class AvatarManager : SingletonManagerBase<AvatarManager>
 		if (inDefID != SpecialEmoteID.RemoveActiveEmote && inDefID != SpecialEmoteID.RemoveActivePersistentEmote)
 		{
 			emoteDef = ChartDataObject<AvatarEmoteDef, AvatarEmoteChartData>.GetDefWithDefID(inDefID);
-			Dbg.Log("SetAvatarEmote: " + emoteDef.defName);
+			Dbg.Log("SetAvatarEmote: " + (emoteDef != null ? emoteDef.defName : inDefID));
 		}
 		
 		// *** Log the emote set. ***
