@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -33,6 +34,7 @@ public class AvatarXtHandler : XtHandlerBase
 	private static Vector3 _queuedPos;
 	private static int _queuedRotation;
     private static QueuedUpdate _updateQueued;
+    private static bool _queuedTeleport;
 
     /// <summary>
     /// float.MinValue lets the first send go out at once, because MinValue + 0.25 is still below
@@ -63,7 +65,7 @@ public class AvatarXtHandler : XtHandlerBase
 			if (_lastSendUpdateTime + AvatarXtHandler.UpdateMinInterval <= Time.time)
 			{
 				if (_updateQueued == QueuedUpdate.PositionAndRotation)
-					SendAvatarUpdateNow(_queuedPos, _queuedRotation);
+					SendAvatarUpdateNow(_queuedPos, _queuedRotation, _queuedTeleport);
 				else if (_updateQueued == QueuedUpdate.RotationOnly)
 					SendAvatarRotationNow(_queuedRotation);
 
@@ -80,6 +82,7 @@ public class AvatarXtHandler : XtHandlerBase
         // A queued update belongs to the room being left. Dropping it stops a stale position from
         // reaching the new room.
         _updateQueued = QueuedUpdate.None;
+        _queuedTeleport = false;
     }
 
 	#region Public Methods
@@ -207,8 +210,9 @@ public class AvatarXtHandler : XtHandlerBase
 			_queuedPos = inDestinationPos;
 			// Yaw is truncated to whole degrees. Example: 359.7 gives 359.
 			_queuedRotation = (int)inRotation.eulerAngles.y;
-			// The teleport flag is not kept when queued, so a throttled teleport goes out later as
-			// a normal move with flag "0".
+			// A queued teleport stays flagged until sent, even when later moves overwrite the
+			// position.
+			_queuedTeleport |= teleport;
 			_updateQueued = QueuedUpdate.PositionAndRotation;
 		}
 		else
@@ -227,9 +231,9 @@ public class AvatarXtHandler : XtHandlerBase
 
 		if (_updateQueued != QueuedUpdate.None || _lastSendUpdateTime + AvatarXtHandler.UpdateMinInterval > Time.time || LevelManager.IsLoading)
 		{
-			// Skip when the angle equals what is already queued or what was last sent, so a steady
-			// heading adds no traffic.
-			if ((_queuedRotation != newRotation) && (_lastRotation != newRotation))
+			// Skip when the angle equals what is already queued or, with nothing queued, what was
+			// last sent, so a steady heading adds no traffic.
+			if (_updateQueued != QueuedUpdate.None ? _queuedRotation != newRotation : _lastRotation != newRotation)
 			{
 				_queuedRotation = (int)inRotation.eulerAngles.y;
                 // Never downgrade a pending PositionAndRotation. Its rotation was refreshed on the
@@ -250,18 +254,20 @@ public class AvatarXtHandler : XtHandlerBase
     /// </summary>
     public static void SendAvatarUpdateNow(Vector3 inDestinationPos, int inRotation, bool teleport = false)
     {
-        // Coordinates use at most two decimals and the current culture's number format. Example:
+        // Coordinates use at most two decimals and a dot for the decimal point. Example:
         // 1.005f may print as "1" or "1.01".
         NetworkManager.MakeRequest("au", new string[] {
             "1",
-            inDestinationPos.x.ToString("0.##"),
-            inDestinationPos.y.ToString("0.##"),
-            inDestinationPos.z.ToString("0.##"),
+            inDestinationPos.x.ToString("0.##", CultureInfo.InvariantCulture),
+            inDestinationPos.y.ToString("0.##", CultureInfo.InvariantCulture),
+            inDestinationPos.z.ToString("0.##", CultureInfo.InvariantCulture),
             inRotation.ToString(),
             teleport ? "1" : "0" }, true, false, true);
 
         // A direct send supersedes anything queued, so the older queued values are discarded.
         _updateQueued = QueuedUpdate.None;
+        _queuedTeleport = false;
+        _lastRotation = inRotation;
         _lastSendUpdateTime = Time.time;
     }
 
@@ -278,6 +284,7 @@ public class AvatarXtHandler : XtHandlerBase
             _updateQueued = QueuedUpdate.None;
             _lastSendUpdateTime = Time.time;
             _lastRotation = inRotation;
+            _queuedTeleport = false;
         }
     }
 
@@ -348,9 +355,9 @@ public class AvatarXtHandler : XtHandlerBase
             //might have more than one node, so loop through them
             for (int i = 0; i < nodeCount; i++)
             {
-				temp.x = float.Parse(inData[count++]);
-				temp.y = float.Parse(inData[count++]);
-				temp.z = float.Parse(inData[count++]);
+				temp.x = float.Parse(inData[count++], CultureInfo.InvariantCulture);
+				temp.y = float.Parse(inData[count++], CultureInfo.InvariantCulture);
+				temp.z = float.Parse(inData[count++], CultureInfo.InvariantCulture);
 				nodes.Add(temp);
             }
 			//don't need the rotation, this has already been sent elsewhere
@@ -488,9 +495,9 @@ public class AvatarXtHandler : XtHandlerBase
 
         int count = 2;
         int gpID = int.Parse( inData[count++] );
-        float posX = float.Parse( inData[count++] );
-        float posY = float.Parse( inData[count++] );
-        float posZ = float.Parse( inData[count++] );
+        float posX = float.Parse( inData[count++], CultureInfo.InvariantCulture );
+        float posY = float.Parse( inData[count++], CultureInfo.InvariantCulture );
+        float posZ = float.Parse( inData[count++], CultureInfo.InvariantCulture );
         Vector3 pos = new Vector3(posX, posY, posZ);
 
         float posRotX = 0f;
