@@ -443,7 +443,7 @@ public class BundleManager : SingletonManagerBase<BundleManager>
 	/// </summary>
 	RuntimeBundle AddBundleToDownload(RuntimeBundle inRuntimeBundle, bool inReDownload = false)
 	{
-		RuntimeBundle cBundle = new RuntimeBundle { manifestDef = inRuntimeBundle.manifestDef, path = inRuntimeBundle.path, stayLoaded = inRuntimeBundle.stayLoaded, downloadAttemptCount = inRuntimeBundle.downloadAttemptCount + 1, packed = inRuntimeBundle.packed, packedFileName = inRuntimeBundle.packedFileName };
+		RuntimeBundle cBundle = new RuntimeBundle { manifestDef = inRuntimeBundle.manifestDef, path = inRuntimeBundle.path, stayLoaded = inRuntimeBundle.stayLoaded, isHighPriority = inRuntimeBundle.isHighPriority, qualityLevel = inRuntimeBundle.qualityLevel, downloadOnly = inRuntimeBundle.downloadOnly, downloadAttemptCount = inRuntimeBundle.downloadAttemptCount + 1, packed = inRuntimeBundle.packed, packedFileName = inRuntimeBundle.packedFileName };
 		if (cBundle.downloadAttemptCount > 3)
 		{
 			LogError("Stuck attempting to download: " + inRuntimeBundle.manifestDef.DownloadURL);
@@ -912,15 +912,15 @@ public class BundleManager : SingletonManagerBase<BundleManager>
 	/// <param name="inEditorMode">If set to <c>true</c> then we'll assume we want the build target, not the run time platform.</param>
 	public static string GetBundleFileName(string inBundlePath, bool inEditorMode = false)
 	{
-		// Results are cached only during play mode, keyed by the raw path before separator
+		inBundlePath = inBundlePath.Replace("\\", "/");
+		inBundlePath = inBundlePath.Replace("//", "/");
+
+		// Results are cached only during play mode, keyed by the path after separator
 		// cleanup.
 		if(Application.isPlaying && _getBundleFileNameCache.ContainsKey(inBundlePath) == true)
 		{
 			return _getBundleFileNameCache[inBundlePath];
 		}
-
-		inBundlePath = inBundlePath.Replace("\\", "/");
-		inBundlePath = inBundlePath.Replace("//", "/");
 
 		string cPlatform = inEditorMode == true ? GetSimplePlatformFromBuildTarget().ToString() : GetSimplePlatformFromRunTime().ToString();
 
