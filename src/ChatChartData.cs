@@ -117,7 +117,7 @@ public class ChatChartData : ChartDataObject<ChatDef, ChatChartData>
 	}
 	
 	/// <summary>
-	/// Picks the highest-score valid word one edit away, else the highest-score chart word two
+	/// Picks the highest-score valid word one edit away, else the highest-score valid word two
 	/// edits away. Ties keep the first found, which follows HashSet order.
 	/// </summary>
 	static string AdvancedAutoCorrect(string word, CommunicationMethod chatMethod)
@@ -162,6 +162,8 @@ public class ChatChartData : ChartDataObject<ChatDef, ChatChartData>
 			foreach(string wordOption in edits2Typos)
 			{
 				if (!instance.defIDDict.ContainsKey(wordOption))
+					continue;
+				if (!instance.defIDDict[wordOption].IsValid(chatMethod))
 					continue;
 				
 				def = instance.defIDDict[wordOption];
