@@ -375,9 +375,10 @@ public class Claw3DGameManager : MiniGameBase
                 loadedPrize = loadedAsset;
             }));
 
-            while ( loadedPrize == null )
+            if ( loadedPrize == null )
             {
-                yield return null;
+                clawPause = false;
+                yield break;
             }
 
             if ( loadedPrize != null )
