@@ -319,15 +319,17 @@ public class ClawGameManager : MiniGameBase
 			moveToXPos = -boundsX;
 		}
 		
-		// A target of exactly 0 sets neither direction flag, so setToMove stays true and the crane
-		// does not move toward 0.
-		if(moveToXPos > 0) 
+		// A target equal to the crane's current x sets neither direction flag, so setToMove stays
+		// true and the crane does not move.
+		if(moveToXPos > _cachedCraneTransform.localPosition.x) 
 		{
 			setMoveRight = true;
+			setMoveLeft = false;
 		}
-		else if(moveToXPos < 0) 
+		else if(moveToXPos < _cachedCraneTransform.localPosition.x) 
 		{
 			setMoveLeft = true;
+			setMoveRight = false;
 		}
 	}
 
