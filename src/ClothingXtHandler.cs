@@ -136,7 +136,7 @@ public class ClothingXtHandler : XtHandlerBase
                 // updated. For any other user, the accessory list is replaced.
                 if (avInfo.userInfo != null && avInfo.userInfo == UserInfo.Me.User)
                 {
-                    for (int i = 1; i < numItems; i += 2, i++)
+                    for (int i = 1; i < numItems * 6; i += 6)
                     {
                         var invIndex = Int32.Parse(inData[currIndex + i]);
                         var theClothing = avInfo.userInfo.GetAvatarAccessoryByInvIndex(invIndex);
@@ -157,6 +157,7 @@ public class ClothingXtHandler : XtHandlerBase
                 // this id.
                 _ilQueue[avId] = inData;
             }
+            currIndex += numItems * 6;
         }
     }
 
