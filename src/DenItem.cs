@@ -454,7 +454,7 @@ public class DenItem : DenItemBase
 	private void OnTriggerEnter(Collider inCollider)
 	{
 		Actor component = inCollider.gameObject.GetComponent<Actor>();
-		if (component != null)
+		if (component != null && !_interactiveActors.Contains(component))
 		{
 			_interactiveActors.Add(component);
 		}
