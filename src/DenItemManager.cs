@@ -446,8 +446,8 @@ public class DenItemManager : SingletonManagerBase<DenItemManager> {
         }
         if ((asset != null)) {
             asset.transform.SetLayer(GetLayer.DenItemCollision(false));
+            asset.ChangeColor(inInfo.color1DefID, inInfo.color2DefID, inInfo.color3DefID, inInfo.color4DefID);
         }
-        asset.ChangeColor(inInfo.color1DefID, inInfo.color2DefID, inInfo.color3DefID, inInfo.color4DefID);
     }
 
     /// <summary>
@@ -813,6 +813,8 @@ public class DenItemManager : SingletonManagerBase<DenItemManager> {
                 _denItemStub.gameObject.name = "DenItemStub";
                 _denItemStub.transform.rotation = _denItem.transform.rotation;
                 _denItemStub.transform.position = _denItem.transform.position;
+                _lastGoodGroundPosition = _denItem.transform.position;
+                _lastGoodGroundRotation = _denItem.transform.rotation;
                 if (_denItemStub.denAccessoryInfo == null) {
                     Dbg.LogError("NULL _denItemStub.denAccessoryInfo for: " + gameObject.name);
                 }
