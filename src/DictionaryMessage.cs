@@ -6,8 +6,8 @@ public class DictionaryMessage : Message
   private static ObjectPool<DictionaryMessage> _pool = new ObjectPool<DictionaryMessage>(10);
 
   /// <summary>
-  /// The dictionary is not cleared on Create, so a reused pooled object keeps keys from its earlier
-  /// use, and adding one of them again throws.
+  /// The dictionary is cleared on Create, so a reused pooled object holds no keys from its earlier
+  /// use.
   /// </summary>
   private Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
@@ -26,6 +26,7 @@ public class DictionaryMessage : Message
   public static DictionaryMessage Create(string inType, params object[] inParameterPairs)
   {
     DictionaryMessage lMessage = _pool.Allocate();
+    lMessage._parameters.Clear();
     lMessage.type = inType;
 
     // Arguments alternate between a string key and a value, e.g. ("hp", 5, "name", "x") yields two
