@@ -303,6 +303,16 @@ namespace FENSANOR.NGUI
 						// Only the first match is removed. Anchors stay, and Reposition moves the
 						// ones still in use.
 						ring.items.RemoveAt(j);
+						UIEventListener.Get(go).onClick -= OnItemSelected;
+						UIWidget removedWidget = go.GetComponent<UIWidget>();
+						if(removedWidget)
+							removedWidget.SetAnchor((Transform)null);
+						go.SetActive(false);
+						for(int k = j; k < ring.items.Count; k++) {
+							UIWidget widget = ring.items[k].GetComponent<UIWidget>();
+							if(widget)
+								widget.SetAnchor(ring.anchors[k]);
+						}
 						Reposition();
 						return;
 					}
