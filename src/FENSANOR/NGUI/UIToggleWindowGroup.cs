@@ -17,7 +17,7 @@ namespace FENSANOR.NGUI
 		
 		public void OnOpen(UIToggleWindow toggle) {
 			bool waitForAnimations = false;
-			if(mActive && mActive != toggle) {
+			if(IsRadioGroup && mActive && mActive != toggle) {
 				// If the thing we are opening is currently open, close it
 				// Set the new active before the callback in case it reopens the window
 				if(WaitForAnimations && (mActive.Window.IsOpen || mActive.Window.IsOpening)) {
