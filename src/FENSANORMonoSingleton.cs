@@ -70,10 +70,12 @@ public abstract class FENSANORMonoSingleton<T> : MonoBehaviour where T : FENSANO
     }
 
     /// <summary>
-    /// Disabling clears the slot, so the next access searches again and calls Init again.
+    /// Disabling the registered instance clears the slot, so the next access searches again and calls Init again.
     /// </summary>
     void OnDisable()
     {
+        if (m_Instance != null && m_Instance != this)
+            return;
         singletonInited = false;
         m_Instance = null;
     }
@@ -85,6 +87,8 @@ public abstract class FENSANORMonoSingleton<T> : MonoBehaviour where T : FENSANO
 
     void OnDestroy()
     {
+        if (m_Instance != null && m_Instance != this)
+            return;
         singletonInited = false;
         m_Instance = null;
     }
