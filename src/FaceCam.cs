@@ -34,6 +34,14 @@ public class FaceCam : MonoBehaviour
         gameObject.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        if (Application.loadedLevelName != "Test_uGUI")
+        {
+            MessageDispatcher.RemoveListener("LevelLoaded", EventLevelLoaded);
+        }
+    }
+
     public void EventLevelLoaded(IMessage inMessage)
     {
         DoSnap();
