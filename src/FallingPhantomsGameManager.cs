@@ -749,8 +749,7 @@ public class FallingPhantomsGameManager : MiniGameBase
 			}
 		}
 
-		// Hides every avatar in the group without an AI component. The local avatar is included
-		// unless it carries one.
+		// Hides every avatar in the group without an AI component, except the local avatar.
 		DisableNonFPAvatars();
 	}
 
@@ -772,7 +771,7 @@ public class FallingPhantomsGameManager : MiniGameBase
 
 		for (int i = 0; i < actors.Length; i++)
 		{
-			if (actors[i].gameObject.GetComponent<FallingPhantomsAI>() == null)
+			if (actors[i].gameObject.GetComponent<FallingPhantomsAI>() == null && actors[i].gameObject != _player)
 				actors[i].gameObject.SetActive(false);
 		}
 	}
