@@ -147,7 +147,7 @@ public class FallingPhantomsPool : MonoBehaviour
 
 				// Effects are reused round-robin, so a new burst may cut off the oldest one still
 				// playing.
-				_explodeFXIndex = (_explodeFXIndex + 1) % poolSize;
+				_explodeFXIndex = (_explodeFXIndex + 1) % _explodeEffects.Count;
 
 				return explodeSys.gameObject;
 		}
@@ -169,8 +169,7 @@ public class FallingPhantomsPool : MonoBehaviour
 						_availablePhantoms.Add(inPhantom);
 				}
 
-				// Keeps poolSize at least the free count so the effect index wraps over every
-				// slot.
+				// Keeps poolSize at least the free count.
 				if (_availablePhantoms.Count > poolSize)
 				{
 						poolSize = _availablePhantoms.Count;
