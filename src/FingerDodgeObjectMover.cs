@@ -189,7 +189,7 @@ public class FingerDodgeObjectMover : FingerDodgeObstructions
 						}
 						destReached = true;
 						// Resets so the next legs cover the full span between the two end points.
-						startPos = beginPos;
+						startPos = (startPos != beginPos) ? beginPos : endPos;
 						totalDistance = totalDistanceDefault;
 						PlayBounceSFX();
 					}
@@ -219,7 +219,7 @@ public class FingerDodgeObjectMover : FingerDodgeObstructions
 							beginningTime = Time.time;
 						}
 						destReached = false;
-						startPos = endPos;
+						startPos = (startPos != endPos) ? endPos : beginPos;
 						totalDistance = totalDistanceDefault;
 						PlayBounceSFX();
 					}
