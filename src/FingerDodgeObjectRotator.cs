@@ -55,9 +55,10 @@ public class FingerDodgeObjectRotator : FingerDodgeObstructions
 
 				// All objects get the same random angle so a group keeps its relative spacing
 				// around the pivot.
-				moveTrans.RotateAround(pivot.position, new Vector3(0f, 0f, 1f), randomAngle);
+				Vector3 center = pivot != null ? pivot.position : moveTrans.position;
+				moveTrans.RotateAround(center, new Vector3(0f, 0f, 1f), randomAngle);
 
-				if (rotateObjectAround == false)
+				if (rotateObjectAround == false && pivot != null)
 				{
 					// Orbit the pivot but keep the object upright when it should not turn with the
 					// orbit.
