@@ -28,7 +28,7 @@ public class FingerDodgePickUp : MiniGameObject
 	/// </summary>
 	void OnTriggerEnter2D (Collider2D col)
 	{
-		if (col.gameObject.tag == "Player")
+		if (col.gameObject.tag == "Player" && GemModel.activeSelf)
 		{
 			if(string.IsNullOrEmpty(pickUpSFX) == false)
 			{

@@ -24,7 +24,7 @@ public class LongShotPickUp : MiniGameObject
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D col)
 	{
-		if(col.gameObject.tag == "Player")
+		if(col.gameObject.tag == "Player" && GemModel.activeSelf)
 		{
 			// An empty pickUpSFX skips the sound, but the effect and the gem award still happen.
 			if(string.IsNullOrEmpty(pickUpSFX))
