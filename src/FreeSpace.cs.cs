@@ -17,6 +17,7 @@ public class FreeSpaceDemo : MonoBehaviour
     private void Start()
     {
         this.prompt = "Type in a path or choose a drive";
+        this.path = "/mnt/sdcard/";
         this.message = string.Empty;
     }
 
@@ -34,7 +35,7 @@ public class FreeSpaceDemo : MonoBehaviour
         GUILayout.BeginHorizontal(new GUILayoutOption[0]);
         // Integer division sizes the row: on a 1080-pixel screen the field gets 1080/5*4 = 864 and
         // the button 216.
-        this.path = GUILayout.TextField("/mnt/sdcard/", new GUILayoutOption[] { GUILayout.Width((float)(Screen.width / 5 * 4)) });
+        this.path = GUILayout.TextField(this.path, new GUILayoutOption[] { GUILayout.Width((float)(Screen.width / 5 * 4)) });
         if (GUILayout.Button("Check Free Space", new GUILayoutOption[] { GUILayout.Width((float)(Screen.width / 5)) }))
         {
             // The result stays in message and is redrawn every pass until another check replaces
