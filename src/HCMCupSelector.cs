@@ -155,6 +155,7 @@ public class HCMCupSelector : MonoBehaviour
             }
         }
 
+        _selectedCupColorIndex = 0;
         ChangeSelectMode(SelectMode.SelectCup);
     }
 
