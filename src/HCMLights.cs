@@ -61,6 +61,7 @@ public class HCMLights : MonoBehaviour
         if (lastSequence != sequence)
         {
             StopAllCoroutines();
+            StopLightsAudio();
             
             switch (sequence)
             {
