@@ -63,6 +63,8 @@ public class IAPManager : SingletonManagerBase<IAPManager>
 			// Stops listening for logins after the first success, so the wiring below runs once
 			// per successful login until a disconnect.
 			MessageDispatcher.RemoveListener("OnLogin", OnLogin);
+			MessageDispatcher.RemoveListener("Network.yiv", OnVerificationComplete);
+			MessageDispatcher.RemoveListener("Network.OnSfsConnectionLost", OnSFSDisconnect);
 			MessageDispatcher.AddListener("Network.yiv", OnVerificationComplete);
 			MessageDispatcher.AddListener("Network.OnSfsConnectionLost", OnSFSDisconnect);
 			// Each handler is removed before it is added. A delegate can sit on an event several
@@ -102,8 +104,8 @@ public class IAPManager : SingletonManagerBase<IAPManager>
         Unibiller.onPurchaseDeferred -= OnPurchaseDeffered;
         Unibiller.onTransactionsRestored -= OnTransactionsRestored;
 
-	    // OnLogin is not listened for again here, so the store events are only re-wired if a login
-	    // listener is added elsewhere.
+	    // OnLogin is listened for again here, so the next successful login re-wires the store events.
+	    MessageDispatcher.AddListener("OnLogin", OnLogin);
 	    Unibiller.clearTransactions();
 	}
 
