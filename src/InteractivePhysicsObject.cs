@@ -63,8 +63,8 @@ public class InteractivePhysicsObject : Interactive {
 		// only when no entry matched.
 		for(int x=0;x<impactInfo.Length;x++) {
 			ImpactInfo ii = impactInfo[x];
-			int layer = LayerMask.NameToLayer(ii.layerImpact.ToString());
-			if(layer == inCollision.gameObject.layer) {
+			int layer = inCollision.gameObject.layer;
+			if((ii.layerImpact.value & (1 << layer)) != 0) {
 				hit = true;
 				_rigidbody.AddForce(ii.layerImpactForceDirection*ii.layerImpactForceMultiplier,ForceMode.Impulse);
 				AudioManager.instance.PlaySound(ii.layerImpactAudio,inCollision.contacts[0].point);
