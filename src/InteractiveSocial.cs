@@ -234,7 +234,8 @@ public class InteractiveSocial : Interactive {
 					
 					objectsWithTimer = 0;
 					
-					SharedUtils.SetActive(go.transform, false);
+					if(go != null)
+						SharedUtils.SetActive(go.transform, false);
 				}
 			}
 			
@@ -253,6 +254,10 @@ public class InteractiveSocial : Interactive {
 					break;
 			}
 		
+			GameObject chosen = socialObjects[_rndIdx] as GameObject;
+			if(!forceFinishAnimation && !toggleObjects && chosen != null)
+				SharedUtils.SetActive(chosen.transform, true);
+			
 			StartEvent(lastRandomObject = socialObjects[_rndIdx]);
 		}
 		else
@@ -284,6 +289,8 @@ public class InteractiveSocial : Interactive {
 				for(int i = 0; i < socialObjects.Length; i++)
 				{
 					GameObject go1 = socialObjects[i] as GameObject;
+					if(go1 == null)
+						continue;
 					
 					List<Animation> animations = go1.transform.GetAllChildAnimations();
 					foreach(Animation anim1 in animations)
@@ -316,7 +323,7 @@ public class InteractiveSocial : Interactive {
 			}
 			
 
-			if(animators != null && animators.Count > 1)
+			if(animators != null && animators.Count > 0)
 			{
 				foreach(Animator animator in animators)
 				{
@@ -730,13 +737,13 @@ public class InteractiveSocial : Interactive {
 			{	
 				bool anySet = false;
 				
-				SharedUtils.SetActive(parentObject.transform, initialStateDictionary[obj]);
+				SharedUtils.SetActive(parentObject.transform, initialStateDictionary[parentObject]);
 				
 				for(int i = 0; i < socialObjects.Length; i++)
 				{
 					GameObject go = socialObjects[i] as GameObject;
 					
-					if(go.activeInHierarchy)
+					if(go != null && go.activeInHierarchy)
 						anySet = true;
 				}
 				
