@@ -124,9 +124,9 @@ public class AnimatedPath : MonoBehaviour
 			return;
 		}
 
-		// Runs at most once per Time.time value, so several stay callbacks in one step check
-		// proximity only once.
-		if (Time.time <= _stayTimeStep)
+		// Every stay callback in a step is checked, so the local avatar is found even when other
+		// colliders are inside too.
+		if (Time.time < _stayTimeStep)
 		{
 			return;
 		}

@@ -75,9 +75,9 @@ public class InteractiveFadingObject : Interactive {
 
 	private void OnTriggerStay(Collider inCollider) {
 
-		// This runs at most once per Time.time value, which skips extra calls made in the same
-		// step.
-		if(Time.time <= _stayTimeStep) {
+		// Every stay callback in a step is checked, so the camera is found even when other
+		// colliders are inside too.
+		if(Time.time < _stayTimeStep) {
 			return;
 		} else {
 			_stayTimeStep = Time.time;

@@ -148,9 +148,9 @@ public class InteractiveSocial : Interactive {
         //  is already in the collider, and is doing an action that matches/
         private void OnTriggerStay(Collider inCollider)
         {
-            // Lets only the first stay callback in a given frame do any work; the rest of that
-            // frame's callbacks return early.
-            if (Time.time <= _stayTimeStep)
+            // Every stay callback in a frame is handled, so each actor already inside is added;
+            // the Contains check keeps an actor from being listed twice.
+            if (Time.time < _stayTimeStep)
             {
                 return;
             }

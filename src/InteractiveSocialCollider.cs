@@ -35,7 +35,7 @@ public class InteractiveSocialCollider : ManagedBehaviour
     //  is already in the collider, and is doing an action that matches/
     private void OnTriggerStay(Collider inCollider)
     {
-        if (Time.time <= _stayTimeStep)
+        if (Time.time < _stayTimeStep)
         {
             return;
         }
