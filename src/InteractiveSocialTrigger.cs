@@ -140,8 +140,7 @@ public class InteractiveSocialTrigger : ManagedBehaviour
 
 		currentEventState = nextEventState;
 
-		// RANDOM picks one object; an empty list would make Next(0, 0) return 0 and the index
-		// throw.
+		// RANDOM picks one object; an empty list activates nothing.
 		if (_eventSelectionDict[currentEventState] == EventSelectionType.ALL)
 		{
 			// or Activate every objects...
@@ -150,7 +149,7 @@ public class InteractiveSocialTrigger : ManagedBehaviour
 				ChangeInteractiveSocialObject(iso);
 			}
 		}
-		else
+		else if (_eventStateDict[currentEventState].Count > 0)
 		{
 			// or Randomly choose which interactive to activate...
 			System.Random rand = new System.Random();
@@ -175,6 +174,7 @@ public class InteractiveSocialTrigger : ManagedBehaviour
 		// An object still inactive after Activate gets Time 0, so it counts as finished at once.
 		if (!iso.gameObject.activeInHierarchy)
 		{
+			if (currentEventState == EventState.END) nextEventState = EventState.STOPPED;
 			iso.Time = 0;
 			return;
 		}
