@@ -121,7 +121,7 @@ public class JagManager : SingletonManagerBase<JagManager>
 
 		if (success)
 		{
-			WindowManager.QueuePopupSendAnim(string.Format(LocalizationChartData.GetString("18669"), cmp.Username), null, null, null, null, "jag");
+			WindowManager.QueuePopupSendAnim(string.Format(LocalizationChartData.GetString("18669"), cmp ? cmp.Username : string.Empty), null, null, null, null, "jag");
 		}
 	}
 
