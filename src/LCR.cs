@@ -6,6 +6,10 @@ public class LCR
 
     private static bool quitting = false;
 
+    private class LocalCoroutineRunner : MonoBehaviour
+    {
+    }
+
     public static MonoBehaviour instance
     {
         get
@@ -15,7 +19,7 @@ public class LCR
             if (_instance == null && !quitting && Application.isPlaying)
             {
                 GameObject gameObject = new GameObject("LocalCoroutineObject");
-                _instance = gameObject.AddComponent<MonoBehaviour>();
+                _instance = gameObject.AddComponent<LocalCoroutineRunner>();
             }
             return _instance;
         }
