@@ -350,6 +350,7 @@ public class LevelManager : SingletonManagerBase<LevelManager>
 
     void StartTimeoutForServerResponseOnLevelLoad()
     {
+        StopTimeoutForServerResponseOnLevelLoad();
         _levelLoadServerTimeout = SYBEVAN.instance.StartCoroutine(DoTimeoutServerResponseForLevelLoadCoroutine());
     }
 
