@@ -575,8 +575,8 @@ public class LongShotPlayer : MiniGameObject
 		float leftVel = rbody.velocity.x - gameManager.crashDecelerateX;
 		// Keeps the share of vertical speed left after subtracting crashDecelerateY, clamped 0 to
 		// 1. At vy -10 and decel 4: (10-4)/10 = 0.6, so vy becomes -6. When vy is exactly 0 the
-		// division is 0/0 and gives NaN.
-		float percentOfDown = Mathf.Clamp01((Mathf.Abs(rbody.velocity.y) - gameManager.crashDecelerateY) / Mathf.Abs(rbody.velocity.y));
+		// division is skipped and the share is 0.
+		float percentOfDown = rbody.velocity.y != 0f ? Mathf.Clamp01((Mathf.Abs(rbody.velocity.y) - gameManager.crashDecelerateY) / Mathf.Abs(rbody.velocity.y)) : 0f;
 		float downVel = rbody.velocity.y * percentOfDown;
 		
 		if (leftVel < 0f)
