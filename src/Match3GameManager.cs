@@ -320,8 +320,8 @@ public class Match3GameManager : MiniGameBase
 		
 		if (_avatarAttractPoint)
 		{
-			// The super attack FX is only made when the attach bone exists, yet it is read for the
-			// super attack behaviour further down without a null check.
+			// The super attack FX is only made when the attach bone exists, and it is read for the
+			// super attack behaviour further down only when it was made.
 			superAttackFX = Instantiate(playerSuperAttackFXPrefab) as GameObject;
 			
 			if (superAttackFX)
@@ -353,7 +353,7 @@ public class Match3GameManager : MiniGameBase
 			attackEffects.poundAttackSmall = attackManager.poundAttackSmallFX;
 
 			Match3AttackSuperSMB superAttackSMB = _avatarAnimator.GetBehaviour<Match3AttackSuperSMB>();
-			if (superAttackSMB)
+			if (superAttackSMB && superAttackFX)
 			{
 				superAttackSMB.AddTrailFXToToggle(superAttackFX.GetComponent<ParticleSystem>());
 			}
