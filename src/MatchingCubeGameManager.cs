@@ -438,7 +438,10 @@ public class MatchingCubeGameManager : MiniGameBase
                             }
 
                             // update score
-                            uiManager.labelPlayer2Matches.text = (++_playerData[_theirPlayerIndex].matches).ToString();
+                            if (numMatches > 0)
+                            {
+                                uiManager.labelPlayer2Matches.text = (++_playerData[_theirPlayerIndex].matches).ToString();
+                            }
 
 
                             checkGameOver();
