@@ -297,6 +297,12 @@ public class MiniGameBase : ManagedBehaviour
             SharedUtils.GC();
         }
 
+        for (int i = 0; i < _avatarListeners.Count; i++)
+        {
+            MessageDispatcher.RemoveListener(_avatarListeners[i].Key, _avatarListeners[i].Value);
+        }
+        _avatarListeners.Clear();
+
         instance = null;
     }
 
@@ -458,6 +464,14 @@ public class MiniGameBase : ManagedBehaviour
 
     MiniGameAvatarInfo[] _gameAvatarInfo;
 
+    private List<KeyValuePair<string, MessageHandler>> _avatarListeners = new List<KeyValuePair<string, MessageHandler>>();
+
+    private void RemoveAvatarListener(string inMessageName, MessageHandler inHandler)
+    {
+        MessageDispatcher.RemoveListener(inMessageName, inHandler);
+        _avatarListeners.Remove(new KeyValuePair<string, MessageHandler>(inMessageName, inHandler));
+    }
+
     /// <summary>
     /// Each avatar loads asynchronously; poll AllAvatarsFinishedLoading to know when all are ready.
     /// </summary>
@@ -526,11 +540,12 @@ public class MiniGameBase : ManagedBehaviour
                         {
                             OnAvatarGet(inGameAvIndex, avInfo);
 
-                            MessageDispatcher.RemoveListener("Network.ag", getAvCallback);
+                            RemoveAvatarListener("Network.ag", getAvCallback);
                         }
                     };
 
             MessageDispatcher.AddListener("Network.ag", getAvCallback);
+            _avatarListeners.Add(new KeyValuePair<string, MessageHandler>("Network.ag", getAvCallback));
         }
         else
         {
@@ -555,13 +570,14 @@ public class MiniGameBase : ManagedBehaviour
                                     finishLoadOtherAvatar(inGameAvIndex, avatarBase);
                                     // Removed only after the avatar is built, so further replies
                                     // for the same user before then start another build.
-                                    MessageDispatcher.RemoveListener("Network.ad", loadAvDataCallback);
+                                    RemoveAvatarListener("Network.ad", loadAvDataCallback);
                                 })
                                 );
                         }
                     };
 
             MessageDispatcher.AddListener("Network.ad", loadAvDataCallback);
+            _avatarListeners.Add(new KeyValuePair<string, MessageHandler>("Network.ad", loadAvDataCallback));
         }
     }
     
