@@ -125,14 +125,14 @@ public class MiniGamePopup : MonoBehaviour
 			return;
 		int numResults = resultRows.Length;
 		// Rows are capped at the shortest of the given arrays and the row count. A null array does
-		// not limit the count but is still indexed below.
+		// not limit the count and supplies default values below.
 		if (inGemArray != null)			numResults = Mathf.Min(inGemArray.Length, numResults);
 		if (inNameArray != null)			numResults = Mathf.Min(inNameArray.Length, numResults);
 		if (inRankArray != null)			numResults = Mathf.Min(inRankArray.Length, numResults);
 		for(int index = 0; index < numResults; index++)
 		{
 			if (resultRows[index])
-				resultRows[index].SetRowValues(inNameArray[index], inGemArray[index], inRankArray[index], (index == inPlayerIndex));
+				resultRows[index].SetRowValues(inNameArray != null ? inNameArray[index] : string.Empty, inGemArray != null ? inGemArray[index] : 0, inRankArray != null ? inRankArray[index] : 0, (index == inPlayerIndex));
 		}
 	}
 
