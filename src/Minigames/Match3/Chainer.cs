@@ -30,7 +30,7 @@ namespace Minigames.Match3
 			_chainType = BoardTileType.Empty;
 
 			_chainLinePoints = new List<Vector3>();
-			_chainLine = new VectorLine("ChainLine", _chainLinePoints, _game.chainLineMaterial, _game.chainLineWidth, LineType.Discrete, Joins.None);
+			_chainLine = new VectorLine("ChainLine", _chainLinePoints, _game.chainLineMaterial, _game.chainLineWidth, LineType.Continuous, Joins.None);
 		}
 
 		void OnDestroy()
