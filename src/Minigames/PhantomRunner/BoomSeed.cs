@@ -107,6 +107,7 @@ namespace Minigames.PhantomRunner
 				
 				if(_explodeTimer <= 0)
 				{
+					_explodeTimer = 0;
 					Explode();
 				}
 			}
@@ -189,6 +190,11 @@ namespace Minigames.PhantomRunner
 		
 		public void Explode()
 		{
+			if(_explodeTimer < 0)
+			{
+				return;
+			}
+			
 			if(explosionPrefab)
 			{
 				_activeExplosion = _game.poolManager.Spawn(explosionPrefab, transform.position, Quaternion.identity);

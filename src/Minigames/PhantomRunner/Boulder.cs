@@ -73,6 +73,11 @@ namespace Minigames.PhantomRunner
 
 		public void Explode()
 		{
+			if(isDestroyed)
+			{
+				return;
+			}
+
 			boulderExplosionFX.SetActive(true);
 
 			PhantomRunAudio.PlayBoulderExplode(transform.position);
