@@ -238,6 +238,11 @@ namespace Minigames.PhantomRunner
 		
 		public void HitBySeed()
 		{
+			if (_collider)
+			{
+				_collider.enabled = false;
+			}
+			_swiped = true;
 			FlingDone(true);
 		}
 		
