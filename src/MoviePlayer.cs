@@ -126,7 +126,7 @@ public class MoviePlayer : ManagedBehaviour
         IEnumerator keepAlive = KeepAlive();
         StartCoroutine(keepAlive);
         wait = Handheld.PlayFullScreenMovie(url, Color.black, FullScreenMovieControlMode.CancelOnInput);
-        while(!wait)
+        if(!wait)
             yield return null;
 
         UI_Window_Videos.instance.ExternalLoading(false);
