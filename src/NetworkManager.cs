@@ -1308,9 +1308,9 @@ public class NetworkManager : SingletonManagerBase<NetworkManager>
 				// -1 forces the server chart config to reload on the next connection.
 				ServerChartVersion				= -1;  //ensure we reboot the server chart config when reconnecting
 				UserInfo.Clear();
-				// Dereferences LevelManager.instance without a null check, unlike the Focus branch
-				// above.
-				LevelManager.instance.firstLevelBaseWorldInited = false;
+				// Skipped when no level manager exists, as in the Focus branch above.
+				if (LevelManager.instance)
+					LevelManager.instance.firstLevelBaseWorldInited = false;
 				break;
 		}
 
