@@ -23,13 +23,13 @@ public class ObjectPatternSpawner : MonoBehaviour
 	
 	/// <summary>
 	/// The grid spawn pattern.
-	/// Stores the values in a 2dArray mapped to a 1dArray[12]
+	/// Stores the values in a 2dArray mapped to a 1dArray[16]
 	/// each value is the index of the prefab to spawn in that position.
 	/// </summary>
 	[HideInInspector]
-	public int[] gridSpawnPattern = new int[12];
+	public int[] gridSpawnPattern = new int[16];
 	[HideInInspector]
-	public string[] gridSpawnPatternGUID = new string[10];
+	public string[] gridSpawnPatternGUID = new string[16];
 	#endregion
 	#region region
 	void Start()
@@ -50,8 +50,8 @@ public class ObjectPatternSpawner : MonoBehaviour
 				gridElementSize = patternObjects.gridObjectList[0].spawnObj.transform.localScale.x;
 			}
 			// Rows run along y and columns along x, and the flat index is y * gridSize.x + x. On a
-			// 4 by 4 grid, cell (1,2) is 9, which is past the 10 GUID slots only from cell (2,2)
-			// on.
+			// 4 by 4 grid, cell (1,2) is 9, and the last cell (3,3) is 15, the final of the 16 GUID
+			// slots.
 			for (int y = 0; y < gridSize.y; y++)
 			{
 				for (int x = 0; x < gridSize.x; x++)
