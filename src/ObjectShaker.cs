@@ -36,6 +36,13 @@ public class ObjectShaker : MonoBehaviour
         shaker.curve = inAnimCurve;
 
         shaker.timer = 0f;
+        shaker.transform.position -= shaker._shakeOffset;
+        Quaternion rotn = shaker.transform.rotation;
+        rotn.x -= shaker._shakeRotationOffset.x;
+        rotn.y -= shaker._shakeRotationOffset.y;
+        rotn.z -= shaker._shakeRotationOffset.z;
+        rotn.w -= shaker._shakeRotationOffset.w;
+        shaker.transform.rotation = rotn;
         shaker._shakeOffset = Vector3.zero;
         shaker._shakeRotationOffset = Vector4.zero;
     }
@@ -132,6 +139,8 @@ public class ObjectShaker : MonoBehaviour
             rotn.z -= _shakeRotationOffset.z;
             rotn.w -= _shakeRotationOffset.w;
             gameObject.transform.rotation = rotn;
+            _shakeOffset = Vector3.zero;
+            _shakeRotationOffset = Vector4.zero;
         }
 
         
