@@ -28,9 +28,9 @@ public class ObjectToggleSMB : StateMachineBehaviour
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // On exit, toggles again if the off point lies at the end or was not yet reached, so the
-        // objects end up back in their starting state.
-        if (toggleOffTime >= 1f || stateInfo.normalizedTime < toggleOffTime)
+        // On exit, toggles again if the on point was reached and the off point lies at the end or
+        // was not yet reached, so the objects end up back in their starting state.
+        if ((toggleOnTime <= 0f || _prevNormalizedTime >= toggleOnTime) && (toggleOffTime >= 1f || stateInfo.normalizedTime < toggleOffTime))
         {
             ToggleObjects();
         }
