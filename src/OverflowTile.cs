@@ -112,7 +112,7 @@ public class OverflowTile : MonoBehaviour {
         int index = UnityEngine.Random.Range(0, otherDecorations.Length);
         for (int i = 0; i < otherDecorations.Length; ++i) {
             otherDecorations[i].SetActive(i == index);
-            if (otherDecorations[i] == bonusDecoration.gameObject) {
+            if (bonusDecoration && otherDecorations[i] == bonusDecoration.gameObject) {
                 bonusDecoration.enabled = false;
             }
         }
