@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Moves this object against its parent's world movement, scaled by parallaxRate, and snaps it back
-/// once it has drifted loopDistance from where it started.
+/// Moves this object against its parent's world movement, scaled by parallaxRate, and, when loop is
+/// set, snaps it back once it has drifted loopDistance from where it started.
 /// </summary>
 public class ParallaxWithParent : MonoBehaviour
 {
@@ -36,7 +36,8 @@ public class ParallaxWithParent : MonoBehaviour
 			}
 		}
 		
-		// parent is null here when the object has no parent.
+		// parent is null here when the object has no parent, so there is nothing to follow.
+		if (parent == null) return;
 		Vector3 delta = parent.position - _lastParentPosition;
 		delta = delta * parallaxRate;
 		
@@ -46,9 +47,8 @@ public class ParallaxWithParent : MonoBehaviour
 		
 		_lastParentPosition = parent.position;
 		
-		// The reset runs whether or not loop is set, so a loopDistance of 0 pins the object to its
-		// start every frame.
-		if (Vector3.Distance(transform.localPosition, _startingLocalPos) >= loopDistance)
+		// The reset runs only when loop is set.
+		if (loop && Vector3.Distance(transform.localPosition, _startingLocalPos) >= loopDistance)
 		{
 			transform.localPosition = _startingLocalPos;
 		}
