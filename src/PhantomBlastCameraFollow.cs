@@ -127,10 +127,12 @@ public class PhantomBlastCameraFollow : MiniGameObject
             if (distance <= zoomMin) 
             {
                 transform.position = target.position + (dir.normalized * zoomMin);
+                distance = zoomMin;
             }
             else if (distance >= zoomMax) 
             {
                 transform.position = target.position + (dir.normalized * zoomMax);
+                distance = zoomMax;
             }
             
             if (!isZooming) 
