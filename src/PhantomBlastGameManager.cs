@@ -189,9 +189,8 @@ public class PhantomBlastGameManager : MiniGameBase
     {
         base.Update();
 
-        // GetKey is true on every held frame, so holding R restarts again each frame and starts a
-        // new InitLevel chain each time.
-        if (Input.GetKey(KeyCode.R)) 
+        // GetKeyDown is true only on the frame R is pressed, so holding R restarts the level once.
+        if (Input.GetKeyDown(KeyCode.R)) 
         {
             RestartLevel();
         }
