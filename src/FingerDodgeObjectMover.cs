@@ -62,8 +62,8 @@ public class FingerDodgeObjectMover : FingerDodgeObstructions
 			Dbg.LogError("Why not: " + transform.name);
 		}
 		
-		// The begin and end offsets are relative to moveTrans's world position at start, but are
-		// then assigned to localPosition, so they match only when the parent has no offset.
+		// The begin and end offsets are relative to moveTrans's world position at start, and are
+		// assigned to position as well.
 		beginPos = new Vector3(moveTrans.position.x + beginPosition.x, moveTrans.position.y + beginPosition.y,
 												moveTrans.position.z + beginPosition.z);
 		endPos = new Vector3(moveTrans.position.x + endPosition.x, moveTrans.position.y + endPosition.y,
@@ -73,20 +73,20 @@ public class FingerDodgeObjectMover : FingerDodgeObstructions
 
 		if (startMode == StartMode.Beginning)
 		{
-			moveTrans.localPosition = beginPos;
+			moveTrans.position = beginPos;
 			startPos = beginPos;
 		}
 		else if (startMode == StartMode.End)
 		{
 			// Starting at the end means the first leg travels back toward the beginning.
 			destReached = true;
-			moveTrans.localPosition = endPos;
+			moveTrans.position = endPos;
 			startPos = endPos;
 		}
 		else if (startMode == StartMode.Center)
 		{
 			startPos = Vector3.Lerp(endPos, beginPos, 0.5f);
-			moveTrans.localPosition = startPos;
+			moveTrans.position = startPos;
 			// For Center, Random and AtPosition the first leg runs from the start point to the end
 			// over only the remaining distance, so it ends at the same speed.
 			totalDistance = Vector3.Distance(startPos, endPos);
@@ -96,14 +96,14 @@ public class FingerDodgeObjectMover : FingerDodgeObstructions
 		{
 			float randomPos = Random.Range(0f, 1f);
 			startPos = Vector3.Lerp(beginPos, endPos, randomPos);
-			moveTrans.localPosition = startPos;
+			moveTrans.position = startPos;
 			totalDistance = Vector3.Distance(startPos, endPos);
 			destReached = true;
 		}
 		else if (startMode == StartMode.AtPosition)
 		{
 			startPos = Vector3.Lerp(beginPos, endPos, startAtPosition);
-			moveTrans.localPosition = startPos;
+			moveTrans.position = startPos;
 			totalDistance = Vector3.Distance(startPos, endPos);
 			destReached = true;
 		}

@@ -52,8 +52,7 @@ public class PhantomBlastObjectMover : MiniGameObject
             Dbg.LogError("Why not: " + transform.name);
         }
 
-        // Offsets are taken from the world position, yet the start is written to localPosition, so
-        // the two agree only when moveTrans has no offset parent.
+        // Offsets are taken from the world position, and the start is written to position as well.
         beginPos = new Vector3(moveTrans.position.x + beginPosition.x, moveTrans.position.y + beginPosition.y, moveTrans.position.z + beginPosition.z);
         endPos = new Vector3(moveTrans.position.x + endPosition.x, moveTrans.position.y + endPosition.y, moveTrans.position.z + endPosition.z);
         totalDistance = Vector3.Distance(beginPos, endPos);
@@ -61,13 +60,13 @@ public class PhantomBlastObjectMover : MiniGameObject
 
         if (startMode == StartMode.Beginning) 
         {
-            moveTrans.localPosition = beginPos;
+            moveTrans.position = beginPos;
             startPos = beginPos;
         } 
         else if (startMode == StartMode.End) 
         {
             destReached = true;
-            moveTrans.localPosition = endPos;
+            moveTrans.position = endPos;
             startPos = endPos;
         } 
         else if (startMode == StartMode.Center) 
@@ -75,7 +74,7 @@ public class PhantomBlastObjectMover : MiniGameObject
             // Non-Beginning modes shorten the first leg to the real distance from startPos to
             // endPos so the speed stays moveSpeed; later legs use the full length again.
             startPos = Vector3.Lerp(endPos, beginPos, 0.5f);
-            moveTrans.localPosition = startPos;
+            moveTrans.position = startPos;
             totalDistance = Vector3.Distance(startPos, endPos);
             destReached = true;
         } 
@@ -84,14 +83,14 @@ public class PhantomBlastObjectMover : MiniGameObject
             // Range is 0 to 1 inclusive; an exact 1 makes the first leg zero long.
             float rand = Random.Range(0f, 1f);
             startPos = Vector3.Lerp(beginPos, endPos, rand);
-            moveTrans.localPosition = startPos;
+            moveTrans.position = startPos;
             totalDistance = Vector3.Distance(startPos, endPos);
             destReached = true;
         } 
         else if (startMode == StartMode.AtPosition) 
         {
             startPos = Vector3.Lerp(beginPos, endPos, startAtPosition);
-            moveTrans.localPosition = startPos;
+            moveTrans.position = startPos;
             totalDistance = Vector3.Distance(startPos, endPos);
             destReached = true;
         }
@@ -173,7 +172,7 @@ public class PhantomBlastObjectMover : MiniGameObject
                             beginningTime = Time.time;
                         }
                         destReached = true;
-                        startPos = beginPos;
+                        startPos = (beginPos != startPos) ? beginPos : endPos;
                         totalDistance = totalDistanceDefault;
                         PlayBounceSFX();
                     }
@@ -203,7 +202,7 @@ public class PhantomBlastObjectMover : MiniGameObject
                         }
                         
                         destReached = false;
-                        startPos = endPos;
+                        startPos = (endPos != startPos) ? endPos : beginPos;
                         totalDistance = totalDistanceDefault;
                         PlayBounceSFX();
                     }
