@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Player ball that is aimed by dragging and launched with an impulse. A turn ends when its speed
-/// drops below 0.2 after it has gone faster than 5.
+/// drops below 0.2 after it has gone faster than 5, or after a launch has moved it at 0.2 or more.
 /// </summary>
 public class PhantomBlastPlayer : MiniGameObject {
 	
@@ -151,6 +151,7 @@ public class PhantomBlastPlayer : MiniGameObject {
 		sphereCollider.enabled = true;
 		
 		TouchActive(true);
+		aimingSprite.gameObject.SetActive(true);
 		
 		aimingActive = true;
 		
@@ -394,9 +395,9 @@ public class PhantomBlastPlayer : MiniGameObject {
 			
 			float playerSpeed = rbody.velocity.magnitude;
 			
-			// hasLaunched is only set once speed exceeds 5. Until then, the stop check below
-			// cannot end a turn that has just started.
-			if (playerSpeed > 5)
+			// hasLaunched is set once speed exceeds 5, or once a launched ball moves at 0.2 or more.
+			// Until then, the stop check below cannot end a turn that has just started.
+			if (playerSpeed > 5 || (launch && playerSpeed >= 0.2f))
 	        {
 				
 				launch = false;
