@@ -25,7 +25,7 @@ public class PhantomRunPrefabInstance : MonoBehaviour {
 		PhantomRunGameManager _game = PhantomRunGameManager.instance as PhantomRunGameManager;
 		GameObject inst = null;
 		if(_game!= null){
-		inst = _game.poolManager.Spawn(pi.prefab, pi.prefab.transform.position, Quaternion.identity);
+		inst = _game.poolManager.Spawn(pi.prefab, pi.prefab.transform.position, pi.prefab.transform.rotation);
 		}else{
 			inst = Instantiate(pi.prefab) as GameObject;
 		}
