@@ -178,6 +178,7 @@ public class PillBugsAimer : MonoBehaviour
 			markers[_currentMarkerIndex].SetActive(true);
 			markers[_currentMarkerIndex].transform.position = newPos;
 			_currentMarkerIndex++;
+			exceededMax = _currentMarkerIndex >= _maxMarkers;
 			_segmentDistance -= _segmentLength;
 			_prevPillbugPos = newPos;
 		}
