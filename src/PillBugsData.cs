@@ -138,8 +138,8 @@ public class PillBugsData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs InitLevelData a second time. That method only appends, so each run of Start adds
-	/// another thirty entries on top of whatever the list already holds.
+	/// Runs InitLevelData a second time. That method clears the list first, so each run of Start
+	/// rebuilds the same thirty entries.
 	/// </summary>
 	void Start() 
 	{
@@ -147,14 +147,16 @@ public class PillBugsData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Appends all thirty levels, six per step. It never clears gamedata first, so a second call
-	/// leaves every level in the list twice, with the second set starting at index 30. The call
+	/// Clears gamedata, then appends all thirty levels, six per step, so a second call rebuilds
+	/// the same list rather than adding a second copy of every level. The call
 	/// order below fixes each level's index, and moving one call shifts every level after it. The
 	/// step 3, 4 and 5 methods are defined interleaved further down, so their order in the file has
 	/// no effect here.
 	/// </summary>
 	public void InitLevelData()
 	{
+		this.gamedata.Clear();
+
 		// Step 1
 		Level1_1();
 		Level1_2();
