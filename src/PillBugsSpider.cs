@@ -84,9 +84,19 @@ public class PillBugsSpider : PillBugsObject
 
         if(subPath.Count <= 0)
         {
-            // Past the last order group this wraps back to group 0 and picks again through the
-            // recursion below.
-            _order = 0;
+            // With no points in this order group, this moves on to the next order group present,
+            // or wraps back to the lowest one, and picks again through the recursion below.
+            int next = int.MaxValue;
+            int lowest = int.MaxValue;
+            for(int i = 0; i < _pathPoints.Count; i++)
+            {
+                int o = _pathPoints[i].order;
+                if(o > _order && o < next)
+                    next = o;
+                if(o < lowest)
+                    lowest = o;
+            }
+            _order = next != int.MaxValue ? next : lowest;
         }
         else if(subPath.Count > 2)
         {
@@ -106,7 +116,7 @@ public class PillBugsSpider : PillBugsObject
         else
         {            
             // With one or two candidates only the current point is excluded. If a single candidate
-            // equals the current point, the call recurses again with the same state.
+            // equals the current point, the next order group is tried instead.
             int r = subPath.Count - 1;
             int ri = 0;
             if(r > 0)               
@@ -119,6 +129,8 @@ public class PillBugsSpider : PillBugsObject
                 _order ++;
                 return t;
             }            
+            else if(r == 0)
+                _order ++;
         }
         // A rejected pick retries by recursion, so every retry adds to the stack.
         return RandomizePath();        
