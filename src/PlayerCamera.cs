@@ -793,7 +793,8 @@ public class PlayerCamera : ManagedBehaviour
 		
 		float zoomSmoothValue = _isTransitioning == true ? TRANSITIONZOOMSMOOTHVALUE : ZOOMSMOOTHVALUE;
 		// Zoom easing divides by this; a factor below 1 would overshoot the target zoom.
-		zoomSmoothValue *= 100.0f * Time.deltaTime;
+		zoomSmoothValue /= Time.deltaTime * 100.0f;
+		zoomSmoothValue = Mathf.Max(1.0f, zoomSmoothValue);
 
 		Vector3 zoomCam = Vector3.zero;		
 		zoomCam += transform.forward * ZoomLevel;
