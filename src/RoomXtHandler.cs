@@ -192,10 +192,12 @@ public class RoomXtHandler : XtHandlerBase
 			if (response == "N")
 			{
 				string server = inData[index++];
-				// When the server field is "null", the method returns before the reset at the end,
-				// so the pending join name stays set and later joins are blocked.
+				// When the server field is "null", the pending join is cleared and the method
+				// returns.
 				if (server == "null")
 				{
+					_joinRoomName = string.Empty;
+					_denJoinPending = false;
 					return;
 				}
 
@@ -319,11 +321,11 @@ public class RoomXtHandler : XtHandlerBase
 			{
 				// go to the first 5 minutes fun and games
 				LevelDef ffmLevelDef = LevelChartData.GetDefWithDefID("1446", true);
-				RequestJoinRoom(ffmLevelDef);
 				
 				//Reset for the next request
 				_joinRoomName = string.Empty;
 				_denJoinPending = false;
+				RequestJoinRoom(ffmLevelDef);
 				// Returns early because RequestJoinRoom may have set a new pending name; the
 				// fields are cleared first so that request is not blocked.
 				return;
