@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using System.Text.RegularExpressions;
 
@@ -38,13 +39,13 @@ public class SBPROP {
         } else if( _value is int ) {
             return _value + string.Empty;
         } else if( _value is float ) {
-            return _value + string.Empty;
+            return ((float)_value).ToString( CultureInfo.InvariantCulture );
         } else if( _value is UnityEngine.Vector3 ) {
             // Written as one quoted string, so (1,2,3) becomes "1,2,3".
             string temp = "\"";
-            temp += ((UnityEngine.Vector3)_value).x + ",";
-            temp += ((UnityEngine.Vector3)_value).y + ",";
-            temp += ((UnityEngine.Vector3)_value).z;
+            temp += ((UnityEngine.Vector3)_value).x.ToString( CultureInfo.InvariantCulture ) + ",";
+            temp += ((UnityEngine.Vector3)_value).y.ToString( CultureInfo.InvariantCulture ) + ",";
+            temp += ((UnityEngine.Vector3)_value).z.ToString( CultureInfo.InvariantCulture );
             temp += "\"";
             return temp;
         } else if( _value is List<int> ) {
