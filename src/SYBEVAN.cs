@@ -4,6 +4,8 @@ public class SYBEVAN
 {
     private static MonoBehaviour _instance;
 
+    private class CoroutineHost : MonoBehaviour { }
+
     private static bool quitting = false;
 
     public static MonoBehaviour instance
@@ -17,7 +19,7 @@ public class SYBEVAN
                 GameObject gameObject = new GameObject("GlobalCoroutineObject");
                 // Survives scene loads, so coroutines started here keep running across scenes.
                 Object.DontDestroyOnLoad(gameObject);
-                _instance = gameObject.AddComponent<MonoBehaviour>();
+                _instance = gameObject.AddComponent<CoroutineHost>();
             }
             return _instance;
         }
