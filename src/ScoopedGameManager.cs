@@ -135,6 +135,10 @@ public class ScoopedGameManager : MiniGameBase
 			player1 = player2;
 			player2 = oldPlayer1;
 
+			int oldId = _me.playerId;
+			_me.playerId = _opponent.playerId;
+			_opponent.playerId = oldId;
+
 			myInfoIndex = 1;
 			opponentInfoIndex = 0;
 		}
