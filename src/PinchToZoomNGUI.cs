@@ -48,14 +48,18 @@ public class PinchToZoomNGUI : MonoBehaviour {
 				previousTouchDistance = currentTouchDistance;
 			}
 			
-			// Changes of 1 pixel or less are ignored. The previous zoomDelta keeps being applied,
-			// so the zoom coasts while fingers hold still.
+			// Changes of 1 pixel or less set zoomDelta to 0, so the zoom does not keep going while
+			// fingers hold still.
 			if (Mathf.Abs(touchDelta) > 1)
 			{
 				// For example, fingers that spread 50 pixels in a frame give a zoom step of 1.
 				zoomDelta = touchDelta * 0.02f;
 				
 				gameCam.isZooming = true;
+			}
+			else
+			{
+				zoomDelta = 0;
 			}
 			
 			gameCam.Zoom(zoomDelta);

@@ -361,16 +361,16 @@ public class TouchManager : SingletonManagerBase<TouchManager>
             return 0;
         }
         
-        // _touchCount comes from Input.touchCount, while slots are filled by finger id. With three
+        // _touchCount comes from Input.touchCount, and slots are filled by touch index. With three
         // fingers the count is 3 and IsTouchValid accepts any id below 3.
         _touchCount = Input.touchCount;
         for (int i = 0; i < _touchCount; ++i)
         {
             Touch touch = Input.GetTouch(i);
-            int id = touch.fingerId;
+            int id = i;
             
-            // Finger ids can reach MAX_TOUCHES or more, and the cache has only MAX_TOUCHES slots.
-            // With 2 slots, finger 2 folds onto slot 0 and finger 3 onto slot 1, so a later finger
+            // Touch indices can reach MAX_TOUCHES or more, and the cache has only MAX_TOUCHES slots.
+            // With 2 slots, touch 2 folds onto slot 0 and touch 3 onto slot 1, so a later touch
             // overwrites an earlier one in the same frame.
             if (id >= MAX_TOUCHES)
             {
@@ -683,12 +683,16 @@ public class TouchManager : SingletonManagerBase<TouchManager>
                     rotationDelta = Mathf.DeltaAngle(previousMultiTouchRotation.Value, currentMultiTouchRotation);
                     previousMultiTouchRotation = currentMultiTouchRotation;
                 }
-                // Distance changes of 1 px or less leave zoomDelta unchanged, so the last zoom
-                // value stays in use until a larger change arrives. Example: a 10 px spread gives
+                // Distance changes of 1 px or less set an existing zoomDelta to 0, so the camera
+                // does not keep zooming while the fingers rest. Example: a 10 px spread gives
                 // a zoomDelta of 0.2.
                 if (Mathf.Abs(distDelta) > 1)
                 {
                     zoomDelta = distDelta * 0.02f;
+                }
+                else if (zoomDelta != null)
+                {
+                    zoomDelta = 0;
                 }
 
                 // Rotation is picked up only after a single-frame turn of at least 5 degrees, so a
@@ -810,12 +814,12 @@ public class TouchManager : SingletonManagerBase<TouchManager>
 
     /// <summary>
     /// rotateDelta is non-null while two fingers are down, because only the state handlers that
-    /// entered Rotating required it. If exactly one finger remains, it becomes null again and
-    /// .Value throws.
+    /// entered Rotating required it. If a finger lifts, it becomes null again and the rotation is
+    /// released.
     /// </summary>
     private void UpdateSelectionStateRotating()
     {
-        if (_touchCount == 0)
+        if (rotateDelta == null)
         {
             if (_activeTouchable != null)
             {
@@ -965,7 +969,7 @@ public class TouchManager : SingletonManagerBase<TouchManager>
             {
                 // This if-block manages the case when the user presses a touchable when the "requiresTapToSelect" setting is false.
                 // In this situation, the touchable gets selected after the user let's go of it.
-                if (_touchingTouchable != null && _touchingTouchable.requiresTapToSelect == false)
+                if (_touchingTouchable != null && _touchingTouchable.requiresTapToSelect == false && _touchingTouchable.isSelectable)
                 {
                     SelectTouchable(_touchingTouchable);
                 }
