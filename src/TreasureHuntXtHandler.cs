@@ -161,7 +161,7 @@ public class TreasureHuntHandler : XtHandlerBase
         string huntDefID = inData[readIndex++];
         string prizeDefId = inData[readIndex++];
 
-        // The parsed prize is not passed on; the success message carries only the flag and the
+        // The parsed prize is passed on with the success message, along with the flag and the
         // hunt id.
         PrizeInfo prize = null;
         if (success)
@@ -191,7 +191,8 @@ public class TreasureHuntHandler : XtHandlerBase
 
             MessageDispatcher.SendDictionaryMessage("Nework.jf",
                                     "success", success,
-                                    "defID", huntDefID);
+                                    "defID", huntDefID,
+                                    "prize", prize);
         }
         else
         {
