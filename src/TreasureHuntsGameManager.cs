@@ -100,8 +100,8 @@ public class TreasureHuntsGameManager : MiniGameBase
 	private GameState _gameState = GameState.GameState_WaitForStart;
 
 	//treasures to unbox, both x and y must not be < 0 to be valid
-	private int _collectTreasureX;
-	private int _collectTreasureY;
+	private int _collectTreasureX = -1;
+	private int _collectTreasureY = -1;
 	private float _collectTreasureTimer;
 	private GameObject _gemEffect;
 	private string _gemEffectSFX;
