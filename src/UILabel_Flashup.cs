@@ -100,6 +100,7 @@ public class UILabel_Flashup : MonoBehaviour
 			_localOffset = transform.localPosition;
 		}
 
+		_timer = 0;
 		gameObject.SetActive(true);
 	}
 
