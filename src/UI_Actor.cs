@@ -702,6 +702,13 @@ public class UI_Actor : ManagedBehaviour
 			yield return SYBEVAN.instance.StartCoroutine(BuildPersistentEmoteFromLists(inOptionalData));
 		}
 
+		if (_currentPersistentEmoteDef == null)
+		{
+			DestroyPersistentEmote();
+			_loadPersistentEmoteCoroutine = null;
+			yield break;
+		}
+
 		if (_currentPersistentEmoteObject == null)
 		{
 			Dbg.LogError("Error loading Persistent emote bundle " + _currentPersistentEmoteDef.bundleID);
@@ -713,8 +720,8 @@ public class UI_Actor : ManagedBehaviour
 		_currentPersistentEmoteObject.transform.localPosition = Vector3.zero;
 		_currentPersistentEmoteObject.transform.localScale = Vector3.one * _currentPersistentEmoteDef.scale;
 
-		// The handle is cleared only on success. After a failed load it still refers to a finished
-		// coroutine, and stopping that later is harmless.
+		// The handle is cleared on success or after a hide. After a failed load it still refers to a
+		// finished coroutine, and stopping that later is harmless.
 		_loadPersistentEmoteCoroutine = null;
 	}
 
@@ -747,6 +754,13 @@ public class UI_Actor : ManagedBehaviour
 			{
 				emotePiece = loadedAsset;
 			}));
+
+			if (_currentPersistentEmoteDef == null)
+			{
+				if (emotePiece)
+					Destroy(emotePiece);
+				yield break;
+			}
 
 			if (emotePiece)
 			{
