@@ -77,8 +77,10 @@ public class UI_AvatarAccessoryItem : ManagedBehaviour {
 	{
 		base.MOnDisable();
 		// Show runs on this object's own coroutine and can stop mid-load, so Loading(false) may
-		// never run. The flag is cleared here so it does not stay set.
-		isLoading = false;
+		// never run. The loading state is cleared here so it does not stay set, and Show runs again
+		// on the next visible frame.
+		Loading(false);
+		_isVisible = false;
 	}
 
 	public void Setup(AvatarAccessoryInfo inInfo)
@@ -194,10 +196,10 @@ public class UI_AvatarAccessoryItem : ManagedBehaviour {
 		if (!_spawnedClone)
 		{
 			Loading(true);
+			_spawnedClone = true;
 			yield return SYBEVAN.instance.StartCoroutine(SharedUtils.GetModel(_attachGameObject, background, null, _accessoryInfo.def,
 				_accessoryInfo.color1DefID, _accessoryInfo.color2DefID, _accessoryInfo.color3DefID, _accessoryInfo.color4DefID, 
 				true, true, true));
-			_spawnedClone = true;
 			Loading(false);
 		}
 	}
