@@ -22,6 +22,7 @@ public class UI_Btn_AddAvatar : ManagedBehaviour
         while (hudScrim == null)
         {
             yield return null;
+            hudScrim = WindowManager.GetWindow("UI_Window_HUDScrim") as UI_Window_HUDScrim;
         }
 
 		WindowManager.CloseWindow("UI_Window_TreasureHuntMap", true);
@@ -149,6 +150,7 @@ public class UI_Btn_AddAvatar : ManagedBehaviour
 		{
 			//Wait for scrim to exist before doing work.
 			yield return null;
+			hudScrim = WindowManager.GetWindow("UI_Window_HUDScrim") as UI_Window_HUDScrim;
 		}
 
 		hudScrim.Setup(true);
