@@ -280,7 +280,9 @@ public class UI_Btn_AvatarSelect : ManagedBehaviour {
         if (_avatarIsSpawned == false) {
             // load the avatar
             Loading(true);
-            _spawnedAvatar = AvatarManager.CreateAvatarNow("26494", avatarInfo, Vector3.zero, Quaternion.identity, null);
+            if (_spawnedAvatar == null) {
+                _spawnedAvatar = AvatarManager.CreateAvatarNow("26494", avatarInfo, Vector3.zero, Quaternion.identity, null);
+            }
             // Reparenting waits for the build to finish so the finished model takes the local
             // transform and layer.
             while(_spawnedAvatar.actor.finishedBuilding == false) {
