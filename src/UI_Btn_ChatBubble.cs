@@ -153,7 +153,7 @@ public class UI_Btn_ChatBubble : ManagedBehaviour {
     }
 
     private void FindAndSetDuplicateLabel(UILabel inLabel) {
-        UILabel[] labels = gameObject.GetComponentsInChildren<UILabel>();
+        UILabel[] labels = gameObject.GetComponentsInChildren<UILabel>(true);
         for (int i = 0; i < labels.Length; i++) {
             // Matches on the label name, so the main label itself is included and rewritten with
             // its own text.
