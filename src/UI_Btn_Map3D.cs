@@ -196,6 +196,8 @@ public class UI_Btn_Map3D : ManagedBehaviour
 		// that land is selected.
 		if ( enumButtonType != UI_Window_Map3D.EButtonType.LAND ) // parent buildings only
 		{
+			TouchTimerUpdate();
+
 			// get parent
 			if ( parentLand == null ) // shouldn't happen
 			{
