@@ -223,6 +223,7 @@ public class UI_Btn_Master : ManagedBehaviour {
 		}
 		else if(!button.isEnabled && type != EType.DISABLED)
 		{
+			typeFromDisable = type;
 			SetType(EType.DISABLED);
 		}
     }
