@@ -146,10 +146,11 @@ public class UI_Btn_TreasureHunt_Create : ManagedBehaviour
     private IEnumerator WaitForTreasureHuntWindow()
     {
         UI_Window_TreasureHunt_Start window_TreasureHunt_Start = WindowManager.OpenWindow("UI_Window_TreasureHunt_Start") as UI_Window_TreasureHunt_Start;
-        // OpenWindow may return null, and this loop keeps retrying with that same null reference.
+        // OpenWindow may return null, so this loop asks for the window again each frame.
         while (window_TreasureHunt_Start == null)
         {
             yield return null;
+            window_TreasureHunt_Start = WindowManager.GetWindow("UI_Window_TreasureHunt_Start") as UI_Window_TreasureHunt_Start;
         }
 
         if (window_TreasureHunt_Start != null)
@@ -173,6 +174,7 @@ public class UI_Btn_TreasureHunt_Create : ManagedBehaviour
         while (hudScrim == null)
         {
             yield return null;
+            hudScrim = WindowManager.GetWindow("UI_Window_HUDScrim") as UI_Window_HUDScrim;
         }
 
         WindowManager.CloseWindow("UI_Window_TreasureHuntMap");
@@ -289,6 +291,7 @@ public class UI_Btn_TreasureHunt_Create : ManagedBehaviour
         while (hudScrim == null)
         {
             yield return null;
+            hudScrim = WindowManager.GetWindow("UI_Window_HUDScrim") as UI_Window_HUDScrim;
         }
         // The scrim covers the screen until the map instance exists.
         hudScrim.Setup(true);
