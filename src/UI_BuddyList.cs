@@ -299,12 +299,21 @@ public class UI_BuddyList : FENSANOR.NGUI.UIWindow {
 	}
 	
 	/// <summary>
-	/// Rows already present are not cleared first, so if this message arrives after OnOpen has
-	/// filled the lists, they will hold duplicates.
+	/// Rows already present are destroyed first, so the lists are rebuilt without duplicates.
 	/// </summary>
 	private void OnBuddyList(IMessage inMsg) {
+		ClearRows(_onlineBuddiesRowList);
+		ClearRows(_allBuddiesRowList);
+		ClearRows(_nearbyBuddiesRowList);
 		FillBuddyList();
 		FillNearbyList();
+	}
+
+	private void ClearRows(List<UI_BuddyRow> rows) {
+		for(int i = 0; i < rows.Count; i++) {
+			Destroy(rows[i].gameObject);
+		}
+		rows.Clear();
 	}
 	
 	private void OnBlockList(IMessage inMsg) {
@@ -403,10 +412,12 @@ public class UI_BuddyList : FENSANOR.NGUI.UIWindow {
 			// The null check is needed because rows for non-buddies in the same list have no
 			// BuddyInfo.
 			UI_BuddyRow nearbyRow = _nearbyBuddiesRowList.Find(delegate(UI_BuddyRow row){
-				return (row.BuddyInfo != null && row.BuddyInfo.UserName == avInfo.userName);
+				return (row.BuddyInfo != null ? row.BuddyInfo.UserName == avInfo.userName : row.userInfo.GetUserName(false) == avInfo.userName);
 			});
-			_nearbyBuddiesRowList.Remove(nearbyRow);
-			Destroy(nearbyRow.gameObject);
+			if(nearbyRow){
+				_nearbyBuddiesRowList.Remove(nearbyRow);
+				Destroy(nearbyRow.gameObject);
+			}
 			SYBEVAN.instance.StartCoroutine(Reposition(gridNearbyBuddies, scrollNearbyBuddies));
 		}
 		else{
@@ -414,8 +425,10 @@ public class UI_BuddyList : FENSANOR.NGUI.UIWindow {
 			UI_BuddyRow nearbyRow = _nearbyBuddiesRowList.Find(delegate(UI_BuddyRow row){
 				return (row.userInfo.GetUserName(false) == avInfo.userName);
 			});
-			_nearbyBuddiesRowList.Remove(nearbyRow);
-			Destroy(nearbyRow.gameObject);
+			if(nearbyRow){
+				_nearbyBuddiesRowList.Remove(nearbyRow);
+				Destroy(nearbyRow.gameObject);
+			}
 		}
 	}
 	
