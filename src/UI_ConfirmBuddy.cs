@@ -21,7 +21,7 @@ public class UI_ConfirmBuddy : UIPopup
 {
 	/// <summary>
 	/// Shared across popup instances; the head entry is the request on screen and leaves the queue
-	/// only in OnConfirmButton.
+	/// in OnConfirmButton or when the auto-close timer expires.
 	/// </summary>
 	private static Queue<UserNameWithStatus> _userNameQueue = new Queue<UserNameWithStatus>();
 	public static void QueueConfirmBuddyRequest(string inUserName, UserNameStatus inUserNameStatus)
@@ -75,6 +75,7 @@ public class UI_ConfirmBuddy : UIPopup
 			_timerToClose -= Time.deltaTime;
 			if (_timerToClose <= 0)
 			{
+				_userNameQueue.Dequeue();
 				Close();
 				Dbg.LogError("Closed Request After " + GlobalChartData.GetFloatWithDefID("26393", 0) + " seconds (chart set)");
 			}
