@@ -161,9 +161,10 @@ public class UI_DenCustomize : UIWindow {
 	
 	//--------------------------------------------------------
 	public void SetupSelections() {
-		// Because destruction is deferred, the old children still count in PreSpawnSelection,
-		// whose empty-table check then skips spawning in the same frame.
+		// Because destruction is deferred, the old children are detached so PreSpawnSelection's
+		// empty-table check sees an empty table in the same frame.
 		RemoveSelections();
+		cat.tableFurniture.transform.DetachChildren();
 		PreSpawnSelection();
 		Dbg.Log("SetupSelections");
 	}
@@ -311,7 +312,9 @@ public class UI_DenCustomize : UIWindow {
 		labelInventoryCount.text = SharedUtils.GetInventoryCountString(SharedUtils.EInventoryType.DEN_ACC);
 		SharedUtils.SetActiveUI(m_groupAll, show);
 		SharedUtils.SetActiveUI(groupOnOff, show);
-		SharedUtils.SetActiveUI(UI_HUD.instance.denCustomizeButton, show);
+		if(UI_HUD.instance) {
+			SharedUtils.SetActiveUI(UI_HUD.instance.denCustomizeButton, show);
+		}
 		if(!show) {
 			return;
 		}
