@@ -59,7 +59,7 @@ public class UI_DragItem : UIDragDropItem
                 mTable = NGUITools.FindInParents<UITable>(mParent);
 
                 // Re-enable the drag scroll view
-                if (mDragScrollView != null) StartCoroutine(EnableDragScrollView());
+                if (mDragScrollView != null) mDragScrollView.StartCoroutine(EnableDragScrollView());
 
                 // Notify the widgets that the parent has changed
                 NGUITools.MarkParentAsChanged(gameObject);
