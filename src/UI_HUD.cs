@@ -133,6 +133,14 @@ public class UI_HUD : UIWindow {
         MessageDispatcher.RemoveListener("OnBuddyAdded", UpdateBuddyListAlert);
         MessageDispatcher.RemoveListener("Network.zg", OnUserVarGet);
         MessageDispatcher.RemoveListener("LevelLoaded", OnLevelLoaded);
+        MessageDispatcher.RemoveListener("OnLogin", OnLoginEvent);
+        MessageDispatcher.RemoveListener("OnCurrencyUpdate", OnCurrencyUpdate);
+        MessageDispatcher.RemoveListener("OnCurrencyGifted", OnCurrencyGifted);
+        MessageDispatcher.RemoveListener("OnHUDButtonPress", OnHudButtonPress);
+        MessageDispatcher.RemoveListener("Network.ep", OnJagPush);
+        MessageDispatcher.RemoveListener("Network.er", OnJagRead);
+        MessageDispatcher.RemoveListener("Network.fd", OnDisciplined);
+        SingletonManagerBase<TouchManager>.instance.OnTouchHold -= OnTouchHold;
     }
 
     public override void MOnEnable() {
