@@ -176,10 +176,10 @@ public class UI_Inbox : FENSANOR.NGUI.UIWindow
         item.labelMessageDate.text = "MM/DD/YYYY";
         item.labelMessagePreview.text = jagInfo.MessageText;
 
-        // Higher IDs give lower keys, so sorting names ascending puts newest first; e.g. ID 9875
-        // gives "125-9875", ahead of ID 9000's "1000-9000". This only holds for IDs below 10000.
-        int sortKey = 10000 - jagInfo.MessageID;
-        item.name = sortKey.ToString("000") + "-" + jagInfo.MessageID.ToString();
+        // Higher IDs give lower keys, so sorting names ascending puts newest first; keys are padded
+        // to a fixed width so text order matches number order.
+        int sortKey = int.MaxValue - jagInfo.MessageID;
+        item.name = sortKey.ToString("D10") + "-" + jagInfo.MessageID.ToString();
 
         if (jagInfo.IsRead)
         {
