@@ -74,6 +74,11 @@ public class UI_InteractiveButtonSecretArea:UI_InteractiveButton
 				yield return null;
 			}
 
+			if (_primaryDef == null)
+			{
+				_primaryDef = AvatarChartData.GetDefWithDefID(_primaryID);
+			}
+
 			// sanity check on our avatar def
 			if (_primaryDef == null)
 			{
