@@ -225,6 +225,12 @@ public class UI_InventoryItem:ManagedBehaviour
 		// The model is fetched once per tile; later shows just reactivate the attach point.
 		if( _3dObjectSpawned == false )
 		{
+			// A load already in progress sets the final visibility when it completes.
+			if (_loading)
+			{
+				yield break;
+			}
+
 			// Cause the loading ring to display
 			Loading(true);
 
@@ -256,7 +262,7 @@ public class UI_InventoryItem:ManagedBehaviour
 			Loading(false);
 		}
 		
-		SharedUtils.SetActive(_attachGameObject, true);
+		SharedUtils.SetActive(_attachGameObject, _isVisible);
     }
 
 	/// <summary>
@@ -282,6 +288,8 @@ public class UI_InventoryItem:ManagedBehaviour
         // appearance and hides it when off-screen.
         if( _isVisible != _spriteBGVisible )
         {
+			_isVisible = _spriteBGVisible;
+
 			if (_spriteBGVisible)
 			{
 				// Visibility is recorded at once, so a Show still loading is not restarted by the
@@ -292,8 +300,6 @@ public class UI_InventoryItem:ManagedBehaviour
 			{
 				Hide();
 			}
-
-			_isVisible = _spriteBGVisible;
         }
 	}
 
