@@ -180,7 +180,7 @@ public class UI_Item_ChatHistory:ManagedBehaviour
 	{
 		// Runs once a layout pass has given the label its height: background is label width + 67
 		// and height + 10.
-		if( !_bgHasRefreshed && spriteBG.height != labelMessage.height + 10 )
+		if( !_bgHasRefreshed && (spriteBG.height != labelMessage.height + 10 || !spriteBG.gameObject.activeSelf) )
 		{
 			spriteBG.width = labelMessage.width + 67;
 			spriteBG.height = labelMessage.height + 10;
