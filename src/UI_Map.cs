@@ -10,12 +10,14 @@ public class UI_Map : ManagedBehaviour
 	public UIScrollView 								scrollViewMapItems;
 	public UI_Btn_MapItem 							mapItemPrefab;
 	List<UITweener>										_buttonOpenTweens			= new List<UITweener>();
+	bool												_buttonsCreated				= false;
 
 	public override void MOnEnable()
 	{
 		base.MOnEnable();
 
 		// Every level except login, minigame and den gets a button.
+		if (!_buttonsCreated)
 		for (int i = 0; i < ChartDataObject<LevelDef, LevelChartData>.instance.defList.Count; i++)
 		{
 			LevelDef levelDef 		= ChartDataObject<LevelDef, LevelChartData>.instance.defList[i];
@@ -32,8 +34,8 @@ public class UI_Map : ManagedBehaviour
 				}
 			}
 		}
-		// Buttons are created on every enable. Neither the children nor _buttonOpenTweens are
-		// cleared in this code.
+		_buttonsCreated						= true;
+		// Buttons are created on the first enable only and reused afterwards.
 		gridMapItems.repositionNow 			= true;
 
 		for (int i = 0; i < _buttonOpenTweens.Count; i++)
