@@ -51,8 +51,8 @@ public class UI_PlayerHUD : ManagedBehaviour
 			
 			if(m_emoteTimer <= 0)
 			{
-				// The end-of-tween callback is looked up by the name "DisableEmote".
-				m_emoteTweenOut.callWhenFinished = "DisableEmote";
+				// The end-of-tween callback is looked up by the name "DisabelEmote".
+				m_emoteTweenOut.callWhenFinished = "DisabelEmote";
 				m_emoteTweenOut.Play(true);
 				m_emoteTimer = m_emoteTime;
 			}
