@@ -8,6 +8,7 @@ public class UI_Popup_ItemViewer : UIWindow
 	public GameObject groupLoading;
 	public UILabel labelName;
 	public UI_SpinWithMouse spinScript;
+	private GameObject currentClone;
 
 	public override void Awake()
 	{
@@ -24,7 +25,11 @@ public class UI_Popup_ItemViewer : UIWindow
 	{
 		Loading(true);
 
+		if (currentClone != null)
+			Object.Destroy(currentClone);
+
 		GameObject clonedObject = SharedUtils.Instance(inGameObject) as GameObject;
+		currentClone = clonedObject;
 		clonedObject.transform.parent = spawnedItemParent;
 		clonedObject.transform.localScale = SharedUtils.One;
 		clonedObject.transform.localPosition = SharedUtils.Zero;
