@@ -178,7 +178,7 @@ public class UI_Popup_StoreItem : ManagedBehaviour {
 		SharedUtils.SetCurrencyIcon(_info, iconCurrency);
 
 		// update the button
-		SetData ();
+		SYBEVAN.instance.StartCoroutine(SetData ());
 
 		//sets whether on not to allow color change;
 		var denAccDef = _info.def as DenAccessoryDef;
@@ -393,7 +393,7 @@ public class UI_Popup_StoreItem : ManagedBehaviour {
 		SYBEVAN.instance.StartCoroutine(SpawnAccessory());
 
 		// update the name and price labels
-		SetData ();
+		SYBEVAN.instance.StartCoroutine(SetData ());
 
 		SharedUtils.SetActiveUI(groupGemSkin, true);
 	}
