@@ -18,10 +18,17 @@ public class UI_Popup_WhatNext : UIWindow {
 	}
 
 	/// <summary>
-	/// Buttons are added on every open with no cleanup of earlier ones; the grid lays them out on
+	/// Buttons from earlier opens are removed before new ones are added; the grid lays them out on
 	/// its next update.
 	/// </summary>
 	private void BuildButtons() {
+		for(int i = grid.transform.childCount - 1; i >= 0; i--) {
+			Transform child = grid.transform.GetChild(i);
+			if(child.GetComponent<UI_Btn_WhatNext>() == null) continue;
+			child.parent = null;
+			Destroy(child.gameObject);
+		}
+
 		for(int i = 0; i < options.Length; i++) {	// i'm assuming there are at most 4
 			UI_Btn_WhatNext button = SharedUtils.Instance (buttonPrefab) as UI_Btn_WhatNext;
 			button.transform.parent = grid.transform;
