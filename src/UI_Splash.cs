@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Startup screen. instance is set in Awake and cleared in OnDisable, so it is null while the
+/// Startup screen. instance is set in Awake and OnEnable and cleared in OnDisable, so it is null while the
 /// screen is disabled.
 /// </summary>
 public class UI_Splash : MonoBehaviour
@@ -31,6 +31,11 @@ public class UI_Splash : MonoBehaviour
 	}
 
 	private void Awake()
+	{
+		instance = this;
+	}
+	
+	private void OnEnable()
 	{
 		instance = this;
 	}
