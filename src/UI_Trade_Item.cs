@@ -86,13 +86,13 @@ public class UI_Trade_Item : ManagedBehaviour
     /// </summary>
     public void BtnClicked_Item()
     {
-        if (def.isIAP)
+        if (def != null && def.isIAP)
         {
             WindowManager.QueuePopupOK(LocalizationChartData.GetString("26658"), LocalizationChartData.GetString("17640"));
             return;
         }
 
-        if (!def.canTrade)
+        if (def != null && !def.canTrade)
         {
             WindowManager.QueuePopupOK(LocalizationChartData.GetString("26657"), LocalizationChartData.GetString("17640"));
             return;
@@ -134,12 +134,17 @@ public class UI_Trade_Item : ManagedBehaviour
     }
 
     /// <summary>
-    /// Passing null clears the slot; def and the created inventory item are left from the previous
-    /// assignment.
+    /// Passing null clears the slot; def is left from the previous assignment, and any previously
+    /// created inventory item is destroyed.
     /// </summary>
     public void SetAssigned(TradeItem inTradeItem)
     {
         item = inTradeItem;
+        if (_invItem != null)
+        {
+            Destroy(_invItem.gameObject);
+            _invItem = null;
+        }
         if (assigned)
         {
             if (inTradeItem.type == TradeItemType.AvatarAccessory)
@@ -165,7 +170,7 @@ public class UI_Trade_Item : ManagedBehaviour
 
         // In Edit mode this reads _invItem, so an unassigned slot that never had an item would
         // have no inventory item to tint.
-        if (mode == Mode.Edit)
+        if (mode == Mode.Edit && _invItem != null)
         {
             _invItem.spriteBG.color = SharedUtils.SetColor(255, 246, 115);
         }
