@@ -47,7 +47,8 @@ public class UI_TreasureChest : ManagedBehaviour
 
     IEnumerator OpenChest(float inOpenAnimTime)
     {
-        _animation.Play("Open");
+        if (_animation)
+            _animation.Play("Open");
 
         SharedUtils.SetActiveUI(FXGems, true);
 
@@ -59,7 +60,8 @@ public class UI_TreasureChest : ManagedBehaviour
         if (_button)
             _button.isEnabled = false;
 
-        _animation.Play("OpenIdle");
+        if (_animation)
+            _animation.Play("OpenIdle");
     }
 
     public void Disable()
