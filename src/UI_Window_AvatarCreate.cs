@@ -183,7 +183,7 @@ public class UI_Window_AvatarCreate : FENSANOR.NGUI.UIWindow {
         SharedUtils.SetActiveUI(groupLogIn, !NetworkManager.IsLoggedIn);
 
         if (_spawnedAvatar != null) {
-            bool enabled = !_spawnedAvatar.actorUILoadingSpiral.groupLoadingSpiral.activeSelf && !IsClosing || !IsOpening;
+            bool enabled = !_spawnedAvatar.actorUILoadingSpiral.groupLoadingSpiral.activeSelf && !IsClosing && !IsOpening;
             buttonBuy.isEnabled = enabled;
             playButton.isEnabled = enabled;
             buttonLoginExisting.isEnabled = enabled;
@@ -537,7 +537,7 @@ public class UI_Window_AvatarCreate : FENSANOR.NGUI.UIWindow {
             Actor thisActor = avatarParent.GetChild(i).GetComponent<Actor>();
             // Actors already under avatarParent are reused by def id. They are reactivated instead
             // of being built again.
-            if (thisActor.avatarDef.defID == inAvatar.info.defID) {
+            if (thisActor != null && thisActor.avatarDef.defID == inAvatar.info.defID) {
                 _spawnedAvatar = thisActor.gameObject.GetComponent<AvatarBase>();
                 if (_spawnedAvatar != null && _spawnedAvatar.gameObject != null) {
                     SharedUtils.SetActive(_spawnedAvatar.gameObject, true);
@@ -852,6 +852,7 @@ public class UI_Window_AvatarCreate : FENSANOR.NGUI.UIWindow {
     }
 
     void CloseWindow(IMessage imsg) {
+        MessageDispatcher.RemoveListener("Network.aa", CloseWindow);
         DictionaryMessage message = (DictionaryMessage)imsg;
         Close();
 
@@ -1142,6 +1143,7 @@ public class UI_Window_AvatarCreate : FENSANOR.NGUI.UIWindow {
     }
 
     void OnWorldLogin(IMessage inMsg) {
+        CancelTimeout();
         DictionaryMessage message = (DictionaryMessage)inMsg;
         LoginStatus status = (LoginStatus)((int)message["status"]);
         // Only a successful world login waits for avatar data, and that data then enters the world
