@@ -85,6 +85,7 @@ public class UI_Window_AvatarSwitch : UIWindow
 		if (flag)
 		{
 			BuildButtons();
+			SharedUtils.SetActiveUI(groupRecycleButton, UserInfo.Me.User.Avatars.Count > 1);
 		}
 		else
 		{
