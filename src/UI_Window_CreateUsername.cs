@@ -332,6 +332,7 @@ public class UI_Window_CreateUsername : FENSANOR.NGUI.UIWindow
             monthSelected = 1;
             dataInput.dropDownBirthdayMonth.currentSelection = 1;
             dataInput.dropDownBirthdayDay.currentSelection = 1;
+            dataInput.birthdayDay = 1;
             dataInput.birthdayYear = DateTime.Today.Year - 5;
         }
 
@@ -360,14 +361,13 @@ public class UI_Window_CreateUsername : FENSANOR.NGUI.UIWindow
             && dataInput.dropDownBirthdayDay.spawnedButtons.Count > 0)
         {
             // If the chosen day no longer exists, the list centres on the last valid day, so a
-            // 31st becomes the 30th or the 28th/29th. This assumes birthdayDay is at least 1,
-            // because day 0 would index -1.
+            // 31st becomes the 30th or the 28th/29th. A day of 0 centres on the first day.
             if (numberOfDaysInMonth < dataInput.birthdayDay)
             {
                 dataInput.dropDownBirthdayDay.centerOnChild.CenterOn(dataInput.dropDownBirthdayDay.spawnedButtons[numberOfDaysInMonth - 1].transform as Transform);
             } else
             {
-                dataInput.dropDownBirthdayDay.centerOnChild.CenterOn(dataInput.dropDownBirthdayDay.spawnedButtons[dataInput.birthdayDay - 1].transform as Transform);
+                dataInput.dropDownBirthdayDay.centerOnChild.CenterOn(dataInput.dropDownBirthdayDay.spawnedButtons[Mathf.Max(dataInput.birthdayDay, 1) - 1].transform as Transform);
             }
         }
     }
@@ -690,7 +690,6 @@ public class UI_Window_CreateUsername : FENSANOR.NGUI.UIWindow
         lastCheckedUserName = string.Empty;
         // A reply already in flight belongs to the old text, so it is marked to be ignored.
         _ignoreNextResponse = _waitingForResponse;
-        _waitingForResponse = false;
         // Rerunning the password rules matters because they depend on the username.
         if (Password.Length > 0)
         {
@@ -837,6 +836,7 @@ public class UI_Window_CreateUsername : FENSANOR.NGUI.UIWindow
         if (_ignoreNextResponse)
         {
             _ignoreNextResponse = false;
+            _waitingForResponse = false;
             return;
         }
 
