@@ -59,6 +59,8 @@ public class UI_Window_Facts : UIWindow
     /// </summary>
     private float picChangeTime = -5.0f;
 	private List<Texture2D>			_factImages = new List<Texture2D>();
+	private Coroutine				factsTextRoutine;
+	private Coroutine				factsImagesRoutine;
 	//
 	//Accessors
 	//
@@ -171,14 +173,14 @@ public class UI_Window_Facts : UIWindow
         base.MUpdate();
 
         // Releasing the mouse re-enables colliders and carousel dragging only when more than one
-        // image is pending and no slide is running.
-        if (_factImages.Count > 0 && facts != null)
+        // image is loaded and no slide is running.
+        if (factsList != null && factsList.Count > 0 && facts != null)
         {
             if (paused)
             {
                 return;
             }
-            if (_factImages.Count > 1 && !inAnimation)
+            if (factsList.Count > 1 && !inAnimation)
             {
                 if (Input.GetMouseButtonUp(0))
                 {
@@ -217,7 +219,7 @@ public class UI_Window_Facts : UIWindow
 
 		// Text and the first image load asynchronously on SYBEVAN's coroutine host, so Setup returns
 		// before the labels and textures are filled in.
-		SYBEVAN.instance.StartCoroutine(SetupFactsText());
+		factsTextRoutine = SYBEVAN.instance.StartCoroutine(SetupFactsText());
 		if (PlayerCamera.instance != null &&
             UICamera.mainCamera != null &&
             tweenPos != null &&
@@ -344,7 +346,7 @@ public class UI_Window_Facts : UIWindow
 
             textureFactPic1.mainTexture = currentNode.Value;
 
-			SYBEVAN.instance.StartCoroutine(SetupFactsImages());
+			factsImagesRoutine = SYBEVAN.instance.StartCoroutine(SetupFactsImages());
         }
 	    else
 		{
@@ -399,8 +401,7 @@ public class UI_Window_Facts : UIWindow
 		if (_factImages.Count > 1)
 		{
 			// The list is rebuilt from every image, and then _factImages is emptied. After this,
-			// _factImages.Count is 0, so SetImageBlockAnimationsEnabled and MUpdate treat the card
-			// as having no multiple images.
+			// SetImageBlockAnimationsEnabled and MUpdate read the image count from factsList.
 			factsList = new LinkedList<Texture2D>(_factImages);
 			_factImages.Clear();
 			currentNode = factsList.First;
@@ -499,7 +500,7 @@ public class UI_Window_Facts : UIWindow
 
 	/// <summary>
 	/// Colliders of the in slots are always turned on. Dragging follows b only when more than one
-	/// image is pending, otherwise it stays off.
+	/// image is loaded, otherwise it stays off.
 	/// </summary>
 	private void SetImageBlockAnimationsEnabled( bool b )
 	{
@@ -513,7 +514,7 @@ public class UI_Window_Facts : UIWindow
 
 		if (carouselItemPic1 != null && carouselItemPic2 != null)
 		{
-			if (_factImages.Count > 1)
+			if (factsList != null && factsList.Count > 1)
 			{
 				carouselItemPic1.enabled = b;
 				carouselItemPic2.enabled = b;
@@ -634,10 +635,13 @@ public class UI_Window_Facts : UIWindow
 	{
         Dbg.LogWarning("Facts closing, playing sound: " + closeSound);
         SingletonManagerBase<AudioManager>.instance.PlaySound(closeSound);
-		// StopCoroutine with a new enumerator instance does not match the running ones, so the
-		// loads may keep going after close.
-		SYBEVAN.instance.StopCoroutine(SetupFactsText());
-		SYBEVAN.instance.StopCoroutine(SetupFactsImages());
+		// Stop the running loads so they do not continue after close.
+		if (factsTextRoutine != null)
+			SYBEVAN.instance.StopCoroutine(factsTextRoutine);
+		if (factsImagesRoutine != null)
+			SYBEVAN.instance.StopCoroutine(factsImagesRoutine);
+		factsTextRoutine = null;
+		factsImagesRoutine = null;
 
         if (img1_isIn && groupPic02 != null)
         {
