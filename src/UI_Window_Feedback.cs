@@ -402,7 +402,14 @@ public class UI_Window_Feedback : UIWindow
     public void OnSubmit_Message()
     {
         // Moves focus from the message to the e-mail input of whichever keyboard is active.
-        inputEmailAJ.isFocused = KeyboardManager.CustomKeyboardAvailable;
-        inputEmail.isSelected = !KeyboardManager.CustomKeyboardAvailable;
+        if (inputEmailAJ != null)
+        {
+            inputEmailAJ.isFocused = KeyboardManager.CustomKeyboardAvailable;
+        }
+
+        if (inputEmail != null)
+        {
+            inputEmail.isSelected = !KeyboardManager.CustomKeyboardAvailable;
+        }
     }    
 }
