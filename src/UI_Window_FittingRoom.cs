@@ -72,9 +72,9 @@ public class UI_Window_FittingRoom : ManagedBehaviour
             // The reattach passes _info, the item being fitted, not the accessory stored in
             // _priorAcc1.
             AvatarAccessoryInfo _info1 = _info as AvatarAccessoryInfo;
-            // The callback runs after this method has already nulled _priorAcc1 below, so it can
-            // write the field again later.
-            SYBEVAN.instance.StartCoroutine(UI_AvatarViewer.instance.spawnedPlayer.AttachAccessoryWithInfo(_info1, delegate(Actor_AttachedAccessory nAttachedAcc) { _priorAcc1 = nAttachedAcc; }, false));
+            // The callback runs after this method has already nulled _priorAcc1 below, so it
+            // leaves the field alone.
+            SYBEVAN.instance.StartCoroutine(UI_AvatarViewer.instance.spawnedPlayer.AttachAccessoryWithInfo(_info1, delegate(Actor_AttachedAccessory nAttachedAcc) { }, false));
         }
         _attachedAcc1 = null;
         _priorAcc1 = null;
@@ -130,14 +130,15 @@ public class UI_Window_FittingRoom : ManagedBehaviour
         AvatarAccessoryDef _def = ChartDataObject<AvatarAccessoryDef, AvatarAccessoryChartData>.GetDefWithDefID(_info.def.defID);
         // The prior accessory is only captured once per opening; repeated fits keep the first one
         // found so closing can restore it.
+        // Read from and removed from the viewer's spawned copy, which the refresh rebuilds each fit.
+        Actor_AttachedAccessory _currentAcc1 = UI_AvatarViewer.instance.spawnedPlayer.GetAttachedAccessoryOnAttachPoint(_def.attachPoint);
         if (_priorAcc1 == null)
         {
-            // Read from the local player's actor, but removed from the viewer's spawned copy.
-            _priorAcc1 = Avatar_Local.instance.actor.GetAttachedAccessoryOnAttachPoint(_def.attachPoint);
-            if (_priorAcc1 != null)
-            {
-                UI_AvatarViewer.instance.spawnedPlayer.RemoveAttachedAccessory(_priorAcc1);
-            }
+            _priorAcc1 = _currentAcc1;
+        }
+        if (_currentAcc1 != null)
+        {
+            UI_AvatarViewer.instance.spawnedPlayer.RemoveAttachedAccessory(_currentAcc1);
         }
 
 
