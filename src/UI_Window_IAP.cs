@@ -92,6 +92,10 @@ public class UI_Window_IAP : UIWindow
             for (int i = 0; i < inIAPDefIds.Count; i++)
             {
 				IAPDef thisIAPDef = ChartDataObject<IAPDef, IAPChartData>.GetDefWithDefID(inIAPDefIds[i]);
+				if (thisIAPDef == null)
+				{
+					continue;
+				}
 				for (int bundlePackIterator = 0; bundlePackIterator < thisIAPDef.bundlePackRefArray.Count; bundlePackIterator++)
 				{
 					BundlePackDef thisBundlePackDef = ChartDataObject<BundlePackDef, BundlePackChartData>.GetDefWithDefID(thisIAPDef.bundlePackRefArray[bundlePackIterator]);
