@@ -269,6 +269,7 @@ public class UI_Window_ItemEditor : UIWindow
         public float uiScale;
         public List<List<string>> colorDefIDs = new List<List<string>>();
         public bool wasModified;
+        public bool colorsModified;
 
         /// <summary>
         /// Copies the edited values back onto the chart def so the model built from originalDef
@@ -376,7 +377,8 @@ public class UI_Window_ItemEditor : UIWindow
         itemSelection.scrollView.ResetPosition();
         // The first button in the list becomes the initial selection, which loads its preview and
         // sliders.
-        SetSelectedItem(itemSelection.spawnedButtons[0]);
+        if (itemSelection.spawnedButtons.Count > 0)
+            SetSelectedItem(itemSelection.spawnedButtons[0]);
     }
 
     #endregion
@@ -426,6 +428,7 @@ public class UI_Window_ItemEditor : UIWindow
         // Each new set starts as four copies of the same default ID. The index then moves to the
         // new set, which is last.
         CurrentDef.colorDefIDs.Add(new List<string>() { "2965", "2965", "2965", "2965" });
+        CurrentDef.colorsModified = true;
         CurrentColorSetIndex = CurrentDef.colorDefIDs.Count - 1;
         UpdateSelectedColors();
         
@@ -435,6 +438,7 @@ public class UI_Window_ItemEditor : UIWindow
         // After the removal the index moves back one. If that goes below zero or no sets remain, a
         // default set is added so there is always at least one set to show.
         CurrentDef.colorDefIDs.RemoveAt(CurrentColorSetIndex);
+        CurrentDef.colorsModified = true;
 
         CurrentColorSetIndex--;
         if (CurrentColorSetIndex < 0 || CurrentDef.colorDefIDs.Count == 0)
@@ -477,7 +481,7 @@ public class UI_Window_ItemEditor : UIWindow
         // flagged until that category is shown and saved.
         foreach (var item in CurrentDefList)
         {
-            if (item.wasModified)
+            if (item.colorsModified && !(item.originalDef is DenDef))
             {
                 // Any def that is not an AvatarAccessoryDef is sent under "DenAccessory".
                 string defType = (item.originalDef is AvatarAccessoryDef) ? "AvatarAccessory" : "DenAccessory";
@@ -496,10 +500,10 @@ public class UI_Window_ItemEditor : UIWindow
                 }
 
                 SBDataServer.QueueChange(44, defType, new SBPROP(uint.Parse(item.originalDef.defID), "Color List", newColorDefIDs));
-                // Each modified item is written in its own call, and wasModified is cleared once
+                // Each modified item is written in its own call, and colorsModified is cleared once
                 // the change is queued.
                 SBDataServer.WriteQueue("ItemEditor modified colors on " + item.defName, FinishedWrite);
-                item.wasModified = false;
+                item.colorsModified = false;
             }
         }
     }
@@ -749,6 +753,7 @@ public class UI_Window_ItemEditor : UIWindow
         // SetColorSelectionIndex.
         CurrentColorSet[_currentColorSelectionIndex] = inColor.colorDef.defID;
         CurrentDef.wasModified = true;
+        CurrentDef.colorsModified = true;
 
         UpdateSelectedColors();
     }
