@@ -104,7 +104,7 @@ public class UI_Window_JamCam : UIWindow
 
 
         // The starting pose is stored so panning and tilting stay within fixed limits around it.
-        _thisCameraEuler = PlayerCamera.instance.cachedCamera.transform.rotation.eulerAngles;
+        _thisCameraEuler = _thisCamera.transform.rotation.eulerAngles;
         _thisCameraPosition = PlayerCamera.instance.cachedCamera.transform.position;
     }
 
@@ -206,8 +206,8 @@ public class UI_Window_JamCam : UIWindow
 
             newCameraRot.x = Mathf.Clamp(newCameraRot.x, -maxR, maxR);
             newCameraRot.y = Mathf.Clamp(newCameraRot.y, -maxR, maxR);
-            newRot += _thisCamera.transform.right * newCameraRot.x;
-            newRot += _thisCamera.transform.up * newCameraRot.y;
+            newRot.x += newCameraRot.x;
+            newRot.y += newCameraRot.y;
 
             float speed = 3f * Time.deltaTime;
             Quaternion newQ = Quaternion.Euler(newRot);
