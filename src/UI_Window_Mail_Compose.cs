@@ -154,13 +154,13 @@ public class UI_Window_Mail_Compose : FENSANOR.NGUI.UIWindow
 		
 		labelTo.text = LocalizationChartData.GetString("2537") + " " + userName;
 		_userName = inUserName;
-		JagBackgrounds = new List<UI_Btn_JagImage>();
-		JagStamps = new List<UI_Btn_JagStamp>();
 		
 		// Buttons are built only on the first call. Later calls change the recipient and the label
 		// but keep the grids as they are.
 		if (_imagesDownloaded == false)
 		{
+			JagBackgrounds = new List<UI_Btn_JagImage>();
+			JagStamps = new List<UI_Btn_JagStamp>();
 			var imageDefIDs = ListChartData.GetListWithDefID("17388");
 			for (int i = 0; i < imageDefIDs.Count; i++)
 			{
@@ -319,15 +319,15 @@ public class UI_Window_Mail_Compose : FENSANOR.NGUI.UIWindow
 		// closes without sending.
 		if (SharedUtils.IsBuddy(_userName))
 		{
-			// Preset phrases skip the text filter. Only the code "category-1,ID" is sent, e.g.
-			// Category 3, ID 5 gives "2,5".
+			// Preset phrases skip the text filter. Only the code "category-1,ID" is sent (a category
+			// button sends "ID-1,0"), e.g. Category 3, ID 5 gives "2,5".
 			if (_currentChatType == JagInfo.JagMessageType.BUBBLE)
 			{
 				string arg5 = string.Concat(new object[]
 				{
-					selectedBubbleButton.Category - 1,
+					(selectedBubbleButton.ButtonType == UI_BubbleChat.BubbleButtonType.JagCategory) ? selectedBubbleButton.ID - 1 : selectedBubbleButton.Category - 1,
 					",",
-					selectedBubbleButton.ID
+					(selectedBubbleButton.ButtonType == UI_BubbleChat.BubbleButtonType.JagCategory) ? 0 : selectedBubbleButton.ID
 				});
 				JagXtHandler.RequestSendJag(_userName, _currentBackground.defId, currentStamp.defId, _currentChatType, arg5, JagInfo.JagType.STANDARD, -1);
 				Loading(true);
