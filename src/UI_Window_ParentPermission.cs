@@ -180,11 +180,18 @@ public class UI_Window_ParentPermission : UIPopup
         else
         {
             // Update the email and resend automatically
-            UserInfo.Me.ParentEmail = Email;
+            string newEmail = Email;
 
             // The server is expected to send the confirmation mail as part of the update, so no
             // separate resend is issued on this path.
-            NetworkManager.UpdateParentEmail(Email, OnUpdateParentEmailResponse);
+            NetworkManager.UpdateParentEmail(newEmail, (int inStatusCode, string inBody) =>
+            {
+                if (inStatusCode == 200)
+                {
+                    UserInfo.Me.ParentEmail = newEmail;
+                }
+                OnUpdateParentEmailResponse(inStatusCode, inBody);
+            });
         }
     }
 
