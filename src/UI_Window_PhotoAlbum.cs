@@ -328,6 +328,8 @@ public class UI_Window_PhotoAlbum : UIWindow
     {
         ClearPageDots();
 
+        pageCount = _albumPages.Count - 1;
+
         if (pageCount > 0)
         {
             // Inclusive bound: this creates pageCount + 1 dots, numbered 0 to pageCount.
