@@ -84,6 +84,7 @@ public class UI_Window_ProtectiveChat : UIWindow {
                     SYBEVAN.instance.StopCoroutine(_currentLockOutRoutine);
                 // Runs on SYBEVAN.instance rather than on this window, so the wait is not tied to this
                 // component.
+                _severeLockoutPending = true;
                 _currentLockOutRoutine = SYBEVAN.instance.StartCoroutine(SevereLockout());
 
                 break;
@@ -93,6 +94,10 @@ public class UI_Window_ProtectiveChat : UIWindow {
 
                 SharedUtils.SetActive(highSeverityObject, true);
                 SetLabelTextAndTitleFromChatTagVIALocalizationChart(chatTag, highSeverityLabel, highSeverityTitleLabel);
+
+                // A pending severe lockout keeps running; it closes the window and resets the game.
+                if (_severeLockoutPending)
+                    break;
 
                 if (_currentLockOutRoutine != null)
                     SYBEVAN.instance.StopCoroutine(_currentLockOutRoutine);
@@ -130,6 +135,7 @@ public class UI_Window_ProtectiveChat : UIWindow {
     }
 
     private Coroutine _currentLockOutRoutine = null;
+    private bool _severeLockoutPending = false;
     /// <summary>
     /// Delays in seconds before the lockout action fires.
     /// </summary>
@@ -140,6 +146,7 @@ public class UI_Window_ProtectiveChat : UIWindow {
         Dbg.Log("Kicking Player off due to Severe Chat...");
 
         yield return new WaitForSeconds(severeLockOutTime);
+        _severeLockoutPending = false;
         // The window is closed before the core reset.
         Destroy();
         SharedUtils.CoreReset(SplashError.NONE);
