@@ -107,7 +107,16 @@ public class UI_Window_Search_User : UIWindow
     {
         if (inAvInfo != null)
         {
-            UI_BuddyCard.Open(inAvInfo.userInfo);
+            UI_Window_BuddySelect BuddyWindowOpen = WindowManager.GetWindow("UI_Window_BuddySelect") as UI_Window_BuddySelect;
+            if (BuddyWindowOpen == null)
+            {
+                UI_BuddyCard.Open(inAvInfo.userInfo);
+            }
+            else
+            {
+                WindowManager.CloseWindow("UI_Window_BuddySelect");
+                SYBEVAN.instance.StartCoroutine(OpenComposeWindow(inAvInfo.userInfo));
+            }
             Close();
         }
         else
