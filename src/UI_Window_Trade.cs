@@ -79,8 +79,8 @@ public class UI_Window_Trade : FENSANOR.NGUI.UIWindow
 
 
     /// <summary>
-    /// Tab changes are only requested by the click handlers and are applied here. The sort list and
-    /// the item list for a tab are each built once, the first time that tab is shown.
+    /// Tab changes are only requested by the click handlers and are applied here. The sort list for
+    /// a tab is built once, and the item list once per open, the first time that tab is shown.
     /// </summary>
     public override void MUpdate()
     {
@@ -88,12 +88,14 @@ public class UI_Window_Trade : FENSANOR.NGUI.UIWindow
 
         if (_currentTab != _desiredTab)
         {
-            // The list is only built inside the sort-list branch, so once the sort flag is set a
-            // later reopen will not rebuild that tab even though OnOpen reset the built flags.
-            if (_desiredTab == Tab.Accessories && !accessoryMode._sortBult)
+            // The sort list is set up once; the item list is rebuilt whenever OnOpen reset its flag.
+            if (_desiredTab == Tab.Accessories)
             {
-                accessoryMode.sortList.Setup(UI_SortList.ESortType.AVATAR_ACCESSORIES, false);
-                accessoryMode._sortBult = true;
+                if (!accessoryMode._sortBult)
+                {
+                    accessoryMode.sortList.Setup(UI_SortList.ESortType.AVATAR_ACCESSORIES, false);
+                    accessoryMode._sortBult = true;
+                }
 
                 if ( !_accessoriesBuilt )
                 {
@@ -101,10 +103,13 @@ public class UI_Window_Trade : FENSANOR.NGUI.UIWindow
                     _accessoriesBuilt = true;
                 }
             }
-            else if (_desiredTab == Tab.DenItems && !denItemMode._sortBult)
+            else if (_desiredTab == Tab.DenItems)
             {
-                denItemMode.sortList.Setup(UI_SortList.ESortType.DEN_ACCESSORIES, false);
-                denItemMode._sortBult = true;
+                if (!denItemMode._sortBult)
+                {
+                    denItemMode.sortList.Setup(UI_SortList.ESortType.DEN_ACCESSORIES, false);
+                    denItemMode._sortBult = true;
+                }
 
                 if ( !_denItemsBuilt )
                 {
@@ -143,6 +148,7 @@ public class UI_Window_Trade : FENSANOR.NGUI.UIWindow
         // Clearing these flags lets the inventory lists be rebuilt for a fresh open.
         _accessoriesBuilt = false;
         _denItemsBuilt = false;
+        _currentTab = Tab.None;
 
         if (UI_AvatarCustomizer.instance != null)
         {
@@ -548,12 +554,11 @@ public class UI_Window_Trade : FENSANOR.NGUI.UIWindow
 
 
 	/// <summary>
-	/// Clicking an inventory item moves it into the current trade list. The entry is removed first,
-	/// whether or not the add succeeds.
+	/// Clicking an inventory item moves it into the current trade list. The entry is removed only
+	/// when the add succeeds.
 	/// </summary>
 	public void OnItemSelected( UI_Trade_Item inItem )
 	{
-		RemoveItem(inItem);
         
         PurchasedItemInfo itemInfo = null;
         if (inItem.item.type == TradeItemType.AvatarAccessory )
@@ -564,7 +569,10 @@ public class UI_Window_Trade : FENSANOR.NGUI.UIWindow
         {
             itemInfo = UserInfo.Me.User.GetDenAccessoryByInvIndex( inItem.item.invIndex );
         }
-        AddItemToTradeList(itemInfo);
+        if ( AddItemToTradeList(itemInfo) )
+        {
+            RemoveItem(inItem);
+        }
 	}
 
 
