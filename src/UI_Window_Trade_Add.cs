@@ -158,6 +158,7 @@ public class UI_Window_Trade_Add : FENSANOR.NGUI.UIWindow
                 accessoryItemInfo.transform.localScale = SharedUtils.One;
                 accessoryItemInfo.transform.localRotation = SharedUtils.Identity;
 
+                accessoryItemInfo.Setup(accessoryInfo);
             }
         }
 
