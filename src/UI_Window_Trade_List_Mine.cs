@@ -29,7 +29,7 @@ public class UI_Window_Trade_List_Mine : UI_Window_Trade_List_Base
 			UserInfo.Me.User.tradeItems.Add(_itemsToAdd[i]);
 		
 		for (int i = 0; i < _itemsToRemove.Count; i++)
-			UserInfo.Me.User.RemoveTradeItem(_itemsToRemove[i].invIndex);
+			UserInfo.Me.User.tradeItems.Remove(UserInfo.Me.User.tradeItems.Find(t => t.type == _itemsToRemove[i].type && t.invIndex == _itemsToRemove[i].invIndex));
 
 		// No message is sent if the user made no net change while the list was open.
 		bool sendMessage = _itemsToAdd.Count > 0 || _itemsToRemove.Count > 0;
@@ -80,9 +80,9 @@ public class UI_Window_Trade_List_Mine : UI_Window_Trade_List_Base
 		int i = 0;
 		for (; i < UserInfo.Me.User.tradeItems.Count; i++)
 		{
-			// Only invIndex is compared here, while the add path also compares type. Items of
-			// different types that share an invIndex would match.
-			if (UserInfo.Me.User.tradeItems[i].invIndex == inItem.item.invIndex)
+			// Both type and invIndex are compared here, as in the add path.
+			if (UserInfo.Me.User.tradeItems[i].type == inItem.item.type &&
+			    UserInfo.Me.User.tradeItems[i].invIndex == inItem.item.invIndex)
 			{
 				break;
 			}
