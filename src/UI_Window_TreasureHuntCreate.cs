@@ -233,7 +233,7 @@ public class UI_Window_TreasureHuntCreate : UIWindow
         SharedUtils.SetActive (_startRewardLoadingIcon, true);
         SharedUtils.SetActive (_otherRewardLoadingIcon, true);
 
-        yield return SYBEVAN.instance.StartCoroutine (SharedUtils.GetModel (inGameObject, inClipBackground, inIcon, inBaseDef, color1DefID, color2DefID, color3DefID, color4DefID, inUseUIRotation, inUseUIPosition, inUseIconShader));
+        yield return SharedUtils.GetModel (inGameObject, inClipBackground, inIcon, inBaseDef, color1DefID, color2DefID, color3DefID, color4DefID, inUseUIRotation, inUseUIPosition, inUseIconShader);
 
         SharedUtils.SetActive (_startRewardLoadingIcon, false);
         SharedUtils.SetActive (_otherRewardLoadingIcon, false);
