@@ -189,7 +189,7 @@ public class UI_Window_TreasureHuntMap : FENSANOR.NGUI.UIWindow
 
 	/// <summary>
 	/// Each call starts a fresh background download and resets the per-button lists.
-	/// treasureHuntCreateButtons is not reset, so calling this again adds more buttons to it.
+	/// Buttons from an earlier call are destroyed and removed from treasureHuntCreateButtons.
 	/// </summary>
 	private void PlaceCreateButtons()
 	{
@@ -198,6 +198,15 @@ public class UI_Window_TreasureHuntMap : FENSANOR.NGUI.UIWindow
 		totalSeconds = new List<double>();
 		avatarInfos = new List<AvatarInfo>();
 		animationSplines = new List<GameObject>();
+
+		foreach (UI_Btn_TreasureHunt_Create oldButton in treasureHuntCreateButtons)
+		{
+			if (oldButton != null)
+			{
+				UnityEngine.Object.Destroy(oldButton.gameObject);
+			}
+		}
+		treasureHuntCreateButtons.Clear();
 
 		SharedUtils.SetActiveUI(groupSelectedTreasureHuntInfo, false);
 		DateTime currentDate = SingletonManagerBase<NetworkManager>.instance.GetCurrentJamaaTime();
