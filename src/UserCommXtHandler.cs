@@ -381,14 +381,14 @@ public class UserCommXtHandler : XtHandlerBase
                 if (wordIndex >= 0)
                 {
                     string pre = word.Substring(0, wordIndex);
-                    string mid = word.Substring(wordIndex, _specialWords[wordIndex].Length);
-                    string post = word.Substring(wordIndex + _specialWords[wordIndex].Length);
+                    string mid = word.Substring(wordIndex, _specialWords[j].Length);
+                    string post = word.Substring(wordIndex + _specialWords[j].Length);
 
                     caseType = GetCaseType(mid);
-                    mid = SetCaseType(_specialWords[wordIndex], caseType);
+                    mid = SetCaseType(_specialWords[j], caseType);
                     splitMsg[i] = pre + mid + post;
 
-                    _replacedWords.Add(splitMsg[i], word);
+                    _replacedWords[splitMsg[i].ToLower()] = word;
                 }
             }
         }
