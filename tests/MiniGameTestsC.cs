@@ -84,6 +84,29 @@ public class MiniGameTestsC : GameTest
 		Assert.Equal(0, game.selectedCup.cupType);
 	}
 
+	// A colour swapped on the retried cup does not carry over: the new cup, confirmed without a swap, has its first colour.
+	[Fact]
+	public void HotCocoaMachineRetryStartsTheNewCupInItsFirstColour()
+	{
+		LoginTests.ToLobby();
+		OpenGame("HotCocoaMachine");
+		Run(() => MiniGameBase.instance is HCMGameManager, 1500, "cocoa machine did not start");
+		HCMGameManager game = HCMGameManager.Instance;
+		EngineLoop.RunFrames(30);
+		UICamera.Tap(Obj(game.cupSelector, "Tall"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSwapColor"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSelectColor"));
+		Run(() => game.cocoaSelector.IsShowing, 200, "cocoa not offered");
+		Assert.Equal(1, game.selectedCup.cupColorIndex);
+		Play("tap HCM/UI/btnClose", "until AlertChoiceX/btnGreen 300");
+		PlayAndStep("tap AlertChoiceX/btnGreen");
+		EngineLoop.RunFrames(60);
+		UICamera.Tap(Obj(game.cupSelector, "Mug"));
+		UICamera.Tap(Obj(game.cupSelector, "btnSelectColor"));
+		Run(() => game.cocoaSelector.IsShowing, 200, "no new cup");
+		Assert.Equal(0, game.selectedCup.cupColorIndex);
+	}
+
 	// The next falling fruit of the flavour asked for (or of another one); the test drops it into the cup at once.
 	static GameObject Fruit(bool inGrape)
 	{
