@@ -220,6 +220,23 @@ public class PvpTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void MatchingCubePairFoundByBothAtOnceCountsOnlyForAlice()
+	{
+		MatchingCubeGameManager game = AcceptInvite<MatchingCubeGameManager>("19001");
+		InitBoth("bob");
+		Until(() => game.uiManager.labelPlayer2.text == "bob", "no names");
+		if (game.uiManager.groupHowToPlayPopup.activeSelf) Tap("MatchingCube/UI/HowToPlay/btnClose");
+		bob.Xt("mm", def, "ready");
+		Until(() => game.input.enabled, "no countdown end");
+		foreach (MatchingCubeCube c in game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>().Where(c => c._textureID == 0).ToList()) game.handleCubeSelect(c.gameObject);
+		Until(() => Count("match") == 1, "alice's match not sent");
+		bob.Xt("mm", def, "match", "0");	// bob found the same pair at nearly the same time
+		bob.Xt("mm", def, "match", "1");
+		Until(() => !game.cubeHolder.GetComponentsInChildren<MatchingCubeCube>().Any(c => c._textureID == 1), "bob's match not shown");
+		Assert.Equal(new[] { "1", "1" }, new[] { game.uiManager.labelPlayer1Matches.text, game.uiManager.labelPlayer2Matches.text });
+	}
+
+	[Fact]
 	public void BestDressedServerRunsARoundAndAliceWinsTheVote()
 	{
 		BestDressedGameManager game = AcceptInvite<BestDressedGameManager>("21903");
