@@ -114,6 +114,19 @@ public class SocialTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void ARequestLeftUntilThePopupClosesIsNotShownForTheNextOne()
+	{
+		gs = LogIn(out api, out Peer bob);
+		Peer carol = new Peer(gs.Port, "carol");
+		bob.Xt("ba", "alice");
+		Until(() => WindowManager.GetWindow("UI_Popup_ConfirmBuddy") is UI_ConfirmBuddy c && c.IsOpen, "no request popup");
+		Until(() => !(WindowManager.GetWindow("UI_Popup_ConfirmBuddy") is UI_ConfirmBuddy c && c.IsOpen), "the popup does not close by itself");
+		carol.Xt("ba", "alice");
+		Until(() => WindowManager.GetWindow("UI_Popup_ConfirmBuddy") is UI_ConfirmBuddy c && c.IsOpen, "no second request popup");
+		Assert.Equal("carol wants to be your buddy!", ((UI_ConfirmBuddy)WindowManager.GetWindow("UI_Popup_ConfirmBuddy")).Message);
+	}
+
+	[Fact]
 	public void AnAddToAFullListShowsThePopupAndAsksNobody()
 	{
 		gs = LogIn(out api, out Peer bob);
