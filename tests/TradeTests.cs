@@ -97,6 +97,7 @@ public class TradeTests : GameTest, IDisposable
 		for (int i = 0; i < 13; i++) Tap(L + "groupAccessories/scroll/grid/Wings");
 		Until(() => Popup() == "Your trade list is full.", "no popup at the limit");
 		Assert.Equal(12, InputScript.Find(L + "listMine/scroll/grid").transform.childCount);
+		Assert.Equal(1, InputScript.Find(L + "groupAccessories/scroll/grid").transform.childCount);	// the refused Wings stay in the inventory
 		Tap("UI_Popup_OK/btn_ok");
 		Tap(L + "btnClose");
 		Assert.Equal(12, UserInfo.Me.User.tradeItems.Count);
