@@ -46,7 +46,7 @@ public class PhantomBlastAimReticle : MiniGameObject
 
         maxLaunchPower = gameManager.player.maxLaunchPower; // Moved this to Start() as OnEnable() gets called before the AimReticle gets initialized
 
-        gameCam = gameManager.gameCam.gameObject.GetComponent<Camera>() as Camera;
+        gameCam = gameManager.gameCam.gameObject.GetComponent<Camera>();
 
         VectorLine.SetCamera3D(gameCam);
         // The 3D line canvas is put on layer 15.

@@ -83,7 +83,7 @@ public class UI_Btn_Map3D : ManagedBehaviour
 
 
 		// The colour tween sits on the parent, which is where UI_Btn_Map3D_Location adds it.
-		tweenColorSelected = transform.parent.GetComponent<TweenColor>() as TweenColor;
+		tweenColorSelected = transform.parent.GetComponent<TweenColor>();
 
 		//Fix Label Name
 		if (labelName != null && inLocation.transformBuildingName != null)
@@ -121,7 +121,7 @@ public class UI_Btn_Map3D : ManagedBehaviour
 		    	groupTouchTimer.transform.localScale = new Vector3(6f, 6f, 6f);
 		    }
 
-			tweenLabelLandName = (labelName.transform as Transform).GetComponent<TweenScale>();
+			tweenLabelLandName = labelName.transform.GetComponent<TweenScale>();
 			if (tweenLabelLandName)
 			{
 				tweenLabelLandName.enabled = false;

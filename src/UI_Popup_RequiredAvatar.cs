@@ -34,7 +34,7 @@ public class UI_Popup_RequiredAvatar : UIWindow
 			AvatarDef avatarDef = AvatarChartData.GetDefWithDefID(avatarDefID, true);
 			
 			UITexture texture = SharedUtils.Instance(textureHead) as UITexture;
-			texture.transform.parent = gridAnimals.transform as Transform;
+			texture.transform.parent = gridAnimals.transform;
 			texture.transform.localScale = Vector3.one;
 			texture.transform.localPosition = SharedUtils.Zero;
 			
@@ -62,7 +62,7 @@ public class UI_Popup_RequiredAvatar : UIWindow
 			AvatarDef avatarDef = AvatarChartData.GetDefWithDefID(avatarDefID, true);
 			Dbg.LogError(avatarDef.defName);
 			UITexture texture = SharedUtils.Instance(textureHead) as UITexture;
-			texture.transform.parent = gridAnimals.transform as Transform;
+			texture.transform.parent = gridAnimals.transform;
 			texture.transform.localScale = Vector3.one;
 			texture.transform.localPosition = SharedUtils.Zero;
 			SharedUtils.SetActiveUI(texture.gameObject, true);

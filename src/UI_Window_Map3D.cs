@@ -405,7 +405,7 @@ public class UI_Window_Map3D : UIWindow
             //copy over collider settings
             if (curly.type == EButtonType.LAND)
             {
-                MeshCollider oldCollider = curly.GetComponent<MeshCollider>() as MeshCollider;
+                MeshCollider oldCollider = curly.GetComponent<MeshCollider>();
                 MeshCollider newCollider = newBtn.gameObject.AddComponent<MeshCollider>();
                 if (oldCollider != null)
                 {
@@ -426,7 +426,7 @@ public class UI_Window_Map3D : UIWindow
             }
             else
             {
-                CapsuleCollider oldCapsule = curly.GetComponent<CapsuleCollider>() as CapsuleCollider;
+                CapsuleCollider oldCapsule = curly.GetComponent<CapsuleCollider>();
                 CapsuleCollider newCapsule = newBtn.gameObject.AddComponent<CapsuleCollider>();
                 if (oldCapsule != null)
                 {
