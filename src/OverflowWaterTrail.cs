@@ -565,7 +565,7 @@ public class OverflowWaterTrail : MonoBehaviour
 			}
 			else if( _pathTiles[ inPathIndex ].type == OverflowTile.TileType.Turn )
 			{
-			    int intTileAngle = (int)Mathf.RoundToInt( _pathTiles[ inPathIndex ].TileEulerAngles.y );
+			    int intTileAngle = Mathf.RoundToInt( _pathTiles[ inPathIndex ].TileEulerAngles.y );
 			    
 			    if( previous.col == start.col )
 				{
@@ -629,7 +629,7 @@ public class OverflowWaterTrail : MonoBehaviour
 			// Returns the centre point plus left and right centre points that are swapped to match
 			// the travel direction. Left and right must stay consistent from tile to tile, or the
 			// ribbon twists.
-			int intTileAngle = (int)Mathf.RoundToInt( _pathTiles[ inPathIndex ].TileEulerAngles.y );
+			int intTileAngle = Mathf.RoundToInt( _pathTiles[ inPathIndex ].TileEulerAngles.y );
 
 			bool left2Right = false;
 			

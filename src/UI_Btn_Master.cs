@@ -193,9 +193,9 @@ public class UI_Btn_Master : ManagedBehaviour {
 		UIWidget labelButtonWidget = labelButton.transform.GetComponent<UIWidget>();
 		// Mirrors the left anchor offset so the label is centred. For example, a left offset of 12
 		// gives a right offset of -12.
-		labelButtonWidget.rightAnchor.absolute = (int)labelButtonWidget.leftAnchor.absolute * -1;
+		labelButtonWidget.rightAnchor.absolute = labelButtonWidget.leftAnchor.absolute * -1;
 		UIWidget foregroundWidget = spriteForeground.transform.GetComponent<UIWidget>();
-		foregroundWidget.rightAnchor.absolute = (int)foregroundWidget.leftAnchor.absolute * -1;
+		foregroundWidget.rightAnchor.absolute = foregroundWidget.leftAnchor.absolute * -1;
 	}
 	
 	/// <summary>
