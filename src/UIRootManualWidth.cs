@@ -48,7 +48,7 @@ public class UIRootManualWidth : MonoBehaviour {
 
 		// Height over width, e.g. 1080x1920 portrait gives 1.78; with manualWidth 1080 the new
 		// height is 1920.
-		float aspectRatio = (float)((float)cam.pixelHeight / (float)cam.pixelWidth);
+		float aspectRatio = (float)cam.pixelHeight / (float)cam.pixelWidth;
 		
 		// At or below the threshold the manual height is left unchanged, so wider screens keep the
 		// prior height.

@@ -62,7 +62,7 @@ public class UI_Popup_Achievement_Notification : UIWindow
 
 	private void SpawnNotification(Achievement inAchievement)
 	{
-		UI_AchievementItem notification = (UI_AchievementItem)GameObject.Instantiate(achievementItem) as UI_AchievementItem;
+		UI_AchievementItem notification = (UI_AchievementItem)GameObject.Instantiate(achievementItem);
 		notification.transform.parent = grid.transform;
 		notification.transform.localScale = SharedUtils.One;
 		notification.transform.localPosition = SharedUtils.Zero;
