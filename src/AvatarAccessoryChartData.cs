@@ -45,7 +45,7 @@ public class AvatarAccessoryChartData : ChartDataObject<AvatarAccessoryDef, Avat
 					// out shorter than its ID list and the indices no longer line up.
 					if (cColorDef == null)
 					{
-						Dbg.LogError((object)("cColorDef is null for: " + cAccDef.defName));
+						Dbg.LogError("cColorDef is null for: " + cAccDef.defName);
 					}
 					else
 					{

@@ -20,7 +20,7 @@ public class CalendarChartEnabling : ManagedBehaviour
 		bool flag = false;
 		if (defWithDefID == null)
 		{
-			Dbg.LogError((object)("Failed to find CalendarChartEnabling def " + base.gameObject.name), (UnityEngine.Object)base.gameObject);
+			Dbg.LogError("Failed to find CalendarChartEnabling def " + gameObject.name, gameObject);
 		}
 		else
 		{
