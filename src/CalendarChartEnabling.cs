@@ -16,27 +16,27 @@ public class CalendarChartEnabling : ManagedBehaviour
 	public override void MStart()
 	{
 		base.MStart();
-		CalendarDef defWithDefID = ChartDataObject<CalendarDef, CalendarChartData>.GetDefWithDefID(calendarID);
-		bool flag = false;
-		if (defWithDefID == null)
+		CalendarDef calendarDef = ChartDataObject<CalendarDef, CalendarChartData>.GetDefWithDefID(calendarID);
+		bool isAvailable = false;
+		if (calendarDef == null)
 		{
 			Dbg.LogError("Failed to find CalendarChartEnabling def " + gameObject.name, gameObject);
 		}
 		else
 		{
-			flag = defWithDefID.isAvailable;
+			isAvailable = calendarDef.isAvailable;
 		}
 		if (gameObjectReference == null)
 		{
-			SharedUtils.SetActiveUI(base.gameObject, flag);
+			SharedUtils.SetActiveUI(base.gameObject, isAvailable);
 		}
 		else
 		{
-			SharedUtils.SetActiveUI(gameObjectReference, flag);
+			SharedUtils.SetActiveUI(gameObjectReference, isAvailable);
 		}
 		if (groupOffIfAvailable != null)
 		{
-			SharedUtils.SetActiveUI(groupOffIfAvailable, !flag);
+			SharedUtils.SetActiveUI(groupOffIfAvailable, !isAvailable);
 		}
 	}
 }
