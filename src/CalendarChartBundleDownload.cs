@@ -28,22 +28,22 @@ public class CalendarChartBundleDownload : ManagedBehaviour
 	public override void MStart()
 	{
 		base.MStart();
-		bool flag = false;
+		bool startedDownload = false;
 		// Every matching entry starts its own download; matches are not exclusive.
 		for (int i = 0; i < bundleInfos.Count; i++)
 		{
-			CalendarDef defWithDefID = ChartDataObject<CalendarDef, CalendarChartData>.GetDefWithDefID(bundleInfos[i].calendarID);
-			if (defWithDefID != null && defWithDefID.isAvailable)
+			CalendarDef calendarDef = ChartDataObject<CalendarDef, CalendarChartData>.GetDefWithDefID(bundleInfos[i].calendarID);
+			if (calendarDef != null && calendarDef.isAvailable)
 			{
-				flag = true;
+				startedDownload = true;
 				StartCoroutine(DownloadBundleInfo(bundleInfos[i]));
 			}
 		}
 		// Skips defaultInfo when its calendarID is empty, "-1" or "Missing".
-		if (!flag && defaultInfo != null && defaultInfo.calendarID != null && defaultInfo.calendarID.Length > 0 && defaultInfo.calendarID != "-1" && defaultInfo.calendarID != "Missing")
+		if (!startedDownload && defaultInfo != null && defaultInfo.calendarID != null && defaultInfo.calendarID.Length > 0 && defaultInfo.calendarID != "-1" && defaultInfo.calendarID != "Missing")
 		{
-			CalendarDef defWithDefID2 = ChartDataObject<CalendarDef, CalendarChartData>.GetDefWithDefID(defaultInfo.calendarID);
-			if (defWithDefID2 != null && defWithDefID2.isAvailable)
+			CalendarDef defaultCalendarDef = ChartDataObject<CalendarDef, CalendarChartData>.GetDefWithDefID(defaultInfo.calendarID);
+			if (defaultCalendarDef != null && defaultCalendarDef.isAvailable)
 			{
 				StartCoroutine(DownloadBundleInfo(defaultInfo));
 			}
