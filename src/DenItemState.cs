@@ -123,10 +123,10 @@ public class DenItemState
 	/// </summary>
 	public static int PackRotation(Vector3 inRotation)
 	{
-		int num = (int)Mathf.Clamp(inRotation.x, 0f, 359f);
-		int num2 = (int)Mathf.Clamp(inRotation.y, 0f, 359f);
-		int num3 = (int)Mathf.Clamp(inRotation.z, 0f, 359f);
-		return (num3 << 18) | (num2 << 9) | num;
+		int xDegrees = (int)Mathf.Clamp(inRotation.x, 0f, 359f);
+		int yDegrees = (int)Mathf.Clamp(inRotation.y, 0f, 359f);
+		int zDegrees = (int)Mathf.Clamp(inRotation.z, 0f, 359f);
+		return (zDegrees << 18) | (yDegrees << 9) | xDegrees;
 	}
 
 	/// <summary>
