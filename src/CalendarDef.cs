@@ -29,21 +29,21 @@ public class CalendarDef : BaseDef
 	{
 		get
 		{
-			bool flag = false;
+			bool available = false;
 			if (date == EDate.RANGE)
 			{
-				flag = SharedUtils.Date_GetRange(rangeStart, rangeEnd);
+				available = SharedUtils.Date_GetRange(rangeStart, rangeEnd);
 			}
 			else
 			{
-				flag = SharedUtils.Date_GetDayOfWeek(date);
+				available = SharedUtils.Date_GetDayOfWeek(date);
 			}
 			// EVERYDAY is always available, whatever Date_GetDayOfWeek returns for it.
-			if (!flag && date == EDate.EVERYDAY)
+			if (!available && date == EDate.EVERYDAY)
 			{
-				flag = true;
+				available = true;
 			}
-			return flag;
+			return available;
 		}
 	}
 
