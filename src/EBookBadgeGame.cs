@@ -44,11 +44,11 @@ public class EBookBadgeGame : EBookObject
 	/// </summary>
 	private void UpdateBadges()
 	{
-		int num = 0;
-		int num2 = 0;
+		int foundCount = 0;
+		int badgeCount = 0;
 		for (int i = 0; i < badges.Length; i++)
 		{
-			num2++;
+			badgeCount++;
 			EBookBadge component = badges[i].badgeRef.GetComponent<EBookBadge>();
 			if (component == null)
 			{
@@ -58,11 +58,11 @@ public class EBookBadgeGame : EBookObject
 			bool badgeBit = EBookGAF.instance.GetBadgeBit(component.idx);
 			if (badgeBit)
 			{
-				num++;
+				foundCount++;
 			}
 			SharedUtils.SetActiveUI(badges[i].objectRef, badgeBit);
 		}
-		if (num == num2)
+		if (foundCount == badgeCount)
 		{
 			for (int j = 0; j < badges.Length; j++)
 			{
@@ -71,16 +71,16 @@ public class EBookBadgeGame : EBookObject
 			}
 		}
 		// Checks bits 0..Length-1, matching the indexes AddBadges assigned.
-		bool flag = true;
+		bool allBitsFound = true;
 		for (int k = 0; k < badges.Length; k++)
 		{
 			if (!EBookGAF.instance.GetBadgeBit(k))
 			{
-				flag = false;
+				allBitsFound = false;
 			}
 		}
 		// Found bit 25 records that the reward was given, so it is paid only once.
-		if (flag && !EBookGAF.instance.GetFoundBit(25))
+		if (allBitsFound && !EBookGAF.instance.GetFoundBit(25))
 		{
 			StartCoroutine(EBookGAF.instance.GiveGems("22021"));
 			EBookGAF.instance.SetFoundBit(25);
