@@ -307,7 +307,7 @@ public class PillBugsGameManager : MiniGameBase
 
             if (UI_LevelSelect)
             {
-                UI_LevelSelect.ShowPage(_levelOrder / 6);
+                UI_LevelSelect.ShowPage(_levelOrder / UI_PillBugs_LevelSelect.LevelsPerPage);
             }
         }
         else
