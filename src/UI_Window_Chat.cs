@@ -111,16 +111,13 @@ public class UI_Window_Chat : UIWindow
 	public override void MUpdate()
 	{
 		base.MUpdate();
-		bool flag = false;
-		flag = TouchScreenKeyboard.visible;
 		// The placeholder is restored only when the field is empty and unfocused, so it never
 		// overwrites typed text.
 		if (chatInput.value == string.Empty && !chatInput.isSelected && chatInput.label.text != _tapToType)
 		{
 			chatInput.label.text = _tapToType;
 		}
-		Vector3 zero = SharedUtils.Zero;
-		groupChatBar.transform.localPosition = zero;
+		groupChatBar.transform.localPosition = SharedUtils.Zero;
 	}
 
 	protected override void OnOpen()
@@ -297,12 +294,10 @@ public class UI_Window_Chat : UIWindow
 		yield return new WaitForEndOfFrame();
 		UICamera.selectedObject = chatInput.gameObject;
 		yield return new WaitForSeconds(Time.deltaTime * 5f);
-		UIInput uIInput = chatInput;
-		int num = _actualCursorPosition;
-		chatInput.cursorPosition = num;
-		num = num;
-		chatInput.selectionEnd = num;
-		uIInput.selectionStart = num;
+		int cursorPosition = _actualCursorPosition;
+		chatInput.cursorPosition = cursorPosition;
+		chatInput.selectionEnd = cursorPosition;
+		chatInput.selectionStart = cursorPosition;
 		chatInput.UpdateLabel();
 	}
 }
