@@ -13,10 +13,10 @@ public class EBookCamera3D : EBookObject
 	{
 		base.Start();
 		instance = this;
-		int num = 0;
-		num |= 1 << (GetLayer.EBook() & 0x1F);
-		num |= 1 << (GetLayer.UI3D() & 0x1F);
-		cachedCamera.cullingMask = num;
+		int cullingMask = 0;
+		cullingMask |= 1 << (GetLayer.EBook() & 0x1F);
+		cullingMask |= 1 << (GetLayer.UI3D() & 0x1F);
+		cachedCamera.cullingMask = cullingMask;
 	}
 
 	public override void MOnDestroy()
