@@ -223,7 +223,7 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 						UI_Window_ProtectiveChat uI_Window_ProtectiveChat = w as UI_Window_ProtectiveChat;
 						if (uI_Window_ProtectiveChat)
 						{
-							uI_Window_ProtectiveChat.Setup(chatSeverity, chatTag, (int)chatBanHours);
+							uI_Window_ProtectiveChat.Setup(chatSeverity, chatTag, chatBanHours);
 						}
 					});
 					break;
@@ -310,7 +310,7 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 			return;
 		}
 
-		GameObject currentObj = UICamera.selectedObject as GameObject;
+		GameObject currentObj = UICamera.selectedObject;
 		UIInputAJ uiInput = null;
 
 		if (currentObj != null)
