@@ -136,15 +136,11 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 					}
 				}
 			}
-
-			if (_activeSkinObject == null)
-			{
-				_activeSkinObject = skinInfos[0].skinObject;
-			}
 		}
 
 		// If no calendar skin matched, a skin with no calendarRef is used. Once a skin is chosen,
-		// every other entry's skinObject is nulled so only the active skin stays referenced.
+		// every other set entry's skinObject is nulled so only the active skin stays referenced.
+		// With neither, the first entry's skin is used.
 		for (int i = 0; i < skinInfos.Count; i++)
 		{
 			if (_activeSkinObject == null)
@@ -160,12 +156,17 @@ public class KeyboardManager : SingletonManagerBase<KeyboardManager>
 			}
 			else
 			{
-				if (_activeSkinObject != skinInfos[i].skinObject)
+				if (skinInfos[i].skinObject != null && _activeSkinObject != skinInfos[i].skinObject)
 				{
 					Dbg.LogWarning("Keyboard Skin Object Removed: " + skinInfos[i].skinObject.name);
 					skinInfos[i].skinObject = null;
 				}
 			}
+		}
+
+		if (_activeSkinObject == null && skinInfos.Count > 0)
+		{
+			_activeSkinObject = skinInfos[0].skinObject;
 		}
 
 		SharedUtils.ClearAssets();
