@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Sets every listed object, in the no-match list and in each group, active exactly when the
-/// referenced calendar def is available.
+/// Sets the no-match list's objects active exactly when the referenced calendar def is available,
+/// and each group's objects exactly when the group's own calendar def is available.
 /// </summary>
 public class CalendarChartEnablingMultiple : ManagedBehaviour
 {
@@ -39,9 +39,10 @@ public class CalendarChartEnablingMultiple : ManagedBehaviour
 		
 		for (int j = 0; j < calendarGroups.Count; j++) 
 		{
+			CalendarDef groupCalendarDef = CalendarChartData.GetDefWithDefID(calendarGroups[j].calendarID);
 			for (int k = 0; k < calendarGroups[j].gameObjectsWhenMatched.Count; k++) 
 			{
-                SharedUtils.SetActiveUI(calendarGroups[j].gameObjectsWhenMatched[k], calendarIsAvailable);
+                SharedUtils.SetActiveUI(calendarGroups[j].gameObjectsWhenMatched[k], groupCalendarDef != null && groupCalendarDef.isAvailable);
 			}
 		}
 	}
