@@ -14,5 +14,6 @@ public class BuildVersionsDef : BaseDef
 		base.LoadEntry();
 		defName = defName.Replace("AJM_", string.Empty);
 		defID = defName;
+		ip = LoadString("IP");
 	}
 }
