@@ -36,8 +36,7 @@ public class TreasureHuntDef : BaseDef
         animationPathBundleIDs = LoadStringList("AnimationPathBundlesIDs");
         allowedAvatars = LoadStringList("AllowedAvatars");
         localizedDescription = LoadString("LocalizedDescription");
-        // Reset to zero on every load rather than read from a column.
-        treasureHuntTimeHours = 0f;
+        treasureHuntTimeHours = LoadFloat("JourneyTimeHours");
         // The column keeps the Journey name; field names and column keys need not match.
         treasureHuntDifficultyRef = LoadString("JourneyDifficultyRef");
     }
