@@ -174,9 +174,9 @@ public class UI_BuddyCard : UIWindow {
 			this.AvatarInfo = inUser.CurrentAvInfo;
 		}
 
-		// The avatar has not been fetched yet. Request it, and wait for either "Network.ag" (data)
-		// or "Network.v" (failure). Whichever arrives first removes both listeners, so only one of
-		// them ever acts.
+		// The avatar has not been fetched yet. Request it, and wait for either "Network.ag" (data
+		// for this user) or "Network.v" (failure). Whichever comes first removes both listeners, so
+		// only one of them ever acts.
 		if( this.AvatarInfo == null || !this.AvatarInfo.HasData ) {
 			// Request Avatar Data
 			AvatarXtHandler.RequestAvatarGet( inUser.GetUserName( false ), false );
@@ -186,13 +186,13 @@ public class UI_BuddyCard : UIWindow {
 			MessageHandler avatarGetHandler = null;
 			avatarGetHandler = delegate(IMessage message) {
 				AvatarInfo avInfo = (AvatarInfo)((DictionaryMessage)message)["avInfo"];
-				// "Network.ag" may carry another user's avatar. Only a match re-enters
-				// SetBuddyInfo, but both listeners are removed either way.
+				// "Network.ag" may carry another user's avatar. Only a match re-enters SetBuddyInfo
+				// and removes both listeners; others leave the card waiting.
 				if( avInfo.userName == inUser.GetUserName(false) ) {
 					OnAvatarGet(avInfo);
+					MessageDispatcher.RemoveListener("Network.ag", avatarGetHandler);
+					MessageDispatcher.RemoveListener("Network.v", initCallback);
 				}
-				MessageDispatcher.RemoveListener("Network.ag", avatarGetHandler);
-				MessageDispatcher.RemoveListener("Network.v", initCallback);
 			};
 			initCallback = delegate(IMessage message) {
 				bool wasError = (bool)((DataMessage)message).data;

@@ -57,6 +57,30 @@ public class BuddyUiTests : GameTest, IDisposable
 		Until(() => UI_BuddyCard.instance?.IsOpen == true && UI_BuddyCard.instance.IsBuddy && UI_BuddyCard.instance.IsBlocked, "bob's card: no buddy, or not blocked");
 	}
 
+	[Fact]
+	public void ABuddysCardShowsHisAvatarWhenAnotherAvatarArrivesFirst()
+	{
+		gs = LogIn(out api, out var bob);
+		api.AddAccount("carol", "secret");
+		BuddyUp(bob);
+		bob.Xt("rj", "Jamaa.Interior_Store");
+		Tap("UI_Window_BuddyCard/groupOnOff/btnClose");
+		Tap("UI_HUD/groupOnOff/btnLogOut");
+		Tap("UI_Popup_YesNo/btn_yes");
+		Until(() => WindowManager.GetWindow("UI_Window_Account_Login")?.IsOpen == true, "not back at the login window");
+		Tap("UI_Window_Account_Login/groupNotLoading/groupLoggedIn/groupLoggedInChild/groupSavedData/btnPlay");
+		Until(() => UI_HUD.instance != null && LevelBase.instance?.loaded == true, "not back in the world");
+		Tap("UI_HUD/groupOnOff/btnBuddyList");
+		GameObject row = null;
+		Until(() => (row = Find("UI_Window_BuddyList/groupAllBuddies/scroll/grid/" + UserInfo.GetByUserName("bob").GetUserName(true))) != null, "no row for bob");
+		Assert.False(UserInfo.GetByUserName("bob").CurrentAvInfo?.HasData == true);
+		// Carol's avatar is asked for in the same frame as bob's card, so her answer arrives first.
+		AvatarXtHandler.RequestAvatarGet("carol", true);
+		UICamera.Tap(row);
+		Until(() => UI_BuddyCard.instance?.IsOpen == true && Find("UI_Window_BuddyCard/groupOnOff/avatarName").GetComponent<UILabel>().text != "", "bob's avatar not shown on his card");
+		Assert.Equal("bob", UI_BuddyCard.instance.UserInfo.GetUserName(false));
+	}
+
 	static string YesNo(string label) => Find("UI_Popup_YesNo/" + label)?.GetComponent<UILabel>().text;
 
 	public new void Dispose()
