@@ -69,9 +69,8 @@ public class UI_Window_FittingRoom : ManagedBehaviour
 
         if (_priorAcc1 != null)
         {
-            // The reattach passes _info, the item being fitted, not the accessory stored in
-            // _priorAcc1.
-            AvatarAccessoryInfo _info1 = _info as AvatarAccessoryInfo;
+            // The original accessory stored in _priorAcc1 is reattached.
+            AvatarAccessoryInfo _info1 = _priorAcc1.info;
             // The callback runs after this method has already nulled _priorAcc1 below, so it
             // leaves the field alone.
             SYBEVAN.instance.StartCoroutine(UI_AvatarViewer.instance.spawnedPlayer.AttachAccessoryWithInfo(_info1, delegate(Actor_AttachedAccessory nAttachedAcc) { }, false));
