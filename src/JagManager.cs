@@ -144,13 +144,13 @@ public class JagManager : SingletonManagerBase<JagManager>
 
 		JagInfo jag = null;
 
-		// An update for an unknown id is ignored. The new text is stored as received, without the
-		// language check and conversion done in the JagInfo constructor.
+		// An update for an unknown id is ignored. The new text is stored converted by BubbleChat, as
+		// in the JagInfo constructor, but without its language check.
 		_jagsByID.TryGetValue(mid, out jag);
 
 		if (jag != null)
 		{
-			jag.MessageText = message;
+			jag.MessageText = BubbleChat.GetJagStringFromString(message);
 		}
 	}
 }

@@ -337,7 +337,7 @@ public class UI_Inbox : FENSANOR.NGUI.UIWindow
     {
         DictionaryMessage message = (DictionaryMessage)inMsg;
         int messageId = (int)message["id"];
-        string messageText = (string)message["message"];
+        string messageText = BubbleChat.GetJagStringFromString((string)message["message"]);
         UI_Inbox_Item item = _inboxItemList.Find(x => x.jagInfo.MessageID == messageId);
         if (item != null)
         {
