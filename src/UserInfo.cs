@@ -373,14 +373,12 @@ public class UserInfo
 
         public static bool NeedsFastPass
         {
-            // This flag is also inverted on write: setting true clears bit 4 while the getter
-            // reports true only when bit 4 is set, so assigning a value makes the getter return
-            // its opposite.
+            // Unlike IsGuest, this flag is stored as is: a set bit 4 means fast pass is needed.
             get { return ((_pendingFlags & (1 << 4)) != 0); }
             set
             {
                 Dbg.Log("NeedsFastPass changed to " + value);
-                if (value) { _pendingFlags &= ~(1 << 4); } else { _pendingFlags |= (1 << 4); }
+                if (value) { _pendingFlags |= (1 << 4); } else { _pendingFlags &= ~(1 << 4); }
             }
         }
 
