@@ -688,9 +688,17 @@ public class UserInfo
             {
                 if (User.Avatars[i].invIndex == inInvIndex)
                 {
-                    // This removes only from the list; the entry stays in the user's id lookup, so
-                    // GetAvatarById and AddAvatar still see it.
                     User.Avatars.RemoveAt(i);
+                }
+            }
+            // The id lookup is searched on its own, as the "ak" reply has already taken the avatar
+            // off the list; once out of it, GetAvatarById and AddAvatar no longer see the avatar.
+            foreach (AvatarInfo avInfo in User._avatarById.Values)
+            {
+                if (avInfo.invIndex == inInvIndex)
+                {
+                    User._avatarById.Remove(avInfo.id);
+                    break;
                 }
             }
         }

@@ -343,6 +343,25 @@ public class AvatarTests : GameTest
 	}
 
 	[Fact]
+	public void AnAnimalRecycledFromTheSwitchWindowIsNoLongerFoundByItsId()
+	{
+		LoginTests.ToLobby();	// the fake user owns an animal of each kind
+		Tap("UI_HUD/groupOnOff/groupAvatarSwitching/btnSwitchAvatar");
+		Tap("UI_Window_AvatarSwitch/groupRecycleButton/btnRecycle");
+		const string R = "UI_Window_RecycleItem/", Item = R + "Scroll/Grid/UI_Btn_RecycleItem(Clone)";
+		Until(() => Find(Item) != null, "no animal to recycle");
+		AvatarInfo av = (AvatarInfo)Find(Item).GetComponent<UI_Btn_RecycleItem>().itemInfo;
+		Tap(Item);
+		Until(() => Find(R + "confirm/btnYes")?.GetComponent<UIButton>().isEnabled == true, "no question");
+		Tap(R + "confirm/btnYes");
+		// The fake server does not answer "ak"; this is the reply the game server sends: success, gems, avatar id.
+		NetworkManager.instance.OnStrMessageReceived(new[] { "ak", "-1", "1", UserInfo.Me.Gems.ToString(), av.id.ToString() });
+		EngineLoop.RunFrames(2);
+		Assert.DoesNotContain(av, UserInfo.Me.User.Avatars);
+		Assert.Null(UserInfo.Me.User.GetAvatarById(av.id));
+	}
+
+	[Fact]
 	public void AnEyeShapePickedInTheCustomiserIsSeenByTheOtherPlayer()
 	{
 		var gs = LogIn(out var api, out var bob);
