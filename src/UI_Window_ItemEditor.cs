@@ -392,10 +392,12 @@ public class UI_Window_ItemEditor : UIWindow
 
             var oldRot = CurrentDef.uiRotation;
             // x and y come from the trackball, but z is kept from the def because the trackball
-            // does not drive it. The refresh below runs only when the rotation actually changed.
+            // does not drive it. A changed rotation marks the def modified, so Save Icon writes it,
+            // and refreshes the view.
             CurrentDef.uiRotation = new Vector3(trackballTransform.localEulerAngles.x, trackballTransform.localEulerAngles.y, CurrentDef.uiRotation.z);
             if (oldRot != CurrentDef.uiRotation)
             {
+                CurrentDef.wasModified = true;
                 UpdateSlidersFromCurrentDef();
                 UpdateInfoFromCurrentDef();
                 UpdateObjectPreview();
