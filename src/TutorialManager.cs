@@ -358,11 +358,9 @@ public class TutorialManager : ManagedBehaviour
             if (d == dialogues.Last() && endAction != null)
                 endAction();
             PeckAudioObject = peck.DoChat(d.textID, d.audioID);
-            if (d.analyticsID != null && d.analyticsID != string.Empty)
+            if (d.analyticsID != null && d.analyticsID != string.Empty && AnalyticsManager.instance != null)
             {
                 AnalyticsDef analyticsDef = ChartDataObject<AnalyticsDef, AnalyticsChartData>.GetDefWithDefID(d.analyticsID);
-                // Unlike the other analytics calls, this one does not check whether
-                // AnalyticsManager.instance exists.
                 AnalyticsManager.instance.AJEvent(analyticsDef);
             }
             if (PeckAudioObject != null)

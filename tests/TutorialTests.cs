@@ -32,6 +32,19 @@ public class TutorialTests : GameTest, IDisposable
 	}
 
 	[Fact]
+	public void PecksLineWithAnAnalyticsIdGoesOnWithoutAnAnalyticsManager()
+	{
+		ToTutorial();
+		Assert.False(TutorialManager.instance.bridgePath.gameObject.activeSelf);	// Peck is yet to say his welcome
+		// His welcome line gets an analytics id and is followed by a second line; no analytics manager is there.
+		TutorialManager.instance.welcomeDialogue[0].analyticsID = "22076";
+		TutorialManager.instance.welcomeDialogue.Add(new DialogueItem { textID = "30715", audioID = "30730" });
+		AnalyticsManager.instance.UnsetInstanceInternal();
+		Assert.True(EngineLoop.RunUntil(() => TutorialManager.avatarPeck.actorUI?.labelChatBubble.text == LocalizationChartData.GetString("30715"), 1200), "Peck stopped at the line with the analytics id");
+		Assert.True(EngineLoop.RunUntil(() => TutorialManager.instance.bridgePath.gameObject.activeSelf, 900), "Peck did not start over the bridge");
+	}
+
+	[Fact]
 	public void NewPlayerFollowsPeckToTheChestAndWalksIntoJamaa()
 	{
 		// The Player's script, played in three parts to look at the greeting and the reward on the way.
