@@ -373,14 +373,12 @@ public class UserInfo
 
         public static bool NeedsFastPass
         {
-            // This flag is also inverted on write: setting true clears bit 4 while the getter
-            // reports true only when bit 4 is set, so assigning a value makes the getter return
-            // its opposite.
+            // Unlike IsGuest, this flag is stored as is: a set bit 4 means fast pass is needed.
             get { return ((_pendingFlags & (1 << 4)) != 0); }
             set
             {
                 Dbg.Log("NeedsFastPass changed to " + value);
-                if (value) { _pendingFlags &= ~(1 << 4); } else { _pendingFlags |= (1 << 4); }
+                if (value) { _pendingFlags |= (1 << 4); } else { _pendingFlags &= ~(1 << 4); }
             }
         }
 
@@ -690,9 +688,17 @@ public class UserInfo
             {
                 if (User.Avatars[i].invIndex == inInvIndex)
                 {
-                    // This removes only from the list; the entry stays in the user's id lookup, so
-                    // GetAvatarById and AddAvatar still see it.
                     User.Avatars.RemoveAt(i);
+                }
+            }
+            // The id lookup is searched on its own, as the "ak" reply has already taken the avatar
+            // off the list; once out of it, GetAvatarById and AddAvatar no longer see the avatar.
+            foreach (AvatarInfo avInfo in User._avatarById.Values)
+            {
+                if (avInfo.invIndex == inInvIndex)
+                {
+                    User._avatarById.Remove(avInfo.id);
+                    break;
                 }
             }
         }
