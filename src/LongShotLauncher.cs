@@ -209,12 +209,11 @@ public class LongShotLauncher : MiniGameObject
 				swingSFXPlayed = false;
 			}
 					
-			if(!reelOutward)
+			if(reelOutward)
 			{
-				// The moves run the opposite way to the flag names: with reelOutward false, y
-				// grows until it passes minPosX, and with it true, y shrinks until it drops below
-				// maxPosX.
-				if(currentPosX <= minPosX)
+				// Reeling out, y grows until it passes the outer target maxPosX; reeling in, y
+				// shrinks until it drops below the inner target minPosX.
+				if(currentPosX <= maxPosX)
 				{
 					launchPoint.localPosition = new Vector3(0,launchPoint.localPosition.y + reelSpeed * Time.deltaTime, 0);	
 					pullHandle.localPosition = new Vector3(pullHandle.localPosition.x - reelSpeed * Time.deltaTime,pullHandle.localPosition.y,pullHandle.localPosition.z);
@@ -227,7 +226,7 @@ public class LongShotLauncher : MiniGameObject
 			}
 			else
 			{
-				if(currentPosX >= maxPosX)
+				if(currentPosX >= minPosX)
 				{
 					launchPoint.localPosition = new Vector3(0,launchPoint.localPosition.y - reelSpeed * Time.deltaTime, 0);
 					pullHandle.localPosition = new Vector3(pullHandle.localPosition.x + reelSpeed * Time.deltaTime,pullHandle.localPosition.y,pullHandle.localPosition.z);

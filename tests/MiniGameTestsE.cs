@@ -49,7 +49,9 @@ public class MiniGameTestsE : GameTest
 		Random.InitState(7); // after loading, whose frame count follows the file reads
 		// The fade, "ready", the armadillo climbing into the bucket, then the launcher spins.
 		Assert.True(EngineLoop.RunUntil(() => game.touchControls.activeInHierarchy, 600), "launcher not started");
-		EngineLoop.RunFrames(20);
+		EngineLoop.RunFrames(10);
+		// The bucket reels in from its start distance toward half of it, so the spin and the throw's power grow.
+		Assert.InRange(game.launcher.launchPoint.localPosition.y, 0.5f, 0.75f);
 		UICamera.Press(game.touchControls, new Vector2(512, 384));
 		UICamera.Release();
 		Assert.True(game.gameStart);
