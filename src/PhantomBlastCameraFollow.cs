@@ -39,6 +39,7 @@ public class PhantomBlastCameraFollow : MiniGameObject
 	public override void MAwake() 
 	{
 		base.MAwake();
+		gameManager = MiniGameBase.instance as PhantomBlastGameManager;
 		// Throws if no object carries the Player tag when this wakes.
 		target = GameObject.FindGameObjectWithTag("Player").transform;
     }
@@ -102,8 +103,6 @@ public class PhantomBlastCameraFollow : MiniGameObject
 
     private void LateUpdate() 
     {
-        // gameManager is never assigned in this class, so this block only runs if something sets
-        // it.
         if (gameManager != null && gameManager.gameStart && target != null) 
         {
             if (_zoomDelta != null) 
