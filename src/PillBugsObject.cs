@@ -22,8 +22,7 @@ public class PillBugsObject : MiniGameObject
 
     IEnumerator DelayedHit(PillBug inPillbug)
     {
-        // _hitDelayed is never cleared, so only the first hit on an object counts; later hits are
-        // ignored even when hitPoints starts above 1.
+        // Hits that arrive while one is pending are ignored; the flag clears once it is applied.
         if(_hitDelayed)
             yield break;
         _hitDelayed = true;
@@ -42,6 +41,7 @@ public class PillBugsObject : MiniGameObject
         // The score is added and the object destroyed only when hitPoints reaches zero; with the
         // default of 1 the first counted hit does both.
         hitPoints--;
+        _hitDelayed = false;
         if(hitPoints <= 0)
         {
             gameManager.AddScore(this);

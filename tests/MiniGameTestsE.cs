@@ -42,6 +42,28 @@ public class MiniGameTestsE : GameTest
 		Assert.True(EngineLoop.RunUntil(() => MiniGameUserData.PillBugs.GetHighScore(0) == 640 && MiniGameUserData.PillBugs.GetBugsHitCount() == 6, 300), "counts not saved");
 	}
 
+	// A peg given two hit points stands after the first shot's hit and falls to the second shot's.
+	[Fact]
+	public void PillBugsBluePegWithTwoHitPointsFallsToTheSecondShot()
+	{
+		PillBugsGameManager game = LoadGame<PillBugsGameManager>("1460");
+		Assert.True(EngineLoop.RunUntil(() => game.UI_DifficultySelect.gameObject.activeInHierarchy, 600), "difficulty select not shown");
+		Random.InitState(1); // after loading, whose frame count follows the file reads
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(Shown("btnEasy"));
+		EngineLoop.RunFrames(5);
+		UICamera.Tap(game.UI_LevelSelect.levels[0].gameObject);
+		UICamera.Tap(Shown("Instructions"));
+		Assert.True(EngineLoop.RunUntil(() => game.playLevel, 300), "level did not start");
+		Peg peg = System.Array.Find(Object.FindObjectsOfType<Peg>(), p => p.pegColor == Peg.EPegColor.BLUE);
+		peg.hitPoints = 2;
+		TapScreen(new Vector3(100, 100, 0));
+		Assert.True(EngineLoop.RunUntil(() => peg.hitPoints == 1 && game.shooterTrajectory.gameObject.activeSelf, 300), "peg not hit once, or no second shot");
+		TapScreen(new Vector3(100, 100, 0));
+		Assert.True(EngineLoop.RunUntil(() => peg == null, 300), "peg not cleared by the second hit");
+		Assert.True(EngineLoop.RunUntil(() => game.winCondition == MiniGameBase.EWinCondition.SUCCESS, 300), "level not won");
+	}
+
 	[Fact]
 	public void LongShotLaunchFliesRollsToAStopOnTheGroundAndPaysGemsForTheDistance()
 	{
