@@ -128,6 +128,11 @@ public class PopNGameManager : MiniGameBase
 			player1 = player2;
 			player2 = temp;
 
+			// The IDs go back to the kept objects, so _me carries the local user's ID.
+			int tempId = player1.playerId;
+			player1.playerId = player2.playerId;
+			player2.playerId = tempId;
+
 			myIndex = 1;
 			oppIndex = 0;
 		}
