@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class BowlingGameManager : MiniGameBase
@@ -423,7 +424,7 @@ public class BowlingGameManager : MiniGameBase
 		// pin contact x and z, then one hit counter per pin for pins 0 to 9; the receiver reads
 		// these in this exact order.
 		_pinsMessage = new string[]{"pins",pinCount.ToString(),_ballHasHitFirstPin?"1":"0",
-			_ballPinCollisionPosition.x.ToString(),_ballPinCollisionPosition.z.ToString(),
+			_ballPinCollisionPosition.x.ToString(CultureInfo.InvariantCulture),_ballPinCollisionPosition.z.ToString(CultureInfo.InvariantCulture),
 			_pinsHit[0].ToString(),_pinsHit[1].ToString(),
 			_pinsHit[2].ToString(),_pinsHit[3].ToString(),
 			_pinsHit[4].ToString(),_pinsHit[5].ToString(),
@@ -548,8 +549,8 @@ public class BowlingGameManager : MiniGameBase
 						// is passed to ThrowBall as the simulation mode.
 						bool simulationMode = messageArray[variableCounter++] == "1";
 						Vector3 position = Vector3.zero;
-						position.x = float.Parse(messageArray[variableCounter++]);
-						position.z = float.Parse(messageArray[variableCounter++]);
+						position.x = float.Parse(messageArray[variableCounter++], CultureInfo.InvariantCulture);
+						position.z = float.Parse(messageArray[variableCounter++], CultureInfo.InvariantCulture);
 						for (int i = 0; i < _pins.transform.childCount; ++i)
 						{
 							BowlingPin pin = _pins.transform.GetChild(i).gameObject.GetComponent<BowlingPin>();
@@ -696,8 +697,8 @@ public class BowlingGameManager : MiniGameBase
 			uiManager.obj_Arrows_downTheLane.SetActive(false);
 
 			MinigameXtHandler.SendMessage(miniGameID, new string[]{"ball",
-							position.x.ToString(),position.y.ToString(),position.z.ToString(),
-							force.x.ToString(),force.z.ToString()});
+							position.x.ToString(CultureInfo.InvariantCulture),position.y.ToString(CultureInfo.InvariantCulture),position.z.ToString(CultureInfo.InvariantCulture),
+							force.x.ToString(CultureInfo.InvariantCulture),force.z.ToString(CultureInfo.InvariantCulture)});
 		}
 	}
 	

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using GameServerStandIn;
 using UnityEngine;
@@ -46,10 +47,14 @@ public class PvpBowlingTests : GameTest, IDisposable
 				Vector3 to = game._pins.GetComponentsInChildren<BowlingPin>().First(p => p.mesh.activeSelf).body.position;	// the first standing pin
 				Vector3 At(float z) { Vector3 v = from + (to - from) * ((z - from.z) / (to.z - from.z)); v.y = 0; return cam.WorldToScreenPoint(v); }
 				Vector3 near = At(2), far = At(18);
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");	// alice's device writes decimals with a comma; bob's reads them as the server's
 				Input.SetMouse(near, true, true); EngineLoop.Step();	// swipes from the ball toward that pin
 				Input.SetMouse(far, true); EngineLoop.Step();
 				Input.SetMouse(far); EngineLoop.Step();
 				Assert.True(Net(() => Mm("pins").Length == pins + 1, 60000), "alice's pins not sent");
+				CultureInfo.CurrentCulture = culture;
+				Assert.All(Mm("pins").Last().Skip(4).Take(2), x => float.Parse(x, NumberStyles.Float, CultureInfo.InvariantCulture));	// where her ball met the first pin
 				bob.Xt("mm", new[] { def, "pins", "0", "0", "0", "0" }.Concat(zeros).ToArray());
 			}
 			Assert.True(Net(() => Mm("ball").Length > balls || Mm("gameover").Length > 0, 60000), "no next ball");
