@@ -597,7 +597,7 @@ public class Actor : ManagedBehaviour {
         }
 		
 		// animation clips (MOVED)
-		string animatorControllerHash = avatarDef.bundleID + "-" + animatorBundleIDDef.path;
+		string animatorControllerHash = avatarDef.bundleID + "-" + animatorBundlePath;
 		bool isPendingAnimatorController = _animatorControllerPending.Contains(animatorControllerHash);
 		while (isPendingAnimatorController)
 		{
