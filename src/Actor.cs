@@ -635,13 +635,13 @@ public class Actor : ManagedBehaviour {
 				yield break;
 			}
 			
-			// hookup
-			animatorControllerObject.transform.parent		= transform;
-			
 			if(this == null || offsetBase == null || gameObject == null) {
 				_animatorControllerPending.Remove(animatorControllerHash);
 				yield break;
 			}
+			
+			// hookup
+			animatorControllerObject.transform.parent		= transform;
 			
 			// extract clip data into override controller
 			animator = animatorControllerObject.GetComponent<Animator>();
