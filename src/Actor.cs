@@ -2468,6 +2468,9 @@ public class Actor : ManagedBehaviour {
 		bool cHasState = _meshAnimator.HasState(0, Animator.StringToHash(inStateName));
 		if(!cHasState) {
 			Dbg.LogWarning(inStateName + " state not found in " + _meshAnimator.name);
+			// the field is cleared a frame on, after PlayAnim has stored this routine
+			yield return null;
+			_crossFadeRoutine = null;
 			yield break;
 		}
 		
@@ -2475,7 +2478,8 @@ public class Actor : ManagedBehaviour {
         currentAnim = inStateName;
 		_meshAnimator.CrossFade(inStateName, 0.1f, 0, 0f);
 		
-		// :: BUSY WAIT ::
+		// :: BUSY WAIT :: (at least a frame, so a state already current does not end the routine before PlayAnim stores it)
+		yield return null;
 		while(_meshAnimator != null && !_meshAnimator.GetCurrentAnimatorStateInfo(0).IsName(inStateName)) {
 			yield return null;
         }

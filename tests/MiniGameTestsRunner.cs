@@ -11,6 +11,8 @@ public class MiniGameTestsRunner : GameTest
 		UICamera.Tap(game.uiManager.startScreen.transform.Find("btnStart").gameObject);
 		// Walls stand every 20 units from x 10 and a gem 5 units before each: three walls take the three lives.
 		MiniGameTests.AssertFunFact(MiniGameTests.Shown("SingleRoundFunFact"));
+		// Each wall's Stumble is played twice (the second a repeat of the current state); the runner still falls at the end.
+		Assert.Equal("Fall_Down", Object.FindObjectOfType<Actor>().currentAnim);
 		UICamera.Tap(MiniGameTests.Shown("SingleRoundFunFact").transform.Find("btnGreen").gameObject);
 		GameObject result = MiniGameTests.Shown("MultiLevel");
 		int distance = (int)game.GetPlayerDistance();
