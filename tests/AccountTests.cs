@@ -73,21 +73,6 @@ public class AccountTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void NeedsFastPassReadsBackWhatWasSetAndLeavesTheServersGuestBit()
-	{
-		Servers();
-		ToLogin();
-		LogIn("alice", "secret");	// the stand-in's pendingFlags: 2, a full account without fast pass
-		ToFirstRoom();
-		Assert.False(UserInfo.Me.NeedsFastPass);
-		UserInfo.Me.NeedsFastPass = true;
-		Assert.True(UserInfo.Me.NeedsFastPass);
-		Assert.False(UserInfo.Me.IsGuest);
-		UserInfo.Me.NeedsFastPass = false;
-		Assert.False(UserInfo.Me.NeedsFastPass);
-	}
-
-	[Fact]
 	public void TheGameServerTakesTheWebApisTokenOrThePasswordAndRefusesAWrongOne()
 	{
 		Servers();

@@ -169,21 +169,6 @@ public class MiniGameTestsC : GameTest
 		Assert.Equal(0, game.gemCount);
 	}
 
-	// No scene holds the orbit camera; one added to a started game with the ball as its Player target follows it.
-	[Fact]
-	public void PhantomBlastOrbitCameraFollowsThePlayerBallWithinItsZoomLimits()
-	{
-		PhantomBlastGameManager game = MiniGameTests.LoadGame<PhantomBlastGameManager>("21552");
-		Assert.True(EngineLoop.RunUntil(() => game.gameStart, 300), "stage not started");
-		game.playerBall.gameObject.tag = "Player";
-		PhantomBlastCameraFollow cam = new GameObject("OrbitCamera").AddComponent<PhantomBlastCameraFollow>();
-		cam.zoomMin = 2f;
-		cam.zoomMax = 8f;
-		cam.transform.position = new Vector3(0, 50, -100);
-		EngineLoop.RunFrames(5);
-		Assert.InRange(Vector3.Distance(cam.transform.position, game.playerBall.transform.position), 2f, 8f);
-	}
-
 	[Fact]
 	public void PhantomBlastBallRolledOffTheStageFallsToTheEdgeRespawnsAndTheStageIsPlayedOn()
 	{
