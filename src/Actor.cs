@@ -1170,9 +1170,16 @@ public class Actor : ManagedBehaviour {
 		
 		asset.name = "FX";
 		
-		// Attachments always hang under the centred object, so this expects accObjCentered to
-		// exist.
-		asset.transform.parent = inAttachedAcc.accObjCentered.transform;
+		// Attachments hang under the centred object; feet accessories have none, so theirs hangs
+		// under the front foot whose model it is loaded with. With neither, the instance goes.
+		GameObject attachParent = inAttachedAcc.accObjCentered != null ? inAttachedAcc.accObjCentered
+			: (inAttachedAcc.accObjFrontLeft != null ? inAttachedAcc.accObjFrontLeft : inAttachedAcc.accObjFrontRight);
+		if (attachParent == null)
+		{
+			GameObject.Destroy(asset);
+			yield break;
+		}
+		asset.transform.parent = attachParent.transform;
 		asset.transform.localPosition = SharedUtils.Zero;
 		asset.transform.localRotation = SharedUtils.Identity;
 		// Set attachments start visible only when the active set has no special property.
